@@ -1,0 +1,15 @@
+using UnityEngine;
+using ManageScript;
+
+public class TopPopUpHiddenOpen : MakeTopPopUp {
+		
+	/// <summary>
+	/// Fixed title and description, with no lookups.
+	/// </summary>
+	public void showTopPopUp()
+	{
+		setMainString(6078);
+		setDescriptionString(6113);
+		makeTopPopUp();
+	}
+}
