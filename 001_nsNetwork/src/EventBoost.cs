@@ -25,7 +25,7 @@ public class EventBoost : EventPromotion {
 		Upgrade,
 		Drop,
 		Gacha,
-		Size
+		Size, Max = Size
 	};
 
 	public int _questClearExpUp = 0;

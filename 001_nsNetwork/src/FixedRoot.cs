@@ -53,7 +53,7 @@ public class FixedRoot : MonoBehaviour
 	/// <summary>
 	/// Idempotent per component: existing top info or a menu is kept, not duplicated.
 	/// </summary>
-	public void InitRoot(bool buildGlobalMenu, bool buildGlobalTopInfo = true)
+	public void InitRoot(bool buildGlobalMenu = true, bool buildGlobalTopInfo = true)
 	{	
 		// Throws if there is no child named "Root".
 		_mainRoot = transform.FindChild("Root").gameObject;

@@ -1,5 +1,4 @@
 using System;
-using dradetro;
 using UnityEngine;
 
 public class InvokeDrop : MonoBehaviour

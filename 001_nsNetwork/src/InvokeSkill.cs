@@ -1,6 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
-using Define;
+using static Define;
 
 public class InvokeSkill : InvokeUI {
 	public GameObject objSkill;

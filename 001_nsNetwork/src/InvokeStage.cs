@@ -1,5 +1,5 @@
 using UnityEngine;
-using designData;
+using static designData;
 
 /// <summary>
 /// stageinTable is the key into m_dicDesignMainStage. stage is what gets stored as currentStage and

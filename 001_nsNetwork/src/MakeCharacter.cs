@@ -2,7 +2,7 @@ using UnityEngine;
 using System.Collections.Generic;
 using System.Linq;
 using SolsaVan;
-using designData;
+using static designData;
 
 /// <summary>
 /// Screen controller for the character scene. It builds the party carousel, the five party-tab

@@ -1,8 +1,6 @@
 using UnityEngine;
 
-using designData;
-using table_common;
-using constants;
+using static designData;
 
 /// <summary>
 /// Builds the in-game bottom control bar under ParentObject. It adds the crash, paint and cancel
@@ -11,24 +9,10 @@ using constants;
 /// PrefabNGUILabel, and these must already carry UISprite/UILabel, UIAnchor, UIStretch and, on the
 /// mode buttons, TweenColor, because the code only fetches those components.
 /// </summary>
-public class MakeGame : MonoBehaviour {
+public partial class MakeGame : MonoBehaviour {
 
-	// 부모 오브젝트
-	public Transform ParentObject;
-	// 프리팹
-	public Transform PrefabNGUIObject;
-	public Transform PrefabNGUILabel;
-
-	/// <summary>
-	/// Slot mapping used below: slot1 is the bomb, slot2 is the potion and slot3 is vision. Each
-	/// *_form is the badge sprite, and each *_count_form is the number label inside it.
-	/// </summary>
-	public Transform item_slot1_form;
-	public Transform item_slot1_count_form;
-	public Transform item_slot2_form;
-	public Transform item_slot2_count_form;
-	public Transform item_slot3_form;
-	public Transform item_slot3_count_form;
+	// Slot mapping used below: slot1 is the bomb, slot2 is the potion and slot3 is vision. Each
+	// *_form is the badge sprite, and each *_count_form is the number label inside it.
 
 	/////////////////////////////////////////////////////////////////////////////////////////
 	//
@@ -42,12 +26,7 @@ public class MakeGame : MonoBehaviour {
 	//
 	// NGUI 컬러 트윈(MakeUI에서 초기화)
 	//
-	////	크래쉬
-	private TweenColor nguiColorCrash = null;
-	////	캔슬
-	public TweenColor nguiColorCancel = null;
-	////	칠하기
-	private TweenColor nguiColorPaint = null;
+	////	크래쉬, 캔슬, 칠하기: nguiColorCrash, nguiColorCancel, nguiColorPaint (declared in MakeGame.cs)
 	//
 	/////////////////////////////////////////////////////////////////////////////////////////
 	

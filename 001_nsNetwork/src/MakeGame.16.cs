@@ -1,8 +1,6 @@
 using UnityEngine;
 using System;
-using DefineHelp;
-using designData;
-using DigitalRuby.Tween;
+using static designData;
 
 // 전투부분
 // 전투 시행 관리 부분.

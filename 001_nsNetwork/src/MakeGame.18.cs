@@ -1,7 +1,6 @@
 using UnityEngine;
 using LitJson;
 
-using CommunicationCommand;
 
 using System;
 using System.Linq;

@@ -4,7 +4,6 @@ using System;
 
 
 
-using GameDataEditor;
 
 public partial class MakeGame : MonoBehaviour
 {

@@ -1,7 +1,5 @@
-using alroro;
 using LitJson;
 using UnityEngine;
-using IapMgr;
 
 public partial class MakeGame : MonoBehaviour
 {

@@ -5,17 +5,7 @@ using LitJson;
 /// Builds the tutorial overlay under ParentObject and keeps handles to its parts in the public
 /// fields, so other code can show, hide or relabel them after OnMakeSingleTutorial has run.
 /// </summary>
-public class MakeGame : MonoBehaviour {
-	public Transform ParentObject = null;
-
-	public Transform formTutorialParent = null;
-	public Transform formComment = null;
-	public UILabel labelComment = null;
-	public Transform formShadow = null;
-	public Transform formTouch = null;
-	public Transform formParentFinger = null;
-	public Transform formTouchScreen = null;
-
+public partial class MakeGame : MonoBehaviour {
 	public void OnMakeSingleTutorial() {
 		GameObject _newObject;
 		Transform _xform;

@@ -198,7 +198,6 @@ public partial class MakeGame : MonoBehaviour {
     public Transform formComment2 = null;
     public UILabel labelComment2 = null;
 
-    public eGameInputType inputType;
     public eGameInputType inputDragDelete;
 
     //## Tween ##

@@ -1,6 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
-using designData;
+using static designData;
 
 /// <summary>
 /// Lobby scene for multiplayer: builds the scene prefab, shows the selected characters and

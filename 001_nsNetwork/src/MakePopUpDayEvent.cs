@@ -1,6 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
-using designData;
+using static designData;
 
 /**
  * 출석체크 팝업

@@ -347,6 +347,7 @@ public class MakePopUpTowerRank : MonoBehaviour
         scrollviewRank1.ResetPosition();
         scrollviewRank2.ResetPosition();
 
+        {
         TweenScale treanScale = null;
         TweenAlpha treanAlpha = null;
 
@@ -377,6 +378,7 @@ public class MakePopUpTowerRank : MonoBehaviour
         treanAlpha.style = UITweener.Style.Once;
         treanAlpha.delay = ManageScript.PopUpOpenFirstDelay;
         treanAlpha.SetOnFinished(popUpEffectEnd);
+        }
     }
 
     /// <summary>

@@ -1,5 +1,5 @@
 using UnityEngine;
-using designData;
+using static designData;
 using UnityEngine.UI;
 
 /// <summary>

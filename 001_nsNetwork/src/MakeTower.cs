@@ -105,7 +105,7 @@ public class MakeTower : MonoBehaviour
   /// </summary>
   public enum towerType
   {
-    tower_normal, tower_daily, tower_period, tower_size
+    tower_normal, tower_daily, tower_period, tower_size, tower = tower_normal, tower_story = tower_normal
   }
 
   /// <summary>

@@ -3,7 +3,6 @@ using System;
 
 
 //AssetBundle
-using AssetBundles;
 
 
 /// <summary>

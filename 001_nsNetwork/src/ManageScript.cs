@@ -5,7 +5,7 @@ using System.Collections.Generic;
 using System.IO;
 using nsNetwork;
 
-public class ManageScript : MonoBehaviour {
+public partial class ManageScript : MonoBehaviour {
 	
 	public static bool isDebug = true;     					// debug mode
 	public static bool isDevelopment = true;				// 개발자 모드 [ false: service, true: Development ]

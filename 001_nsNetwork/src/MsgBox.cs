@@ -6,7 +6,7 @@ using UnityEngine;
 /// Stack of modal message boxes under one root panel. Each Show adds a dimmed full-screen blocker
 /// and a popup; the last entry of _msgList is the top box.
 /// </summary>
-public class MsgBox : MonoBehaviour
+public partial class MsgBox : MonoBehaviour
 {
 	// constant.
 	const int MSGBOX_DEPTH = 10000;

@@ -1,6 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
-using designData;
+using static designData;
 
 /// <summary>
 /// Result popup shown after an enchant or compose. It plays the compose, rank-up, max-level and

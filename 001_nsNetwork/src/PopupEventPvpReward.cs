@@ -1,5 +1,5 @@
 using UnityEngine;
-using designData;
+using static designData;
 
 /// <summary>
 /// Lists the PvP event reward tiers and marks the ones the player's event points have already

@@ -1,6 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
-using designData;
+using static designData;
 
 /// <summary>
 /// Lets the player pick a friend to challenge. Each row is named after the friend's id key, so

@@ -1,5 +1,5 @@
 using UnityEngine;
-using designData;
+using static designData;
 
 /// <summary>
 /// Confirms a gold or medal draw purchase. It checks funds on the client before sending the

@@ -1,8 +1,6 @@
 using System;
 using UnityEngine;
 using System.Collections.Generic;
-using Boomlagoon.JSON;
-using GAME;
 
 /// <summary>
 /// Singleton that owns every open popup. Each popup is keyed by its GameObject in _delegateList and
@@ -223,7 +221,7 @@ public class PopupManager : MonoBehaviour
 	/// <param name="openAnimation"></param>
 	/// <param name="isLock"></param>
 	/// <returns></returns>
-	public GameObject Show(POPUPTYPE popup, PopupMessage callBack, Define.POPUPANIMATION openAnimation, bool isLock)
+	public GameObject Show(POPUPTYPE popup, PopupMessage callBack, Define.POPUPANIMATION openAnimation, bool isLock = true)
 	{
 		GameObject popupParent = null;
 		UIPanel popupPanel = null;

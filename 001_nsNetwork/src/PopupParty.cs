@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 using UnityEngine;
 
-using designData;
+using static designData;
 
 /// <summary>
 /// Party picker shown before a battle; which stage kind it serves comes from InitPopup, and the

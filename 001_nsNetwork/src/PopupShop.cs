@@ -2,7 +2,6 @@ using UnityEngine;
 using LitJson;
 using System;
 using System.Collections.Generic;
-using Network;
 
 /// <summary>
 /// Shop popup with a medal tab and a stamina tab. Items with m_tShopType 1 go through in-app

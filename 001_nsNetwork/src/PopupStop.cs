@@ -1,7 +1,6 @@
 using UnityEngine;
 using LitJson;
 using System;
-using Network;
 
 /// <summary>
 /// Pause menu. Quit and Top both resume play, Center opens the hint page, and Bottom asks before

@@ -1,7 +1,6 @@
 using UnityEngine;
 using LitJson;
 using System;
-using Network;
 
 /// <summary>
 /// Hosts a native web view over the popup. Its own background and close button stay hidden until

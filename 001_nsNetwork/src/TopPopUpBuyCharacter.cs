@@ -1,5 +1,5 @@
 using UnityEngine;
-using ManageScript;
+using static ManageScript;
 
 /// <summary>
 /// Confirmation for buying a character. The text depends on step and on the character's sell type.

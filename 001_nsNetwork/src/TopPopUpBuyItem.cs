@@ -1,5 +1,5 @@
 using UnityEngine;
-using ManageScript;
+using static ManageScript;
 
 /// <summary>
 /// Confirmation for a shop item. Step and itemShop must be set before calling showTopPopUp.

@@ -1,5 +1,5 @@
 using UnityEngine;
-using ManageScript;
+using static ManageScript;
 
 /// <summary>
 /// Shown when the player lacks a save-life card and may buy a life instead; any missing language

@@ -1,5 +1,5 @@
 using UnityEngine;
-using ManageScript;
+using static ManageScript;
 
 /// <summary>
 /// Step1 shows fixed notices. The require steps build a shortage message, and prices are always

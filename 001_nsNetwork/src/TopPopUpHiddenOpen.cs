@@ -1,5 +1,5 @@
 using UnityEngine;
-using ManageScript;
+using static ManageScript;
 
 public class TopPopUpHiddenOpen : MakeTopPopUp {
 		

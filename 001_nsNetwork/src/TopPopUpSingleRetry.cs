@@ -1,5 +1,5 @@
 using UnityEngine;
-using ManageScript;
+using static ManageScript;
 
 /// <summary>
 /// Popup for a single retry priced in medals from config, or for a shortage message.

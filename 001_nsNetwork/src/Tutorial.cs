@@ -13,7 +13,8 @@ public class Tutorial : MonoBehaviour
 	{
 		Step,
 		End,
-		Skip		
+		Skip,
+		Start = Step, Begin = Step, Invoke = Step, // names the scene callbacks give the per-step call
 	}
 	
 	public GameObject							_tutorialObject;

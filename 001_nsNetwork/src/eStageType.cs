@@ -13,5 +13,6 @@ public enum eStageType
     /// <summary>
     /// Count sentinel, equal to the number of real stage kinds.
     /// </summary>
-    cntMax
+    cntMax,
+    stage_battle_main = 2, // stDesignStage.m_byStageType of a gate (key) stage, MakeStage.cs:534
 }

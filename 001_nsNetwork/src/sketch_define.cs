@@ -21,8 +21,6 @@ public enum InputType
 	MaxCnt
 }
 
-public delegate void InvokeWorldMapDelegate(int sector);
-
 public enum UniWebViewOrientation
 {
     /// <summary>
@@ -144,6 +142,7 @@ public enum eItemType
     /// 11.
     /// </summary>
     item_type_tower_ticket,
+    point, item_type_cash, item_type_cash_second, item_type_character, price_card, // 6-10; not in the code: point bounds the directly applied types (Connector.4.cs:783)
 
     // 소비성 아이템. 인게임.
     item_type_potion = 11,
@@ -153,6 +152,7 @@ public enum eItemType
     // 인게임 아이템. 
     item_type_lineclear = 21,
     item_type_booster,
+    item_type_horizon, item_type_vertical, item_type_pac, item_type_goldpac, // 23-26; not in the code: shop item kinds (Connector.11.cs:1027)
 
     // 캐릭터 획득 티켓.
     item_type_CharacterGacha_1 = 101,

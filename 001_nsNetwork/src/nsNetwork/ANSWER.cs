@@ -8,6 +8,7 @@ namespace nsNetwork
     /// </summary>
     public enum ANSWER
     {
+        ANS_NONE = -1, // before an answer is read; no server code
         ANS_OK = 0,
 
         /// <summary>
@@ -56,6 +57,7 @@ namespace nsNetwork
         /// The implicit members above end at 10025 (ANS_ERR_MY_REQUEST_DATA_TRANSFER), leaving
         /// 10026 and 10027 free in this range.
         /// </summary>
+        ANS_ERR_FULL_GIFT_STORAGE_DATA_COUNT = 10026, // not in the code: a free code of this range
         ANS_ERR_MYINFO_LAST = 10027,
 
         ANS_ERR_SINGLE = 10028,
@@ -106,6 +108,7 @@ namespace nsNetwork
         /// <summary>
         /// The character codes reach 10124, so 10125 to 10131 are free.
         /// </summary>
+        ANS_ERR_INSUFFICIENT_CASH = 10125, // not in the code: a free code of this range
         ANS_ERR_CHARACTER_LAST = 10132, //#define NS_PROTOCOL_ERRCODE_CHARACTER_LAST										10132
 
         ANS_ERR_ITEM = 10133,
@@ -210,5 +213,6 @@ namespace nsNetwork
         /// Upper end of the lower range group; the 10001 block lies above it.
         /// </summary>
         ANS_ERR_END = 1057,
+        ANS_SIZE = 10229, // no-reason marker (ManageScript.disconnectReason's start value): above every code
     }
 }

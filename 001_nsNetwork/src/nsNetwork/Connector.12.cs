@@ -91,7 +91,7 @@ namespace nsNetwork
                     {
                         if(ManageScript.MyInformation.typeStage == eStageType.multi || ManageScript.MyInformation.typeStage == eStageType.multi_ai)
                         {
-                            nsNetwork.networkMain.Instance.isMultiReconnect = true;
+                            networkMain.Instance.isMultiReconnect = true;
                         }
                     }
                     // 솔로 일때
@@ -392,7 +392,7 @@ namespace nsNetwork
             if (strIp.Length < 1 && nPort < 1)
             {
                 MyDebug.Log("Connector.fnConnect() Fail. - not enough information.");
-                nsNetwork.networkMain.Instance.CancelInvoke("OnReconnectFailed_" + connectServer.ToString());
+                networkMain.Instance.CancelInvoke("OnReconnectFailed_" + connectServer.ToString());
                 isAlreadyLogin = false;
 
                 if (false == MsgBox.Instance.isExistMsg(6061))
@@ -408,7 +408,7 @@ namespace nsNetwork
             if (useReconnect && false == isAlreadyLogin)
             {
                 MyDebug.Log("Connector.fnConnect() Fail. - useReconnect == true && isAlreadyLogin == false.");
-                nsNetwork.networkMain.Instance.CancelInvoke("OnReconnectFailed_" + connectServer.ToString());
+                networkMain.Instance.CancelInvoke("OnReconnectFailed_" + connectServer.ToString());
 
                 if (false == MsgBox.Instance.isExistMsg(6061))
                 {
@@ -428,7 +428,7 @@ namespace nsNetwork
             if (ConnectServer.connect_gameServer == connectServer && 2 <= reconnectCount)
             {
                 MyDebug.Log(string.Format("Connector.fnConnect() Fail. - abnormal connect. - connectServer == ConnectServer.connect_gameServer && 30 <= reconnectCount({0})", reconnectCount));
-                nsNetwork.networkMain.Instance.CancelInvoke("OnReconnectFailed_" + connectServer.ToString());
+                networkMain.Instance.CancelInvoke("OnReconnectFailed_" + connectServer.ToString());
 
                 GameObject objIap = PopupManager.Instance.GetPopup(PopupManager.POPUPTYPE.IAP);
                 // With the IAP popup open, no box is shown and the failure path runs directly.
@@ -479,7 +479,7 @@ namespace nsNetwork
             {
                 Recv("");
 				MyDebug.Log("["+connectServer.ToString()+"][666] Not Connected.    ");
-                nsNetwork.networkMain.Instance.CancelInvoke("OnReconnectFailed_" + connectServer.ToString());
+                networkMain.Instance.CancelInvoke("OnReconnectFailed_" + connectServer.ToString());
 
                 GameObject objIap = PopupManager.Instance.GetPopup(PopupManager.POPUPTYPE.IAP);
                 if (null == objIap)
@@ -513,8 +513,8 @@ namespace nsNetwork
             // retries every 5 seconds. Otherwise the game returns to the opening scene.
             if (true == isAlreadyLogin)
             {
-                nsNetwork.networkMain.Instance.CancelInvoke("OnReconnectFailed_" + connectServer.ToString());
-                nsNetwork.networkMain.Instance.InvokeRepeating("OnReconnectFailed_" + connectServer.ToString(), 5.0f, 5.0f);
+                networkMain.Instance.CancelInvoke("OnReconnectFailed_" + connectServer.ToString());
+                networkMain.Instance.InvokeRepeating("OnReconnectFailed_" + connectServer.ToString(), 5.0f, 5.0f);
             }
             else
             {
@@ -553,7 +553,7 @@ namespace nsNetwork
                 client.Close();
                 client = null;
 
-                nsNetwork.networkMain.Instance.CancelInvoke("OnReconnectFailed_" + connectServer.ToString());
+                networkMain.Instance.CancelInvoke("OnReconnectFailed_" + connectServer.ToString());
 
                 GameObject objIap = PopupManager.Instance.GetPopup(PopupManager.POPUPTYPE.IAP);
                 if (null == objIap)
@@ -572,7 +572,7 @@ namespace nsNetwork
             {
                 // When networkMain reports a block, the socket stays open but no read or handshake
                 // is started.
-                if (nsNetwork.networkMain.Instance.GetIsBlocked() == true)
+                if (networkMain.Instance.GetIsBlocked() == true)
                 {
                     return;
                 }
@@ -606,7 +606,7 @@ namespace nsNetwork
                     MyDebug.Log("First BeginRead Fail.    ");
                 }
 
-                nsNetwork.networkMain.Instance.CancelInvoke("OnReconnectFailed_" + connectServer.ToString());
+                networkMain.Instance.CancelInvoke("OnReconnectFailed_" + connectServer.ToString());
 
 				// The analytics session opens on the game server in standalone mode and on the
 				// auth server otherwise, so it is started once per login path.

@@ -207,6 +207,7 @@ namespace nsNetwork
             connect_authServer,
             connect_pvpServer,
             connect_size,
+            Static = connect_gameServer, MatchServer = connect_gameServer, LoginRankServer = connect_rankServer, // game server's PvP numbers; rank server's
         }
 
         public delegate void ProcessCommand(byte[] packetData);

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
-using mytemp;
 using System.Net.Sockets;
 using System.Net;
 using System.Net.Security;
@@ -940,7 +939,7 @@ public partial class Connector
 		ManageScene.m_Instance.m_MakeCharacter.m_partyMax = (byte)nExtendPartyCount;
 		ManageScene.m_Instance.m_MakeCharacter.updateMyResource();
 		ManageScene.m_Instance.m_MakeCharacter.initPartyList();
-		ManageScene.m_Instance.m_MakeCharacter.changePartySlot((int)ManageScript.MyInformation.partyMax, false);
+		ManageScene.m_Instance.m_MakeCharacter.changePartySlot((byte)ManageScript.MyInformation.partyMax, false);
 		MsgBox.Instance.Show(MsgBox.MSGBOXTYPE.MsgBox_1, 9476);
 	}
 	#endregion

@@ -741,6 +741,7 @@ namespace nsNetwork {
 				UnityEngine.GameObject.Destroy(ManageScript.instance.TopPopUpObject);
 			}
 			ManageScript.instance.TopPopUpObject = new GameObject("TopPopUp");
+			{
 			TopPopUpSimple popup = ManageScript.instance.TopPopUpObject.AddComponent<TopPopUpSimple>();
 			popup.setMainString(DBPACKET.LANGCODE.CHARACTER_NAME_CHANGE_MESSAGE);
 			popup.setDescriptionString(DBPACKET.LANGCODE.CHARACTER_NAME_CHANGE_OK);
@@ -750,6 +751,7 @@ namespace nsNetwork {
 			popup.scriptToInvoke = networkMain.Instance;
 			popup.OKmethodToInvoke = "OnRecvMyUserNameOk";
 			popup.showTopPopUp();
+			}
 
 			// The account-creation event is sent only after a successful name registration.
 			StatisticsManager.SendEvent("createAccount", 1);

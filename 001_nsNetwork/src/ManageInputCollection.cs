@@ -1,0 +1,3 @@
+// Input of the collection scene: its buttons are InvokeUI objects picked like every other scene's.
+public class ManageInputCollection : ManageInput {
+}

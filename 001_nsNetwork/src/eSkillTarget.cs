@@ -1,0 +1,4 @@
+// Design skill target: 2 = applies from any party slot (PopupParty.cs:444).
+public enum eSkillTarget {
+	expedition = 2,
+}

@@ -1,0 +1,190 @@
+// Stand-in for the game's servers: the players' state kept in memory (one record per user key, created at
+// first login from the design data), plus a few resident players to befriend and to match against.
+using System;
+using System.Collections.Generic;
+
+namespace GameServer
+{
+    sealed class Character
+    {
+        public long Idx;
+        public short Id;
+        public short MaxLevel;
+        public int Exp;
+        public byte SkillLevel;
+        public bool Seal;
+    }
+
+    sealed class Gift
+    {
+        public long Idx;
+        public int UserId;
+        public short Type;
+        public short ItemId;
+        public int Count;
+        public long Time;
+    }
+
+    sealed class Player
+    {
+        public int UserId;
+        public string UserKey;
+        public string Name = "";
+        public string TransferId = "";
+        public string TransferPassword = "";
+        public bool Left;
+        public long Exp;
+        public int Money, RealCash, EventCash;
+        public short Key;
+        public int ApSingle, ApMulti, ApTower;
+        public long ApSingleUpdate, ApMultiUpdate, ApTowerUpdate;
+        public int Tutorial;
+        public long BirthDate;
+        public byte PartyId = 1, PartyMax = 3;
+        public readonly long[,] Party = new long[5, 3];
+        public short InventoryMax = 50;
+        public readonly List<Character> Characters = new List<Character>();
+        public readonly Dictionary<short, int> Items = new Dictionary<short, int>();
+        public short LastStage;
+        public readonly SortedDictionary<short, short> Stars = new SortedDictionary<short, short>();
+        public readonly Dictionary<short, short> StagePuzzle = new Dictionary<short, short>();
+        public readonly List<short> Hidden = new List<short>();
+        public readonly List<short> Collections = new List<short>();
+        public readonly List<Gift> Storage = new List<Gift>();
+        public readonly List<Gift> Gifts = new List<Gift>();
+        public readonly HashSet<int> Friends = new HashSet<int>();
+        public readonly HashSet<int> Requests = new HashSet<int>();
+        public readonly List<string> Quiesce = new List<string>();
+        public byte Push = 1, Message = 1, KakaoPrivate, QuiesceType = 1;
+        public int LadderPoint, LadderPointAccum, Win, Lose;
+        public int TowerFloor, TowerScore;
+        public long TowerTime;
+        public short PlayStage, PlayPuzzle;
+        public bool Retried;
+        public int PlayFloor;
+        public byte PlayTowerType;
+        public short PlayTowerId;
+        public DateTime LogoutTime = DateTime.UtcNow;
+        public bool Online;
+
+        public int Item(short id) { int n; return Items.TryGetValue(id, out n) ? n : 0; }
+
+        public Character Char(long idx) { return Characters.Find(c => c.Idx == idx); }
+
+        public Character PlayCharacter
+        {
+            get { return Char(Party[PartyId - 1, 0]) ?? (Characters.Count > 0 ? Characters[0] : null); }
+        }
+
+        public short Level { get { return Design.LevelOf(Exp); } }
+
+        public int ApMax { get { return Design.UserLevel(Level).MaxStamina; } }
+
+        // Stamina refills one point per interval up to the level's maximum; the update time is when the
+        // next count started (ms since 1970 on the client's clock, see World.Now).
+        public void Refill()
+        {
+            long now = World.Now;
+            long interval = Design.ApInterval;
+            if (ApSingle >= ApMax) { ApSingleUpdate = now; return; }
+            long n = (now - ApSingleUpdate) / interval;
+            if (n <= 0) return;
+            ApSingle = (int)Math.Min(ApMax, ApSingle + n);
+            ApSingleUpdate = ApSingle >= ApMax ? now : ApSingleUpdate + n * interval;
+        }
+    }
+
+    static class World
+    {
+        public static readonly Dictionary<string, Player> ByKey = new Dictionary<string, Player>();
+        public static readonly Dictionary<int, Player> ById = new Dictionary<int, Player>();
+        static int nextUserId;
+        static long nextIdx;
+        public static readonly Random Rng = new Random(7);
+
+        // The client's clock: ms since 1970 of UTC+9 (ManageScript.gettimeof64bit).
+        public static long Now
+        {
+            get { return (long)(DateTime.UtcNow.AddHours(9) - new DateTime(1970, 1, 1)).TotalMilliseconds; }
+        }
+
+        public static long NewIdx() { return ++nextIdx; }
+
+        public static void Reset()
+        {
+            ByKey.Clear();
+            ById.Clear();
+            nextUserId = 1000;
+            nextIdx = 0;
+            string[] names = { "Nemo", "Piku", "Rion", "Daeho", "Jisu", "Momo" };
+            for (int i = 0; i < names.Length; i++)
+            {
+                Player p = Create("resident-" + i);
+                p.Name = names[i];
+                p.Exp = Design.UserLevel((short)(2 + i)).AccumExp;
+                p.LadderPoint = 100 * (names.Length - i);
+                p.LadderPointAccum = p.LadderPoint;
+                p.Win = 5 - i % 5;
+                p.Lose = i;
+                p.TowerFloor = names.Length - i;
+                p.TowerScore = 1000 * (names.Length - i);
+                p.TowerTime = 60000 * (i + 1);
+                p.LogoutTime = DateTime.UtcNow.AddMinutes(-10 * (i + 1));
+                if (Design.CharacterIds.Count > 0) p.Characters[0].Id = Design.CharacterIds[i % Design.CharacterIds.Count];
+            }
+        }
+
+        public static bool IsResident(Player p) { return p.UserKey.StartsWith("resident-", StringComparison.Ordinal); }
+
+        public static Player Find(int userId) { Player p; return ById.TryGetValue(userId, out p) ? p : null; }
+
+        public static Player FindByName(string name)
+        {
+            foreach (Player p in ById.Values)
+                if (string.Equals(p.Name, name, StringComparison.OrdinalIgnoreCase)) return p;
+            return null;
+        }
+
+        public static Player Login(string userKey)
+        {
+            Player p;
+            return ByKey.TryGetValue(userKey ?? "", out p) ? p : Create(userKey ?? "");
+        }
+
+        // A new player: the design's first character in party 1, the starting currencies and items of the
+        // game config, full stamina of user level 1.
+        static Player Create(string userKey)
+        {
+            Player p = new Player { UserId = ++nextUserId, UserKey = userKey };
+            p.TransferId = "NM" + p.UserId.ToString("D6");
+            p.Money = Design.ConfigInt("START_GOLD", 1000);
+            p.RealCash = 0;
+            p.EventCash = Design.ConfigInt("START_MEDAL", 100);
+            p.ApSingle = p.ApMax;
+            p.ApSingleUpdate = Now;
+            p.ApMulti = 5;
+            p.ApTower = 5;
+            foreach (short item in new short[] { 11, 12, 13, 21, 22 }) p.Items[item] = Design.ConfigInt("START_ITEM_COUNT", 3);
+            short first = Design.CharacterIds.Count > 0 ? Design.CharacterIds[0] : (short)1;
+            Character c = AddCharacter(p, first);
+            p.Party[0, 0] = c.Idx;
+            ByKey[userKey] = p;
+            ById[p.UserId] = p;
+            return p;
+        }
+
+        public static Character AddCharacter(Player p, short id)
+        {
+            Character c = new Character { Idx = NewIdx(), Id = id, MaxLevel = Design.CharacterMaxLevel(id), Exp = 1, SkillLevel = 1 };
+            p.Characters.Add(c);
+            return c;
+        }
+
+        public static Gift AddGift(Player to, int fromUserId, short type, short itemId, int count)
+        {
+            Gift g = new Gift { Idx = NewIdx(), UserId = fromUserId, Type = type, ItemId = itemId, Count = count, Time = Now };
+            to.Gifts.Add(g);
+            return g;
+        }
+    }
+}

@@ -1,0 +1,106 @@
+// Stand-in for NGUI: UIGrid, UITable, UIScrollView and UIWrapContent (grids place children; scroll views hold state, nothing scrolls).
+using System.Collections.Generic;
+using UnityEngine;
+
+public class UIGrid : MonoBehaviour
+{
+    public enum Arrangement { Horizontal, Vertical }
+
+    public Arrangement arrangement = Arrangement.Horizontal;
+    public float cellWidth = 200f;
+    public float cellHeight = 200f;
+    public UIWidget.Pivot pivot = UIWidget.Pivot.TopLeft;
+    public bool repositionNow;
+
+    void Start() { Reposition(); }
+
+    void Update()
+    {
+        if (!repositionNow) return;
+        repositionNow = false;
+        Reposition();
+    }
+
+    // Active children in child order (NGUI's default, unsorted), one per cell, going right or down.
+    public void Reposition()
+    {
+        List<Transform> list = new List<Transform>();
+        Transform t = transform;
+        for (int i = 0; i < t.childCount; i++)
+        {
+            Transform c = t.GetChild(i);
+            if (c.gameObject.activeSelf) list.Add(c);
+        }
+        for (int i = 0; i < list.Count; i++)
+        {
+            float z = list[i].localPosition.z;
+            list[i].localPosition = arrangement == Arrangement.Horizontal
+                ? new Vector3(cellWidth * i, 0f, z)
+                : new Vector3(0f, -cellHeight * i, z);
+        }
+        if (pivot == UIWidget.Pivot.TopLeft || list.Count == 0) return;
+        Vector2 po = UIWidget.PivotOffset(pivot);
+        int last = list.Count - 1;
+        float fx = arrangement == Arrangement.Horizontal ? po.x * last * cellWidth : 0f;
+        float fy = arrangement == Arrangement.Horizontal ? 0f : (1f - po.y) * -last * cellHeight;
+        foreach (Transform c in list)
+        {
+            Vector3 p = c.localPosition;
+            c.localPosition = new Vector3(p.x - fx, p.y - fy, p.z);
+        }
+    }
+}
+
+public class UITable : MonoBehaviour
+{
+    public bool repositionNow;
+
+    void Update() { repositionNow = false; }
+}
+
+[RequireComponent(typeof(UIPanel))]
+public class UIScrollView : MonoBehaviour
+{
+    public enum Movement { Vertical }
+    public enum DragEffect { Momentum }
+    public enum ShowCondition { WhenDragging }
+    public delegate void OnDragNotification();
+
+    public Movement movement;
+    public DragEffect dragEffect;
+    public ShowCondition showScrollBars;
+    public UIWidget.Pivot contentPivot = UIWidget.Pivot.TopLeft;
+    public bool restrictWithinPanel = true;
+    public bool disableDragIfFits;
+    public float scrollWheelFactor = 0.25f;
+    public UIProgressBar horizontalScrollBar;
+    public UIProgressBar verticalScrollBar;
+    public OnDragNotification onDragFinished;
+    UIPanel mPanel;
+
+    public UIPanel panel
+    {
+        get
+        {
+            if (mPanel == null)
+            {
+                mPanel = GetComponent<UIPanel>();
+                if (mPanel == null) mPanel = gameObject.AddComponent<UIPanel>();
+            }
+            return mPanel;
+        }
+    }
+
+    public bool isDragging { get { return false; } }
+
+    // Bounds of the active widgets below the scroll view, in its own space (zero when there are none).
+    public Bounds bounds { get { return NGUITools.WidgetBounds(transform, false); } }
+
+    public void ResetPosition() { }
+    public void UpdatePosition() { }
+}
+
+public class UIWrapContent : MonoBehaviour
+{
+    protected virtual void UpdateItem(Transform item, int index) { }
+}

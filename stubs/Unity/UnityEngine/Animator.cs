@@ -1,0 +1,49 @@
+// Stand-in for the Unity engine: Animator (bools kept, Play records the state; its time runs 1.0 per second).
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public struct AnimatorStateInfo
+    {
+        private readonly string m_Name;
+        private readonly float m_Time;
+
+        internal AnimatorStateInfo(string name, float time)
+        {
+            m_Name = name;
+            m_Time = time;
+        }
+
+        public float normalizedTime { get { return m_Time; } }
+
+        public bool IsName(string name)
+        {
+            if (name == m_Name) return true;
+            int dot = name != null ? name.LastIndexOf('.') : -1;
+            return dot >= 0 && name.Substring(dot + 1) == m_Name;
+        }
+    }
+
+    public class Animator : Behaviour
+    {
+        private readonly Dictionary<string, bool> m_Bools = new Dictionary<string, bool>();
+        private string m_State = "";
+        private double m_StateStart = Time.s_Time;
+
+        public void SetBool(string name, bool value) { m_Bools[name] = value; }
+
+        public bool GetBool(string name) { return m_Bools.TryGetValue(name, out bool v) && v; }
+
+        public void Play(string stateName)
+        {
+            m_State = stateName ?? "";
+            m_StateStart = Time.s_Time;
+        }
+
+        // Every layer reports the last played state.
+        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
+        {
+            return new AnimatorStateInfo(m_State, (float)(Time.s_Time - m_StateStart));
+        }
+    }
+}
