@@ -329,6 +329,10 @@ public class MakePuzzle : MonoBehaviour
         else
         {
             save_Sector = 0;
+            // Puzzle type 0 is a generated board; fixed (1) and mixed (2) stages name a fixed puzzle
+            // through MyInformation.fixedPuzzleIndex (MakePopUpStage). Without a stage row a fixed
+            // puzzle keyed by the index is still used.
+            bool isFixed = true;
             designData.stDesignMainStage mainStage;
             if (info.design.m_dicDesignMainStage.TryGetValue(info.currentStageinTable, out mainStage) && null != mainStage)
             {
@@ -338,12 +342,16 @@ public class MakePuzzle : MonoBehaviour
                     sizeX = designStage.m_byPuzzleX;
                     sizeY = designStage.m_byPuzzleY;
                     save_Sector = designStage.m_tSector;
+                    isFixed = 0 != designStage.m_byPuzzleType;
                 }
             }
-            pattern = LoadFixedPattern(info.fixedPuzzleIndex);
-            if (null == pattern)
+            if (isFixed)
             {
-                pattern = LoadFixedPattern(info.currentStageinTable);
+                pattern = LoadFixedPattern(info.fixedPuzzleIndex);
+                if (null == pattern)
+                {
+                    pattern = LoadFixedPattern(info.currentStageinTable);
+                }
             }
         }
 
@@ -410,7 +418,21 @@ public class MakePuzzle : MonoBehaviour
     /// </summary>
     bool[,] LoadFixedPattern(short index)
     {
-        return null;
+        designData.stDesignFixedPuzzle fixedPuzzle;
+        if (!ManageScript.MyInformation.design.m_dicDesignFixedPuzzle.TryGetValue(index, out fixedPuzzle) || null == fixedPuzzle
+            || 1 > fixedPuzzle.m_byPuzzleX || 1 > fixedPuzzle.m_byPuzzleY)
+        {
+            return null;
+        }
+        bool[,] pattern = new bool[fixedPuzzle.m_byPuzzleX, fixedPuzzle.m_byPuzzleY];
+        for (int x = 0; x < fixedPuzzle.m_byPuzzleX; x++)
+        {
+            for (int y = 0; y < fixedPuzzle.m_byPuzzleY; y++)
+            {
+                pattern[x, y] = fixedPuzzle.isCrash(x, y);
+            }
+        }
+        return pattern;
     }
 
     void MakeLayout()

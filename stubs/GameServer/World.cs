@@ -64,6 +64,12 @@ namespace GameServer
         public int PlayFloor;
         public byte PlayTowerType;
         public short PlayTowerId;
+        public readonly Dictionary<short, int> BestKill = new Dictionary<short, int>();
+        public readonly HashSet<string> Coupons = new HashSet<string>();
+        public string Receipt = "";
+        public DateTime DailyDay;
+        public short DailyCount, DailyReward;
+        public int WinStreak, LoseStreak;
         public DateTime LogoutTime = DateTime.UtcNow;
         public bool Online;
 
@@ -96,6 +102,13 @@ namespace GameServer
 
     static class World
     {
+        public sealed class Owner
+        {
+            public int UserId, Score;
+            public long Time;
+        }
+
+        public static readonly SortedDictionary<int, Owner> Owners = new SortedDictionary<int, Owner>();
         public static readonly Dictionary<string, Player> ByKey = new Dictionary<string, Player>();
         public static readonly Dictionary<int, Player> ById = new Dictionary<int, Player>();
         static int nextUserId;
@@ -114,6 +127,7 @@ namespace GameServer
         {
             ByKey.Clear();
             ById.Clear();
+            Owners.Clear();
             nextUserId = 1000;
             nextIdx = 0;
             string[] names = { "Nemo", "Piku", "Rion", "Daeho", "Jisu", "Momo" };
@@ -131,6 +145,7 @@ namespace GameServer
                 p.TowerTime = 60000 * (i + 1);
                 p.LogoutTime = DateTime.UtcNow.AddMinutes(-10 * (i + 1));
                 if (Design.CharacterIds.Count > 0) p.Characters[0].Id = Design.CharacterIds[i % Design.CharacterIds.Count];
+                if (i < 3) Owners[i + 1] = new Owner { UserId = p.UserId, Score = 500 * (3 - i), Time = Now };
             }
         }
 
@@ -170,6 +185,14 @@ namespace GameServer
             p.Party[0, 0] = c.Idx;
             ByKey[userKey] = p;
             ById[p.UserId] = p;
+            // A new player starts with one resident as a friend and a friend request from another.
+            Player friend = Find(1002), asker = Find(1001);
+            if (!IsResident(p) && friend != null && asker != null)
+            {
+                p.Friends.Add(friend.UserId);
+                friend.Friends.Add(p.UserId);
+                p.Requests.Add(asker.UserId);
+            }
             return p;
         }
 

@@ -1,0 +1,619 @@
+// The host's part of the game: what the Unity player and the scene files did. It builds each scene's own
+// objects when the scene loads (cameras, "UI Root", "FixedRoot/Root", the ManageScene object with its prefab
+// fields), gives the placeholder prefabs the parts the game's code reads, runs frames, and interprets the
+// typed commands (show, tap, type, touch, drag, release, wait, scene, quit). The tests boot through here too.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
+using System.Text;
+using System.Threading;
+using UnityEngine;
+
+public static class Host
+{
+    public static TextWriter Out = Console.Out;
+
+    // Real time given to each frame, so the loopback server's answers arrive while frames run.
+    public static int FrameSleepMs = 2;
+
+    static bool s_ServerStarted;
+    static Vector2 s_Pointer = new Vector2(360f, 640f);
+
+    // ---------------------------------------------------------------- boot
+
+    public static void Boot(bool startServer, string dataDir, bool log = false)
+    {
+        UnityPlayer.Reset();
+        UnityPlayer.LogEnabled = log;
+        if (dataDir != null) UnityPlayer.PersistentDataPath = Path.GetFullPath(dataDir);
+        UnityPlayer.SceneBuilder = BuildScene;
+        UnityPlayer.AssetBuilder = BuildAsset;
+        if (startServer && !s_ServerStarted)
+        {
+            GameServer.Server.Start();
+            s_ServerStarted = true;
+        }
+        UnityPlayer.LoadFirstScene("empty");
+        Frames(1);
+    }
+
+    public static void Shutdown()
+    {
+        PlayerPrefs.Save();
+        if (s_ServerStarted) GameServer.Server.Stop();
+        s_ServerStarted = false;
+    }
+
+    public static void Frames(int count)
+    {
+        for (int i = 0; i < count && !UnityPlayer.QuitRequested; i++)
+        {
+            UnityPlayer.RunFrame();
+            if (FrameSleepMs > 0) Thread.Sleep(FrameSleepMs);
+        }
+    }
+
+    static int FramesFor(float seconds) { return Math.Max(1, (int)Math.Ceiling(seconds * 30f - 1e-3)); }
+
+    // ---------------------------------------------------------------- scenes
+
+    // What every scene file of the game holds: the NGUI root with its camera (tag "UICamera"), the
+    // fixed root the scene scripts add their prefabs under, and the main camera. Both cameras are
+    // orthographic over the 720x1280 screen in pixel units with the screen centre at the origin, so
+    // ScreenToWorldPoint gives the positions the game's own layout code uses (ManageScript.setLocalPositionXY,
+    // PopupManager, MakePuzzle). They sit in front of everything (z -1000) and look along +z, as the
+    // game's raycast input (ManageInput, ManageInputWorldMap, ManageInputPuzzle) expects.
+    static void BuildScene(string scene)
+    {
+        GameObject uiRoot = new GameObject("UI Root");
+        UIRoot root = uiRoot.AddComponent<UIRoot>();
+        root.scalingStyle = UIRoot.Scaling.FixedSizeOnMobiles;
+        root.manualHeight = root.minimumHeight = root.maximumHeight = 1280;
+        uiRoot.AddComponent<UIPanel>();
+        GameObject uiCam = SceneChild(uiRoot, "Camera");
+        uiCam.tag = "UICamera";
+        SetupCamera(uiCam.AddComponent<Camera>());
+        uiCam.AddComponent<UICamera>();
+        GameObject fixedRoot = SceneChild(uiRoot, "FixedRoot");
+        GameObject main = SceneChild(fixedRoot, "Root");
+
+        GameObject mainCam = new GameObject("Main Camera");
+        mainCam.tag = "MainCamera";
+        SetupCamera(mainCam.AddComponent<Camera>());
+
+        string[] parts;
+        if (SceneParts.TryGetValue(scene, out parts)) Build(main, parts, false);
+
+        if (scene == "loading")
+        {
+            new GameObject("Loading").AddComponent<MakeLoading>();
+            return;
+        }
+
+        // The ManageScene object, its inspector fields set before it wakes (as a scene file does).
+        GameObject manager = new GameObject("ManageScene");
+        manager.SetActive(false);
+        ManageScene ms = manager.AddComponent<ManageScene>();
+        foreach (FieldInfo f in typeof(ManageScene).GetFields(BindingFlags.Public | BindingFlags.Instance))
+        {
+            if (f.FieldType == typeof(Transform) && f.Name.StartsWith("m_Prefab"))
+                f.SetValue(ms, ScenePrefab(f.Name).transform);
+            else if (f.FieldType == typeof(Material))
+                f.SetValue(ms, new Material(Shader.Find("Unlit/Transparent Colored")) { name = f.Name.Substring(2) });
+        }
+        manager.SetActive(true);
+    }
+
+    static void SetupCamera(Camera cam)
+    {
+        cam.orthographic = true;
+        cam.orthographicSize = 640f;
+        cam.nearClipPlane = -10f;
+        cam.farClipPlane = 2000f;
+        cam.transform.localPosition = new Vector3(0f, 0f, -1000f);
+    }
+
+    static GameObject SceneChild(GameObject parent, string name)
+    {
+        GameObject go = new GameObject(name);
+        go.transform.parent = parent.transform;
+        go.transform.localPosition = Vector3.zero;
+        return go;
+    }
+
+    // Objects each scene file holds under FixedRoot/Root beyond the common ones.
+    static readonly Dictionary<string, string[]> SceneParts = new Dictionary<string, string[]>
+    {
+        // MakeOpenning: the patch state display (shown after the logo) and the logo.
+        ["openning"] = new[] { "Patch: off", "Patch/PatchState: UILabel", "Patch/PatchGauge: UISlider", "Patch/PatchSize: UILabel", "Logo: UISprite Animation" },
+    };
+
+    // The blank prefabs of ManageScene's inspector fields, with the components the code fetches
+    // from their copies (MakeGame.15: sprite, anchor, stretch, colour tween, collider).
+    static GameObject ScenePrefab(string field)
+    {
+        string spec;
+        if (field.StartsWith("m_PrefabSFX_")) spec = "Animator";
+        else if (!FieldPrefabs.TryGetValue(field, out spec)) spec = "";
+        GameObject go = UnityPlayer.MakePrefab(field.Substring(8));
+        Configure(go, spec, true);
+        return go;
+    }
+
+    static readonly Dictionary<string, string> FieldPrefabs = new Dictionary<string, string>
+    {
+        ["m_PrefabPlane"] = "sprite BoxCollider",
+        ["m_PrefabNGUISprite"] = "sprite UIAnchor UIStretch TweenColor BoxCollider",
+        ["m_PrefabNGUISpriteOnly"] = "sprite",
+        ["m_PrefabNGUILabel"] = "UILabel UIAnchor UIStretch",
+        ["m_PrefabNGUILabelOnly"] = "UILabel",
+        ["m_PrefabNGUIProgressBar"] = "sprite UISlider UIAnchor UIStretch",
+        ["m_PrefabNGUIScrollBar"] = "sprite UIScrollBar",
+        ["m_PrefabFont"] = "UILabel",
+        ["m_PrefabFont_Stage"] = "UILabel",
+        ["m_PrefabFont_Combo"] = "UILabel",
+        ["m_PrefabFont_Level"] = "UILabel",
+        ["m_PrefabFont_StageNow"] = "UILabel",
+        ["m_PrefabFont_StageClear"] = "UILabel",
+        ["m_PrefabFont_StageNonClear"] = "UILabel",
+        ["m_PrefabCharacter_i_Image"] = "sprite",
+        ["m_PrefabCharacter_c_Image"] = "sprite",
+        ["m_PrefabMonster_m_Image"] = "sprite",
+        ["m_PrefabCharacter_c_white_Image"] = "sprite",
+    };
+
+    // ---------------------------------------------------------------- placeholder assets
+
+    // Called once for each placeholder asset the game loads: prefabs get the children and components
+    // the code reads from them; atlases get their UIAtlas.
+    static void BuildAsset(string path, UnityEngine.Object asset)
+    {
+        GameObject go = asset as GameObject;
+        if (go == null) return;
+        string key = path.ToLowerInvariant();
+        string[] parts;
+        if (AssetParts.TryGetValue(key, out parts)) Build(go, parts, true);
+        else if (IsAtlas(key)) Configure(go, "UIAtlas", true);
+    }
+
+    static bool IsAtlas(string path)
+    {
+        string name = path.Substring(path.LastIndexOf('/') + 1);
+        return name.EndsWith("_image") || path.StartsWith("game_bg/") || path.StartsWith("etc/prefab_etc_")
+            || path.StartsWith("characterlist_renewal/prefab_character") || path.StartsWith("monster_renewal_01/prefab_monster")
+            || path.StartsWith("imagecollection/prefab_collection") || path == "multiplay/prefab_multiplay_01";
+    }
+
+    // Prefab path (bundle folder + asset name, lower case) -> its parts. Each part is
+    // "child/path: components and flags"; "." is the prefab itself. Shorthands: sprite = UISprite,
+    // btn = a sprite with a collider and a UIButton, toggle = the same with a UIToggle before the button,
+    // input = a UILabel with a UIInput showing it, off = inactive, lang=N = a LanguageApply with id N.
+    static readonly Dictionary<string, string[]> AssetParts = new Dictionary<string, string[]>
+    {
+        // MakeTitle: the title buttons, wired by setEventButton.
+        ["title/prefab_titlescene"] = new[] { "Login: btn", "Policy: btn", "Transfer: btn" },
+
+        // MsgBox: the message label and the buttons under "Background".
+        ["popup/prefab_msgbox_1"] = new[] { "Msg: UILabel LanguageApply", "Background: sprite", "Background/Yes: btn", "Background/Yes/Label: UILabel lang=6001" },
+        ["popup/prefab_msgbox_2"] = new[] { "Msg: UILabel LanguageApply", "Background: sprite", "Background/Yes: btn", "Background/Yes/Label: UILabel lang=6139", "Background/No: btn", "Background/No/Label: UILabel lang=6140" },
+
+        // PopupManager popups.
+        ["popup/prefab_popup_policy"] = new[] { "Close: btn", "Scroll: UIScrollView", "Scroll/Desc: UILabel", "Policy", "Policy/Agree: btn", "Policy/Cancel: btn", "Policy/PrivateInfo: btn", "PolicyCancel: off", "PolicyCancel/PolicyClose: btn", "Customer: btn off" },
+        ["popup/prefab_popup_datatransfer"] = new[] { "close: btn", "dataSet: btn", "dataTransfer: btn" },
+        ["popup/prefab_popup_datatransferinput"] = new[] { "close: btn", "ok: btn", "label: UILabel", "desc1: UILabel", "desc2: UILabel", "id: sprite", "id/label: input", "pw: sprite", "pw/label: input" },
+        ["popup/prefab_popup_option"] = new[] { "Close: btn", "Info", "Info/Info: UILabel", "Info/Info2: UILabel", "Toggle", "Toggle/BGM: toggle", "Toggle/SE: toggle", "Toggle/Push: toggle",
+            "Daily: btn", "Customer: btn", "Tutorial: btn", "Cafe: btn", "DeviceChange: btn", "Help: btn", "Policy: btn", "Hint: btn" },
+        ["popup/prefab_popup_webview"] = new[] { "Background: sprite", "Close: btn" },
+
+        // FixedRoot's top bar and menu.
+        ["prefab/prefab_globaltopinfo"] = new[] { "Medal: btn", "Medal/Count: UILabel", "Gold: btn", "Gold/Count: UILabel", "Stamina: btn", "Stamina/Count: UILabel", "Stamina/Time: UILabel" },
+        ["prefab/prefab_globalmenu"] = new[] { "home: btn", "worldMap: btn", "multiplay: btn", "tower: btn", "gacha: btn", "character: btn", "Coupon: btn", "Option: btn", "Alert: btn",
+            "HomeMenu", "HomeMenu/Mail: btn", "HomeMenu/Mail/NewIcon: sprite", "HomeMenu/Friend: btn", "HomeMenu/Friend/NewIcon: sprite",
+            "QuestMenu", "QuestMenu/collection: btn", "QuestMenu/collection/NewIcon: sprite" },
+
+        // MakeHome: carousel characters, the shown character's info, the user level, boosts, banners.
+        ["prefab/prefab_homescene"] = new[] { "Character", "Character/Char1: UITexture Animation", "Character/Char2: UITexture Animation", "Character/Char3: UITexture Animation",
+            "CharacterInfo: sprite", "CharacterInfo/Rank: sprite", "CharacterInfo/Attr: sprite", "CharacterInfo/Name: UILabel", "CharacterInfo/Level: UILabel",
+            "UserLv", "UserLv/Level: UILabel", "UserLv/Name: UILabel", "UserLv/LevelGauge: sprite UISlider", "UserLv/Exp: UILabel",
+            "EventBoost", "EventBoost/BoostSet", "EventBoost/BoostSet/BoostBtn: btn off", "EventBoost/BoostSet/BoostBtn/label: UILabel", "EventBoost/BoostDesc: off", "EventBoost/BoostDesc/label: UILabel",
+            "BannerScroll: UIScrollView", "BannerScroll/Grid: UIGrid UICenterOnChild" },
+        ["prefab/item/prefab_banneritem"] = new[] { ".: btn UICenterOnClick", "Texture: UITexture" },
+
+        // Tutorial overlay: full-screen collider, touch hint, dimmed background, balloons per position, guide character, skip.
+        ["prefab/tutorial/prefab_tutorial_main"] = new[] { ".: UIPanel BoxCollider", "Touch: UILabel", "Background: sprite", "Comment: UIPanel",
+            "Comment/Bottom: UIPanel", "Comment/Bottom/CommentBG: sprite", "Comment/Bottom/CommentLabel: UILabel",
+            "Comment/Ground: UIPanel", "Comment/Ground/CommentBG: sprite", "Comment/Ground/CommentLabel: UILabel",
+            "Character: UITexture", "Skip: btn" },
+    };
+
+    static Dictionary<string, Type> s_Types;
+
+    static Type FindType(string name)
+    {
+        if (s_Types == null)
+        {
+            s_Types = new Dictionary<string, Type>();
+            foreach (Assembly a in new[] { typeof(GameObject).Assembly, typeof(ManageScene).Assembly })
+                foreach (Type t in a.GetTypes())
+                    if (typeof(Component).IsAssignableFrom(t) && !t.IsAbstract && !s_Types.ContainsKey(t.Name)) s_Types[t.Name] = t;
+        }
+        Type found;
+        if (!s_Types.TryGetValue(name, out found)) throw new ArgumentException("host: unknown component " + name);
+        return found;
+    }
+
+    static void Build(GameObject root, string[] parts, bool asset)
+    {
+        foreach (string part in parts)
+        {
+            int colon = part.IndexOf(':');
+            string path = (colon < 0 ? part : part.Substring(0, colon)).Trim();
+            string spec = colon < 0 ? "" : part.Substring(colon + 1);
+            GameObject go = root;
+            if (path != ".")
+                foreach (string name in path.Split('/'))
+                {
+                    Transform t = go.transform.FindChild(name);
+                    if (t == null)
+                    {
+                        GameObject child = asset ? UnityPlayer.MakePrefab(name) : new GameObject(name);
+                        child.transform.parent = go.transform;
+                        child.transform.localPosition = Vector3.zero;
+                        t = child.transform;
+                    }
+                    go = t.gameObject;
+                }
+            Configure(go, spec, asset);
+        }
+    }
+
+    static readonly MethodInfo AddComponentMethod = typeof(GameObject).GetMethod("AddComponent", Type.EmptyTypes);
+
+    static void Configure(GameObject go, string spec, bool asset)
+    {
+        bool off = false;
+        foreach (string word in spec.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries))
+        {
+            if (word == "off") { off = true; continue; }
+            if (word.StartsWith("lang="))
+            {
+                Component la = go.GetComponent<LanguageApply>() ?? Add(go, typeof(LanguageApply));
+                ((LanguageApply)la)._LanguageID = int.Parse(word.Substring(5));
+                if (go.GetComponent<UILabel>() == null) Add(go, typeof(UILabel));
+                continue;
+            }
+            string[] types = word == "sprite" ? new[] { "UISprite" }
+                : word == "btn" ? new[] { "UISprite", "BoxCollider", "UIButton" }
+                : word == "toggle" ? new[] { "UISprite", "BoxCollider", "UIToggle", "UIButton" }
+                : word == "input" ? new[] { "UILabel", "BoxCollider", "UIInput" }
+                : new[] { word };
+            foreach (string name in types)
+            {
+                Type t = FindType(name);
+                if (!Has(go, t)) Add(go, t);
+            }
+        }
+        UIWidget widget = go.GetComponent<UIWidget>();
+        if (widget != null && go.GetComponent<BoxCollider>() != null) widget.autoResizeBoxCollider = true;
+        UIInput input = go.GetComponent<UIInput>();
+        if (input != null && input.label == null) input.label = go.GetComponent<UILabel>();
+        TweenColor tween = go.GetComponent<TweenColor>();
+        if (tween != null) tween.enabled = false;
+        if (off) go.SetActive(false);
+    }
+
+    static Component Add(GameObject go, Type t)
+    {
+        return (Component)AddComponentMethod.MakeGenericMethod(t).Invoke(go, null);
+    }
+
+    static readonly MethodInfo GetComponentMethod = typeof(GameObject).GetMethod("GetComponent", Type.EmptyTypes);
+
+    static bool Has(GameObject go, Type t)
+    {
+        return GetComponentMethod.MakeGenericMethod(t).Invoke(go, null) != null;
+    }
+
+    static IEnumerable<MonoBehaviour> Behaviours(GameObject go)
+    {
+        foreach (MonoBehaviour mb in go.GetComponentsInChildren<MonoBehaviour>(true))
+            if (mb.gameObject == go) yield return mb;
+    }
+
+    // ---------------------------------------------------------------- commands
+
+    // Runs one typed command and at least one frame; false after "quit" (or when the game quit).
+    public static bool Run(string line)
+    {
+        line = (line ?? "").Trim();
+        if (line.Length == 0 || line.StartsWith("#")) return !UnityPlayer.QuitRequested;
+        Out.WriteLine("> " + line);
+        string cmd = line, rest = "";
+        int sp = line.IndexOf(' ');
+        if (sp > 0)
+        {
+            cmd = line.Substring(0, sp);
+            rest = line.Substring(sp + 1).Trim();
+        }
+        try
+        {
+            switch (cmd)
+            {
+                case "quit":
+                    return false;
+                case "show":
+                    Show();
+                    Frames(1);
+                    break;
+                case "scene":
+                    Out.WriteLine(Application.loadedLevelName);
+                    Frames(1);
+                    break;
+                case "wait":
+                    Frames(FramesFor(float.Parse(rest, System.Globalization.CultureInfo.InvariantCulture)));
+                    break;
+                case "tap":
+                    Tap(rest);
+                    break;
+                case "type":
+                    Type(rest);
+                    break;
+                case "touch":
+                {
+                    float[] v = Numbers(rest, 2);
+                    s_Pointer = new Vector2(v[0], v[1]);
+                    UnityPlayer.SetPointer(s_Pointer, true);
+                    Frames(1);
+                    break;
+                }
+                case "drag":
+                {
+                    float[] v = Numbers(rest, 4);
+                    Vector2 a = new Vector2(v[0], v[1]), b = new Vector2(v[2], v[3]);
+                    UnityPlayer.SetPointer(a, true);
+                    Frames(1);
+                    const int steps = 10;
+                    for (int i = 1; i <= steps; i++)
+                    {
+                        s_Pointer = Vector2.Lerp(a, b, i / (float)steps);
+                        UnityPlayer.SetPointer(s_Pointer, true);
+                        Frames(1);
+                    }
+                    break;
+                }
+                case "release":
+                    UnityPlayer.SetPointer(s_Pointer, false);
+                    Frames(1);
+                    break;
+                default:
+                    Out.WriteLine("unknown command: " + cmd + " (show, tap, type, touch, drag, release, wait, scene, quit)");
+                    Frames(1);
+                    break;
+            }
+        }
+        catch (FormatException)
+        {
+            Out.WriteLine("bad arguments: " + line);
+            Frames(1);
+        }
+        if (UnityPlayer.QuitRequested) Out.WriteLine("(the game quit)");
+        return !UnityPlayer.QuitRequested;
+    }
+
+    static float[] Numbers(string text, int count)
+    {
+        string[] w = text.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+        if (w.Length != count) throw new FormatException();
+        float[] v = new float[count];
+        for (int i = 0; i < count; i++) v[i] = float.Parse(w[i], System.Globalization.CultureInfo.InvariantCulture);
+        return v;
+    }
+
+    // ---- show
+
+    const string RootPrefix = "UI Root/FixedRoot/Root/";
+
+    public static string PathOf(GameObject go)
+    {
+        string path = go.name;
+        for (Transform t = go.transform.parent; t != null; t = t.parent) path = t.name + "/" + path;
+        return path.StartsWith(RootPrefix) ? path.Substring(RootPrefix.Length) : path;
+    }
+
+    static void Show()
+    {
+        Out.WriteLine("scene: " + Application.loadedLevelName);
+        foreach (GameObject go in UnityPlayer.SceneObjects)
+        {
+            if (!go.activeInHierarchy) continue;
+            string line = Describe(go);
+            if (line != null) Out.WriteLine("  " + line);
+        }
+    }
+
+    // One line for an object showing a text, a sprite or something to tap; null for the rest.
+    static string Describe(GameObject go)
+    {
+        UILabel label = go.GetComponent<UILabel>();
+        UISprite sprite = go.GetComponent<UISprite>();
+        bool clickable = ClickKind(go) != null;
+        string text = label != null && label.enabled && label.finalAlpha > 0f ? label.text : null;
+        string spriteName = sprite != null && sprite.enabled && sprite.finalAlpha > 0f && !string.IsNullOrEmpty(sprite.spriteName) ? sprite.spriteName : null;
+        UIInput input = go.GetComponent<UIInput>();
+        if (string.IsNullOrEmpty(text) && spriteName == null && !clickable && input == null) return null;
+        StringBuilder sb = new StringBuilder(PathOf(go));
+        if (!string.IsNullOrEmpty(text)) sb.Append("  \"").Append(text.Replace("\r", "").Replace("\n", "\\n")).Append('"');
+        if (spriteName != null) sb.Append("  [").Append(spriteName).Append(']');
+        if (input != null) sb.Append("  (input)");
+        else if (clickable) sb.Append("  (button)");
+        return sb.ToString();
+    }
+
+    // ---- tap
+
+    // "invoke": picked by the game's own raycast input (an InvokeUI); "ngui": clicked through NGUI's
+    // UICamera (buttons, toggles, event listeners, any OnClick receiver behind a collider).
+    static string ClickKind(GameObject go)
+    {
+        if (go.GetComponent<InvokeUI>() != null) return "invoke";
+        if (go.GetComponent<UIButton>() != null || go.GetComponent<UIToggle>() != null || go.GetComponent<UIEventListener>() != null) return "ngui";
+        if (go.GetComponent<Collider>() != null)
+            foreach (MonoBehaviour mb in Behaviours(go))
+                if (mb != null && mb.GetType().GetMethod("OnClick", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic) != null) return "ngui";
+        return null;
+    }
+
+    static List<GameObject> ActiveObjects()
+    {
+        List<GameObject> list = new List<GameObject>();
+        foreach (GameObject go in UnityPlayer.SceneObjects)
+            if (go.activeInHierarchy) list.Add(go);
+        return list;
+    }
+
+    // The active object named by path (full or trailing part), else by name, else by label text; among
+    // several, the last one (the newest, drawn on top) that can be tapped.
+    static GameObject Find(string what, bool wantClick)
+    {
+        List<GameObject> all = ActiveObjects();
+        List<GameObject> found = new List<GameObject>();
+        if (what.IndexOf('/') >= 0)
+        {
+            foreach (GameObject go in all)
+            {
+                string p = PathOf(go), full = FullPath(go);
+                if (p == what || full == what || full.EndsWith("/" + what)) found.Add(go);
+            }
+        }
+        if (found.Count == 0)
+            foreach (GameObject go in all)
+                if (go.name == what) found.Add(go);
+        if (found.Count == 0)
+            foreach (GameObject go in all)
+            {
+                UILabel l = go.GetComponent<UILabel>();
+                if (l != null && l.text != null && l.text.Trim() == what) found.Add(go);
+            }
+        if (found.Count == 0)
+            foreach (GameObject go in all)
+            {
+                UILabel l = go.GetComponent<UILabel>();
+                if (l != null && !string.IsNullOrEmpty(l.text) && l.text.IndexOf(what, StringComparison.OrdinalIgnoreCase) >= 0) found.Add(go);
+            }
+        if (found.Count == 0) return null;
+        if (wantClick)
+            for (int i = found.Count - 1; i >= 0; i--)
+                if (Clickable(found[i]) != null) return found[i];
+        return found[found.Count - 1];
+    }
+
+    static string FullPath(GameObject go)
+    {
+        string path = go.name;
+        for (Transform t = go.transform.parent; t != null; t = t.parent) path = t.name + "/" + path;
+        return path;
+    }
+
+    // The object itself or its nearest ancestor that takes clicks.
+    static GameObject Clickable(GameObject go)
+    {
+        for (Transform t = go.transform; t != null; t = t.parent)
+            if (ClickKind(t.gameObject) != null) return t.gameObject;
+        return null;
+    }
+
+    static void Tap(string what)
+    {
+        GameObject target = Find(what, true);
+        if (target == null)
+        {
+            Out.WriteLine("tap: nothing active named \"" + what + "\"");
+            Frames(1);
+            return;
+        }
+        GameObject clickable = Clickable(target);
+        if (clickable == null)
+        {
+            Out.WriteLine("tap: " + PathOf(target) + " takes no taps");
+            Frames(1);
+            return;
+        }
+        if (ClickKind(clickable) == "invoke")
+        {
+            // The game's own input picks it: press and release the pointer over it.
+            Vector2? at = ScreenPointOn(clickable, true);
+            if (at == null)
+            {
+                Out.WriteLine("tap: " + PathOf(clickable) + " is covered (no screen point reaches it)");
+                Frames(1);
+                return;
+            }
+            s_Pointer = at.Value;
+            UnityPlayer.SetPointer(s_Pointer, true);
+            Frames(2);
+            UnityPlayer.SetPointer(s_Pointer, false);
+            Frames(2);
+            return;
+        }
+        // NGUI: the touch goes down and up at the object while UICamera delivers press and click.
+        Vector2? point = ScreenPointOn(clickable, false);
+        if (point != null)
+        {
+            s_Pointer = point.Value;
+            UnityPlayer.SetPointer(s_Pointer, true);
+            Frames(1);
+        }
+        UICamera.Tap(clickable);
+        if (point != null) UnityPlayer.SetPointer(s_Pointer, false);
+        Frames(2);
+    }
+
+    // A screen point whose ray from the main camera hits the object first; for NGUI taps (exact false) a
+    // point on it where the ray meets nothing the game's raycast input would act on.
+    static Vector2? ScreenPointOn(GameObject go, bool exact)
+    {
+        Camera cam = Camera.main;
+        Collider col = go.GetComponent<Collider>();
+        if (cam == null || col == null) return null;
+        Bounds b = col.bounds;
+        const int n = 7;
+        for (int iy = 0; iy < n; iy++)
+            for (int ix = 0; ix < n; ix++)
+            {
+                // centre first, then a grid over the box
+                float fx = iy == 0 && ix == 0 ? 0.5f : (ix + 0.5f) / n, fy = iy == 0 && ix == 0 ? 0.5f : (iy + 0.5f) / n;
+                Vector3 world = new Vector3(b.min.x + b.size.x * fx, b.min.y + b.size.y * fy, b.center.z);
+                Vector3 vp = cam.WorldToViewportPoint(world);
+                Vector2 screen = new Vector2(vp.x * Screen.width, vp.y * Screen.height);
+                if (screen.x < 0 || screen.y < 0 || screen.x > Screen.width || screen.y > Screen.height) continue;
+                RaycastHit hit;
+                bool any = Physics.Raycast(cam.ScreenToWorldPoint(screen), Vector3.forward, out hit);
+                if (any && hit.collider.gameObject == go) return screen;
+                if (!exact && (!any || hit.collider.gameObject.GetComponent<InvokeUI>() == null)) return screen;
+            }
+        return null;
+    }
+
+    // ---- type
+
+    static void Type(string rest)
+    {
+        int sp = rest.IndexOf(' ');
+        string what = sp < 0 ? rest : rest.Substring(0, sp);
+        string text = sp < 0 ? "" : rest.Substring(sp + 1);
+        GameObject go = Find(what, false);
+        UIInput input = go == null ? null : go.GetComponent<UIInput>() ?? go.GetComponentInChildren<UIInput>();
+        for (Transform t = go == null ? null : go.transform.parent; input == null && t != null; t = t.parent)
+            input = t.GetComponent<UIInput>();
+        if (input == null)
+        {
+            Out.WriteLine("type: no input at \"" + what + "\"");
+            Frames(1);
+            return;
+        }
+        input.value = text;
+        input.Submit();
+        Frames(1);
+    }
+}
