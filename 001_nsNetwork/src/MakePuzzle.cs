@@ -144,11 +144,15 @@ public class MakePuzzle : MonoBehaviour
     // Board access
     // ------------------------------------------------------------------------------------------
 
+    /// <summary>
+    /// The cell at x, y. Outside the board an empty entry (form and invokePuzzle null) comes back, as
+    /// the effects' EndSFX and the line-clear check expect (they test the fields, not the entry).
+    /// </summary>
     public stPuzzle getPuzzle(int x, int y)
     {
         if (null == m_arrPuzzle || x < 0 || y < 0 || x > m_nSizeX - 1 || y > m_nSizeY - 1)
         {
-            return null;
+            return new stPuzzle();
         }
         return m_arrPuzzle[x, y];
     }
@@ -209,7 +213,7 @@ public class MakePuzzle : MonoBehaviour
     public bool isCrashable(int x, int y)
     {
         stPuzzle st = getPuzzle(x, y);
-        if (null == st || null == st.invokePuzzle)
+        if (null == st.invokePuzzle)
         {
             return false;
         }
@@ -772,11 +776,7 @@ public class MakePuzzle : MonoBehaviour
             int step = end.indexX >= start.indexX ? 1 : -1;
             for (int x = start.indexX; ; x += step)
             {
-                stPuzzle st = getPuzzle(x, start.indexY);
-                if (null != st)
-                {
-                    cells.Add(st.invokePuzzle);
-                }
+                cells.Add(getPuzzle(x, start.indexY).invokePuzzle);
                 if (x == end.indexX)
                 {
                     break;
@@ -788,11 +788,7 @@ public class MakePuzzle : MonoBehaviour
             int step = end.indexY >= start.indexY ? 1 : -1;
             for (int y = start.indexY; ; y += step)
             {
-                stPuzzle st = getPuzzle(start.indexX, y);
-                if (null != st)
-                {
-                    cells.Add(st.invokePuzzle);
-                }
+                cells.Add(getPuzzle(start.indexX, y).invokePuzzle);
                 if (y == end.indexY)
                 {
                     break;
@@ -944,10 +940,10 @@ public class MakePuzzle : MonoBehaviour
         int y = start.indexY;
         while (true)
         {
-            stPuzzle st = getPuzzle(x, y);
-            if (null != st)
+            InvokePuzzle cell = getPuzzle(x, y).invokePuzzle;
+            if (null != cell)
             {
-                cells.Add(st.invokePuzzle);
+                cells.Add(cell);
             }
             if ((x == end.indexX && y == end.indexY) || (0 != stepX && 0 != stepY))
             {
@@ -1162,10 +1158,6 @@ public class MakePuzzle : MonoBehaviour
             {
                 m_dicCrashPuzzle.Add(m_dicCrashPuzzle.Count + 1, getPuzzle(cell.indexX, cell.indexY));
             }
-            if (null != game && 2 <= m_nCombo)
-            {
-                game.OnCombo(m_nCombo);
-            }
         }
         if (isDoubleTab)
         {
@@ -1191,6 +1183,10 @@ public class MakePuzzle : MonoBehaviour
         bool isTrail = MakeTrail(crashed[count - 1], count);
         if (null != game)
         {
+            if (isCombo && !isWrong && 2 <= m_nCombo)
+            {
+                game.OnCombo(m_nCombo);
+            }
             if (isTrail)
             {
                 info.m_QueueScore.Enqueue(score);
@@ -1328,15 +1324,17 @@ public class MakePuzzle : MonoBehaviour
         ManageScript.changeLayersRecursively(trail, LayerMask.NameToLayer("TransparentFX"));
         trail.position = cell.transform.position;
 
-        ManageCurve curve = trail.gameObject.AddComponent<ManageCurve>();
-        curve.init(count);
-        m_ListTrail.Add(trail);
-        // Without an animator the trail cannot run, so the score label is shown at once instead.
+        // Without an animator the trail cannot run (ManageCurve drives it through animator states),
+        // so none is kept and the score label is shown at once instead.
         if (null == trail.gameObject.GetComponentInChildren<Animator>())
         {
+            Destroy(trail.gameObject);
             return false;
         }
+        ManageCurve curve = trail.gameObject.AddComponent<ManageCurve>();
+        curve.init(count);
         curve.startTrail();
+        m_ListTrail.Add(trail);
         return true;
     }
 
@@ -1381,7 +1379,7 @@ public class MakePuzzle : MonoBehaviour
 
     void Update()
     {
-        if (null == m_arrPuzzle)
+        if (null == m_arrPuzzle || null == ManageScript.MyInformation)
         {
             return;
         }
