@@ -99,18 +99,15 @@ namespace nsNetwork
             ManageScript.MyInformation.myInfo._m_User.m_strUserName = (string)_objects[2];
             ManageScript.MyInformation.strUserId = (string)_objects[3];
 
-            // First login: the login waiting box closes and the nickname popup opens (MakeTitle.OnUserName → 108).
+            // The waiting boxes of the auth and game logins close.
+            for (int i = 0; i < 4 && null != PopupManager.Instance.GetPopup(PopupManager.POPUPTYPE.IAP); i++)
+            {
+                PopupManager.Instance.ClosePopup(PopupManager.POPUPTYPE.IAP, true);
+            }
+
+            // First login: the nickname popup opens (MakeTitle.OnUserName → 108).
             if (string.IsNullOrEmpty((string)_objects[2]))
             {
-                GameObject oIAP = PopupManager.Instance.GetPopup(PopupManager.POPUPTYPE.IAP);
-                if (null != oIAP)
-                {
-                    PopupIAP popupIAP = oIAP.GetComponent<PopupIAP>();
-                    if (null != popupIAP)
-                    {
-                        popupIAP.Close();
-                    }
-                }
                 networkMain.Instance.OnRecvMyUserNameFail();
                 return;
             }
@@ -513,6 +510,10 @@ namespace nsNetwork
             info.Exp = (int)v[3];
             info.lastFloor = (int)v[5];
             info.lastFloorOwnerScore = ownerScore;
+            if (0 != (byte)v[8] && !info.m_listMyFloor.Contains(floor))
+            {
+                info.m_listMyFloor.Add(floor);
+            }
 
             ManageScript.instance.scriptMakePopUpRewardRenewal.setTowerReward(gainedGold, gainedExp,
                 (int)v[9], (int)v[10], SAVE_TOWER_score,
