@@ -22,10 +22,20 @@ public static class Host
 
     // ---------------------------------------------------------------- boot
 
-    public static void Boot(bool startServer, string dataDir, bool log = false)
+    // dataDir: the player's saved preferences (PlayerPrefs); resourcesDir: the game's data folder
+    // (default: the one copied beside the program from 001_nsNetwork/Resources).
+    public static void Boot(bool startServer, string dataDir, bool log = false, string resourcesDir = null)
     {
         UnityPlayer.Reset();
         UnityPlayer.LogEnabled = log;
+        if (resourcesDir != null) UnityPlayer.ResourcesPath = Path.GetFullPath(resourcesDir);
+        else
+            foreach (string dir in new[] { "Resources", Path.Combine("001_nsNetwork", "Resources") })
+                if (Directory.Exists(Path.Combine(AppContext.BaseDirectory, dir)))
+                {
+                    UnityPlayer.ResourcesPath = Path.Combine(AppContext.BaseDirectory, dir);
+                    break;
+                }
         if (dataDir != null) UnityPlayer.PersistentDataPath = Path.GetFullPath(dataDir);
         UnityPlayer.SceneBuilder = BuildScene;
         UnityPlayer.AssetBuilder = BuildAsset;
@@ -130,37 +140,43 @@ public static class Host
     };
 
     // The blank prefabs of ManageScene's inspector fields, with the components the code fetches
-    // from their copies (MakeGame.15: sprite, anchor, stretch, colour tween, collider).
+    // from their copies (MakeGame.15: sprite, anchor, stretch, colour tween, collider). The effect
+    // prefabs (m_PrefabSFX_*) carry their animator and, below it, an anchored and stretched sprite.
     static GameObject ScenePrefab(string field)
     {
-        string spec;
-        if (field.StartsWith("m_PrefabSFX_")) spec = "Animator";
-        else if (!FieldPrefabs.TryGetValue(field, out spec)) spec = "";
+        string[] parts;
+        if (!FieldPrefabs.TryGetValue(field, out parts))
+            parts = field.StartsWith("m_PrefabSFX_") ? new[] { ".: Animator", "Sprite: sprite UIAnchor UIStretch" } : new string[0];
         GameObject go = UnityPlayer.MakePrefab(field.Substring(8));
-        Configure(go, spec, true);
+        Build(go, parts, true);
         return go;
     }
 
-    static readonly Dictionary<string, string> FieldPrefabs = new Dictionary<string, string>
+    static readonly Dictionary<string, string[]> FieldPrefabs = new Dictionary<string, string[]>
     {
-        ["m_PrefabPlane"] = "sprite BoxCollider",
-        ["m_PrefabNGUISprite"] = "sprite UIAnchor UIStretch TweenColor BoxCollider",
-        ["m_PrefabNGUISpriteOnly"] = "sprite",
-        ["m_PrefabNGUILabel"] = "UILabel UIAnchor UIStretch",
-        ["m_PrefabNGUILabelOnly"] = "UILabel",
-        ["m_PrefabNGUIProgressBar"] = "sprite UISlider UIAnchor UIStretch",
-        ["m_PrefabNGUIScrollBar"] = "sprite UIScrollBar",
-        ["m_PrefabFont"] = "UILabel",
-        ["m_PrefabFont_Stage"] = "UILabel",
-        ["m_PrefabFont_Combo"] = "UILabel",
-        ["m_PrefabFont_Level"] = "UILabel",
-        ["m_PrefabFont_StageNow"] = "UILabel",
-        ["m_PrefabFont_StageClear"] = "UILabel",
-        ["m_PrefabFont_StageNonClear"] = "UILabel",
-        ["m_PrefabCharacter_i_Image"] = "sprite",
-        ["m_PrefabCharacter_c_Image"] = "sprite",
-        ["m_PrefabMonster_m_Image"] = "sprite",
-        ["m_PrefabCharacter_c_white_Image"] = "sprite",
+        ["m_PrefabPlane"] = new[] { ".: sprite BoxCollider" },
+        ["m_PrefabNGUISprite"] = new[] { ".: sprite UIAnchor UIStretch TweenColor TweenRotation BoxCollider" },
+        ["m_PrefabNGUISpriteOnly"] = new[] { ".: sprite" },
+        ["m_PrefabNGUILabel"] = new[] { ".: UILabel UIAnchor UIStretch" },
+        ["m_PrefabNGUILabelOnly"] = new[] { ".: UILabel" },
+        ["m_PrefabNGUIProgressBar"] = new[] { ".: sprite UISlider UIAnchor UIStretch" },
+        ["m_PrefabNGUIScrollBar"] = new[] { ".: UIScrollBar", "Background: sprite", "Foreground: sprite" },
+        ["m_PrefabFont"] = new[] { ".: UILabel" },
+        ["m_PrefabFont_Stage"] = new[] { ".: UILabel" },
+        ["m_PrefabFont_Combo"] = new[] { ".: UILabel" },
+        ["m_PrefabFont_Level"] = new[] { ".: UILabel" },
+        ["m_PrefabFont_StageNow"] = new[] { ".: UILabel" },
+        ["m_PrefabFont_StageClear"] = new[] { ".: UILabel" },
+        ["m_PrefabFont_StageNonClear"] = new[] { ".: UILabel" },
+        ["m_PrefabCharacter_i_Image"] = new[] { ".: sprite" },
+        ["m_PrefabCharacter_c_Image"] = new[] { ".: sprite" },
+        ["m_PrefabMonster_m_Image"] = new[] { ".: sprite" },
+        ["m_PrefabCharacter_c_white_Image"] = new[] { ".: sprite" },
+        ["m_PrefabSFX_Door"] = new[] { ".: sprite Animator" },
+        ["m_PrefabSFX_Heal"] = new[] { ".: sprite Animator" },
+        ["m_PrefabSFX_PuzzleClear"] = new[] { ".: sprite Animator UIStretch", "Sprite: sprite" },
+        ["m_PrefabSFX_PuzzleClear2"] = new[] { ".: sprite Animator UIStretch", "Sprite: sprite" },
+        ["m_PrefabSFX_RewardStar"] = new[] { ".: Animator", "Sprite: sprite UIAnchor UIStretch", "Label: UILabel" },
     };
 
     // ---------------------------------------------------------------- placeholder assets
@@ -220,12 +236,25 @@ public static class Host
             "BannerScroll: UIScrollView", "BannerScroll/Grid: UIGrid UICenterOnChild" },
         ["prefab/item/prefab_banneritem"] = new[] { ".: btn UICenterOnClick", "Texture: UITexture" },
 
+        // MakeGame (game and tutorial scenes): the two sides' stat panels and the PvP round lamps.
+        ["prefab/prefab_ingame_stat"] = Sides("atk: sprite", "atk/label: UILabel", "def: sprite", "def/label: UILabel", "hp: sprite", "hp/label: UILabel", "hp/HP: sprite", "hp/HP1: sprite", "attr: sprite"),
+        ["prefab/prefab_multi_roundlight"] = Sides("1: sprite", "1/win: sprite", "2: sprite", "2/win: sprite"),
+
         // Tutorial overlay: full-screen collider, touch hint, dimmed background, balloons per position, guide character, skip.
         ["prefab/tutorial/prefab_tutorial_main"] = new[] { ".: UIPanel BoxCollider", "Touch: UILabel", "Background: sprite", "Comment: UIPanel",
             "Comment/Bottom: UIPanel", "Comment/Bottom/CommentBG: sprite", "Comment/Bottom/CommentLabel: UILabel",
             "Comment/Ground: UIPanel", "Comment/Ground/CommentBG: sprite", "Comment/Ground/CommentLabel: UILabel",
             "Character: UITexture", "Skip: btn" },
     };
+
+    // The same parts under "my" and under "other".
+    static string[] Sides(params string[] parts)
+    {
+        List<string> list = new List<string>();
+        foreach (string side in new[] { "my", "other" })
+            foreach (string part in parts) list.Add(side + "/" + part);
+        return list.ToArray();
+    }
 
     static Dictionary<string, Type> s_Types;
 
@@ -298,8 +327,9 @@ public static class Host
         if (widget != null && go.GetComponent<BoxCollider>() != null) widget.autoResizeBoxCollider = true;
         UIInput input = go.GetComponent<UIInput>();
         if (input != null && input.label == null) input.label = go.GetComponent<UILabel>();
-        TweenColor tween = go.GetComponent<TweenColor>();
-        if (tween != null) tween.enabled = false;
+        // Tweens on a prefab wait until the code sets and starts them.
+        foreach (UITweener tween in go.GetComponentsInChildren<UITweener>(true))
+            if (tween.gameObject == go) tween.enabled = false;
         if (off) go.SetActive(false);
     }
 
@@ -357,7 +387,7 @@ public static class Host
                     Tap(rest);
                     break;
                 case "type":
-                    Type(rest);
+                    TypeText(rest);
                     break;
                 case "touch":
                 {
@@ -376,7 +406,7 @@ public static class Host
                     const int steps = 10;
                     for (int i = 1; i <= steps; i++)
                     {
-                        s_Pointer = Vector2.Lerp(a, b, i / (float)steps);
+                        s_Pointer = a + (b - a) * (i / (float)steps);
                         UnityPlayer.SetPointer(s_Pointer, true);
                         Frames(1);
                     }
@@ -432,7 +462,8 @@ public static class Host
         }
     }
 
-    // One line for an object showing a text, a sprite or something to tap; null for the rest.
+    // One line for an object showing a text, a sprite [name], a texture <name> or something to tap;
+    // null for the rest.
     static string Describe(GameObject go)
     {
         UILabel label = go.GetComponent<UILabel>();
@@ -440,12 +471,17 @@ public static class Host
         bool clickable = ClickKind(go) != null;
         string text = label != null && label.enabled && label.finalAlpha > 0f ? label.text : null;
         string spriteName = sprite != null && sprite.enabled && sprite.finalAlpha > 0f && !string.IsNullOrEmpty(sprite.spriteName) ? sprite.spriteName : null;
+        UITexture texture = go.GetComponent<UITexture>();
+        string textureName = texture != null && texture.enabled && texture.finalAlpha > 0f && texture.mainTexture != null ? texture.mainTexture.name : null;
         UIInput input = go.GetComponent<UIInput>();
-        if (string.IsNullOrEmpty(text) && spriteName == null && !clickable && input == null) return null;
+        if (string.IsNullOrEmpty(text) && spriteName == null && textureName == null && !clickable && input == null) return null;
         StringBuilder sb = new StringBuilder(PathOf(go));
         if (!string.IsNullOrEmpty(text)) sb.Append("  \"").Append(text.Replace("\r", "").Replace("\n", "\\n")).Append('"');
         if (spriteName != null) sb.Append("  [").Append(spriteName).Append(']');
+        if (textureName != null) sb.Append("  <").Append(textureName).Append('>');
+        UIButton button = go.GetComponent<UIButton>();
         if (input != null) sb.Append("  (input)");
+        else if (button != null && !button.isEnabled) sb.Append("  (button, disabled)");
         else if (clickable) sb.Append("  (button)");
         return sb.ToString();
     }
@@ -453,14 +489,18 @@ public static class Host
     // ---- tap
 
     // "invoke": picked by the game's own raycast input (an InvokeUI); "ngui": clicked through NGUI's
-    // UICamera (buttons, toggles, event listeners, any OnClick receiver behind a collider).
-    static string ClickKind(GameObject go)
+    // UICamera (buttons, toggles, any OnClick receiver behind a collider; with anyCollider, also a bare
+    // collider, which NGUI's camera hits too: the tutorial overlay advances on such a touch).
+    static string ClickKind(GameObject go, bool anyCollider = false)
     {
         if (go.GetComponent<InvokeUI>() != null) return "invoke";
-        if (go.GetComponent<UIButton>() != null || go.GetComponent<UIToggle>() != null || go.GetComponent<UIEventListener>() != null) return "ngui";
+        if (go.GetComponent<UIButton>() != null || go.GetComponent<UIToggle>() != null) return "ngui";
         if (go.GetComponent<Collider>() != null)
+        {
+            if (anyCollider) return "ngui";
             foreach (MonoBehaviour mb in Behaviours(go))
                 if (mb != null && mb.GetType().GetMethod("OnClick", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic) != null) return "ngui";
+        }
         return null;
     }
 
@@ -515,11 +555,13 @@ public static class Host
         return path;
     }
 
-    // The object itself or its nearest ancestor that takes clicks.
+    // The object itself or its nearest ancestor that takes clicks (else that has a collider).
     static GameObject Clickable(GameObject go)
     {
         for (Transform t = go.transform; t != null; t = t.parent)
             if (ClickKind(t.gameObject) != null) return t.gameObject;
+        for (Transform t = go.transform; t != null; t = t.parent)
+            if (ClickKind(t.gameObject, true) != null) return t.gameObject;
         return null;
     }
 
@@ -539,7 +581,7 @@ public static class Host
             Frames(1);
             return;
         }
-        if (ClickKind(clickable) == "invoke")
+        if (ClickKind(clickable, true) == "invoke")
         {
             // The game's own input picks it: press and release the pointer over it.
             Vector2? at = ScreenPointOn(clickable, true);
@@ -597,15 +639,29 @@ public static class Host
 
     // ---- type
 
-    static void Type(string rest)
+    // "type PATH TEXT": PATH may be quoted; unquoted, the longest run of leading words naming an object
+    // with an input is taken.
+    static void TypeText(string rest)
     {
-        int sp = rest.IndexOf(' ');
-        string what = sp < 0 ? rest : rest.Substring(0, sp);
-        string text = sp < 0 ? "" : rest.Substring(sp + 1);
-        GameObject go = Find(what, false);
-        UIInput input = go == null ? null : go.GetComponent<UIInput>() ?? go.GetComponentInChildren<UIInput>();
-        for (Transform t = go == null ? null : go.transform.parent; input == null && t != null; t = t.parent)
-            input = t.GetComponent<UIInput>();
+        UIInput input = null;
+        string what = rest, text = "";
+        if (rest.StartsWith("\""))
+        {
+            int end = rest.IndexOf('"', 1);
+            what = end < 0 ? rest.Substring(1) : rest.Substring(1, end - 1);
+            text = end < 0 ? "" : rest.Substring(end + 1).Trim();
+            input = InputAt(what);
+        }
+        else
+        {
+            string[] words = rest.Split(' ');
+            for (int n = words.Length; n >= 1 && input == null; n--)
+            {
+                what = string.Join(" ", words, 0, n);
+                input = InputAt(what);
+                if (input != null) text = string.Join(" ", words, n, words.Length - n);
+            }
+        }
         if (input == null)
         {
             Out.WriteLine("type: no input at \"" + what + "\"");
@@ -615,5 +671,15 @@ public static class Host
         input.value = text;
         input.Submit();
         Frames(1);
+    }
+
+    static UIInput InputAt(string what)
+    {
+        GameObject go = Find(what, false);
+        if (go == null) return null;
+        UIInput input = go.GetComponent<UIInput>() ?? go.GetComponentInChildren<UIInput>();
+        for (Transform t = go.transform.parent; input == null && t != null; t = t.parent)
+            input = t.GetComponent<UIInput>();
+        return input;
     }
 }

@@ -34,7 +34,7 @@ namespace GameServer
                 case 1104: new Out(0).Send(c, 1104); return;
                 // load chain
                 case 102: MyInfo(c); return;
-                case 105: CharacterList(c); NormalStorage(c); return;
+                case 105: CharacterList(c); return;
                 case 103: NormalStorage(c); return;
                 case 104: GiftStorage(c); return;
                 case 229: new Out(0).Add("w", c.Player.Hidden.Count).Add(new string('w', c.Player.Hidden.Count), c.Player.Hidden.ConvertAll(h => (object)h).ToArray()).Send(c, 229); return;
@@ -89,6 +89,7 @@ namespace GameServer
         {
             Player pl = c.Player;
             if (pl.Left) { new Out((int)ANSWER.ANS_ERR_MEMBER_LEAVE).Send(c, answerType); return; }
+            CloseOtherSessions(c);
             pl.Online = true;
             DailyCheck(pl);
             new Out(0).Add("ddss", pl.UserId, 0, pl.Name, pl.TransferId).Send(c, answerType);
@@ -137,27 +138,22 @@ namespace GameServer
             DateTime today = DateTime.UtcNow.AddHours(9).Date;
             if (pl.DailyDay == today) return;
             pl.DailyDay = today;
-            pl.DailyCount = pl.DailyCount % 31 + 1;
+            pl.DailyCount = (short)(pl.DailyCount % 31 + 1);
             short reward = Design.DayEventReward(pl.DailyCount);
             pl.DailyReward = reward;
-            Design.RewardRow r = Design.Reward(reward);
-            if (r.ItemType != 0) Grant(pl, r.ItemType, r.Count, 0);
+            if (reward != 0) World.AddGift(pl, 0, 0, reward, 1);
         }
 
-        // 102 answer (RecvMyInfo), fields in this order:
-        // d ans · I exp · w level · d gold · d realCash · d eventCash · w keys · w apSingle · I apSingleUpdate · w apMax ·
-        // d apInterval(ms) · w apMulti · I apMultiUpdate · w apTower · I apTowerUpdate · d tutorial bits · b partyId ·
-        // b partyMax · w inventoryMax · w friendMax · w lastStage · I birthDate · 6×w item slots (13, 11, 12, -, 21, 22) ·
-        // d ladderPoint · d ladderPointAccum · d wins · d losses · w dayEventRewardId · w day-event count (claimed days).
+        // 102 answer: the format at Connector.RecvMyInfo (level, stamina maximum and friend maximum follow from
+        // exp and the design's user levels on both sides).
         static void MyInfo(Conn c)
         {
             Player pl = c.Player;
             pl.Refill();
             new Out(0)
-                .Add("Iwdddw", pl.Exp, pl.Level, pl.Money, pl.RealCash, pl.EventCash, pl.Key)
-                .Add("wIwd", pl.ApSingle, pl.ApSingleUpdate, pl.ApMax, Design.ApInterval)
-                .Add("wIwI", pl.ApMulti, pl.ApMultiUpdate, pl.ApTower, pl.ApTowerUpdate)
-                .Add("dbbwwwI", pl.Tutorial, pl.PartyId, pl.PartyMax, pl.InventoryMax, Design.UserLevel(pl.Level).MaxFriend, pl.LastStage, pl.BirthDate)
+                .Add("Idddw", pl.Exp, pl.Money, pl.RealCash, pl.EventCash, pl.Key)
+                .Add("wIdwIwI", pl.ApSingle, pl.ApSingleUpdate, Design.ApInterval, pl.ApMulti, pl.ApMultiUpdate, pl.ApTower, pl.ApTowerUpdate)
+                .Add("dbbwwI", pl.Tutorial, pl.PartyId, pl.PartyMax, pl.InventoryMax, pl.LastStage, pl.BirthDate)
                 .Add("wwwwww", pl.Item(13), pl.Item(11), pl.Item(12), 0, pl.Item(21), pl.Item(22))
                 .Add("dddd", pl.LadderPoint, pl.LadderPointAccum, pl.Win, pl.Lose)
                 .Add("ww", pl.DailyReward, pl.DailyCount)
@@ -167,7 +163,7 @@ namespace GameServer
 
         static byte[] CharacterRecord(Character ch)
         {
-            return Out.Record(ch.Idx, ch.Id, ch.MaxLevel, ch.Exp, ch.SkillLevel, (byte)(ch.Seal ? 1 : 0));
+            return Out.Record(ch.Idx, ch.Id, ch.MaxLevel, ch.Exp, ch.SkillLevel, (byte)0);
         }
 
         static byte[] GiftRecord(Gift g)
@@ -181,15 +177,15 @@ namespace GameServer
             SendPaged(c, 105, c.Player.Characters.ConvertAll(CharacterRecord), 55, null);
         }
 
-        // 103 is answered right after 105: the client's SendUserNormalStorage builds its request but never sends it.
+        // 103: as 105 with 28 B records {I idx, d user id, w type, w item id, d count, I time} (friend stamina rows).
         static void NormalStorage(Conn c)
         {
-            SendPaged(c, 103, c.Player.Storage.ConvertAll(GiftRecord), 36, null);
+            SendPaged(c, 103, c.Player.Storage.ConvertAll(GiftRecord), 35, null);
         }
 
         static void GiftStorage(Conn c)
         {
-            SendPaged(c, 104, c.Player.Gifts.ConvertAll(GiftRecord), 36, c.Player.Gifts.Count);
+            SendPaged(c, 104, c.Player.Gifts.ConvertAll(GiftRecord), 35, c.Player.Gifts.Count);
         }
 
         static void SendPaged(Conn c, int type, List<byte[]> records, int perPage, object newCount)

@@ -190,6 +190,8 @@ namespace GameServer
             pl.Money += gold;
             pl.Exp += exp;
             bool ownerChange = false;
+            Design.RewardRow bonus = clear ? Design.Reward(Design.TowerReward(floor)) : default(Design.RewardRow);
+            if (bonus.ItemType != 0) Apply(pl, 0, bonus.ItemType, bonus.Count, bonus.CharacterId);
             if (clear)
             {
                 if (floor > pl.TowerFloor) { pl.TowerFloor = floor; pl.TowerScore = score; pl.TowerTime = World.Now; }
@@ -205,7 +207,7 @@ namespace GameServer
             Player holder = now == null ? null : World.Find(now.UserId);
             new Out(0).Add("dddddd", gold, exp, pl.Money, (int)pl.Exp, floor, pl.TowerFloor)
                 .Add("sdb", holder == null ? "" : holder.Name, now == null ? 0 : now.Score, ownerChange ? 1 : 0)
-                .Add("ddd", 0, 0, 0)
+                .Add("ddd", bonus.ItemType, bonus.Count, 0)
                 .Send(c, 335);
         }
 
@@ -240,23 +242,33 @@ namespace GameServer
             new Out(0).Add("ddwd", cash ? pl.RealCash : pl.Money, idx, pl.Item(row.ItemType), pl.EventCash).Send(c, 271);
         }
 
-        // 272 "d" medal shop idx → 272: d · d idx · d realCash · d amount now held · d eventCash ·
-        // [I ticket update time for stamina rows] · d gift count (0).
+        // 272 "d" medal shop idx → 272: d · d idx · d realCash · d amount · d eventCash · [I ticket update time when the
+        // row's shopType is 3: the client then takes amount as its single (subType 1) or multi (subType 2) tickets] ·
+        // d gift count (0). Gold bought here reaches the client as a 115 push (the 272 answer carries no gold).
         static void BuyMedalShop(Conn c, int idx)
         {
             Player pl = c.Player;
             Design.ShopRow row = Design.Shop(idx);
             if (row.Idx == 0) { new Out((int)ANSWER.ANS_ERR_ITEM_MEDAL_SHOP_BUY).Send(c, 272); return; }
             if (!Pay(pl, row.SellType, row.Cost)) { new Out(10138).Send(c, 272); return; }
-            int held;
             pl.Refill();
-            if (row.ShopType == (int)eMedalShopType.medalShop_aplus && row.SubType == (int)eMedalShopItemType.medalShopMulti) held = pl.ApMulti += row.Amount;
-            else if (row.ShopType == (int)eMedalShopType.medalShop_aplus) held = pl.ApSingle += row.Amount;
-            else if (row.ItemType == (short)eItemType.item_type_gold) held = pl.Money += row.Amount;
-            else { pl.Items[row.ItemType] = pl.Item(row.ItemType) + row.Amount; held = pl.Item(row.ItemType); }
+            int held;
+            switch ((eItemType)row.ItemType)
+            {
+                case eItemType.item_type_gold: held = pl.Money += row.Amount; break;
+                case eItemType.item_type_medal: pl.EventCash += row.Amount; held = pl.RealCash + pl.EventCash; break;
+                case eItemType.item_type_single_ticket: held = pl.ApSingle += row.Amount; break;
+                case eItemType.item_type_multi_ticket: held = pl.ApMulti += row.Amount; break;
+                case eItemType.item_type_tower_ticket: held = pl.ApTower += row.Amount; break;
+                default: pl.Items[row.ItemType] = pl.Item(row.ItemType) + row.Amount; held = pl.Item(row.ItemType); break;
+            }
+            bool ticket = row.ShopType == (int)eMedalShopType.medalShop_aplus;
+            bool multi = row.SubType == (int)eMedalShopItemType.medalShopMulti;
+            if (ticket) held = multi ? pl.ApMulti : pl.ApSingle;
             Out o = new Out(0).Add("dddd", idx, pl.RealCash, held, pl.EventCash);
-            if (row.ShopType == (int)eMedalShopType.medalShop_aplus) o.Add("I", row.SubType == (int)eMedalShopItemType.medalShopMulti ? pl.ApMultiUpdate : pl.ApSingleUpdate);
+            if (ticket) o.Add("I", multi ? pl.ApMultiUpdate : pl.ApSingleUpdate);
             o.Add("d", 0).Send(c, 272);
+            if (row.ItemType == (short)eItemType.item_type_gold) c.Send(115, "d", pl.Money);
         }
 
         // 291/302 "bbs" receipt chunks (only a test's own purchase gets here) → d · ddddddI cash state · ssss

@@ -46,13 +46,26 @@ namespace GameServer
                 Config.Load(configPath);
                 Design.Load(Config.ResourceDir);
                 World.Reset();
-                foreach (int port in new HashSet<int>(Config.Ports.Values))
+                try
                 {
-                    TcpListener l = new TcpListener(IPAddress.Loopback, port);
-                    l.Start();
-                    listeners.Add(l);
-                    Thread t = new Thread(() => AcceptLoop(l, port)) { IsBackground = true, Name = "GameServer:" + port };
-                    t.Start();
+                    foreach (int port in new HashSet<int>(Config.Ports.Values))
+                    {
+                        TcpListener l = new TcpListener(IPAddress.Loopback, port);
+                        l.Start();
+                        listeners.Add(l);
+                    }
+                }
+                catch
+                {
+                    foreach (TcpListener l in listeners) l.Stop();
+                    listeners.Clear();
+                    throw;
+                }
+                foreach (TcpListener l in listeners)
+                {
+                    TcpListener listener = l;
+                    int port = ((IPEndPoint)l.LocalEndpoint).Port;
+                    new Thread(() => AcceptLoop(listener, port)) { IsBackground = true, Name = "GameServer:" + port }.Start();
                 }
                 running = true;
             }
@@ -110,8 +123,27 @@ namespace GameServer
             }
             catch (IOException) { }
             catch (ObjectDisposedException) { }
-            lock (Gate) conns.Remove(c);
+            lock (Gate)
+            {
+                conns.Remove(c);
+                if (c.Player != null && c.Kind == "game" && !conns.Exists(o => o.Player == c.Player && o.Kind == "game"))
+                {
+                    c.Player.Online = false;
+                    c.Player.LogoutTime = DateTime.UtcNow;
+                }
+            }
             c.Close();
+        }
+
+        // A second login of the same player on the same server closes the first session (6 "d" 1: duplicate login).
+        internal static void CloseOtherSessions(Conn c)
+        {
+            foreach (Conn o in conns.ToArray())
+            {
+                if (o == c || o.Player != c.Player || o.Kind != c.Kind) continue;
+                o.Send(6, "d", 1);
+                o.Close();
+            }
         }
 
         static bool ReadFull(Stream s, byte[] buf, int count)

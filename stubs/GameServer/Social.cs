@@ -174,7 +174,8 @@ namespace GameServer
             new Out(0).Add("wII", pl.ApSingle, idx, pl.ApSingleUpdate).Send(c, 191);
         }
 
-        // Adds what a reward row gives: currencies, tickets and items at once, characters as new characters.
+        // Adds what a reward row gives: currencies, tickets and items at once, characters as new characters
+        // (count = their max level).
         // Returns the record of the 192 answer ("bIdwddI").
         static object[] Apply(Player pl, long idx, short itemType, int count, short characterId)
         {
@@ -182,6 +183,7 @@ namespace GameServer
             if (characterId > 0)
             {
                 Character ch = World.AddCharacter(pl, characterId);
+                if (count > 0) ch.MaxLevel = (short)count;
                 return new object[] { (byte)StorageType.STORAGE_CHARACTER, ch.Idx, (int)ch.Id, ch.MaxLevel, ch.Exp, (int)ch.SkillLevel, 0L };
             }
             long total;
@@ -206,7 +208,7 @@ namespace GameServer
             if (g == null) { new Out((int)ANSWER.ANS_ERR_RECV_GIFT).Send(c, 192); return; }
             pl.Gifts.Remove(g);
             Design.RewardRow r = Design.Reward(g.ItemId);
-            object[] rec = Apply(pl, idx, r.ItemType, r.Count * Math.Max(1, g.Count), r.CharacterId);
+            object[] rec = Apply(pl, idx, r.ItemType, r.CharacterId > 0 ? r.Count : r.Count * Math.Max(1, g.Count), r.CharacterId);
             new Out(0).Add("Id", idx, 1).Add("bIdwddI", rec).Send(c, 192);
         }
 

@@ -12,7 +12,6 @@ namespace GameServer
         public short MaxLevel;
         public int Exp;
         public byte SkillLevel;
-        public bool Seal;
     }
 
     sealed class Gift
@@ -179,6 +178,7 @@ namespace GameServer
             p.ApSingleUpdate = Now;
             p.ApMulti = 5;
             p.ApTower = 5;
+            p.ApMultiUpdate = p.ApTowerUpdate = Now;
             foreach (short item in new short[] { 11, 12, 13, 21, 22 }) p.Items[item] = Design.ConfigInt("START_ITEM_COUNT", 3);
             short first = Design.CharacterIds.Count > 0 ? Design.CharacterIds[0] : (short)1;
             Character c = AddCharacter(p, first);
