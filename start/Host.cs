@@ -5,6 +5,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Text;
 using System.Threading;
@@ -156,7 +157,9 @@ public static class Host
     {
         ["m_PrefabPlane"] = new[] { ".: sprite BoxCollider" },
         ["m_PrefabNGUISprite"] = new[] { ".: sprite UIAnchor UIStretch TweenColor TweenRotation BoxCollider" },
-        ["m_PrefabNGUISpriteOnly"] = new[] { ".: sprite" },
+        // The sprite-only copies take the game's raycast taps where the code puts an InvokeUI on them (the
+        // day-event OK, the collection's buttons, the rank-reward quit): the prefab carries a collider.
+        ["m_PrefabNGUISpriteOnly"] = new[] { ".: sprite BoxCollider" },
         ["m_PrefabNGUILabel"] = new[] { ".: UILabel UIAnchor UIStretch" },
         ["m_PrefabNGUILabelOnly"] = new[] { ".: UILabel" },
         ["m_PrefabNGUIProgressBar"] = new[] { ".: sprite UISlider UIAnchor UIStretch" },
@@ -173,6 +176,10 @@ public static class Host
         ["m_PrefabMonster_m_Image"] = new[] { ".: sprite" },
         ["m_PrefabCharacter_c_white_Image"] = new[] { ".: sprite" },
         ["m_PrefabSFX_Door"] = new[] { ".: sprite Animator" },
+        // The player's battle portrait: the skill effects find its sprite by the name "My Character" (MakeGame.18).
+        ["m_PrefabSFX_OwnCharacter"] = new[] { ".: Animator", "My Character: sprite UIAnchor UIStretch" },
+        // The single-play monster: the skill effects find its sprite by the name "Other Character" (MakeGame.18).
+        ["m_PrefabSFX_Monster"] = new[] { ".: Animator", "Other Character: sprite UIAnchor UIStretch" },
         ["m_PrefabSFX_Heal"] = new[] { ".: sprite Animator" },
         ["m_PrefabSFX_PuzzleClear"] = new[] { ".: sprite Animator UIStretch", "Sprite: sprite" },
         ["m_PrefabSFX_PuzzleClear2"] = new[] { ".: sprite Animator UIStretch", "Sprite: sprite" },
@@ -196,7 +203,7 @@ public static class Host
     static bool IsAtlas(string path)
     {
         string name = path.Substring(path.LastIndexOf('/') + 1);
-        return name.EndsWith("_image") || path.StartsWith("game_bg/") || path.StartsWith("etc/prefab_etc_")
+        return name.EndsWith("_image") || path.StartsWith("game_bg/") || path.StartsWith("imagestage/") || path.StartsWith("etc/prefab_etc_")
             || path.StartsWith("characterlist_renewal/prefab_character") || path.StartsWith("monster_renewal_01/prefab_monster")
             || path.StartsWith("imagecollection/prefab_collection") || path == "multiplay/prefab_multiplay_01";
     }
@@ -204,7 +211,8 @@ public static class Host
     // Prefab path (bundle folder + asset name, lower case) -> its parts. Each part is
     // "child/path: components and flags"; "." is the prefab itself. Shorthands: sprite = UISprite,
     // btn = a sprite with a collider and a UIButton, toggle = the same with a UIToggle before the button,
-    // input = a UILabel with a UIInput showing it, off = inactive, lang=N = a LanguageApply with id N.
+    // input = a UILabel with a UIInput showing it, off = inactive, lang=N = a LanguageApply with id N,
+    // sprite=NAME = a sprite showing NAME, text=T = a label showing T (its default text in the prefab).
     static readonly Dictionary<string, string[]> AssetParts = new Dictionary<string, string[]>
     {
         // MakeTitle: the title buttons, wired by setEventButton.
@@ -223,9 +231,9 @@ public static class Host
         ["popup/prefab_popup_webview"] = new[] { "Background: sprite", "Close: btn" },
 
         // FixedRoot's top bar and menu.
-        ["prefab/prefab_globaltopinfo"] = new[] { "Medal: btn", "Medal/Count: UILabel", "Gold: btn", "Gold/Count: UILabel", "Stamina: btn", "Stamina/Count: UILabel", "Stamina/Time: UILabel" },
+        ["prefab/prefab_globaltopinfo"] = new[] { ".: UIPanel", "Medal: btn", "Medal/Count: UILabel", "Gold: btn", "Gold/Count: UILabel", "Stamina: btn", "Stamina/Count: UILabel", "Stamina/Time: UILabel" },
         ["prefab/prefab_globalmenu"] = new[] { "home: btn", "worldMap: btn", "multiplay: btn", "tower: btn", "gacha: btn", "character: btn", "Coupon: btn", "Option: btn", "Alert: btn",
-            "HomeMenu", "HomeMenu/Mail: btn", "HomeMenu/Mail/NewIcon: sprite", "HomeMenu/Friend: btn", "HomeMenu/Friend/NewIcon: sprite",
+            "HomeMenu", "HomeMenu/Mail: btn", "HomeMenu/Mail/NewIcon: sprite=icon_new", "HomeMenu/Friend: btn", "HomeMenu/Friend/NewIcon: sprite=icon_new",
             "QuestMenu", "QuestMenu/collection: btn", "QuestMenu/collection/NewIcon: sprite" },
 
         // MakeHome: carousel characters, the shown character's info, the user level, boosts, banners.
@@ -236,6 +244,83 @@ public static class Host
             "BannerScroll: UIScrollView", "BannerScroll/Grid: UIGrid UICenterOnChild" },
         ["prefab/item/prefab_banneritem"] = new[] { ".: btn UICenterOnClick", "Texture: UITexture" },
 
+        // MakeFriend: the tab buttons (Menu) and their panels (MenuObj/<tab>Obj), the list's scroll view and grid.
+        ["prefab/prefab_friendscene"] = new[] { "Close: btn", "Menu", "Menu/FriendList: btn", "Menu/FriendRequest: btn", "Menu/FriendRequest/NewMark: sprite",
+            "Menu/FriendRecommend: btn", "Menu/FriendSearch: btn", "MenuObj", "MenuObj/FriendListObj", "MenuObj/FriendListObj/FriendCountLabel: UILabel",
+            "MenuObj/FriendListObj/SortNickName: btn", "MenuObj/FriendListObj/SortNickName/Arrow: sprite", "MenuObj/FriendListObj/SortLevel: btn", "MenuObj/FriendListObj/SortLevel/Arrow: sprite",
+            "MenuObj/FriendListObj/SortLogin: btn", "MenuObj/FriendListObj/SortLogin/Arrow: sprite", "MenuObj/FriendListObj/Empty", "MenuObj/FriendListObj/Empty/EmptyCharacter: UITexture",
+            "MenuObj/FriendListObj/Empty/EmptyCharactershadow: UITexture", "MenuObj/FriendRequestObj", "MenuObj/FriendRequestObj/Empty", "MenuObj/FriendRequestObj/Empty/EmptyCharacter: UITexture",
+            "MenuObj/FriendRequestObj/Empty/EmptyCharactershadow: UITexture", "MenuObj/FriendRecommendObj", "MenuObj/FriendRecommendObj/RefreshRecommend: btn",
+            "MenuObj/FriendRecommendObj/RefreshRecommend/Label: UILabel", "MenuObj/FriendSearchObj", "MenuObj/FriendSearchObj/Input: input", "MenuObj/FriendSearchObj/Search: btn",
+            "MenuObj/FriendSearchObj/Empty", "MenuObj/FriendSearchObj/Empty/EmptyCharacter: UITexture", "MenuObj/FriendSearchObj/Empty/EmptyCharactershadow: UITexture",
+            "MenuObj/FriendSearchObj/Empty/EmptyLabel: UILabel", "Scroll: UIScrollView", "Scroll/Grid: UIGrid" },
+        // FriendItem rows: friends (PvP, delete), recommended or found players (request), requests to me (accept, reject).
+        ["prefab/friend/prefab_frienditem"] = new[] { "Character: sprite", "Name: UILabel", "PvpGrade: UILabel", "Level: UILabel", "Time: UILabel", "PVP: btn", "Delete: btn" },
+        ["prefab/friend/prefab_friendrecommenditem"] = new[] { "Character: sprite", "Name: UILabel", "PvpGrade: UILabel", "Level: UILabel", "Time: UILabel", "SendFriendRequest: btn" },
+        ["prefab/friend/prefab_friendrequestitem"] = new[] { "Character: sprite", "Name: UILabel", "PvpGrade: UILabel", "Level: UILabel", "Time: UILabel", "Accept: btn", "Reject: btn" },
+
+        // MakeWorldMap: the "my position" markers (buttons that recentre the map).
+        ["prefab/prefab_worldmapscene"] = new[] { "MyPos", "MyPos/Up: btn", "MyPos/Down: btn" },
+        // MakeStage: a sector's ambient effect (design WorldMap ambientPrefab); the stage atlases are the other imageStage assets.
+        ["imagestage/prefab_ambient_snow"] = new[] { ".: ParticleSystem" },
+        // WorldMapCharacter: the player's marker on the map (idle and jump clips).
+        ["prefab/prefab_worldmapchar"] = new[] { ".: Animation" },
+
+        // MakeMulti: the PvP lobby's party portraits, rank/grade info with its gauge and event rows, and buttons.
+        ["prefab/prefab_multiscene"] = new[] { "Char1: UITexture", "Char2: UITexture", "Char3: UITexture",
+            "Info", "Info/RankGrade: sprite", "Info/Rank: UILabel", "Info/WeekPoint: UILabel", "Info/RankPoint: UILabel", "Info/LowPoint: UILabel", "Info/HighPoint: UILabel",
+            "Info/PointGauge: sprite UISlider", "Info/Event", "Info/Event/Point", "Info/Event/Point/Label: UILabel", "Info/Event/Time", "Info/Event/Time/Label: UILabel",
+            "GradeInfo: btn", "RankInfo: btn", "MultiPlay: btn", "IDMatch: btn", "FriendMatch: btn", "Reward: btn", "Web: btn" },
+
+        // PopupManager's fade (Popup_Fade opening) and PopupParty: party scroll, slots, tip, start/close buttons, stamina.
+        ["popup/prefab_popup_fade_effect"] = new[] { ".: UIPanel" },
+        ["popup/prefab_popup_party"] = new[] { "Scroll: UIScrollView", "Scroll/Grid: UIGrid UICenterOnChild", "Tip", "Tip/Desc: UILabel",
+            "slot", "slot/slot1: btn", "slot/slot2: btn", "slot/slot3: btn", "slot/slot4: btn", "slot/slot5: btn",
+            "Start: btn", "Start/MultiLabel", "Start/MultiLabel/Label: UILabel lang=6080", "Start/NormalLabel", "Start/NormalLabel/Label: UILabel lang=6080",
+            "Start/NormalLabel/APUse: UILabel lang=6432", "Start/StartEffect", "Start/StartEffect/Label: UILabel", "AP", "AP/HaveAP: UILabel",
+            "Close: btn", "Close/Label: UILabel lang=6002" },
+        ["popup/item/prefab_partyitem"] = PartyItem(),
+
+        // MakeGacha: the draw list (cards with artwork and a loading indicator, warning below), the banner carousel;
+        // PopupGachaBuy, PopupGachaResult (repurchase Menu1 or close Menu2), PopupGachaList_New.
+        ["prefab/prefab_gachascene"] = new[] { "GachaList: UIScrollView", "GachaList/Grid: UIGrid", "GachaList/Warning: UILabel", "GachaList/Warning/Background: sprite",
+            "BannerScroll: UIScrollView", "BannerScroll/Grid: UIGrid UICenterOnChild" },
+        ["prefab/item/prefab_gachaitem"] = new[] { ".: btn", "Background: UITexture", "Indicator: sprite" },
+        ["prefab/item/prefab_gachabanneritem"] = new[] { ".: UITexture UICenterOnClick" },
+        ["popup/prefab_popup_gachabuy"] = new[] { "BuyName: UILabel", "Buy: btn", "Buy/Label: UILabel", "Buy/Icon: sprite", "Cancel: btn", "Close: btn" },
+        ["popup/prefab_popup_gacharesult"] = new[] { "Background: sprite off", "star: sprite off", "Character: UITexture", "Info", "Info/Name: UILabel", "Info/Level: UILabel", "Info/Grade: sprite", "Info/Attribute: sprite",
+            "Info/SkillSet", "Info/SkillSet/SkillName: UILabel", "Info/SkillSet/SkillDesc: UILabel", "Info/SkillSet/SkillIcon: sprite", "Info/SkillSet/SkillLevel: UILabel",
+            "Info/SkillSet/pvp/label: UILabel", "Info/SkillSet/party/label: UILabel", "Info/statSet/hp/label: UILabel", "Info/statSet/atk/label: UILabel", "Info/statSet/def/label: UILabel",
+            "Menu1", "Menu1/Buy: btn", "Menu1/Buy/Label: UILabel", "Menu1/Buy/Icon: sprite", "Menu1/Close: btn", "Menu2", "Menu2/Close: btn", "InventoryFull: UILabel", "Say/SayLabel: UILabel", "TouchClose: btn" },
+        ["popup/prefab_popup_gachalist_new"] = GachaListPopup(),
+        ["popup/item/prefab_gachacharacteritem"] = new[] { ".: btn", "rank: sprite", "level: sprite", "level/label: UILabel", "attribute: sprite" },
+        ["fx/prefab/complete/prefab_gatch_10_grade_1"] = new[] { "grade_1: Animation" },
+        ["fx/prefab/complete/prefab_gatch_10_grade_2"] = new[] { "grade_2: Animation" },
+        ["fx/prefab/complete/prefab_gatch_10_grade_3"] = new[] { "grade_3: Animation" },
+        // PopupShop: the medal and stamina tabs (each a button holding its list, scroll bar and background), quit and
+        // the two legal notices; a row (named after its shop idx) with its buy button "UserAction"; PopupBirthDate's
+        // year, month and day fields with their default text.
+        ["popup/prefab_popup_shop"] = new[] { "quitButton: btn", "CashPayment: btn", "TradeLaw: btn",
+            "medalShop: btn", "medalShop/background: sprite", "medalShop/Manager: UIPanel UIScrollView", "medalShop/Manager/Grid: UIGrid", "medalShop/ScrollBar: UIScrollBar",
+            "apShop: btn", "apShop/background: sprite", "apShop/Manager: UIPanel UIScrollView", "apShop/Manager/Grid: UIGrid", "apShop/ScrollBar: UIScrollBar" },
+        ["popup/item/prefab_shopitem"] = new[] { ".: BoxCollider", "itemNumberBox: sprite", "itemIcon: sprite", "itemLabel: UILabel", "buttonItemIcon: sprite",
+            "UserAction: btn", "UserAction/label: UILabel", "sale: sprite off", "sale/label: UILabel" },
+        ["popup/prefab_popup_birthdate"] = new[] { "Input/YYYY BG: sprite", "Input/YYYY BG/YYYY: input text=2000", "Input/MM BG: sprite", "Input/MM BG/MM: input text=1",
+            "Input/DD BG: sprite", "Input/DD BG/DD: input text=1", "Yes: btn", "Close: btn" },
+
+        // PvP popups: ID match (ID input, option, match), its options (reject type toggles, ban list), waiting,
+        // incoming request, and the rankings (current/accumulated lists with rows, reward button).
+        ["popup/prefab_popup_idmatch"] = new[] { "UserInput: input", "Option: btn", "Match: btn", "Close: btn" },
+        ["popup/prefab_popup_idmatchoption"] = new[] { ".: UIPanel", "Toggle", "Toggle/ALL: toggle", "Toggle/Friend: toggle", "Toggle/ReciveReject: toggle",
+            "RejectCount: UILabel", "EmptyReject: UILabel", "List", "List/scrollViewSize", "List/ScrollView: UIPanel UIDraggablePanel2", "List/ScrollView/grid: UIGrid",
+            "List/ScrollItem: sprite BoxCollider off", "List/ScrollItem/User NameLabel: UILabel", "List/ScrollItem/Cancel: btn", "Plus: btn", "Close: btn" },
+        ["popup/prefab_popup_friendmatch"] = new[] { "Scroll: UIScrollView", "Scroll/Grid: UIGrid", "Empty", "Empty/EmptyCharacter: UITexture", "Empty/EmptyCharactershadow: UITexture", "Close: btn" },
+        ["popup/item/prefab_friendmatchitem"] = new[] { "Character: sprite", "Name: UILabel", "Level: UILabel", "PvpGrade: UILabel", "Match: btn" },
+        ["popup/prefab_popup_idmatchingwait"] = new[] { "Time: UILabel", "Cancel: btn" },
+        ["popup/prefab_popup_idmatchrecive"] = new[] { "Desc: UILabel", "Accept: btn", "Reject: btn" },
+        ["popup/prefab_popup_rankinginfo"] = new[] { "MyRankingBack", "MyRankingBack/MyRanking: UILabel", "RewardInfo: btn", "Desc: UILabel", "Close: btn",
+            "Ranking: btn", "Ranking/Label: UILabel", "WeekRanking: btn", "WeekRanking/Label: UILabel" }.Concat(RankList("Ranking/List/")).Concat(RankList("WeekRanking/List/")).ToArray(),
+
         // MakeGame (game and tutorial scenes): the two sides' stat panels and the PvP round lamps.
         ["prefab/prefab_ingame_stat"] = Sides("atk: sprite", "atk/label: UILabel", "def: sprite", "def/label: UILabel", "hp: sprite", "hp/label: UILabel", "hp/HP: sprite", "hp/HP1: sprite", "attr: sprite"),
         ["prefab/prefab_multi_roundlight"] = Sides("1: sprite", "1/win: sprite", "2: sprite", "2/win: sprite"),
@@ -245,7 +330,127 @@ public static class Host
             "Comment/Bottom: UIPanel", "Comment/Bottom/CommentBG: sprite", "Comment/Bottom/CommentLabel: UILabel",
             "Comment/Ground: UIPanel", "Comment/Ground/CommentBG: sprite", "Comment/Ground/CommentLabel: UILabel",
             "Character: UITexture", "Skip: btn" },
+        // Home tutorial steps 3-7: the top bar's medal, gold and stamina slots drawn over the overlay.
+        ["prefab/tutorial/prefab_tutorial_medal"] = new[] { "MedalTutorial: sprite", "MedalTutorial/Count: UILabel" },
+        ["prefab/tutorial/prefab_tutorial_gold"] = new[] { "GoldTutorial: sprite", "GoldTutorial/Count: UILabel" },
+        ["prefab/tutorial/prefab_tutorial_stamina"] = new[] { "StaminaTutorial: sprite", "StaminaTutorial/Count: UILabel", "StaminaTutorial/Time: UILabel" },
+
+        // MakeCharacter (character scene): quit button; party tabs and carousel; inventory count with its extend
+        // button, sort keys with arrows, filter, and the list; a carousel page (three slot sets); an inventory row.
+        ["prefab/character/quitbutton"] = new[] { ".: btn" },
+        ["prefab/character/partyslot"] = new[] { "Scroll: UIScrollView", "Scroll/Grid: UIGrid UICenterOnChild", "slot",
+            "slot/slot1: btn", "slot/slot1/label: UILabel", "slot/slot2: btn", "slot/slot2/label: UILabel", "slot/slot3: btn", "slot/slot3/label: UILabel",
+            "slot/slot4: btn", "slot/slot4/label: UILabel", "slot/slot5: btn", "slot/slot5/label: UILabel" },
+        ["prefab/character/inventory"] = new[] { "anchorbackGround", "count", "count/label: UILabel", "count/extend: btn", "sort",
+            "sort/grade: btn", "sort/grade/arrow: sprite", "sort/level: btn", "sort/level/arrow: sprite", "sort/attribute: btn", "sort/attribute/arrow: sprite",
+            "sort/filter: btn", "sort/filter/label: UILabel", "list: UIDraggablePanel2", "list/grid: UIGrid" },
+        ["prefab/character/partyinfo"] = CharacterPage(),
+        ["prefab/character/inventoryitem"] = InventoryRow(),
+        // The character screen's popups: character info, party slot choice, inventory filter, enchant and its result.
+        ["popup/prefab_popup_characterinfo"] = new[] { "Close: btn", "buttonSet", "buttonSet/change: btn", "buttonSet/change/label: UILabel", "buttonSet/enchant: btn", "buttonSet/sell: btn",
+            "characterSet/name: UILabel", "characterSet/say/label: UILabel", "characterSet/rank: sprite", "characterSet/image: UITexture",
+            "characterSet/description/levelSet/level: UILabel", "characterSet/description/levelSet/graph/foreground: sprite",
+            "characterSet/description/statSet/hp/label: UILabel", "characterSet/description/statSet/atk/label: UILabel", "characterSet/description/statSet/def/label: UILabel",
+            "characterSet/description/statSet/attr/icon: sprite", "characterSet/description/skillSet/level: UILabel", "characterSet/description/skillSet/name: UILabel",
+            "characterSet/description/skillSet/desc: UILabel", "characterSet/description/skillSet/icon: sprite",
+            "characterSet/description/skillSet/pvp/label: UILabel", "characterSet/description/skillSet/party/label: UILabel" },
+        ["popup/prefab_popup_partychange"] = new[] { "BackgroundAlpha: btn", "partyBtn: UIPanel", "partyBtn/party1st: btn", "partyBtn/party2nd: btn", "partyBtn/party3rd: btn" },
+        ["popup/prefab_popup_inventoryfilter"] = FilterPopup(),
+        ["popup/prefab_popup_enchant"] = EnchantPopup(),
+        ["popup/prefab_popup_enchantresult"] = new[] { "Character: UITexture", "Info/Name: UILabel", "Info/Gauge: sprite UISlider", "Info/Level: UILabel", "Info/Grade: sprite", "Info/Attribute: sprite",
+            "Info/SkillSet/SkillName: UILabel", "Info/SkillSet/SkillDesc: UILabel", "Info/SkillSet/SkillIcon: sprite", "Info/SkillSet/SkillLevel: UILabel",
+            "Info/SkillSet/pvp/label: UILabel", "Info/SkillSet/party/label: UILabel", "Info/statSet/hp/label: UILabel", "Info/statSet/atk/label: UILabel", "Info/statSet/def/label: UILabel",
+            "TouchClose: btn" },
+        // The enchant effects: the screen's (character image, material icons) and the result popup's.
+        ["fx/prefab/complete/prefab_enchant"] = new[] { "Grade_1: Animation", "Grade_1/Character/Texture: UITexture", "Grade_1/Inchant_Material/Material_1/Icon: sprite",
+            "Grade_1/Inchant_Material/Material_2/Icon: sprite", "Grade_1/Inchant_Material/Material_3/Icon: sprite", "Grade_1/Inchant_Material/Material_4/Icon: sprite", "Grade_1/Inchant_Material/Material_5/Icon: sprite" },
+        ["prefab/enchant/prefab_jackpot"] = new[] { "Jackpot_Effect: Animation" },
+        ["prefab/enchant/prefab_rank_up"] = new[] { "Rankup_Effect: Animation" },
+        ["prefab/enchant/prefab_max_level_up"] = new[] { "Max_Levelup_Effect: Animation" },
+        ["prefab/enchant/prefab_skill_level_up"] = new[] { "Effect: Animation" },
     };
+
+    // A character-screen carousel page: three slot sets (grade, attribute, image, name, level, stats, "empty").
+    static string[] CharacterPage()
+    {
+        List<string> list = new List<string> { ".: UICenterOnClick" };
+        for (int i = 1; i <= 3; i++)
+        {
+            string c = "character" + i, set = c + "Set/" + c;
+            list.AddRange(new[] { c + "Set: btn", set + "Resource: sprite", set + "Attr: sprite", set + "Image: UITexture", set + "Name: UILabel", set + "Level: UILabel",
+                set + "Desc/def/label: UILabel", set + "Desc/atk/label: UILabel", set + "Desc/hp/label: UILabel", set + "Empty: UILabel" });
+        }
+        return list.ToArray();
+    }
+
+    // An inventory row: the row button (the extend row) with its icon, and five cells whose button is renamed to its position.
+    static string[] InventoryRow()
+    {
+        List<string> list = new List<string> { ".: btn", "extend: sprite" };
+        for (int i = 1; i <= 5; i++)
+        {
+            string b = "item" + i + "/GameObject";
+            list.AddRange(new[] { b + ": btn UIDragScrollView", b + "/icon: sprite", b + "/rank: sprite", b + "/level: sprite", b + "/level/label: UILabel", b + "/attribute: sprite",
+                b + "/isSkillLevelUp: sprite", b + "/isMaxLevelUp: sprite", b + "/isParty: sprite", b + "/isNew: sprite" });
+        }
+        return list.ToArray();
+    }
+
+    static string[] FilterPopup()
+    {
+        List<string> list = new List<string> { "close: btn", "cancle: btn", "ok: btn", "init: btn" };
+        foreach (string b in new[] { "grade/grade_all", "grade/grade_1", "grade/grade_2", "grade/grade_3", "grade/grade_4", "grade/grade_5",
+            "attr/attr_all", "attr/attr_1", "attr/attr_2", "attr/attr_3", "attr/attr_4" })
+            list.AddRange(new[] { "filterSet/" + b + ": btn", "filterSet/" + b + "/label: UILabel" });
+        return list.ToArray();
+    }
+
+    // The enchant popup: the owner's icon and description, the cost, five material buttons with their icons.
+    static string[] EnchantPopup()
+    {
+        List<string> list = new List<string> { "Close: btn", "enchant: btn", "owner/iconSet/icon: sprite", "owner/iconSet/rank: sprite", "owner/iconSet/attribute: sprite",
+            "owner/iconSet/level/label: UILabel", "owner/description/maxLevel/label: UILabel", "owner/description/level/label: UILabel",
+            "owner/description/exp/label: UILabel", "owner/description/skillLevel/label: UILabel", "cost/label: UILabel" };
+        for (int i = 1; i <= 5; i++)
+        {
+            string m = "material/material" + i;
+            list.AddRange(new[] { m + ": btn", m + "/iconSet/icon: sprite", m + "/iconSet/rank: sprite", m + "/iconSet/attribute: sprite", m + "/iconSet/level/label: UILabel",
+                m + "/iconSet/isSkillLevelUp: sprite", m + "/iconSet/isMaxLevelUp: sprite" });
+        }
+        return list.ToArray();
+    }
+
+    // A PvP ranking list: its scroll view with grid, and the row template (portrait with rank badge, name, rank, points).
+    static string[] RankList(string list)
+    {
+        return new[] { list + "ScrollView: UIPanel UIDraggablePanel2", list + "ScrollView/grid: UIGrid", list + "item: sprite BoxCollider cUIScrollListBase off",
+            list + "item/User Image Back: sprite", list + "item/User Image Back/User Image: sprite", list + "item/User Image Back/User Image/User RankImage: sprite",
+            list + "item/User NameLabel: UILabel", list + "item/User RankNumber: UILabel", list + "item/User RankPoint: UILabel" };
+    }
+
+    // PopupParty's party item: per character (1-3) its card (grade, image, name, level, attribute, stats with
+    // their cancel lines) and its skill (icon, name, description, the "not in this mode" cover).
+    static string[] PartyItem()
+    {
+        List<string> list = new List<string> { ".: UICenterOnClick" };
+        for (int i = 1; i <= 3; i++)
+        {
+            string c = "character" + i, set = c + "set/", desc = set + c + "Desc/";
+            list.AddRange(new[] { set + c + "Resource: sprite", set + c + "Image: UITexture", set + c + "Name: UILabel", set + c + "Level: UILabel", set + c + "Attr: sprite",
+                desc + "def/defLabel: UILabel", desc + "def/cancleLine: sprite", desc + "atk/atkLabel: UILabel", desc + "atk/cancleLine: sprite", desc + "hp/hpLabel: UILabel", desc + "hp/cancleLine: sprite",
+                c + "Skillset/" + c + "SkillIcon: sprite", c + "Skillset/" + c + "SkillName: UILabel", c + "Skillset/" + c + "SkillDesc: UILabel", c + "SkillPartyEnable/label: UILabel" });
+        }
+        return list.ToArray();
+    }
+
+    // PopupGachaList_New: twelve card places (three to a row, List1-4), the repurchase and close menus.
+    static string[] GachaListPopup()
+    {
+        List<string> list = new List<string> { ".: Animation", "InventoryFull: UILabel off", "Menu1: off", "Menu1/Buy: btn", "Menu1/Buy/Label: UILabel", "Menu1/Buy/Icon: sprite",
+            "Menu1/Close: btn", "Menu2: off", "Menu2/Close: btn" };
+        for (int i = 1; i <= 12; i++) list.Add("Background_List/List" + ((i + 2) / 3) + "/Effect/Attach" + ((i - 1) % 3 + 1));
+        return list.ToArray();
+    }
 
     // The same parts under "my" and under "other".
     static string[] Sides(params string[] parts)
@@ -305,6 +510,16 @@ public static class Host
         foreach (string word in spec.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries))
         {
             if (word == "off") { off = true; continue; }
+            if (word.StartsWith("text="))
+            {
+                ((UILabel)(go.GetComponent<UILabel>() ?? Add(go, typeof(UILabel)))).text = word.Substring(5);
+                continue;
+            }
+            if (word.StartsWith("sprite="))
+            {
+                ((UISprite)(go.GetComponent<UISprite>() ?? Add(go, typeof(UISprite)))).spriteName = word.Substring(7);
+                continue;
+            }
             if (word.StartsWith("lang="))
             {
                 Component la = go.GetComponent<LanguageApply>() ?? Add(go, typeof(LanguageApply));
@@ -427,6 +642,7 @@ public static class Host
             Out.WriteLine("bad arguments: " + line);
             Frames(1);
         }
+        if (UnityPlayer.LastOpenedURL != s_LastOpened) Out.WriteLine("(opened " + (s_LastOpened = UnityPlayer.LastOpenedURL) + ")");
         if (UnityPlayer.QuitRequested) Out.WriteLine("(the game quit)");
         return !UnityPlayer.QuitRequested;
     }
@@ -459,7 +675,18 @@ public static class Host
             if (!go.activeInHierarchy) continue;
             string line = Describe(go);
             if (line != null) Out.WriteLine("  " + line);
+            UniWebView web = go.GetComponent<UniWebView>();
+            if (web != null && web.enabled && web.shown) Out.WriteLine("  web page: " + UniWebView.LastUrl);
         }
+    }
+
+    static string s_LastOpened;
+
+    // A label's text as NGUI prints it: colour and style tags are not drawn.
+    static string Printed(UILabel label)
+    {
+        if (!label.supportEncoding || label.text == null) return label.text;
+        return System.Text.RegularExpressions.Regex.Replace(label.text, @"\[(?:[0-9a-fA-F]{6}(?:[0-9a-fA-F]{2})?|-|/?[bius]|/?su[bp]|/?c|url=[^\]]*|/url)\]", "");
     }
 
     // One line for an object showing a text, a sprite [name], a texture <name> or something to tap;
@@ -469,7 +696,7 @@ public static class Host
         UILabel label = go.GetComponent<UILabel>();
         UISprite sprite = go.GetComponent<UISprite>();
         bool clickable = ClickKind(go) != null;
-        string text = label != null && label.enabled && label.finalAlpha > 0f ? label.text : null;
+        string text = label != null && label.enabled && label.finalAlpha > 0f ? Printed(label) : null;
         string spriteName = sprite != null && sprite.enabled && sprite.finalAlpha > 0f && !string.IsNullOrEmpty(sprite.spriteName) ? sprite.spriteName : null;
         UITexture texture = go.GetComponent<UITexture>();
         string textureName = texture != null && texture.enabled && texture.finalAlpha > 0f && texture.mainTexture != null ? texture.mainTexture.name : null;
@@ -480,6 +707,8 @@ public static class Host
         if (spriteName != null) sb.Append("  [").Append(spriteName).Append(']');
         if (textureName != null) sb.Append("  <").Append(textureName).Append('>');
         UIButton button = go.GetComponent<UIButton>();
+        UIToggle toggle = go.GetComponent<UIToggle>();
+        if (toggle != null) sb.Append(toggle.value ? "  (on)" : "  (off)");
         if (input != null) sb.Append("  (input)");
         else if (button != null && !button.isEnabled) sb.Append("  (button, disabled)");
         else if (clickable) sb.Append("  (button)");

@@ -2,7 +2,8 @@ using UnityEngine;
 
 // The reveal effect of a single gacha draw: a placeholder effect object under the scene; when it has
 // played, the drawn character's result popup opens (PopupGachaResult.Result_Type.GachaResult, which no
-// other code opens). The result popup's buttons detach the effect.
+// other code opens). The result popup's buttons detach the effect. It opens with the plain popup animation:
+// InitPopup reads the repurchase price label with GetComponentInChildren, which a fade (popup inactive) hides.
 public static class ApplyGachaEffect {
 	static GameObject _effect = null;
 
@@ -22,7 +23,7 @@ public static class ApplyGachaEffect {
 	static void ShowResult() {
 		if (0 == ManageScript.MyInformation.m_NGachaData.Count)
 			return;
-		GameObject popup = PopupManager.Instance.Show(PopupManager.POPUPTYPE.GachaResult, Define.POPUPANIMATION.Popup_Fade);
+		GameObject popup = PopupManager.Instance.Show(PopupManager.POPUPTYPE.GachaResult);
 		popup.AddComponent<PopupGachaResult>().InitPopup(PopupGachaResult.Result_Type.GachaResult, ManageScript.MyInformation.m_NGachaData[0]);
 	}
 }

@@ -5,12 +5,20 @@ using UnityEngine;
 public partial class MakeGame : MonoBehaviour {
 
 	// Fills floorMonsterQueue / nTowerMonsterTotalCount for a tower floor, skipping the monsters already
-	// killed (a retry passes retryKillMonster). Other stages have no floor monsters.
+	// killed (a retry passes retryKillMonster). Other stages have no floor monsters. A normal floor has
+	// the monsters of its Tower.xml row (the last is the boss); an event floor has its boss only.
 	void setFloorMonster(int killedMonster) {
-		if (eStageType.tower != ManageScript.MyInformation.typeStage)
+		ManageInformation info = ManageScript.MyInformation;
+		if (eStageType.tower != info.typeStage)
 			return;
-		// No table or answer of the first commit names a floor's monsters: the [tower] issue decides it.
-		throw new NotImplementedException("[tower] floor monster list");
+		designData.stDesignTower floor;
+		short[] ids = MakeTower.towerType.tower_daily == info.currentTowerType ? new short[] { info._eventManager._eventDailyTowerInfo.getEventTower((short)info.currentFloor).m_tBossMonsterId }
+			: MakeTower.towerType.tower_period == info.currentTowerType ? new short[] { info._eventManager.getPeriodTower().getEventTower((short)info.currentFloor).m_tBossMonsterId }
+			: info.design.m_dicDesignTower.TryGetValue(info.currentFloor, out floor) && null != floor.m_tMonsterIds ? floor.m_tMonsterIds : new short[0];
+		floorMonsterQueue.Clear();
+		for (int i = killedMonster; i < ids.Length; i++)
+			floorMonsterQueue.Enqueue(ids[i]);
+		nTowerMonsterTotalCount = ids.Length;
 	}
 
 	// The tower door (sprite and door animation) in front of the monster; tower only.

@@ -1174,6 +1174,13 @@ public class MakePuzzle : MonoBehaviour
         // A combo is two or more successful moves in a row.
         Attack(count, isDoubleTab, 2 <= m_nCombo ? m_nCombo : 0);
 
+        // A tower board cleared with floor monsters left: once the damage has landed, the retry
+        // (MakeGame.CheckTowerRemainDamageEnd checks the monsters again).
+        if (null != game && eStageType.tower == info.typeStage && isClear() && 0 < game.nTowerMonsterTotalCount - game.killMonster)
+        {
+            game.StartCoroutine("CheckTowerRemainDamageEnd");
+        }
+
         if (!m_isFever)
         {
             SetFever(m_fFever + FEVER_PER_CELL * count);

@@ -878,7 +878,8 @@ public class ManageInformation : MonoBehaviour
 			EventDelegate del = new EventDelegate();
 			del.Set(target, method);
 			del.parameters[0] = SolsaVan.WeldeLix.MakeParameter(btn, typeof(UIButton));
-			btn.onClick.Add(del);
+			// Screens call this again on objects they redraw: a button keeps one delegate per target method.
+			if (!btn.onClick.Contains(del)) btn.onClick.Add(del);
 		}
 	}
 

@@ -22,7 +22,8 @@ public class ManageInput : MonoBehaviour {
 
 		if (down) {
 			_pressed = null;
-			if (PopupManager.Instance.CheckOpenPopup() || MsgBox.Instance.CheckOpenBox())
+			// A top popup (drawn in front of everything, e.g. the leave-cancel question over the login wait box) takes input.
+			if ((PopupManager.Instance.CheckOpenPopup() || MsgBox.Instance.CheckOpenBox()) && null == ManageScript.instance.TopPopUpObject)
 				return;
 			_pressed = Picking(pos);
 			InvokeUI invoke = (null != _pressed) ? _pressed.GetComponent<InvokeUI>() : null;

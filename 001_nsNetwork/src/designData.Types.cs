@@ -172,6 +172,7 @@ public partial class designData
 		public int m_nStamina;
 		public short m_tWrongDamage, m_tDefaultRewardId;
 		public byte m_byPuzzleX, m_byPuzzleY;
+		public short[] m_tMonsterIds;
 	}
 
 	public struct stDesignEventTower
@@ -179,6 +180,7 @@ public partial class designData
 		public short m_tId, m_tType, m_tFloor, m_tBossMonsterId, m_tDefaultRewardId;
 		public int m_nStamina;
 		public byte m_byPuzzleX, m_byPuzzleY;
+		public short[] m_tMonsterIds;
 	}
 
 	public struct stDesignEventTowerInfo

@@ -509,7 +509,7 @@ public partial class designData : MonoBehaviour
 		}
 	}
 
-	// Tower.xml: <Row floor stamina wrong reward x y/>. EventTower.xml: <Row id type floor boss reward
+	// Tower.xml: <Row floor stamina wrong reward x y monsters(ids, the last is the boss)/>. EventTower.xml: <Row id type floor boss reward
 	// stamina x y/>. EventTowerInfo.xml: <Row id name image background backgroundAtlas prefab/>.
 	void loadTower()
 	{
@@ -521,6 +521,7 @@ public partial class designData : MonoBehaviour
 			row.m_tDefaultRewardId = T(n, "reward");
 			row.m_byPuzzleX = B(n, "x");
 			row.m_byPuzzleY = B(n, "y");
+			row.m_tMonsterIds = Array.ConvertAll(S(n, "monsters").Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries), short.Parse);
 			m_dicDesignTower[I(n, "floor")] = row;
 		}
 		m_dicDesignEventTower.Clear();

@@ -72,6 +72,8 @@ namespace GameServer
         public static readonly List<short> CharacterIds = new List<short>();
         static readonly Dictionary<short, int> characterSellType = new Dictionary<short, int>();
         static readonly Dictionary<short, int> characterHp = new Dictionary<short, int>();
+        static readonly Dictionary<short, int> characterSkill = new Dictionary<short, int>();
+        static readonly Dictionary<int, int> skillLevels = new Dictionary<int, int>();
         static readonly SortedDictionary<int, UserLevelRow> userLevels = new SortedDictionary<int, UserLevelRow>();
         static readonly Dictionary<short, RewardRow> rewards = new Dictionary<short, RewardRow>();
         static readonly Dictionary<short, StageRow> stages = new Dictionary<short, StageRow>();
@@ -130,7 +132,10 @@ namespace GameServer
                 CharacterIds.Add(id);
                 characterSellType[id] = I(r, "sellType", 1);
                 characterHp[id] = I(r, "hp", 10);
+                characterSkill[id] = I(r, "skill");
             }
+            skillLevels.Clear();
+            foreach (var r in Rows(dir, "Skill")) skillLevels[I(r, "id")] = Math.Max(I(r, "level"), skillLevels.GetValueOrDefault(I(r, "id")));
             CharacterIds.Sort();
             userLevels.Clear();
             foreach (var r in Rows(dir, "UserLevel"))
@@ -180,12 +185,22 @@ namespace GameServer
             foreach (var r in Rows(dir, "Battle")) battleGrades[I(r, "point")] = I(r, "id");
             Gachas.Clear();
             foreach (var r in Rows(dir, "Gacha"))
-                Gachas.Add(new GachaRow { Idx = I(r, "idx"), SaleType = (byte)I(r, "saleType"), Price = I(r, "price"), Count = (short)I(r, "count", 1), Image = S(r, "image") });
+                Gachas.Add(new GachaRow { Idx = I(r, "idx"), SaleType = (byte)I(r, "saleType"), Price = I(r, "price"), Count = (short)I(r, "count", 1), Image = GachaArt(dir, S(r, "image")) });
             if (Gachas.Count == 0)
             {
-                Gachas.Add(new GachaRow { Idx = 1, SaleType = (byte)eGachaBuyType.Gold, Price = ConfigInt("GACHA_GOLD_PRICE", 300), Count = 1 });
-                Gachas.Add(new GachaRow { Idx = 2, SaleType = (byte)eGachaBuyType.Medal, Price = ConfigInt("GACHA_MEDAL_PRICE", 30), Count = 1 });
+                Gachas.Add(new GachaRow { Idx = 1, SaleType = (byte)eGachaBuyType.Gold, Price = ConfigInt("GACHA_GOLD_PRICE", 300), Count = 1, Image = GachaArt(dir, "") });
+                Gachas.Add(new GachaRow { Idx = 2, SaleType = (byte)eGachaBuyType.Medal, Price = ConfigInt("GACHA_MEDAL_PRICE", 30), Count = 1, Image = GachaArt(dir, "") });
+                // A draw of three at three gold draws' price: the client shows several drawn characters in its list popup.
+                Gachas.Add(new GachaRow { Idx = 3, SaleType = (byte)eGachaBuyType.Gold, Price = 3 * ConfigInt("GACHA_GOLD_PRICE", 300), Count = 3, Image = GachaArt(dir, "") });
             }
+        }
+
+        // A card's artwork URL (the client loads it with WWW): an absolute URL as given, else a file beside the data
+        // folder (Resources/Gacha/, default gacha.png).
+        static string GachaArt(string dir, string image)
+        {
+            if (image.Contains("://")) return image;
+            return new Uri(Path.GetFullPath(Path.Combine(dir, "..", "Gacha", image.Length > 0 ? image : "gacha.png"))).AbsoluteUri;
         }
 
         public static long ApInterval { get { return ConfigInt("AP_INTERVAL", 300000); } }
@@ -210,6 +225,13 @@ namespace GameServer
             int grade;
             characterSellType.TryGetValue(id, out grade);
             return (short)(20 * Math.Max(1, Math.Min(5, grade)));
+        }
+
+        // The highest level of a character's skill among the design's skill rows (1 without rows).
+        public static int SkillMaxLevel(short id)
+        {
+            int skill, level;
+            return characterSkill.TryGetValue(id, out skill) && skillLevels.TryGetValue(skill, out level) ? level : 1;
         }
 
         public static int SalePrice(short maxLevel)
@@ -264,18 +286,6 @@ namespace GameServer
             int hp;
             if (ch == null || !characterHp.TryGetValue(ch.Id, out hp)) hp = 10;
             return Math.Min(short.MaxValue, hp * 10);
-        }
-
-        // Coupon codes of the game config: COUPON_CODES = "CODE:rewardId,CODE2:rewardId".
-        public static short CouponReward(string code)
-        {
-            foreach (string entry in Config("COUPON_CODES").Split(','))
-            {
-                string[] kv = entry.Split(':');
-                short reward;
-                if (kv.Length == 2 && kv[0].Trim().ToUpperInvariant() == code && short.TryParse(kv[1].Trim(), out reward)) return reward;
-            }
-            return 0;
         }
     }
 }

@@ -49,7 +49,6 @@ namespace GameServer
                 case 117: DailyRewardList(c); return;
                 case 118: new Out(0).Add("b", 0).Send(c, 120); return;
                 case 171: FriendList(c, p); return;
-                case 408: return;
             }
             if (!HandleMore(c, type, p))
                 Console.Error.WriteLine("GameServer: no answer for request " + type + " on " + c.Kind);
@@ -93,6 +92,8 @@ namespace GameServer
             pl.Online = true;
             DailyCheck(pl);
             new Out(0).Add("ddss", pl.UserId, 0, pl.Name, pl.TransferId).Send(c, answerType);
+            foreach (Notice n in World.Notices)
+                if (n.Position == 0 && n.Start <= World.Now && World.Now <= n.End) new Out(0).Add("s", n.Text).Send(c, 3);
         }
 
         static void LeaveCancel(Conn c, byte[] p, int answerType)

@@ -24,7 +24,8 @@ namespace GameServer
                 case 112: new Out(0).Add("dbb", 0, 0, 0).Send(c, 113); return true;
                 case 116:
                     a = Read(p, "ddd");
-                    pl.BirthDate = (long)(new DateTime((int)a[0], Math.Max(1, (int)a[1]), Math.Max(1, (int)a[2])) - new DateTime(1970, 1, 1)).TotalMilliseconds;
+                    if ((int)a[0] < 1 || (int)a[1] < 1 || (int)a[1] > 12 || (int)a[2] < 1 || (int)a[2] > DateTime.DaysInMonth((int)a[0], (int)a[1])) { new Out(1).Send(c, 118); return true; }
+                    pl.BirthDate = (long)(new DateTime((int)a[0], (int)a[1], (int)a[2]) - new DateTime(1970, 1, 1)).TotalMilliseconds;
                     new Out(0).Add("I", pl.BirthDate).Send(c, 118);
                     return true;
                 case 123: SingleStart(c, p); return true;
@@ -271,8 +272,9 @@ namespace GameServer
             if (row.ItemType == (short)eItemType.item_type_gold) c.Send(115, "d", pl.Money);
         }
 
-        // 291/302 "bbs" receipt chunks (only a test's own purchase gets here) → d · ddddddI cash state · ssss
-        // product id, price, currency, day: the product's medals are added to the paid medals.
+        // 291/302 "bbs" receipt chunks (only a test's own purchase gets here) → d · ddddddI cash state (0, 0, paid and
+        // event medals, store prices paid in all and this month, time) · ssss product id, price, currency, day: the
+        // product's medals are added to the paid medals.
         static void Receipt(Conn c, byte[] p, ushort type)
         {
             Player pl = c.Player;
@@ -284,7 +286,12 @@ namespace GameServer
             Design.ShopRow row = Design.ShopByProduct(receipt);
             if (row.Idx == 0) { new Out((int)ANSWER.ANS_ERR_ANDROID_BILLING_RECEIPT_VALIDATION).Send(c, type); return; }
             pl.RealCash += row.Amount;
-            new Out(0).Add("ddddddI", 0, 0, pl.RealCash, pl.EventCash, pl.RealCash, pl.RealCash, World.Now)
+            DateTime last = new DateTime(1970, 1, 1).AddMilliseconds(pl.LastCashTime);
+            if (last.Year != DateTime.UtcNow.Year || last.Month != DateTime.UtcNow.Month) pl.MonthCash = 0;
+            pl.MonthCash += row.Price;
+            pl.AccumCash += row.Price;
+            pl.LastCashTime = World.Now;
+            new Out(0).Add("ddddddI", 0, 0, pl.RealCash, pl.EventCash, pl.AccumCash, pl.MonthCash, pl.LastCashTime)
                 .Add("ssss", row.ProductId, row.Price.ToString(), "JPY", DateTime.UtcNow.ToString("yyyyMMdd")).Send(c, type);
         }
 
@@ -374,7 +381,7 @@ namespace GameServer
         }
 
         // 211 "IIIIII" target, materials ×5 → 211: d · d gold left · b success · d 0 · d n · 18 B target ·
-        // n×18 B materials used up. Each material adds its exp plus a base of the design's level row.
+        // n×18 B materials used up. Each material adds its exp plus 100.
         static void Enchant(Conn c, byte[] p)
         {
             Player pl = c.Player;
@@ -393,6 +400,13 @@ namespace GameServer
             foreach (Character m in used)
             {
                 target.Exp += m.Exp + 100;
+                // A copy of the same character (the client marks it "max level up" and "skill level up"): 5 more
+                // max levels (up to 100) and one skill level (up to the skill's last design row).
+                if (m.Id == target.Id)
+                {
+                    target.MaxLevel = (short)Math.Min(100, target.MaxLevel + 5);
+                    target.SkillLevel = (byte)Math.Min(Design.SkillMaxLevel(target.Id), target.SkillLevel + 1);
+                }
                 pl.Characters.Remove(m);
             }
             Out o = new Out(0).Add("dbdd", pl.Money, 1, 0, used.Count).Add("m", CharacterRecord(target));

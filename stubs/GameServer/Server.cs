@@ -135,14 +135,14 @@ namespace GameServer
             c.Close();
         }
 
-        // A second login of the same player on the same server closes the first session (6 "d" 1: duplicate login).
+        // A second login of the same player on the same server ends the first session: 6 "d" 1 (duplicate login)
+        // tells that client, which then closes its connection.
         internal static void CloseOtherSessions(Conn c)
         {
             foreach (Conn o in conns.ToArray())
             {
                 if (o == c || o.Player != c.Player || o.Kind != c.Kind) continue;
                 o.Send(6, "d", 1);
-                o.Close();
             }
         }
 

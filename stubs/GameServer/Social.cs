@@ -25,6 +25,7 @@ namespace GameServer
                 case 191: ApReceive(c, p); return true;
                 case 192: ClaimGift(c, (long)Read(p, "I")[0]); return true;
                 case 249: Coupon(c, (string)Read(p, "s")[0]); return true;
+                case 408: SceneNotices(c, (int)Read(p, "d")[0]); return true;
                 case 251: new Out(0).Add("b", 0).Send(c, 251); return true;
                 case 388: CollectionReward(c, (short)Read(p, "w")[0]); return true;
                 case 410: string add = ((string)Read(p, "s")[0]).ToUpperInvariant(); if (!pl.Quiesce.Contains(add)) pl.Quiesce.Add(add); new Out(0).Send(c, 410); return true;
@@ -41,12 +42,13 @@ namespace GameServer
                 case 144: case 1105: MatchAI(c, null, type == 144 ? 151 : 1112); return true;
                 case 145: case 146: case 147: case 1106: case 1107: case 1108: new Out(0).Send(c, type); return true;
                 case 148: case 1109: return true;
-                case 149: case 150: case 1110: case 1111: PvpEnd(c, p, type == 149 || type == 150 ? 149 : 1110); return true;
+                case 149: case 150: case 1110: case 1111: PvpEnd(c, p, type == 149 || type == 150 ? 149 : 1110); Rematch(c, type < 1000 ? 154 : 1115); return true;
                 case 151: case 1112: new Out(0).Send(c, type + 1); return true;
-                case 152: case 1113: FriendMatch(c, World.Find((int)Read(p, "db")[0]), type == 152 ? 153 : 1114, type == 152 ? 151 : 1112); return true;
-                case 153: case 1114: new Out(0).Send(c, type + 2); return true;
+                case 152: case 1113: FriendMatch(c, World.Find((int)Read(p, "db")[0]), type == 152 ? 153 : 1114, type == 152 ? 151 : 1112); pl.FriendOpponent = (int)Read(p, "db")[0]; return true;
+                // The player accepts a friend's request (the rematch): answer, then the match; a reject is answered.
+                case 153: case 1114: new Out(0).Send(c, type + 2); MatchAI(c, World.Find((int)Read(p, "d")[0]), type == 153 ? 151 : 1112); return true;
                 case 154: case 1115: new Out(0).Send(c, type + 2); return true;
-                case 155: case 1116: FriendMatch(c, World.FindByName((string)Read(p, "bs")[1]), type == 155 ? 158 : 1119, type == 155 ? 151 : 1112); return true;
+                case 155: case 1116: FriendMatch(c, World.Find(SolsaVan.WeldeLix.IDToUID((string)Read(p, "bs")[1])), type == 155 ? 158 : 1119, type == 155 ? 151 : 1112); return true;
                 case 156: case 157: case 1117: case 1118: new Out(0).Send(c, type + 4); return true;
             }
             return false;
@@ -78,6 +80,9 @@ namespace GameServer
                 foreach (Player f in World.ById.Values)
                     if (f != pl && f.Name.Length > 0 && f.Name.IndexOf(search ?? "", StringComparison.OrdinalIgnoreCase) >= 0) list.Add(f);
             }
+            // Recommendations are a new random pick at each request (the client's refresh button).
+            if (cat == 2)
+                for (int i = list.Count - 1; i > 0; i--) { int j = World.Rng.Next(i + 1); Player t = list[i]; list[i] = list[j]; list[j] = t; }
             int from = cat == 2 ? 0 : (page - 1) * size;
             int n = Math.Max(0, Math.Min(size, list.Count - from));
             Out o = new Out(0).Add("bbbb", cat, size, page, n);
@@ -174,6 +179,14 @@ namespace GameServer
             new Out(0).Add("wII", pl.ApSingle, idx, pl.ApSingleUpdate).Send(c, 191);
         }
 
+        // 408 "d" scene position → one 408 "d IIIbws" (idx, start, end, running, position, text) per notice running there.
+        static void SceneNotices(Conn c, int position)
+        {
+            foreach (Notice n in World.Notices)
+                if (n.Position == position && n.Start <= World.Now && World.Now <= n.End)
+                    new Out(0).Add("IIIbws", n.Idx, n.Start, n.End, 1, n.Position, n.Text).Send(c, 408);
+        }
+
         // Adds what a reward row gives: currencies, tickets and items at once, characters as new characters
         // (count = their max level).
         // Returns the record of the 192 answer ("bIdwddI").
@@ -217,14 +230,13 @@ namespace GameServer
             return new object[] { g.Idx, g.UserId, g.Type, g.ItemId, g.Count, g.Time };
         }
 
-        // 249 "s" code → 249: d · b n · n×"IdwwdI" gifts. Codes are the game config's COUPON_CODES
-        // ("CODE:rewardId,..."), each once per player.
+        // 249 "s" code → 249: d · b n · n×"IdwwdI" gifts (World.CouponCodes).
         static void Coupon(Conn c, string code)
         {
             Player pl = c.Player;
             code = (code ?? "").Trim().ToUpperInvariant();
-            short reward = Design.CouponReward(code);
-            if (reward == 0) { new Out((int)ANSWER.ANS_ERR_REWARD).Send(c, 249); return; }
+            short reward;
+            if (!World.CouponCodes.TryGetValue(code, out reward)) { new Out((int)ANSWER.ANS_ERR_REWARD).Send(c, 249); return; }
             if (!pl.Coupons.Add(code)) { new Out((int)ANSWER.ANS_ERR_REWARD_ALREADY_COUPON).Send(c, 249); return; }
             Gift g = World.AddGift(pl, 0, 0, reward, 1);
             new Out(0).Add("b", 1).Add("IdwwdI", GiftFields(g)).Send(c, 249);
@@ -365,12 +377,21 @@ namespace GameServer
             o.Add("s", opponent.Name).Send(c, answerType);
         }
 
-        // 152/1113 "db" friend, party or 155/1116 "bs" party, nickname → 153/1114 or 158/1119 "d", then the match.
+        // 152/1113 "db" friend, party or 155/1116 "bs" party, ID (the user id as the client's 8 letters) → 153/1114 or
+        // 158/1119 "d", then the match.
         static void FriendMatch(Conn c, Player opponent, int answerType, int matchType)
         {
             if (opponent == null || opponent == c.Player) { new Out((int)ANSWER.ANS_ERR_PVP_NOT_FIND).Send(c, answerType); return; }
             new Out(0).Send(c, answerType);
             MatchAI(c, opponent, matchType);
+        }
+
+        // A friend match ended: that friend asks for a rematch (154/1115 push "ds" user id, name), once.
+        static void Rematch(Conn c, int pushType)
+        {
+            Player f = World.Find(c.Player.FriendOpponent);
+            c.Player.FriendOpponent = 0;
+            if (f != null) new Out().Add("ds", f.UserId, f.Name).Send(c, pushType);
         }
 
         // 149/150 ("bs"/"bbs" win) and 1110/1111 → 149/1110: d · 8×d season (ladder, wins, streak, losses, streak,

@@ -24,6 +24,16 @@ namespace GameServer
         public long Time;
     }
 
+    // A notice of the server's list: position 0 is sent at login (3), others when the client asks for its
+    // scene's notices (408: 2 home, 11 friend...), while the time lies between start and end.
+    sealed class Notice
+    {
+        public long Idx;
+        public short Position;
+        public long Start, End;
+        public string Text;
+    }
+
     sealed class Player
     {
         public int UserId;
@@ -66,9 +76,12 @@ namespace GameServer
         public readonly Dictionary<short, int> BestKill = new Dictionary<short, int>();
         public readonly HashSet<string> Coupons = new HashSet<string>();
         public string Receipt = "";
+        public int AccumCash, MonthCash;   // store prices paid in all and in the month of LastCashTime
+        public long LastCashTime;
         public DateTime DailyDay;
         public short DailyCount, DailyReward;
         public int WinStreak, LoseStreak;
+        public int FriendOpponent;   // the friend of the running friend match: asks for a rematch at its end
         public DateTime LogoutTime = DateTime.UtcNow;
         public bool Online;
 
@@ -113,6 +126,10 @@ namespace GameServer
         static int nextUserId;
         static long nextIdx;
         public static readonly Random Rng = new Random(7);
+        public static readonly List<Notice> Notices = new List<Notice>();
+
+        // The coupon codes this server accepts (each once per player) and the reward row each gives.
+        public static readonly Dictionary<string, short> CouponCodes = new Dictionary<string, short> { ["WELCOME"] = 3, ["NEMO"] = 11 };
 
         // The client's clock: ms since 1970 of UTC+9 (ManageScript.gettimeof64bit).
         public static long Now
@@ -129,6 +146,9 @@ namespace GameServer
             Owners.Clear();
             nextUserId = 1000;
             nextIdx = 0;
+            Notices.Clear();
+            Notices.Add(new Notice { Idx = 1, Position = 0, Start = Now - 86400000L, End = Now + 30 * 86400000L, Text = "Welcome to Nemo!" });
+            Notices.Add(new Notice { Idx = 2, Position = 2, Start = Now - 86400000L, End = Now + 30 * 86400000L, Text = "Daily gifts wait in your mailbox." });
             string[] names = { "Nemo", "Piku", "Rion", "Daeho", "Jisu", "Momo" };
             for (int i = 0; i < names.Length; i++)
             {
@@ -146,6 +166,8 @@ namespace GameServer
                 if (Design.CharacterIds.Count > 0) p.Characters[0].Id = Design.CharacterIds[i % Design.CharacterIds.Count];
                 if (i < 3) Owners[i + 1] = new Owner { UserId = p.UserId, Score = 500 * (3 - i), Time = Now };
             }
+            // An account that has left (login answers 10006 until the leave is cancelled), known by the guest id "resident-left".
+            Create("resident-left").Left = true;
         }
 
         public static bool IsResident(Player p) { return p.UserKey.StartsWith("resident-", StringComparison.Ordinal); }
@@ -165,7 +187,7 @@ namespace GameServer
             return ByKey.TryGetValue(userKey ?? "", out p) ? p : Create(userKey ?? "");
         }
 
-        // A new player: the design's first character in party 1, the starting currencies and items of the
+        // A new player: the design's first three characters in party 1, the starting currencies and items of the
         // game config, full stamina of user level 1.
         static Player Create(string userKey)
         {
@@ -180,18 +202,23 @@ namespace GameServer
             p.ApTower = 5;
             p.ApMultiUpdate = p.ApTowerUpdate = Now;
             foreach (short item in new short[] { 11, 12, 13, 21, 22 }) p.Items[item] = Design.ConfigInt("START_ITEM_COUNT", 3);
-            short first = Design.CharacterIds.Count > 0 ? Design.CharacterIds[0] : (short)1;
-            Character c = AddCharacter(p, first);
-            p.Party[0, 0] = c.Idx;
+            // Party 1 holds three characters (the home carousel shows its three slots): the design's first three.
+            for (int i = 0; i < 3; i++)
+                p.Party[0, i] = AddCharacter(p, Design.CharacterIds.Count > 0 ? Design.CharacterIds[i % Design.CharacterIds.Count] : (short)(i + 1)).Idx;
+            // Spares to enchant with and to sell (in no party): one more of each design character.
+            foreach (short id in Design.CharacterIds) AddCharacter(p, id);
             ByKey[userKey] = p;
             ById[p.UserId] = p;
-            // A new player starts with one resident as a friend and a friend request from another.
+            // A new player starts with one resident as a friend and a friend request from another; the friend
+            // has sent one stamina (box row type 0) and asked for one (type 1).
             Player friend = Find(1002), asker = Find(1001);
             if (!IsResident(p) && friend != null && asker != null)
             {
                 p.Friends.Add(friend.UserId);
                 friend.Friends.Add(p.UserId);
                 p.Requests.Add(asker.UserId);
+                for (short type = 0; type < 2; type++)
+                    p.Storage.Add(new Gift { Idx = NewIdx(), UserId = friend.UserId, Type = type, Count = 1, Time = Now });
             }
             return p;
         }

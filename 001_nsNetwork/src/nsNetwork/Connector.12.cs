@@ -636,8 +636,9 @@ namespace nsNetwork
 
             context.SetIsConnectEnd(true);
             // EndConnect throws when the connection fails; isConnectEnd is set first so the poller
-            // still runs and sees Connected == false.
-            context.GetClient().EndConnect(ar);
+            // still runs and sees Connected == false. (Unity's runtime dropped that exception on the pool
+            // thread; .NET would end the process, so it is dropped here.)
+            try { context.GetClient().EndConnect(ar); } catch (System.Net.Sockets.SocketException) { }
         }
 
         public void fnDisconnect(bool isPassive = false)

@@ -78,6 +78,11 @@ public class EventDelegate
         return ReferenceEquals(mTarget, other.mTarget) && mMethodName == other.mMethodName;
     }
 
+    // As NGUI: two delegates are equal when they call the same method on the same target.
+    public override bool Equals(object obj) { return Same(obj as EventDelegate); }
+
+    public override int GetHashCode() { return mMethodName != null ? mMethodName.GetHashCode() : 0; }
+
     public bool Execute()
     {
         if (mCallback != null)

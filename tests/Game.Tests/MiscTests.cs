@@ -1,0 +1,182 @@
+// Jobs 12, 16, 53-59: the day-event calendar, web pages, the first-run tutorial, options, quit and
+// connection loss, each run from the start through the home screen's option popup.
+using System;
+using System.Diagnostics;
+using System.IO;
+using Xunit;
+
+public class MiscTests
+{
+    static string Home(string more, params string[] args) { return Play.Run(Play.ToHome + "\n" + more, args); }
+
+    // Job 12: Option > Daily shows the 25-day calendar with today's stamp; OK goes back to the options.
+    [Fact]
+    public void DailyCalendarShowsRewardsAndTodaysStamp()
+    {
+        string outp = Home("tap Option\nwait 1\ntap Daily\nwait 2\nshow\ntap OkButton\nwait 2\nshow");
+        string calendar = Play.LastShow(outp.Substring(0, outp.LastIndexOf("> tap OkButton")));
+        Assert.Contains("DayEventPopUp/Item 7 Label  \"Medal x30\"", calendar);
+        Assert.Contains("DayEventPopUp/Check Item 1  [stamp_01]", calendar);
+        Assert.DoesNotContain("Check Item 2", calendar);
+        string after = Play.LastShow(outp);
+        Assert.DoesNotContain("DayEventPopUp", after);
+        Assert.Contains("Option/Daily", after);
+    }
+
+    // Job 16: Help opens the web view on HELP_URL; Cafe hands NAVER_CAFE to the system browser.
+    [Fact]
+    public void HelpAndCafeOpenTheirPages()
+    {
+        string outp = Home("tap Option\nwait 1\ntap Help\nwait 1\nshow\ntap Close\nwait 1\ntap Cafe\nwait 1");
+        Assert.Contains("web page: http://127.0.0.1/help", outp);
+        Assert.Contains("(opened http://127.0.0.1/cafe)", outp);
+    }
+
+    // Job 54: Option > Tutorial replays the tutorial stage; a player who has done it skips straight home.
+    [Fact]
+    public void TutorialFromOptionsSkipsBackHome()
+    {
+        string outp = Home("tap Option\nwait 1\ntap Tutorial\nwait 6\nscene\ntap Skip\nwait 1\ntap Yes\nwait 6\nscene", "--log");
+        Assert.Contains("> scene\ntutorial", outp.Replace("\r", ""));
+        Assert.Equal("home", LastScene(outp));
+    }
+
+    // Job 54: a new player goes through the whole tutorial stage; its end clears it (bits 0 and 1 sent)
+    // and leads home.
+    [Fact]
+    public void TutorialStageClearedLeadsHome()
+    {
+        string toStage = Play.ToHome.Substring(0, Play.ToHome.IndexOf("tap Skip"));
+        string taps = string.Concat(System.Linq.Enumerable.Repeat("tap TutorialObj\nwait 3\nshow\n", 33));
+        string outp = Play.Run(toStage + "show\n" + taps + "scene", "--log");
+        Assert.Contains("CommentLabel  \"Look: a whole line breaks together.\"", outp);
+        Assert.Contains("CommentLabel  \"That is all. Good luck!\"", outp);
+        Assert.Contains("SendMyTutorial", outp);
+        Assert.Equal("home", LastScene(outp));
+    }
+
+    static string LastScene(string outp)
+    {
+        string s = outp.Replace("\r", "");
+        int i = s.LastIndexOf("> scene\n") + "> scene\n".Length;
+        return s.Substring(i, s.IndexOf('\n', i) - i);
+    }
+
+    // Job 56: turning BGM and Push off; Close sends the push setting (111) and saves the options.
+    [Fact]
+    public void OptionTogglesAreSentAndShown()
+    {
+        string outp = Home("tap Option\nwait 1\ntap BGM\ntap Push\ntap Close\nwait 1\ntap Option\nwait 1\nshow", "--log");
+        Assert.Contains("SendMyOptionChange", outp);
+        string show = Play.LastShow(outp);
+        Assert.Contains("Toggle/BGM  (off)", show);
+        Assert.Contains("Toggle/SE  (on)", show);
+        Assert.Contains("Toggle/Push  (off)", show);
+    }
+
+    // Rule: the options are saved with the player's preferences and loaded at the next start.
+    [Fact]
+    public void OptionsSurviveARestart()
+    {
+        string data = Path.Combine(Path.GetTempPath(), "misc2-" + Guid.NewGuid().ToString("N"));
+        try
+        {
+            Home("tap Option\nwait 1\ntap SE\ntap Close\nwait 1", "--data", data);
+            string show = Play.LastShow(Home("tap Option\nwait 1\nshow", "--data", data));
+            Assert.Contains("Toggle/SE  (off)", show);
+            Assert.Contains("Toggle/BGM  (on)", show);
+        }
+        finally { if (Directory.Exists(data)) Directory.Delete(data, true); }
+    }
+
+    // The harmless mistake: Push switched off and on again before Close sends nothing.
+    [Fact]
+    public void PushToggledBackSendsNothing()
+    {
+        string outp = Home("tap Option\nwait 1\ntap Push\ntap Push\ntap Close\nwait 1", "--log");
+        Assert.Contains("> tap Close", outp);
+        Assert.DoesNotContain("SendMyOptionChange", outp);
+    }
+
+    // Rule: the tutorial bit masks (skip = bit 1, clear = bits 0 and 1, guided groups by their number).
+    [Fact]
+    public void TutorialBitMasks()
+    {
+        int skip = ManageScript.getBitToInt(1), clear = ManageScript.getBitToInt(0) | ManageScript.getBitToInt(1);
+        Assert.Equal(2, skip);
+        Assert.Equal(3, clear);
+        Assert.False(ManageScript.getIntToBit(skip, 0));
+        Assert.True(ManageScript.getIntToBit(clear, 0));
+        int home = ManageScript.getBitToInt((int)designData.stDesignTutorial.TutorialGroup.Home);
+        Assert.True(ManageScript.getIntToBit(clear | home, 12));
+        Assert.False(ManageScript.getIntToBit(clear | home, 13));
+    }
+
+    // Job 59: no server at login: the connection box (6061), then the title again with Login enabled.
+    [Fact]
+    public void LoginWithoutServerShowsConnectionBox()
+    {
+        string outp = Play.Run("wait 3\nwait 4\ntap Login\nwait 1\ntap Agree\nwait 3\nshow\ntap Yes\nwait 8\nshow", "--no-server");
+        string box = Play.LastShow(outp.Substring(0, outp.LastIndexOf("> tap Yes")));
+        Assert.Contains("Msg  \"Connection lost. Reconnect?\"", box);
+        string after = Play.LastShow(outp);
+        Assert.Contains("TitleScene/Login  (button)", after);
+        Assert.DoesNotContain("MsgBox", after);
+    }
+
+    // Job 59: the server goes away while the player is at home: the connection box (6061); after OK the
+    // game retries every 5 s and, once a server listens again, reconnects and carries on at home.
+    [Fact]
+    public void ServerLostAtHomeAndReconnect()
+    {
+        string outp = RunWithServerDrop(Play.ToHome, "wait 12\nshow\ntap Yes\nwait 1", "wait 10\nshow");
+        string down = Play.LastShow(outp.Substring(0, outp.LastIndexOf("> tap Yes")));
+        Assert.Contains("Msg  \"Connection lost. Reconnect?\"", down);
+        string after = Play.LastShow(outp);
+        Assert.Contains("scene: home", after);
+        Assert.DoesNotContain("MsgBox", after);
+    }
+
+    // Runs start --no-server against a server this process starts, and stops the server once the
+    // first commands have run.
+    static string RunWithServerDrop(string before, string down, string after)
+    {
+        GameServer.Server.Start();
+        try { return Drive(before, down, after); }
+        finally { GameServer.Server.Stop(); }
+    }
+
+    static string Drive(string before, string down, string after)
+    {
+        var psi = new ProcessStartInfo("dotnet") { RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true };
+        psi.ArgumentList.Add(Path.Combine(AppContext.BaseDirectory, "start.dll"));
+        psi.ArgumentList.Add("--no-server");
+        using (Process p = Process.Start(psi))
+        {
+            var err = p.StandardError.ReadToEndAsync();
+            var sb = new System.Text.StringBuilder();
+            p.StandardInput.Write(before + "\nscene\n");
+            p.StandardInput.Flush();
+            string marker = "> scene", line;
+            int expect = 1;
+            foreach (string l in before.Split('\n')) if (l.Trim() == "scene") expect++;
+            while (expect > 0 && (line = p.StandardOutput.ReadLine()) != null)
+            {
+                sb.AppendLine(line);
+                if (line == marker) expect--;
+            }
+            sb.AppendLine(p.StandardOutput.ReadLine());
+            GameServer.Server.Stop();
+            p.StandardInput.Write(down + "\nscene\n");
+            p.StandardInput.Flush();
+            while ((line = p.StandardOutput.ReadLine()) != null && line != marker) sb.AppendLine(line);
+            sb.AppendLine(line).AppendLine(p.StandardOutput.ReadLine());
+            GameServer.Server.Start();
+            p.StandardInput.Write(after + "\nquit\n");
+            p.StandardInput.Close();
+            sb.Append(p.StandardOutput.ReadToEnd());
+            if (!p.WaitForExit(300000)) p.Kill(true);
+            return sb + err.Result;
+        }
+    }
+}

@@ -1,0 +1,107 @@
+using System.Text;
+using Xunit;
+
+public class PvpTests
+{
+    // Home → the PvP lobby (its first-visit tutorial tapped away).
+    static readonly string ToLobby = Play.ToHome + "\ntap multiplay\nwait 3\ntap TutorialObj\nwait 1\n";
+
+    // A random match from the lobby: party popup, Start, matching (the server's choice: the AI plays).
+    const string RandomMatch = "tap MultiPlay\nwait 2\ntap PopupRoot/Popup_Party_Parent/Party/Start\nwait 5\n";
+
+    // Waiting lets the AI take both rounds; the friend offer is declined and the result left for the lobby.
+    const string LoseMatch = RandomMatch + "wait 130\ntap No\nwait 1\ntap rewardBackGround\nwait 3\n";
+
+    // Resident "Rion" (user id 1003) as the 8-letter ID the ID match takes.
+    const string RionId = "QWIPUCAA";
+
+    [Fact]
+    public void LobbyShowsGradeRankAndGauge()
+    {
+        string lobby = Play.LastShow(Play.Run(ToLobby + "show"));
+        Assert.Contains("scene: multiplay", lobby);
+        Assert.Contains("Multi/Info/RankGrade  [Bronze]", lobby);
+        Assert.Contains("Multi/Info/Rank  \"Rank 7\"", lobby);
+        Assert.Contains("Multi/Info/HighPoint  \"Next grade at 100 points\"", lobby);
+    }
+
+    [Fact]
+    public void RandomMatchIsPlayedToTheResult()
+    {
+        string output = Play.Run(ToLobby + RandomMatch + "scene\nwait 5\nshow\nwait 125\nshow");
+        Assert.Contains("> scene\ngame", output.Replace("\r", ""));
+        // The opponent's first hits (PvP damage) lower the player's HP from its full 3000.
+        string battle = output.Substring(output.IndexOf("> show"), output.LastIndexOf("> show") - output.IndexOf("> show"));
+        Assert.Contains("Object/UI/stat/other/hp/label  \"HP ", battle);
+        Assert.DoesNotContain("Object/UI/stat/my/hp/label  \"3000\"", battle);
+        // Two rounds lost: the match ends with the defeat and no round won.
+        string result = Play.LastShow(output);
+        Assert.Contains("PartyInfoLabel  \"Defeat\"", result);
+        Assert.Contains("TotalScore  \"0 wins", result);
+    }
+
+    [Fact]
+    public void IdMatchStartsTheBattle()
+    {
+        string output = Play.Run(ToLobby + "tap IDMatch\nwait 1\ntype UserInput " + RionId + "\ntap Match\nwait 3\nscene\nshow");
+        Assert.Contains("scene: game", Play.LastShow(output));
+        Assert.Contains("Object/UI/stat/other/hp/label", Play.LastShow(output));
+    }
+
+    // Friend match with the resident friend Piku; at its end Piku asks for a rematch, which is accepted.
+    [Fact]
+    public void FriendMatchEndsWithARematchRequest()
+    {
+        string output = Play.Run(ToLobby + "tap FriendMatch\nwait 2\ntap Match\nwait 1\nshow\ntap Yes\nwait 3\nscene\nwait 90\nshow\ntap Accept\nwait 5\nshow");
+        Assert.Contains("\"Ask Piku for a match?\"", output);
+        string request = output.Substring(0, output.LastIndexOf("> show"));
+        Assert.Contains("IDMatchRecive/Desc  \"Match request from Piku\"", Play.LastShow(request));
+        string rematch = Play.LastShow(output);
+        Assert.Contains("scene: game", rematch);
+        Assert.DoesNotContain("IDMatchRecive", rematch);
+        Assert.Contains("Object/UI/stat/my/hp/label  \"3000\"", rematch);
+    }
+
+    [Fact]
+    public void IdOfWrongLengthIsNotFound()
+    {
+        string shown = Play.LastShow(Play.Run(ToLobby + "tap IDMatch\nwait 1\ntype UserInput Rion\ntap Match\nwait 1\nshow"));
+        Assert.Contains("\"The player was not found.\"", shown);
+        Assert.Contains("scene: multiplay", shown);
+    }
+
+    [Fact]
+    public void BanListAddsAndRemovesAnId()
+    {
+        string output = Play.Run(ToLobby + "tap IDMatch\nwait 1\ntap Option\nwait 1\ntap Plus\nwait 1\ntype Input Back " + RionId +
+            "\ntap Ok button\nwait 2\nshow\ntap 0\nwait 2\nshow");
+        string added = output.Substring(0, output.LastIndexOf("> show"));
+        Assert.Contains("\"Blocked 1 / 10\"", added);
+        Assert.Contains("\"Blocked player " + RionId + "\"", added);
+        string removed = Play.LastShow(output);
+        Assert.Contains("\"Blocked 0 / 10\"", removed);
+        Assert.DoesNotContain(RionId, removed);
+    }
+
+    [Fact]
+    public void RankingsListBothTabs()
+    {
+        string output = Play.Run(ToLobby + "tap RankInfo\nwait 1\nshow\ntap WeekRanking\nwait 1\nshow");
+        string accum = output.Substring(0, output.LastIndexOf("> show"));
+        Assert.Contains("Ranking/List/ScrollView/grid/item/User NameLabel  \"Player Nemo\"", accum);
+        Assert.Contains("User RankPoint  \"600 points\"", accum);
+        string week = Play.LastShow(output);
+        Assert.Contains("WeekRanking/List/ScrollView/grid/item/User RankNumber  \"Rank 6\"", week);
+        Assert.Contains("RankingInfo/RewardInfo  (button)", week);
+    }
+
+    // Three matches lost in a row: in the next one the AI holds (never attacks), so the player's HP stays full.
+    [Fact]
+    public void AiHoldsAfterThreeLosses()
+    {
+        string output = Play.Run(ToLobby + LoseMatch + LoseMatch + LoseMatch + RandomMatch + "wait 20\nshow");
+        string shown = Play.LastShow(output);
+        Assert.Contains("scene: game", shown);
+        Assert.Contains("Object/UI/stat/my/hp/label  \"3000\"", shown);
+    }
+}

@@ -1,0 +1,134 @@
+using System;
+using System.IO;
+using Xunit;
+
+// Gacha and shop (jobs 45-49), each run from the start: a new guest reaches home, whose guided tutorial leads
+// to the gacha scene; its own one-step tutorial is tapped away there.
+public class ShopTests
+{
+    static readonly string AtGacha = Play.ToHome + "\ntap gacha\nwait 3\ntap TutorialObj\nwait 1\n";
+
+    // The gacha tutorial lists only the tutorial draw, so the server's draws show on the next visit.
+    static readonly string GachaList = AtGacha + "tap home\nwait 3\ntap gacha\nwait 3\n";
+
+    static string Birth(int age) { return "type YYYY " + (DateTime.Now.Year - age) + "\ntype MM 1\ntype DD 1\ntap Yes\nwait 2\n"; }
+
+    [Fact]
+    public void GachaDrawShowsCharacterAndRedrawPaysAgain()
+    {
+        string output = Play.Run(GachaList + "tap Item0\nwait 1\ntap Buy\nwait 4\nshow\ntap Menu1/Buy\nwait 4\nshow");
+        string first = output.Split("> show")[^2];
+        Assert.Contains("\"Gold 700\"", first);
+        Assert.Contains("GachaResult/Info/Name", first);
+        string second = Play.LastShow(output);
+        Assert.Contains("\"Gold 400\"", second);
+        Assert.Contains("GachaResult/Menu1/Buy/Label  \"Price 300\"", second);
+    }
+
+    [Fact]
+    public void DrawOfThreeListsTheCharactersAndOpensOne()
+    {
+        string output = Play.Run(GachaList + "tap Item2\nwait 1\ntap Buy\nwait 5\nshow\ntap Background_List/List1/Effect/Attach3/2\nwait 3\nshow");
+        string list = output.Split("> show")[^2];
+        Assert.Contains("\"Gold 100\"", list);
+        Assert.Contains("GachaList_New/Background_List/List1/Effect/Attach3/2  [i", list);
+        Assert.Contains("GachaList_New/Menu1/Buy/Label  \"Price 900\"", list);
+        Assert.Contains("GachaResult/Menu2/Close", Play.LastShow(output));
+    }
+
+    [Fact]
+    public void DrawWithoutEnoughGoldIsRefused()
+    {
+        string redraw = "tap Menu1/Buy\nwait 4\n";
+        string show = Play.LastShow(Play.Run(GachaList + "tap Item0\nwait 1\ntap Buy\nwait 4\n" + redraw + redraw + redraw + "show"));
+        Assert.Contains("\"Not enough gold.\"", show);
+        Assert.Contains("\"Gold 100\"", show);
+        Assert.DoesNotContain("GachaResult/", show);
+    }
+
+    [Fact]
+    public void BirthDateComesBeforeTheFirstShop()
+    {
+        string output = Play.Run(AtGacha + "tap GlobalTopInfo/Medal\nwait 1\nshow\n" + Birth(30) + "tap quitButton\nwait 1\ntap GlobalTopInfo/Medal\nwait 1\nshow");
+        Assert.Contains("BirthDate/Input/YYYY BG/YYYY  \"2000\"  (input)", output);
+        string show = Play.LastShow(output);
+        Assert.DoesNotContain("BirthDate/", show);
+        Assert.Contains("medalShop/Manager/Grid/1/itemLabel  \"10 medals\"", show);
+    }
+
+    [Fact]
+    public void MedalShopBuysStaminaWithOwnedMedals()
+    {
+        string show = Play.LastShow(Play.Run(AtGacha + "tap GlobalTopInfo/Medal\nwait 1\n" + Birth(30) + "tap apShop\nwait 1\ntap apShop/Manager/Grid/22/UserAction\nwait 1\ntap Yes\nwait 2\nshow"));
+        Assert.Contains("\"Medals 91\"", show);
+        Assert.Contains("\"Stamina 16 / 6\"", show);
+        Assert.Contains("\"StaminaPurchase complete.\"", show);
+    }
+
+    [Fact]
+    public void InAppPurchaseIsCancelledAndCreditsNothing()
+    {
+        string output = Play.Run(AtGacha + "tap GlobalTopInfo/Medal\nwait 1\n" + Birth(30) + "tap medalShop/Manager/Grid/1/UserAction\nwait 2\nshow", "--log");
+        // The debug log (standard error, after the commands' output): the store call, then the game's cancel path
+        // closes the waiting box.
+        int store = output.IndexOf("invokeShopAction shop_medal, itemIdx : 1");
+        Assert.True(store > 0 && output.IndexOf("PopupIAP Close()", store) > 0);
+        string show = Play.LastShow(output);
+        Assert.Contains("\"Medals 100\"", show);
+        Assert.DoesNotContain("Popup_IAP", show);
+        Assert.DoesNotContain("MsgBoxRoot/", show);
+    }
+
+    [Fact]
+    public void StaminaShopSendsShortMedalsToTheMedalTab()
+    {
+        string medalDraw = "tap Item1\nwait 1\ntap Buy\nwait 4\ntap Menu1/Close\nwait 2\n";
+        string output = Play.Run(GachaList + medalDraw + medalDraw + medalDraw + "tap GlobalTopInfo/Stamina\nwait 1\n" + Birth(30)
+            + "show\ntap apShop/Manager/Grid/23/UserAction\nwait 1\ntap Yes\nwait 1\nshow\ntap Yes\nwait 1\nshow");
+        string[] shows = output.Split("> show");
+        Assert.Contains("apShop/background  [button_06_3]", shows[shows.Length - 3]);
+        Assert.Contains("\"Medals 10\"", shows[shows.Length - 3]);
+        Assert.Contains("Go to the medal shop?", shows[shows.Length - 2]);
+        Assert.Contains("medalShop/background  [button_06_3]", shows[shows.Length - 1]);
+        Assert.Contains("\"Medals 10\"", shows[shows.Length - 1]);
+    }
+
+    // The one paid purchase: booted in this process so that the test itself tells the store stand-in to answer the
+    // next purchase with a receipt; the game sends it for validation and the server credits the product's medals.
+    [Fact]
+    public void PaidPurchaseIsValidatedAndCredited()
+    {
+        StringWriter output = new StringWriter();
+        TextWriter console = Host.Out;
+        string data = Path.Combine(Path.GetTempPath(), "nemo-shop-" + Guid.NewGuid().ToString("N"));
+        Host.Out = output;
+        try
+        {
+            Host.Boot(true, data);
+            foreach (string line in (AtGacha + "tap GlobalTopInfo/Medal\nwait 1\n" + Birth(30)).Split('\n'))
+                Host.Run(line);
+            AndroidNative.PayNextPurchaseForTest("{\"purchaseData\":\"{\\\"productId\\\":\\\"nemo.medal.30\\\"}\"}");
+            foreach (string line in new[] { "tap medalShop/Manager/Grid/2/UserAction", "wait 2", "show" })
+                Host.Run(line);
+        }
+        finally
+        {
+            Host.Shutdown();
+            Host.Out = console;
+            if (Directory.Exists(data)) Directory.Delete(data, true);
+        }
+        string show = Play.LastShow(output.ToString());
+        Assert.Contains("\"Medals 130\"", show);
+        Assert.DoesNotContain("Popup_IAP", show);
+    }
+
+    [Theory]
+    [InlineData(14, true)]
+    [InlineData(18, false)]
+    public void MinorCapRefusesTheBigPackUnderSixteen(int age, bool refused)
+    {
+        string output = Play.Run(AtGacha + "tap GlobalTopInfo/Medal\nwait 1\n" + Birth(age) + "tap medalShop/Manager/Grid/5/UserAction\nwait 2\nshow", "--log");
+        Assert.Equal(refused, Play.LastShow(output).Contains("\"This exceeds the monthly purchase limit for your age.\""));
+        Assert.Equal(!refused, output.Contains("invokeShopAction shop_medal, itemIdx : 5"));
+    }
+}

@@ -1,0 +1,161 @@
+// The tower (jobs 31-32): the lobby and a floor played to its end. A floor's board is drawn at
+// random, so the floor tests talk to the program as a player does: they read the hints it shows, solve
+// them, then tap the cells.
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Text;
+using System.Text.RegularExpressions;
+using Xunit;
+
+public class TowerTests
+{
+    const string ToLobby = "tap tower\nwait 4\n";
+    const string LobbyTutorial = "tap Touch Plane\nwait 1\ntap Touch Plane\nwait 1\n";
+    const string ToFloor1 = "tap quickStart\nwait 2\ntap TowerEnter\nwait 2\ntap Party/Start\nwait 6\ntap TutorialObj\nwait 3\n";
+
+    [Fact]
+    public void LobbyShowsFloorsTutorialAndFloorOwner()
+    {
+        string output = Play.Run(Play.ToHome + "\n" + ToLobby + "show\n" + LobbyTutorial + "tap quickStart\nwait 2\nshow");
+        string lobby = output.Substring(output.LastIndexOf("> tap tower"));
+        Assert.Contains("scene: tower", lobby);
+        Assert.Contains("\"Floor 1\"", lobby);
+        Assert.Contains("\"Floor 5\"", lobby);
+        Assert.Contains("\"Tower tutorial\"", lobby);
+        // The floor popup: its size from Tower.xml, its owner from the rank connection.
+        string popup = Play.LastShow(output);
+        Assert.Contains("\"1F explored\"", popup);
+        Assert.Contains("\"5 x 5\"", popup);
+        Assert.Contains("\"Owner Nemo\"", popup);
+    }
+
+    [Fact]
+    public void FloorClearedMakesThePlayerItsOwner()
+    {
+        using (Session s = new Session())
+        {
+            s.Send(Play.ToHome + "\n" + ToLobby + LobbyTutorial + ToFloor1 + "show");
+            string game = Play.LastShow(s.Output);
+            Assert.Contains("scene: game", game);
+            Assert.Contains("[m_01]", game);          // the floor's first monster (Tower.xml 11,111)
+            s.Send(Solve(game) + "wait 14\nshow");
+            Assert.Contains("\"Tower clear\"", Play.LastShow(s.Output));
+            s.Send("tap rewardBackGround\nwait 2\nshow");
+            string owner = Play.LastShow(s.Output);
+            Assert.Contains("\"New owner\"", owner);
+            Assert.Contains("\"Owner Haru\"", owner);
+        }
+    }
+
+    // Taps of every cell to break, found from the row and column hints the show printed (cells that
+    // every solution fills first, then the rest of one solution).
+    static string Solve(string show)
+    {
+        var cols = new Dictionary<int, int[]>();
+        var rows = new Dictionary<int, int[]>();
+        foreach (Match m in Regex.Matches(show, "Puzzle Hint (X|Y) Label (\\d+)  \"([^\"]*)\""))
+        {
+            var runs = new List<int>();
+            foreach (string v in m.Groups[3].Value.Split(new[] { "\\n", " " }, StringSplitOptions.RemoveEmptyEntries))
+                if (v != "0") runs.Add(int.Parse(v));
+            (m.Groups[1].Value == "X" ? cols : rows)[int.Parse(m.Groups[2].Value)] = runs.ToArray();
+        }
+        int w = cols.Count, h = rows.Count;
+        var solutions = new List<bool[,]>();
+        Search(new bool[w, h], 0, cols, rows, solutions);
+        Assert.NotEmpty(solutions);
+        var taps = new StringBuilder();
+        foreach (bool common in new[] { true, false })
+            for (int y = 0; y < h; y++)
+                for (int x = 0; x < w; x++)
+                {
+                    bool all = solutions.TrueForAll(sol => sol[x, y]);
+                    if (solutions[0][x, y] && all == common) taps.Append("tap Nemo/Puzzle " + x + " " + y + "\n");
+                }
+        return taps.ToString();
+    }
+
+    static void Search(bool[,] grid, int y, Dictionary<int, int[]> cols, Dictionary<int, int[]> rows, List<bool[,]> found)
+    {
+        int w = grid.GetLength(0), h = grid.GetLength(1);
+        if (found.Count > 20) return;
+        if (y == h)
+        {
+            for (int x = 0; x < w; x++)
+            {
+                var col = new bool[h];
+                for (int i = 0; i < h; i++) col[i] = grid[x, i];
+                if (!Same(Runs(col), cols[x])) return;
+            }
+            found.Add((bool[,])grid.Clone());
+            return;
+        }
+        for (int bits = 0; bits < 1 << w; bits++)
+        {
+            var row = new bool[w];
+            for (int x = 0; x < w; x++) row[x] = (bits >> x & 1) != 0;
+            if (!Same(Runs(row), rows[y])) continue;
+            for (int x = 0; x < w; x++) grid[x, y] = row[x];
+            Search(grid, y + 1, cols, rows, found);
+        }
+    }
+
+    static List<int> Runs(bool[] line)
+    {
+        var runs = new List<int>();
+        int n = 0;
+        foreach (bool b in line)
+        {
+            if (b) n++;
+            else if (n > 0) { runs.Add(n); n = 0; }
+        }
+        if (n > 0) runs.Add(n);
+        return runs;
+    }
+
+    static bool Same(List<int> a, int[] b)
+    {
+        if (a.Count != b.Length) return false;
+        for (int i = 0; i < b.Length; i++) if (a[i] != b[i]) return false;
+        return true;
+    }
+
+    // The program as Play.Run starts it, fed a batch of commands at a time; Send returns once the
+    // program has run them all.
+    sealed class Session : IDisposable
+    {
+        readonly Process p;
+        readonly StringBuilder output = new StringBuilder();
+        public string Output { get { return output.ToString(); } }
+
+        public Session()
+        {
+            var psi = new ProcessStartInfo("dotnet") { RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true };
+            psi.ArgumentList.Add(Path.Combine(AppContext.BaseDirectory, "start.dll"));
+            p = Process.Start(psi);
+            p.ErrorDataReceived += (o, e) => { };
+            p.BeginErrorReadLine();
+        }
+
+        public void Send(string commands)
+        {
+            p.StandardInput.Write(commands + "\ntap __end_of_batch__\n");
+            p.StandardInput.Flush();
+            string line;
+            while ((line = p.StandardOutput.ReadLine()) != null)
+            {
+                output.AppendLine(line);
+                if (line == "> tap __end_of_batch__") { output.AppendLine(p.StandardOutput.ReadLine()); return; }
+            }
+        }
+
+        public void Dispose()
+        {
+            try { p.StandardInput.Write("quit\n"); p.StandardInput.Close(); } catch (IOException) { }
+            if (!p.WaitForExit(60000)) p.Kill(true);
+            p.Dispose();
+        }
+    }
+}
