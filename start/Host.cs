@@ -171,7 +171,7 @@ public static class Host
         ["m_PrefabFont_StageNow"] = new[] { ".: UILabel" },
         ["m_PrefabFont_StageClear"] = new[] { ".: UILabel" },
         ["m_PrefabFont_StageNonClear"] = new[] { ".: UILabel" },
-        ["m_PrefabCharacter_i_Image"] = new[] { ".: sprite" },
+        ["m_PrefabCharacter_i_Image"] = new[] { ".: sprite TweenColor" },   // the reward popup greys its icons through their tween
         ["m_PrefabCharacter_c_Image"] = new[] { ".: sprite" },
         ["m_PrefabMonster_m_Image"] = new[] { ".: sprite" },
         ["m_PrefabCharacter_c_white_Image"] = new[] { ".: sprite" },
@@ -183,7 +183,10 @@ public static class Host
         ["m_PrefabSFX_Heal"] = new[] { ".: sprite Animator" },
         ["m_PrefabSFX_PuzzleClear"] = new[] { ".: sprite Animator UIStretch", "Sprite: sprite" },
         ["m_PrefabSFX_PuzzleClear2"] = new[] { ".: sprite Animator UIStretch", "Sprite: sprite" },
-        ["m_PrefabSFX_RewardStar"] = new[] { ".: Animator", "Sprite: sprite UIAnchor UIStretch", "Label: UILabel" },
+        // The reward star: its controller leaves the idle "del" state for the star count's animation, whose end
+        // removes the effect and its touch blocker (ManageSFXRewardStar).
+        ["m_PrefabSFX_RewardStar"] = new[] { ".: Animator UIAnchor states=ani_reward_fx_1>star1,ani_reward_fx_2>star2,ani_reward_fx_3>star3,ani_reward_fx_4>star4,ani_reward_fx_5>star5",
+            "Sprite: sprite UIAnchor UIStretch", "Label: UILabel" },
     };
 
     // ---------------------------------------------------------------- placeholder assets
@@ -212,7 +215,9 @@ public static class Host
     // "child/path: components and flags"; "." is the prefab itself. Shorthands: sprite = UISprite,
     // btn = a sprite with a collider and a UIButton, toggle = the same with a UIToggle before the button,
     // input = a UILabel with a UIInput showing it, off = inactive, lang=N = a LanguageApply with id N,
-    // sprite=NAME = a sprite showing NAME, text=T = a label showing T (its default text in the prefab).
+    // sprite=NAME = a sprite showing NAME, text=T = a label showing T (its default text in the prefab),
+    // vertical = a UIGrid laid out in a column, states=BOOL>STATE,... = an Animator whose controller goes to
+    // STATE when BOOL is set true.
     static readonly Dictionary<string, string[]> AssetParts = new Dictionary<string, string[]>
     {
         // MakeTitle: the title buttons, wired by setEventButton.
@@ -229,6 +234,9 @@ public static class Host
         ["popup/prefab_popup_option"] = new[] { "Close: btn", "Info", "Info/Info: UILabel", "Info/Info2: UILabel", "Toggle", "Toggle/BGM: toggle", "Toggle/SE: toggle", "Toggle/Push: toggle",
             "Daily: btn", "Customer: btn", "Tutorial: btn", "Cafe: btn", "DeviceChange: btn", "Help: btn", "Policy: btn", "Hint: btn" },
         ["popup/prefab_popup_webview"] = new[] { "Background: sprite", "Close: btn" },
+        // PopupStop (in-game pause): Quit and Top resume, Center opens the hint page, Bottom asks to leave.
+        ["popup/prefab_popup_stop"] = new[] { "Quit: btn", "Top: btn", "Top/Label: UILabel text=Continue", "Center: btn", "Center/Label: UILabel text=Hint",
+            "Bottom: btn", "Bottom/Label: UILabel text=Leave" },
 
         // FixedRoot's top bar and menu.
         ["prefab/prefab_globaltopinfo"] = new[] { ".: UIPanel", "Medal: btn", "Medal/Count: UILabel", "Gold: btn", "Gold/Count: UILabel", "Stamina: btn", "Stamina/Count: UILabel", "Stamina/Time: UILabel" },
@@ -261,6 +269,11 @@ public static class Host
 
         // MakeWorldMap: the "my position" markers (buttons that recentre the map).
         ["prefab/prefab_worldmapscene"] = new[] { "MyPos", "MyPos/Up: btn", "MyPos/Down: btn" },
+        // PopupGateInfo: the stars asked and held, the medal price, open with stars or with medals.
+        ["popup/prefab_popup_gateinfo"] = new[] { "Close: btn", "MinStarLabel: UILabel", "GetStarLabel: UILabel", "MedalPrice: sprite", "MedalPrice/Label: UILabel",
+            "Open: btn", "Open/Label: UILabel text=Open", "CashOpen: btn", "CashOpen/Label: UILabel lang=6111" },
+        // MakeStage.AddGateOpenEffect: the gate's opening effect plays its clip on this child.
+        ["fx/prefab/complete/prefab_gate_open"] = new[] { "Gate_Effect: Animation" },
         // MakeStage: a sector's ambient effect (design WorldMap ambientPrefab); the stage atlases are the other imageStage assets.
         ["imagestage/prefab_ambient_snow"] = new[] { ".: ParticleSystem" },
         // WorldMapCharacter: the player's marker on the map (idle and jump clips).
@@ -318,6 +331,11 @@ public static class Host
         ["popup/item/prefab_friendmatchitem"] = new[] { "Character: sprite", "Name: UILabel", "Level: UILabel", "PvpGrade: UILabel", "Match: btn" },
         ["popup/prefab_popup_idmatchingwait"] = new[] { "Time: UILabel", "Cancel: btn" },
         ["popup/prefab_popup_idmatchrecive"] = new[] { "Desc: UILabel", "Accept: btn", "Reject: btn" },
+        // PopupGradeInfo and PopupEventPvpReward: a list of grades (or event tiers) with points, reward and a done mark.
+        ["popup/prefab_popup_gradeinfo"] = new[] { "Scroll: UIScrollView", "Scroll/Grid: UIGrid vertical", "Close: btn" },
+        ["popup/prefab_popup_eventpvpreward"] = new[] { "Scroll: UIScrollView", "Scroll/Grid: UIGrid vertical", "Close: btn" },
+        ["popup/item/prefab_gradeinfoitem"] = new[] { "Background: sprite", "RankIcon: sprite", "Point: UILabel", "RewardIcon: sprite", "RewardCount: UILabel", "Complete: sprite" },
+        ["popup/item/prefab_eventpvprewarditem"] = new[] { "Background: sprite", "RankIcon: sprite", "Point: UILabel", "RewardIcon: sprite", "RewardCount: UILabel", "Complete: sprite" },
         ["popup/prefab_popup_rankinginfo"] = new[] { "MyRankingBack", "MyRankingBack/MyRanking: UILabel", "RewardInfo: btn", "Desc: UILabel", "Close: btn",
             "Ranking: btn", "Ranking/Label: UILabel", "WeekRanking: btn", "WeekRanking/Label: UILabel" }.Concat(RankList("Ranking/List/")).Concat(RankList("WeekRanking/List/")).ToArray(),
 
@@ -423,7 +441,7 @@ public static class Host
     // A PvP ranking list: its scroll view with grid, and the row template (portrait with rank badge, name, rank, points).
     static string[] RankList(string list)
     {
-        return new[] { list + "ScrollView: UIPanel UIDraggablePanel2", list + "ScrollView/grid: UIGrid", list + "item: sprite BoxCollider cUIScrollListBase off",
+        return new[] { list + "ScrollView: UIPanel UIDraggablePanel2", list + "ScrollView/grid: UIGrid vertical", list + "item: sprite BoxCollider cUIScrollListBase UIDragScrollView off",
             list + "item/User Image Back: sprite", list + "item/User Image Back/User Image: sprite", list + "item/User Image Back/User Image/User RankImage: sprite",
             list + "item/User NameLabel: UILabel", list + "item/User RankNumber: UILabel", list + "item/User RankPoint: UILabel" };
     }
@@ -513,6 +531,19 @@ public static class Host
             if (word.StartsWith("text="))
             {
                 ((UILabel)(go.GetComponent<UILabel>() ?? Add(go, typeof(UILabel)))).text = word.Substring(5);
+                continue;
+            }
+            if (word == "vertical")
+            {
+                ((UIGrid)(go.GetComponent<UIGrid>() ?? Add(go, typeof(UIGrid)))).arrangement = UIGrid.Arrangement.Vertical;
+                continue;
+            }
+            if (word.StartsWith("states="))
+            {
+                var controller = new RuntimeAnimatorController();
+                foreach (string pair in word.Substring(7).Split(','))
+                    controller.transitions[pair.Split('>')[0]] = pair.Split('>')[1];
+                ((Animator)(go.GetComponent<Animator>() ?? Add(go, typeof(Animator)))).runtimeAnimatorController = controller;
                 continue;
             }
             if (word.StartsWith("sprite="))

@@ -789,7 +789,7 @@ public partial class MakeGame : MonoBehaviour {
             }
 
             ManageScript.MyInformation.curOtherHp = 0;
-            updateOtherHP(0);
+            updateOtherHP((float)0);
 
             ManageScript.MyInformation.maxOtherHp = 0;
             updateOtherName(string.Empty);

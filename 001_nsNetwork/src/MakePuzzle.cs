@@ -269,6 +269,11 @@ public class MakePuzzle : MonoBehaviour
         ManageScript.MyInformation.byPuzzleSizeX = (byte)m_nSizeX;
         ManageScript.MyInformation.byPuzzleSizeY = (byte)m_nSizeY;
         ManageScript.MyInformation.tTotalCrashCount = (short)m_nTotalCrash;
+        // The HUD's size caption (MakeGame keeps it and draws it once its label exists).
+        if (null != scriptMakeGame)
+        {
+            scriptMakeGame.updatePuzzleSize(m_nSizeX, m_nSizeY);
+        }
 
         MakeLayout();
         MakeCells();
@@ -1331,9 +1336,10 @@ public class MakePuzzle : MonoBehaviour
         ManageScript.changeLayersRecursively(trail, LayerMask.NameToLayer("TransparentFX"));
         trail.position = cell.transform.position;
 
-        // Without an animator the trail cannot run (ManageCurve drives it through animator states),
-        // so none is kept and the score label is shown at once instead.
-        if (null == trail.gameObject.GetComponentInChildren<Animator>())
+        // Without an animator and its controller the trail cannot run (ManageCurve drives it through
+        // animator states), so none is kept and the score label is shown at once instead.
+        Animator animator = trail.gameObject.GetComponentInChildren<Animator>();
+        if (null == animator || null == animator.runtimeAnimatorController)
         {
             Destroy(trail.gameObject);
             return false;

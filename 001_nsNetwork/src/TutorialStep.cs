@@ -1,7 +1,7 @@
 public static class TutorialStep {
 	public static class eStep {
-		// Step number not inferable from the code; -1 matches no step, so during a tutorial
-		// PopupEnchant's Close stays blocked.
-		public const int Make_Character = -1;
+		// Enchant step 14 puts a copy of the enchant popup's Close over the overlay; its tap is the
+		// one PopupEnchant lets through during the tutorial.
+		public const int Make_Character = 14;
 	}
 }

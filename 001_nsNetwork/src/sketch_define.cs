@@ -152,7 +152,6 @@ public enum eItemType
     // 인게임 아이템. 
     item_type_lineclear = 21,
     item_type_booster,
-    item_type_horizon, item_type_vertical, item_type_pac, item_type_goldpac, // 23-26; not in the code: shop item kinds (Connector.11.cs:1027)
 
     // 캐릭터 획득 티켓.
     item_type_CharacterGacha_1 = 101,

@@ -192,6 +192,8 @@ namespace GameServer
                 Gachas.Add(new GachaRow { Idx = 2, SaleType = (byte)eGachaBuyType.Medal, Price = ConfigInt("GACHA_MEDAL_PRICE", 30), Count = 1, Image = GachaArt(dir, "") });
                 // A draw of three at three gold draws' price: the client shows several drawn characters in its list popup.
                 Gachas.Add(new GachaRow { Idx = 3, SaleType = (byte)eGachaBuyType.Gold, Price = 3 * ConfigInt("GACHA_GOLD_PRICE", 300), Count = 3, Image = GachaArt(dir, "") });
+                // Order 999: the free draw the client lists only while its gacha tutorial runs.
+                Gachas.Add(new GachaRow { Idx = 999, SaleType = (byte)eGachaBuyType.Medal, Price = 0, Count = 1, Image = GachaArt(dir, "") });
             }
         }
 

@@ -73,7 +73,7 @@ namespace GameServer
         {
             Player pl = c.Player;
             if (pl.Left) { new Out((int)ANSWER.ANS_ERR_MEMBER_LEAVE).Send(c, answerType); return; }
-            new Out(0).Add("dsd", pl.UserId, pl.UserKey, 0).Add("ss", "token-" + pl.UserId, pl.TransferId).Send(c, answerType);
+            new Out(0).Add("dsd", pl.UserId, pl.UserKey, pl.AccountLevel).Add("ss", "token-" + pl.UserId, pl.TransferId).Send(c, answerType);
         }
 
         // 5 / 8 answer (RecvLogin): d ans · d userId · d accountLevel · s nickname ("" = not yet chosen) · s shown id.
@@ -91,7 +91,7 @@ namespace GameServer
             CloseOtherSessions(c);
             pl.Online = true;
             DailyCheck(pl);
-            new Out(0).Add("ddss", pl.UserId, 0, pl.Name, pl.TransferId).Send(c, answerType);
+            new Out(0).Add("ddss", pl.UserId, pl.AccountLevel, pl.Name, pl.TransferId).Send(c, answerType);
             foreach (Notice n in World.Notices)
                 if (n.Position == 0 && n.Start <= World.Now && World.Now <= n.End) new Out(0).Add("s", n.Text).Send(c, 3);
         }

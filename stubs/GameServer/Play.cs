@@ -33,7 +33,7 @@ namespace GameServer
                 case 125: SingleRetry(c); return true;
                 case 334: TowerStart(c, p); return true;
                 case 335: TowerEnd(c, p); return true;
-                case 355: new Out(0).Send(c, 355); return true;
+                case 355: SkillValidation(c, p); return true;
                 case 270: UseItem(c, p); return true;
                 case 271: BuyItem(c, (int)Read(p, "d")[0]); return true;
                 case 272: BuyMedalShop(c, (int)Read(p, "d")[0]); return true;
@@ -182,7 +182,7 @@ namespace GameServer
         static void TowerEnd(Conn c, byte[] p)
         {
             Player pl = c.Player;
-            object[] a = Read(p, "bddddddwd");
+            object[] a = Read(p, "bddddddwdwwwdddwwwwwwI");
             bool clear = (byte)a[0] != 0;
             int score = (int)a[1];
             int floor = (int)a[8] > 0 ? (int)a[8] : pl.PlayFloor;
@@ -195,11 +195,11 @@ namespace GameServer
             if (bonus.ItemType != 0) Apply(pl, 0, bonus.ItemType, bonus.Count, bonus.CharacterId);
             if (clear)
             {
-                if (floor > pl.TowerFloor) { pl.TowerFloor = floor; pl.TowerScore = score; pl.TowerTime = World.Now; }
+                if (floor > pl.TowerFloor) { pl.TowerFloor = floor; pl.TowerScore = score; pl.TowerTime = (long)a[21]; }
                 World.Owner owner;
                 if (!World.Owners.TryGetValue(floor, out owner) || score > owner.Score)
                 {
-                    World.Owners[floor] = new World.Owner { UserId = pl.UserId, Score = score, Time = World.Now };
+                    World.Owners[floor] = new World.Owner { UserId = pl.UserId, Score = score, Time = World.Now, PlayTime = (long)a[21] };
                     ownerChange = owner == null || owner.UserId != pl.UserId;
                 }
             }
@@ -210,6 +210,21 @@ namespace GameServer
                 .Add("sdb", holder == null ? "" : holder.Name, now == null ? 0 : now.Score, ownerChange ? 1 : 0)
                 .Add("ddd", bonus.ItemType, bonus.Count, 0)
                 .Send(c, 335);
+        }
+
+        // 355 "wwbbwd" character id, skill id, level, type, condition, value → 355: d, 0 when a character of the
+        // active party has that id and that skill level, else ANS_ERR_ACTIVE_SKILL_VALIDATION.
+        static void SkillValidation(Conn c, byte[] p)
+        {
+            object[] a = Read(p, "wwbbwd");
+            Player pl = c.Player;
+            bool ok = false;
+            for (int i = 0; i < 3 && !ok; i++)
+            {
+                Character ch = pl.Char(pl.Party[pl.PartyId - 1, i]);
+                ok = ch != null && ch.Id == (short)a[0] && ch.SkillLevel == (byte)a[2];
+            }
+            new Out(ok ? 0 : (int)ANSWER.ANS_ERR_ACTIVE_SKILL_VALIDATION).Send(c, 355);
         }
 
         // 270 "www" item id, used, count → 270: d · w item id · w count left.

@@ -302,7 +302,16 @@ namespace GameServer
         {
             int page = (int)Read(p, "dd")[1];
             List<byte[]> recs = Ranked(TowerOrder).ConvertAll(f => Out.Record(f.UserId, Out.Text(f.Name, 66), f.TowerFloor, f.TowerScore, f.TowerTime, f.TowerTime, CharId(f), CharExp(f), Out.Text("", 514)));
-            SendRankPages(c, type, page, page <= 1 ? recs : new List<byte[]>());
+            SendRankPages(c, type, page, Page(recs, page));
+        }
+
+        // Rank lists (tower, PvP) come in pages of TowerPage rows, page 1 first.
+        const int TowerPage = 5;
+
+        static List<byte[]> Page(List<byte[]> rows, int page)
+        {
+            int from = (Math.Max(1, page) - 1) * TowerPage;
+            return from >= rows.Count ? new List<byte[]>() : rows.GetRange(from, Math.Min(TowerPage, rows.Count - from));
         }
 
         // 368/605: 594 B {d id, 66 B name, d floors owned, w character, d exp, 514 B url}.
@@ -317,7 +326,7 @@ namespace GameServer
                 Player f = World.Find(o.Key);
                 if (f != null) recs.Add(Out.Record(f.UserId, Out.Text(f.Name, 66), o.Value, CharId(f), CharExp(f), Out.Text("", 514)));
             }
-            SendRankPages(c, type, page, page <= 1 ? recs : new List<byte[]>());
+            SendRankPages(c, type, page, Page(recs, page));
         }
 
         // 369/606 "d" floor → d · d has owner · d floor · [646 B owner record].
@@ -326,7 +335,7 @@ namespace GameServer
             World.Owner o;
             Player f = World.Owners.TryGetValue(floor, out o) ? World.Find(o.UserId) : null;
             if (f == null) { new Out(0).Add("dd", 0, floor).Send(c, type); return; }
-            List<object> rec = new List<object> { floor, f.UserId, Out.Text(f.Name, 66), o.Score, 60000L, o.Time, f.TowerTime };
+            List<object> rec = new List<object> { floor, f.UserId, Out.Text(f.Name, 66), o.Score, o.PlayTime, o.Time, f.TowerTime };
             for (int i = 0; i < 3; i++)
             {
                 Character ch = f.Char(f.Party[f.PartyId - 1, i]);
@@ -355,7 +364,7 @@ namespace GameServer
             int page = (int)Read(p, "dd")[1];
             bool accum = type == 372 || type == 609;
             List<byte[]> recs = Ranked(PvpOrder).ConvertAll(f => Out.Record(f.UserId, Out.Text(f.Name, 66), CharId(f), CharExp(f), accum ? f.LadderPointAccum : f.LadderPoint, f.Win, f.Lose, Out.Text("", 514)));
-            SendRankPages(c, type, page, page <= 1 ? recs : new List<byte[]>());
+            SendRankPages(c, type, page, Page(recs, page));
         }
 
         // The opponent as the client's AI plays it: answer 151/1112 (see Connector.RecvPvpMatchAI).

@@ -42,6 +42,7 @@ namespace GameServer
         public string TransferId = "";
         public string TransferPassword = "";
         public bool Left;
+        public int AccountLevel;   // 2 and more: a staff account (the world map's test-key input)
         public long Exp;
         public int Money, RealCash, EventCash;
         public short Key;
@@ -117,7 +118,7 @@ namespace GameServer
         public sealed class Owner
         {
             public int UserId, Score;
-            public long Time;
+            public long Time, PlayTime;
         }
 
         public static readonly SortedDictionary<int, Owner> Owners = new SortedDictionary<int, Owner>();
@@ -164,10 +165,12 @@ namespace GameServer
                 p.TowerTime = 60000 * (i + 1);
                 p.LogoutTime = DateTime.UtcNow.AddMinutes(-10 * (i + 1));
                 if (Design.CharacterIds.Count > 0) p.Characters[0].Id = Design.CharacterIds[i % Design.CharacterIds.Count];
-                if (i < 3) Owners[i + 1] = new Owner { UserId = p.UserId, Score = 500 * (3 - i), Time = Now };
+                if (i < 3) Owners[i + 1] = new Owner { UserId = p.UserId, Score = 500 * (3 - i), Time = Now, PlayTime = p.TowerTime };
             }
             // An account that has left (login answers 10006 until the leave is cancelled), known by the guest id "resident-left".
             Create("resident-left").Left = true;
+            // A staff account (account level 2), known by the guest id "resident-tester".
+            Create("resident-tester").AccountLevel = 2;
         }
 
         public static bool IsResident(Player p) { return p.UserKey.StartsWith("resident-", StringComparison.Ordinal); }

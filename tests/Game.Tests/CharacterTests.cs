@@ -1,16 +1,14 @@
 using Xunit;
 
 // Characters (jobs 39-43), each run from the start. A new guest owns party 1 (Rin, Mizu, Tsuchi) and one spare of
-// each design character (Rin, Mizu, Tsuchi, Rai). The first visit of the character screen runs its guided tutorials
-// (character and enchant, skipped; then the guide page via the quit button, which leads home and on to the gacha's
-// tutorial); the second visit is free. The inventory lists by grade, highest first: Rai, Tsuchi x2, Mizu x2, Rin x2, the
-// party's copy of each before the spare.
+// each design character (Rin, Mizu, Tsuchi, Rai); the guided tutorials (Play.ToHomeAfterTutorials) add a third Mizu
+// (the gacha tutorial's free draw) and leave the character screen free. The inventory lists by grade, highest first:
+// Rai, Tsuchi x2, Mizu x3, Rin x2, the party's copy of each before the spares.
 // Job 44 (skill change / reset) has no test: no screen calls SendChangeSkill, SendInitializeSkill or the
 // TopPopUpSkillChange/Initialize popups.
 public class CharacterTests
 {
-    static readonly string AtCharacters = Play.ToHome + "\ntap character\nwait 3\ntap Skip\nwait 1\ntap Yes\nwait 1\ntap Skip\nwait 1\ntap Yes\nwait 1\n"
-        + "tap quitButton\nwait 3\ntap TutorialObj\nwait 1\ntap character\nwait 3\n";
+    static readonly string AtCharacters = Play.ToHomeAfterTutorials + "tap character\nwait 3\n";
 
     const string Cell = "inventory/list/grid/inventoryItem/";
 
@@ -19,9 +17,9 @@ public class CharacterTests
     {
         string output = Play.Run(AtCharacters + "show\ntap " + Cell + "item1/1\nwait 1\nshow");
         string list = output.Substring(output.IndexOf("> show"));
-        Assert.Contains("inventory/count/label  \"Characters 7 / 50\"", list);
+        Assert.Contains("inventory/count/label  \"Characters 8 / 50\"", list);
         Assert.Contains(Cell + "item1/1/icon  [i4]", list);
-        Assert.Contains(Cell + "item2/7/icon  [i1]", list);
+        Assert.Contains(Cell + "item3/8/icon  [i1]", list);
         string info = Play.LastShow(output);
         Assert.Contains("CharacterInfo/characterSet/name  \"Rai\"", info);
         Assert.Contains("CharacterInfo/characterSet/description/levelSet/level  \"Lv.1 / 80\"", info);
@@ -37,7 +35,7 @@ public class CharacterTests
         string first = output.Substring(0, output.Length - second.Length);
         Assert.Contains(Cell + "item1/1/icon  [i4]", Play.LastShow(first));
         Assert.Contains(Cell + "item1/1/icon  [i1]", second);
-        Assert.Contains(Cell + "item2/7/icon  [i4]", second);
+        Assert.Contains(Cell + "item3/8/icon  [i4]", second);
         Assert.Contains("inventory/sort/attribute/arrow  [inventory_arrow_down]", second);
     }
 
@@ -71,7 +69,7 @@ public class CharacterTests
     public void EnchantShowsResultAndReopens()
     {
         string output = Play.Run(AtCharacters + "tap partySlot/Scroll/Grid/1/character1Set\nwait 1\ntap enchant\nwait 1\n"
-            + "tap " + Cell + "item1/6\ntap " + Cell + "item5/5\nwait 1\nshow\ntap enchant\nwait 6\nshow\ntap TouchClose\nwait 2\nshow");
+            + "tap " + Cell + "item2/7\ntap " + Cell + "item5/5\nwait 1\nshow\ntap enchant\nwait 6\nshow\ntap TouchClose\nwait 2\nshow");
         string reopened = Play.LastShow(output);
         string before = output.Substring(0, output.Length - reopened.Length);
         string result = Play.LastShow(before);
@@ -97,7 +95,7 @@ public class CharacterTests
     {
         string show = Play.LastShow(Play.Run(AtCharacters + "tap " + Cell + "item1/1\nwait 1\ntap sell\nwait 1\ntap Yes\nwait 2\nshow"));
         Assert.Contains("\"Character sold.\"", show);
-        Assert.Contains("inventory/count/label  \"Characters 6 / 50\"", show);
+        Assert.Contains("inventory/count/label  \"Characters 7 / 50\"", show);
         Assert.Contains("\"Gold 3000\"", show);
         Assert.DoesNotContain("[i4]", show);
     }
@@ -116,11 +114,11 @@ public class CharacterTests
         rest = rest.Substring(0, rest.Length - ask.Length);
         string party = Play.LastShow(rest);
         string first = Play.LastShow(rest.Substring(0, rest.Length - party.Length));
-        Assert.Contains("inventory/count/label  \"Characters 7 / 55\"", first);
+        Assert.Contains("inventory/count/label  \"Characters 8 / 55\"", first);
         Assert.Contains("\"Medals 90\"", first);
         Assert.Contains("partySlot/slot/slot4/label  \"4\"", party);
         Assert.Contains("partySlot/Scroll/Grid/4/character1Set", party);
-        Assert.Contains("inventory/count/label  \"Characters 7 / 95\"", ask);
+        Assert.Contains("inventory/count/label  \"Characters 8 / 95\"", ask);
         Assert.Contains("\"Not enough medals.\\nGo to the medal shop?\"", ask);
         Assert.Contains("Popup_BirthDate_Parent", shop);
     }

@@ -6,7 +6,8 @@ using Xunit;
 // The shipped design data, loaded through designData as the opening and title scenes load it.
 public class DesignTests
 {
-    static designData Load()
+    // Also the loader of the other in-process tests (InfoTests, PuzzleTests).
+    internal static designData Load()
     {
         UnityPlayer.Reset();
         UnityPlayer.ResourcesPath = Path.Combine(AppContext.BaseDirectory, "Resources");

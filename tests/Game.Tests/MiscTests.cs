@@ -55,6 +55,48 @@ public class MiscTests
         Assert.Equal("home", LastScene(outp));
     }
 
+    // Job 55: from home the guided tutorials follow one another as the game leads: Gacha (a free draw), Home2,
+    // Character (skipped at its drag step: the NGUI stand-in delivers no drag-and-drop), Enchant (one material),
+    // HomeWebView (the quit button), then home shows the tutorial's end page. Each step's text is a design row.
+    const string ThroughTutorials = "tap gacha\nwait 3\ntap TutorialObj\nwait 3\ntap TutorialObj\nwait 1\n"
+        + "tap TutorialObj/TutorialObject/Item0\nwait 1\ntap TutorialObj/TutorialObject/Buy\nwait 5\nshow\n"
+        + "tap TutorialObj\nwait 1\ntap TutorialObj\nwait 1\ntap TutorialObj/TutorialObject/Close\nwait 2\ntap TutorialObj\nwait 1\n"
+        + "tap TutorialObj/TutorialObject/home\nwait 3\ntap TutorialObj\nwait 1\ntap TutorialObj\nwait 1\n"
+        + "tap TutorialObj/TutorialObject/character\nwait 3\n" + Taps7 + "show\ntap Skip\nwait 1\ntap Yes\nwait 1\n"
+        + "tap TutorialObj\nwait 1\ntap TutorialObj\nwait 1\ntap partySlot/Scroll/Grid/1/character1Set\nwait 1\n"
+        + "tap TutorialObj\nwait 1\ntap TutorialObj/TutorialObject/enchant\nwait 1\ntap TutorialObj\nwait 1\n"
+        + "tap inventory/list/grid/inventoryItem/item1/1\nwait 1\n" + Taps4 + "tap TutorialObj/TutorialObject/enchant\nwait 5\nshow\n"
+        + "tap TouchClose\nwait 2\ntap TutorialObj\nwait 1\ntap TutorialObj/TutorialObject/Close\nwait 2\ntap TutorialObj\nwait 1\n"
+        + "tap TutorialObj/TutorialObject/quitButton\nwait 4\n";
+    const string Taps4 = "tap TutorialObj\nwait 1\ntap TutorialObj\nwait 1\ntap TutorialObj\nwait 1\ntap TutorialObj\nwait 1\n";
+    const string Taps7 = Taps4 + "tap TutorialObj\nwait 1\ntap TutorialObj\nwait 1\ntap TutorialObj\nwait 1\n";
+
+    [Fact]
+    public void GuidedTutorialsRunFromHomeToTheEndPage()
+    {
+        string[] shows = Home(ThroughTutorials + "show").Split("> show");
+        Assert.Contains("CommentLabel  \"A new character joined you!\"", shows[^4]);
+        Assert.Contains("GachaResult/Info/Name", shows[^4]);
+        Assert.Contains("CommentLabel  \"Drag the new character onto the leader.\"", shows[^3]);
+        Assert.Contains("EnchantResult/Info/SkillSet/SkillLevel  \"Skill Lv.2\"", shows[^2]);
+        Assert.Contains("web page: http://127.0.0.1/tutorial_end", shows[^1]);
+        Assert.Contains("Home/CharacterInfo/Level  \"Lv.5\"", shows[^1]);
+        Assert.DoesNotContain("TutorialObj", shows[^1]);
+    }
+
+    // Job 53: the collection lists the design's puzzle groups; with no fixed puzzle cleared each is shut
+    // ("Close n", no picture to tap for a reward); its button leads back to the world map.
+    [Fact]
+    public void CollectionListsShutGroupsAndLeadsBack()
+    {
+        string outp = Home("tap worldMap\nwait 4\ntap collection\nwait 3\nshow\ntap Button\nwait 4\nscene");
+        string list = Play.LastShow(outp);
+        Assert.Contains("Object/List/Close 1  [collection_clear_slot_03]", list);
+        Assert.Contains("Object/List/Close 2  [collection_clear_slot_03]", list);
+        Assert.DoesNotContain("Image 1", list);
+        Assert.Equal("worldMap", LastScene(outp));
+    }
+
     static string LastScene(string outp)
     {
         string s = outp.Replace("\r", "");

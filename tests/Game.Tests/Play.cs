@@ -3,6 +3,7 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Text;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -11,6 +12,14 @@ static class Play
 {
     // The README's example: a new guest player from the start to the home screen.
     public static readonly string ToHome = File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "walk-home.txt"));
+
+    // On from there the short way through the guided tutorials (the gacha's free draw, Home2, character and enchant
+    // skipped, the guide page closed) back to home, with no tutorial left.
+    public static readonly string ToHomeAfterTutorials = ToHome + "\ntap gacha\nwait 3\ntap TutorialObj\nwait 3\ntap TutorialObj\nwait 1\n"
+        + "tap TutorialObj/TutorialObject/Item0\nwait 1\ntap TutorialObj/TutorialObject/Buy\nwait 5\ntap TutorialObj\nwait 1\ntap TutorialObj\nwait 1\n"
+        + "tap TutorialObj/TutorialObject/Close\nwait 2\ntap TutorialObj\nwait 1\ntap TutorialObj/TutorialObject/home\nwait 3\n"
+        + "tap TutorialObj\nwait 1\ntap TutorialObj\nwait 1\ntap TutorialObj/TutorialObject/character\nwait 3\n"
+        + "tap Skip\nwait 1\ntap Yes\nwait 1\ntap Skip\nwait 1\ntap Yes\nwait 1\ntap TutorialObj/TutorialObject/quitButton\nwait 4\ntap WebView/Close\nwait 1\n";
 
     public static string Run(string commands, params string[] args)
     {
@@ -33,5 +42,50 @@ static class Play
     {
         int i = output.LastIndexOf("> show");
         return i < 0 ? "" : output.Substring(i);
+    }
+
+    // The program as Run starts it, fed a batch of commands at a time, so a test can read the screen
+    // (a board's hints, a server's state) before its next move; Send returns once the batch has run.
+    public sealed class Session : IDisposable
+    {
+        readonly Process p;
+        readonly StringBuilder output = new StringBuilder();
+        public string Output { get { return output.ToString(); } }
+        readonly StringBuilder log = new StringBuilder();
+        // What the program wrote to standard error (the game's log with --log), whole once disposed.
+        public string Log { get { lock (log) return log.ToString(); } }
+
+        public Session(params string[] args)
+        {
+            var psi = new ProcessStartInfo("dotnet") { RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true };
+            psi.ArgumentList.Add(Path.Combine(AppContext.BaseDirectory, "start.dll"));
+            foreach (string a in args) psi.ArgumentList.Add(a);
+            p = Process.Start(psi);
+            p.ErrorDataReceived += (o, e) => { lock (log) log.AppendLine(e.Data); };
+            p.BeginErrorReadLine();
+        }
+
+        // Runs the commands; returns what they printed.
+        public string Send(string commands)
+        {
+            int from = output.Length;
+            p.StandardInput.Write(commands + "\ntap __end_of_batch__\n");
+            p.StandardInput.Flush();
+            string line;
+            while ((line = p.StandardOutput.ReadLine()) != null)
+            {
+                output.AppendLine(line);
+                if (line == "> tap __end_of_batch__") { output.AppendLine(p.StandardOutput.ReadLine()); break; }
+            }
+            return output.ToString(from, output.Length - from);
+        }
+
+        public void Dispose()
+        {
+            try { p.StandardInput.Write("quit\n"); p.StandardInput.Close(); } catch (IOException) { }
+            if (!p.WaitForExit(60000)) p.Kill(true);
+            else p.WaitForExit();
+            p.Dispose();
+        }
     }
 }

@@ -10,7 +10,7 @@ public class PvpTests
     const string RandomMatch = "tap MultiPlay\nwait 2\ntap PopupRoot/Popup_Party_Parent/Party/Start\nwait 5\n";
 
     // Waiting lets the AI take both rounds; the friend offer is declined and the result left for the lobby.
-    const string LoseMatch = RandomMatch + "wait 130\ntap No\nwait 1\ntap rewardBackGround\nwait 3\n";
+    const string LoseMatch = RandomMatch + "wait 170\ntap No\nwait 1\ntap rewardBackGround\nwait 3\n";
 
     // Resident "Rion" (user id 1003) as the 8-letter ID the ID match takes.
     const string RionId = "QWIPUCAA";
@@ -23,6 +23,10 @@ public class PvpTests
         Assert.Contains("Multi/Info/RankGrade  [Bronze]", lobby);
         Assert.Contains("Multi/Info/Rank  \"Rank 7\"", lobby);
         Assert.Contains("Multi/Info/HighPoint  \"Next grade at 100 points\"", lobby);
+        // GradeInfo lists the grades, highest first, with the points each needs.
+        string grades = Play.LastShow(Play.Run(ToLobby + "tap GradeInfo\nwait 2\nshow"));
+        Assert.True(grades.IndexOf("RankIcon  [Master]") < grades.IndexOf("RankIcon  [Bronze]"), "highest grade first");
+        Assert.Contains("Point  \"600 points\"", grades);
     }
 
     [Fact]
@@ -83,16 +87,21 @@ public class PvpTests
         Assert.DoesNotContain(RionId, removed);
     }
 
+    // The accumulated list comes in pages of 5: dragging it past its end loads rank 6; the weekly tab's reward button
+    // opens the rank rewards.
     [Fact]
-    public void RankingsListBothTabs()
+    public void RankingsPageAndShowRewards()
     {
-        string output = Play.Run(ToLobby + "tap RankInfo\nwait 1\nshow\ntap WeekRanking\nwait 1\nshow");
-        string accum = output.Substring(0, output.LastIndexOf("> show"));
-        Assert.Contains("Ranking/List/ScrollView/grid/item/User NameLabel  \"Player Nemo\"", accum);
-        Assert.Contains("User RankPoint  \"600 points\"", accum);
-        string week = Play.LastShow(output);
-        Assert.Contains("WeekRanking/List/ScrollView/grid/item/User RankNumber  \"Rank 6\"", week);
-        Assert.Contains("RankingInfo/RewardInfo  (button)", week);
+        string output = Play.Run(ToLobby + "tap RankInfo\nwait 1\nshow\ndrag 360 250 360 1270\nrelease\nwait 2\nshow\ntap WeekRanking\nwait 1\ntap RewardInfo\nwait 2\nshow");
+        string[] shows = output.Split("> show");
+        string first = shows[shows.Length - 3], paged = shows[shows.Length - 2], rewards = shows[shows.Length - 1];
+        Assert.Contains("Ranking/List/ScrollView/grid/item/User NameLabel  \"Player Nemo\"", first);
+        Assert.Contains("User RankPoint  \"600 points\"", first);
+        Assert.DoesNotContain("\"Rank 6\"", first);
+        Assert.Contains("User RankNumber  \"Rank 6\"", paged);
+        Assert.Contains("User NameLabel  \"Player Momo\"", paged);
+        Assert.Contains("RankRewardPvp Title Label  \"Season reward\"", rewards);
+        Assert.Contains("RankRewardPvp RewardName  \"Medal x30\"", rewards);
     }
 
     // Three matches lost in a row: in the next one the AI holds (never attacks), so the player's HP stays full.

@@ -2,21 +2,18 @@ using System;
 using System.IO;
 using Xunit;
 
-// Gacha and shop (jobs 45-49), each run from the start: a new guest reaches home, whose guided tutorial leads
-// to the gacha scene; its own one-step tutorial is tapped away there.
+// Gacha and shop (jobs 45-49), each run from the start: a new guest reaches home, goes through the guided
+// tutorials (the gacha's one is a free draw) and then visits the gacha, which lists the server's draws.
 public class ShopTests
 {
-    static readonly string AtGacha = Play.ToHome + "\ntap gacha\nwait 3\ntap TutorialObj\nwait 1\n";
-
-    // The gacha tutorial lists only the tutorial draw, so the server's draws show on the next visit.
-    static readonly string GachaList = AtGacha + "tap home\nwait 3\ntap gacha\nwait 3\n";
+    static readonly string AtGacha = Play.ToHomeAfterTutorials + "tap gacha\nwait 3\n";
 
     static string Birth(int age) { return "type YYYY " + (DateTime.Now.Year - age) + "\ntype MM 1\ntype DD 1\ntap Yes\nwait 2\n"; }
 
     [Fact]
     public void GachaDrawShowsCharacterAndRedrawPaysAgain()
     {
-        string output = Play.Run(GachaList + "tap Item0\nwait 1\ntap Buy\nwait 4\nshow\ntap Menu1/Buy\nwait 4\nshow");
+        string output = Play.Run(AtGacha + "tap Item0\nwait 1\ntap Buy\nwait 4\nshow\ntap Menu1/Buy\nwait 4\nshow");
         string first = output.Split("> show")[^2];
         Assert.Contains("\"Gold 700\"", first);
         Assert.Contains("GachaResult/Info/Name", first);
@@ -28,7 +25,7 @@ public class ShopTests
     [Fact]
     public void DrawOfThreeListsTheCharactersAndOpensOne()
     {
-        string output = Play.Run(GachaList + "tap Item2\nwait 1\ntap Buy\nwait 5\nshow\ntap Background_List/List1/Effect/Attach3/2\nwait 3\nshow");
+        string output = Play.Run(AtGacha + "tap Item2\nwait 1\ntap Buy\nwait 5\nshow\ntap Background_List/List1/Effect/Attach3/2\nwait 3\nshow");
         string list = output.Split("> show")[^2];
         Assert.Contains("\"Gold 100\"", list);
         Assert.Contains("GachaList_New/Background_List/List1/Effect/Attach3/2  [i", list);
@@ -40,7 +37,7 @@ public class ShopTests
     public void DrawWithoutEnoughGoldIsRefused()
     {
         string redraw = "tap Menu1/Buy\nwait 4\n";
-        string show = Play.LastShow(Play.Run(GachaList + "tap Item0\nwait 1\ntap Buy\nwait 4\n" + redraw + redraw + redraw + "show"));
+        string show = Play.LastShow(Play.Run(AtGacha + "tap Item0\nwait 1\ntap Buy\nwait 4\n" + redraw + redraw + redraw + "show"));
         Assert.Contains("\"Not enough gold.\"", show);
         Assert.Contains("\"Gold 100\"", show);
         Assert.DoesNotContain("GachaResult/", show);
@@ -83,7 +80,7 @@ public class ShopTests
     public void StaminaShopSendsShortMedalsToTheMedalTab()
     {
         string medalDraw = "tap Item1\nwait 1\ntap Buy\nwait 4\ntap Menu1/Close\nwait 2\n";
-        string output = Play.Run(GachaList + medalDraw + medalDraw + medalDraw + "tap GlobalTopInfo/Stamina\nwait 1\n" + Birth(30)
+        string output = Play.Run(AtGacha + medalDraw + medalDraw + medalDraw + "tap GlobalTopInfo/Stamina\nwait 1\n" + Birth(30)
             + "show\ntap apShop/Manager/Grid/23/UserAction\nwait 1\ntap Yes\nwait 1\nshow\ntap Yes\nwait 1\nshow");
         string[] shows = output.Split("> show");
         Assert.Contains("apShop/background  [button_06_3]", shows[shows.Length - 3]);

@@ -118,6 +118,27 @@ public class SocialTests
         Assert.DoesNotContain("Name  \"Rion\"", found);
     }
 
+    // Rule: friend lists come in pages of 10; a full page makes the client ask for the next one. Nine more players
+    // (new guests on this server, named Mo1-9) and the residents Nemo and Momo match "mo": 11 players.
+    [Fact]
+    public void SearchListLoadsItsSecondPage()
+    {
+        using (var s = new Play.Session())
+        {
+            s.Send(Play.ToHome);
+            for (int i = 1; i <= 9; i++)
+            {
+                string data = Path.Combine(Path.GetTempPath(), "social-mo-" + Guid.NewGuid().ToString("N"));
+                Play.Run("wait 3\nwait 4\ntap Login\nwait 1\ntap Agree\nwait 3\ntype Input Back Mo" + i + "\ntap Ok button\nwait 2", "--no-server", "--data", data);
+                Directory.Delete(data, true);
+            }
+            string found = Play.LastShow(s.Send("tap Friend\nwait 2\ntap FriendSearch\nwait 1\ntype Input mo\ntap Search\nwait 2\nshow"));
+            Assert.Contains("Name  \"Mo8\"", found);
+            Assert.Contains("Name  \"Mo9\"", found);
+            Assert.Contains("Name  \"Momo\"", found);
+        }
+    }
+
     // Rule: a full friend list (here a maximum of 1 at level 1) refuses to accept a request.
     [Fact]
     public void FullFriendListRefusesARequest()

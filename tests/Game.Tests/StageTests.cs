@@ -1,9 +1,61 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Text;
+using System.Text.RegularExpressions;
 using Xunit;
 
-// World map and single stage play (job 17), driven through the program as a player does.
+// World map and single stage play (jobs 17-21, 28, 30), driven through the program as a player does.
+// A new player has cleared nothing (last stage 0): only stage 1 opens; the gate (6 stars) and the hidden
+// stage (30 keys) ask for what clears bring, so those tests clear stages in runs on one server they hold.
+// Job 29 (sell a scroll) has no test: nothing calls MakeStage.OnSellScrollPrev or sets the scroll it reads
+// (ManageInformation.sellScrollPrev). Opening the hidden stage itself needs 30 keys, more than sector 1's
+// stages give (3 a stage), so SendStageOpenHidden is not reached.
 public class StageTests
 {
     const string ToWorldMap = "tap worldMap\nwait 4\n";
+    const string ToGame = "tap Stage 1\nwait 2\ntap Start\nwait 2\ntap Party/Start\nwait 6\n";
+    const string SkipGameTutorial = "tap Skip\nwait 1\ntap Yes\nwait 2\n";
+    const string Leave = "tap Pause\nwait 1\ntap Bottom\nwait 1\ntap Yes\nwait 5\n";
+    const string Login = "wait 7\ntap Login\nwait 5\n";   // the data folder's account, on the test's server
+    const string ToGate = "drag 360 1000 360 300\nrelease\nwait 1\ntap Gate 1\nwait 1\n";
+
+    static string NewData() { return Path.Combine(Path.GetTempPath(), "stage-tests-" + Guid.NewGuid().ToString("N")); }
+
+    // A line's hint as the board prints it: its runs of cells to break ("0" for none).
+    static string Runs(IEnumerable<int> line)
+    {
+        string r = string.Join(" ", Regex.Matches(string.Concat(line), "1+").Select(m => m.Length));
+        return r == "" ? "0" : r;
+    }
+
+    // Taps on the cells of a 5x5 board that satisfy the row and column hints the show printed.
+    static string Solve(string show)
+    {
+        var hints = Regex.Matches(show, "Puzzle Hint (X|Y) Label (\\d+)  \"([^\"]*)\"").ToDictionary(m => m.Groups[1].Value + m.Groups[2].Value, m => m.Groups[3].Value.Replace("\\n", " "));
+        IEnumerable<int[][]> grids = new[] { new int[0][] };
+        for (int y = 0; y < 5; y++)
+        {
+            int[][] rows = Enumerable.Range(0, 32).Select(b => Enumerable.Range(0, 5).Select(x => b >> x & 1).ToArray()).Where(r => Runs(r) == hints["Y" + y]).ToArray();
+            grids = grids.SelectMany(g => rows.Select(r => g.Append(r).ToArray())).ToList();
+        }
+        int[][] sol = grids.First(g => Enumerable.Range(0, 5).All(x => Runs(g.Select(r => r[x])) == hints["X" + x]));
+        return string.Concat(Enumerable.Range(0, 25).Where(i => sol[i / 5][i % 5] == 1).Select(i => "tap Nemo/Puzzle " + i % 5 + " " + i / 5 + "\nwait 0.3\n"));
+    }
+
+    // One run of the program (a new guest the first time, then the data folder's account) that clears a stage,
+    // with the boost booster picked in the stage popup, or not.
+    static void Clear(string data, string stage, bool first, bool boost = true)
+    {
+        using (var s = new Play.Session("--no-server", "--data", data))
+        {
+            string g = Play.LastShow(s.Send((first ? Play.ToHome + "\n" : Login) + ToWorldMap + "tap " + stage + "\nwait 2\n"
+                + (boost ? "tap Quick Shop item : 2\n" : "") + "tap Start\nwait 2\ntap Party/Start\nwait 6\nshow"));
+            while (g.Contains("TutorialObj/")) g = Play.LastShow(s.Send("tap TutorialObj\nwait 1\nshow"));
+            Assert.Contains("getStar/GetStar  [reward_star_03]", Play.LastShow(s.Send(Solve(g) + "wait 8\nshow")));
+        }
+    }
 
     [Fact]
     public void WorldMapShowsSectorsStagesGateAndHidden()
@@ -14,5 +66,136 @@ public class StageTests
         Assert.Contains("WorldMap_1/Hidden 1", map);
         Assert.Contains("Gate 1 Number  \"0% of the stars\"", map);
         Assert.Contains("WorldMap_2/Stage 8", map);
+    }
+
+    // Job 18 and the lock by the last stage: the gate tells the stars it asks and holds, but opens (with stars
+    // or medals) only right after the last cleared stage; stage 2 and the hidden stage stay shut, stage 1 opens.
+    [Fact]
+    public void GateAndLaterStagesStayShutForANewPlayer()
+    {
+        string o = Play.Run(Play.ToHome + "\n" + ToWorldMap + ToGate + "show\ntap Close\nwait 1\n"
+            + "drag 360 300 360 1100\nrelease\nwait 1\ntap Stage 2\nwait 2\ntap Hidden 1\nwait 2\nshow\ntap Stage 1\nwait 2\nshow");
+        string[] shows = o.Split("> show");
+        Assert.Contains("GateInfo/MinStarLabel  \"Stars needed: 6\"", shows[^3]);
+        Assert.Contains("GateInfo/GetStarLabel  \"Stars collected: 0\"", shows[^3]);
+        Assert.Contains("GateInfo/Open  (button, disabled)", shows[^3]);
+        Assert.Contains("GateInfo/CashOpen  (button, disabled)", shows[^3]);
+        Assert.DoesNotContain("StagePopUp", shows[^2]);
+        Assert.DoesNotContain("TopPopUp", shows[^2]);
+        Assert.Contains("StagePopUp/Stage Label  \"Stage 1\"", shows[^1]);
+    }
+
+    // Jobs 19, 18 and 20's quick shop, each run a new start on one server the test holds: with stages 1 and 2
+    // cleared the hidden stage is next, but asks for 30 keys (a clear gives a key a star: 6 here); with stages 1-4
+    // cleared at 3 stars the gate opens with stars (medals not offered), its effect plays and the next sector's
+    // first stage opens; its boost booster, all three used up, is bought there for gold (SendBuyItem).
+    [Fact]
+    public void ClearedStagesReachTheHiddenStageAndOpenTheGate()
+    {
+        string data = NewData();
+        GameServer.Server.Start();
+        try
+        {
+            Clear(data, "Stage 1", true);
+            Clear(data, "Stage 2", false);
+            string hidden = Play.LastShow(Play.Run(Login + ToWorldMap + "tap Hidden 1\nwait 2\nshow", "--no-server", "--data", data));
+            Assert.Contains("Not enough keys\"", hidden);
+            Assert.Contains("Collect 30 keys to open the hidden stage.\"", hidden);
+            Clear(data, "Stage 3", false);
+            Clear(data, "Stage 4", false, false);
+            string[] shows = Play.Run(Login + ToWorldMap + ToGate + "show\ntap Open\nwait 6\nshow\ntap Quick Shop item : 2\nwait 1\ntap Ok button\nwait 2\nshow",
+                "--no-server", "--data", data).Split("> show");
+            Assert.Contains("GateInfo/GetStarLabel  \"Stars collected: 12\"", shows[^3]);
+            Assert.Contains("GateInfo/Open  (button)\n", shows[^3]);
+            Assert.Contains("GateInfo/CashOpen  (button, disabled)", shows[^3]);
+            Assert.DoesNotContain("GateInfo", shows[^2]);
+            Assert.Contains("StagePopUp/Stage Label  \"Stage 5\"", shows[^2]);
+            Assert.Contains("Quick Shop item count Label : 2  \"0\"", shows[^2]);
+            Assert.Contains("Quick Shop item count Label : 2  \"1\"", shows[^1]);
+            Func<string, int> gold = show => int.Parse(Regex.Match(show, "\"Gold (\\d+)\"").Groups[1].Value);
+            Assert.Equal(gold(shows[^2]) - 500, gold(shows[^1]));   // Shop.xml row 32
+        }
+        finally { GameServer.Server.Stop(); }
+    }
+
+    // Job 20: the stage popup shows the board size, the stamina cost and the boosters; a tap picks a booster.
+    [Fact]
+    public void StagePopupShowsCostAndPicksABooster()
+    {
+        string o = Play.Run(Play.ToHome + "\n" + ToWorldMap + "tap Stage 1\nwait 2\nshow\ntap Quick Shop item : 1\nwait 1\nshow");
+        string[] shows = o.Split("> show");
+        Assert.Contains("StagePopUp/puzzle Count  \"5 x 5\"", shows[^2]);
+        Assert.Contains("\"Stamina cost 1\"", shows[^2]);
+        Assert.Contains("Quick Shop item count Label : 1  \"3\"", shows[^2]);
+        Assert.Contains("Quick Shop item count Label : 1  \"2\"", shows[^1]);
+        Assert.Contains("Quick Shop item count Label : 2  \"3\"", shows[^1]);
+    }
+
+    // Job 21: Start opens the party choice with the stamina it costs; its Start sends the single start and the
+    // server's answer (stamina spent) leads into the game.
+    [Fact]
+    public void PartyStartEntersTheStage()
+    {
+        string o = Play.Run(Play.ToHome + "\n" + ToWorldMap + "tap Stage 1\nwait 2\ntap Start\nwait 2\nshow\ntap Party/Start\nwait 6\nshow");
+        string[] shows = o.Split("> show");
+        Assert.Contains("Party/Scroll/Grid/1/character1set/character1Name  \"Rin\"", shows[^2]);
+        Assert.Contains("Party/Start/NormalLabel/APUse  \"1\"", shows[^2]);
+        Assert.Contains("Party/AP/HaveAP  \"Stamina 6 / 6\"", shows[^2]);
+        Assert.Contains("scene: game", shows[^1]);
+        Assert.Contains("Object/UI/Stage  \"STAGE 1\"", shows[^1]);
+        Assert.Contains("\"Stamina 5 / 6\"", shows[^1]);
+    }
+
+    // The group's harmless mistake: with the stamina spent (six starts left at once), Start opens the ticket
+    // popup instead of the party choice, and its OK the stamina shop (which asks a new player's birth date first).
+    [Fact]
+    public void StartWithoutStaminaOpensTheTicketShop()
+    {
+        var c = new StringBuilder(Play.ToHome + "\n" + ToWorldMap + ToGame + SkipGameTutorial + Leave);
+        for (int i = 0; i < 5; i++) c.Append(ToGame + Leave);
+        string o = Play.Run(c + "tap Stage 1\nwait 2\ntap Start\nwait 2\nshow\ntap Ok button\nwait 2\nshow");
+        string[] shows = o.Split("> show");
+        Assert.Contains("\"Stamina 0 / 6\"", shows[^2]);
+        Assert.Contains("TopPopUpframe Label  \"Not enough stamina\"", shows[^2]);
+        Assert.DoesNotContain("Popup_Party", shows[^2]);
+        Assert.Contains("Popup_BirthDate_Parent/BirthDate/Yes", shows[^1]);   // the shop asks the birth date first
+    }
+
+    // Job 28: a stage left mid-way (the program closed in the game) is offered again at the next start, here
+    // when the daily calendar (Option > Daily) closes, as the home's guided tutorial still runs; Yes goes back
+    // into it with the broken block kept. Both runs talk to one server the test holds.
+    [Fact]
+    public void InterruptedPlayContinuesAtTheNextStart()
+    {
+        string data = NewData();
+        GameServer.Server.Start();
+        try
+        {
+            string first = Play.LastShow(Play.Run(Play.ToHome + "\n" + ToWorldMap + ToGame + SkipGameTutorial + "tap Nemo/Puzzle 0 0\nwait 1\nshow", "--no-server", "--data", data));
+            string cell = first.Substring(first.IndexOf("Nemo/Puzzle 0 0"), 30);
+            Assert.DoesNotContain("block_sample_3", cell);
+            string o = Play.Run("wait 7\ntap Login\nwait 5\ntap Option\nwait 1\ntap Daily\nwait 2\ntap OkButton\nwait 2\nshow\ntap Ok button\nwait 6\nshow",
+                "--no-server", "--data", data);
+            string[] shows = o.Split("> show");
+            Assert.Contains("TopPopUpframe description Label  \"Continue the stage you were playing?\"", shows[^2]);
+            Assert.Contains("scene: game", shows[^1]);
+            Assert.Contains(cell, shows[^1]);
+        }
+        finally { GameServer.Server.Stop(); }
+    }
+
+    // Job 30: a staff account (the server's "resident-tester", account level 2) taps the hidden test key at the
+    // map's top; the key it types goes to the server, whose OK makes the game save and quit.
+    [Fact]
+    public void TestKeyIsSentAndTheGameQuits()
+    {
+        string data = NewData();
+        Directory.CreateDirectory(data);
+        File.WriteAllText(Path.Combine(data, "PlayerPrefs.txt"), "GUEST_LOGIN_ID\t" + Convert.ToBase64String(Encoding.UTF8.GetBytes("resident-tester")) + "\n");
+        string o = Play.Run(Play.ToHome + "\n" + ToWorldMap + "drag 360 200 360 1100\nrelease\nwait 2\ntap CheatKey\nwait 1\nshow\n"
+            + "type Input Back ABC\ntap Ok button\nwait 2\nscene", "--data", data);
+        Assert.Contains("TopPopUpframe description Label  \"CKCK Bang\"", Play.LastShow(o));
+        Assert.Contains("> tap Ok button", o);
+        Assert.DoesNotContain("> scene", o.Substring(o.LastIndexOf("> show")));
     }
 }

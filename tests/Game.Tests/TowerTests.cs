@@ -1,4 +1,5 @@
-// The tower (jobs 31-32): the lobby and a floor played to its end. A floor's board is drawn at
+// The tower (jobs 31-33): the lobby, a floor played to its end, the rankings; and the start of a floor
+// without stamina (the shop is offered). A floor's board is drawn at
 // random, so the floor tests talk to the program as a player does: they read the hints it shows, solve
 // them, then tap the cells.
 using System;
@@ -14,6 +15,9 @@ public class TowerTests
     const string ToLobby = "tap tower\nwait 4\n";
     const string LobbyTutorial = "tap Touch Plane\nwait 1\ntap Touch Plane\nwait 1\n";
     const string ToFloor1 = "tap quickStart\nwait 2\ntap TowerEnter\nwait 2\ntap Party/Start\nwait 6\ntap TutorialObj\nwait 3\n";
+    // Leaving a floor through the pause popup; after the tutorial floor the lobby has no tutorial.
+    const string Leave = "tap Pause\nwait 1\ntap Bottom\nwait 1\ntap Yes\nwait 6\n";
+    const string TutorialDone = ToLobby + LobbyTutorial + ToFloor1 + Leave;
 
     [Fact]
     public void LobbyShowsFloorsTutorialAndFloorOwner()
@@ -34,7 +38,7 @@ public class TowerTests
     [Fact]
     public void FloorClearedMakesThePlayerItsOwner()
     {
-        using (Session s = new Session())
+        using (Play.Session s = new Play.Session())
         {
             s.Send(Play.ToHome + "\n" + ToLobby + LobbyTutorial + ToFloor1 + "show");
             string game = Play.LastShow(s.Output);
@@ -47,6 +51,42 @@ public class TowerTests
             Assert.Contains("\"New owner\"", owner);
             Assert.Contains("\"Owner Haru\"", owner);
         }
+    }
+
+    [Fact]
+    public void RankingListsClimbersAndOwnersAndRewards()
+    {
+        string output = Play.Run(Play.ToHome + "\n" + TutorialDone + "tap towerRankingButton\nwait 2\nshow\ntap Rank2\nwait 1\nshow\ntap rewardButton\nwait 3\nshow");
+        string[] shows = output.Split("> show");
+        // Best floors from the rank connection, highest first.
+        string climbers = shows[shows.Length - 3];
+        Assert.Matches("NameLabel  \"Nemo\"(\\n[^\\n]*){1,3}RankNumber  \"Rank 1\"", climbers);
+        Assert.Contains("\"Best floor 6\"", climbers);
+        Assert.Contains("\"Piku\"", climbers);
+        // Floors owned (Nemo, Piku and Rion hold floors 1-3; the player none).
+        string owners = shows[shows.Length - 2];
+        Assert.Contains("\"Floors owned 1\"", owners);
+        Assert.Contains("\"Floors owned 0\"", owners);
+        Assert.DoesNotContain("Best floor", owners);
+        // The reward popup: rank tiers and their rewards.
+        string rewards = shows[shows.Length - 1];
+        Assert.Contains("\"Tower ranking reward\"", rewards);
+        Assert.Contains("RankLabel  \"1st\"", rewards);
+    }
+
+    [Fact]
+    public void FloorWithoutStaminaOffersTheShop()
+    {
+        var spend = new StringBuilder();
+        for (int i = 0; i < 5; i++) spend.Append("tap quickStart\nwait 2\ntap TowerEnter\nwait 2\ntap Party/Start\nwait 6\n" + Leave);
+        string output = Play.Run(Play.ToHome + "\n" + TutorialDone + spend + "tap quickStart\nwait 2\ntap TowerEnter\nwait 2\nshow\ntap Ok button\nwait 2\nshow");
+        string[] shows = output.Split("> show");
+        string refused = shows[shows.Length - 2];
+        Assert.Contains("\"Stamina 0 / 6\"", refused);
+        Assert.Contains("\"Not enough stamina\"", refused);
+        Assert.Contains("scene: tower", refused);
+        // OK opens the stamina shop, which first asks a new player's birth date.
+        Assert.Contains("Popup_BirthDate_Parent/BirthDate/Yes", shows[shows.Length - 1]);
     }
 
     // Taps of every cell to break, found from the row and column hints the show printed (cells that
@@ -120,42 +160,5 @@ public class TowerTests
         if (a.Count != b.Length) return false;
         for (int i = 0; i < b.Length; i++) if (a[i] != b[i]) return false;
         return true;
-    }
-
-    // The program as Play.Run starts it, fed a batch of commands at a time; Send returns once the
-    // program has run them all.
-    sealed class Session : IDisposable
-    {
-        readonly Process p;
-        readonly StringBuilder output = new StringBuilder();
-        public string Output { get { return output.ToString(); } }
-
-        public Session()
-        {
-            var psi = new ProcessStartInfo("dotnet") { RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true };
-            psi.ArgumentList.Add(Path.Combine(AppContext.BaseDirectory, "start.dll"));
-            p = Process.Start(psi);
-            p.ErrorDataReceived += (o, e) => { };
-            p.BeginErrorReadLine();
-        }
-
-        public void Send(string commands)
-        {
-            p.StandardInput.Write(commands + "\ntap __end_of_batch__\n");
-            p.StandardInput.Flush();
-            string line;
-            while ((line = p.StandardOutput.ReadLine()) != null)
-            {
-                output.AppendLine(line);
-                if (line == "> tap __end_of_batch__") { output.AppendLine(p.StandardOutput.ReadLine()); return; }
-            }
-        }
-
-        public void Dispose()
-        {
-            try { p.StandardInput.Write("quit\n"); p.StandardInput.Close(); } catch (IOException) { }
-            if (!p.WaitForExit(60000)) p.Kill(true);
-            p.Dispose();
-        }
     }
 }

@@ -1024,23 +1024,23 @@ namespace nsNetwork {
 
                 // The item type picks the slot. Unmatched types are only logged, and the purchase
                 // still completes.
-                if (_oShopItem.m_tItemType == (int)eItemType.item_type_pac)
+                if (_oShopItem.m_tItemType == (int)eItemType.item_type_bomb)
                 {
                     ManageScript.MyInformation.itemSlot1 = itemCount;
                 }
-                else if (_oShopItem.m_tItemType == (int)eItemType.item_type_bomb)
+                else if (_oShopItem.m_tItemType == (int)eItemType.item_type_potion)
                 {
                     ManageScript.MyInformation.itemSlot2 = itemCount;
                 }
-                else if (_oShopItem.m_tItemType == (int)eItemType.item_type_horizon)
+                else if (_oShopItem.m_tItemType == (int)eItemType.item_type_hint)
                 {
                     ManageScript.MyInformation.itemSlot3 = itemCount;
                 }
-                else if (_oShopItem.m_tItemType == (int)eItemType.item_type_goldpac)
+                else if (_oShopItem.m_tItemType == (int)eItemType.item_type_lineclear)
                 {
                     ManageScript.MyInformation.itemSlot5 = itemCount;
                 }
-                else if (_oShopItem.m_tItemType == (int)eItemType.item_type_vertical)
+                else if (_oShopItem.m_tItemType == (int)eItemType.item_type_booster)
                 {
                     ManageScript.MyInformation.itemSlot6 = itemCount;
                 }

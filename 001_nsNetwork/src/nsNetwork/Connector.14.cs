@@ -404,6 +404,7 @@ namespace nsNetwork
             info.Exp = (int)v[3];
             info.lastStage = (short)v[8];
             info.key = (short)v[9];
+            info.prevStageinTabe = stage;   // the world map's next/current stage (MakeStage.NextStage, CurrentStage) follows it
             if (0 < bestStar)
             {
                 info.m_dicStageClear[stage] = bestStar;
@@ -428,10 +429,19 @@ namespace nsNetwork
             }
             info.DeleteSingleData();
 
+            // Blocks broken: the board's cells settled as crashed (all of them on a win).
+            int crashed = 0;
+            if (null != MakePuzzle.instance && null != MakePuzzle.instance.getPuzzleArray())
+            {
+                foreach (MakePuzzle.stPuzzle cell in MakePuzzle.instance.getPuzzleArray())
+                {
+                    if (null != cell.invokePuzzle && cell.invokePuzzle.isFixCrash) crashed++;
+                }
+            }
             ManageScript.instance.scriptMakePopUpRewardRenewal.setSingleReward(gainedGold, gainedExp,
                 (int)v[11], (int)v[12], star, SAVE_score,
                 SAVE_killMonster, bestKill, SAVE_killMonster > bestKill,
-                info.tTotalCrashCount, SAVE_sumDouble, 0, 0, SAVE_maxCombo, SAVE_killMonster, 0, 0,
+                crashed, SAVE_sumDouble, 0, 0, SAVE_maxCombo, SAVE_killMonster, 0, 0,
                 (int)v[13],
                 0, 0);
             ManageScript.instance.PopUpRewardRenewalAction(true, MakePopUpRewardRenewal.ePopUpType.single);

@@ -33,6 +33,60 @@ public class UICamera : MonoBehaviour
         Notify(go, "OnPress", false);
         Notify(go, "OnClick", null);
     }
+
+    // Drags as NGUI delivers them (presses and clicks come from the host's Tap): the object under the
+    // pointer where it went down gets OnDragStart, OnDrag(screen delta) while it moves, OnDragEnd at release.
+    static GameObject s_DragTarget;
+    static bool s_Dragging;
+    static Vector2 s_DragLast;
+
+    void Update()
+    {
+        Vector2 at = Input.mousePosition;
+        if (Input.GetMouseButtonDown(0))
+        {
+            s_DragTarget = DeepestHit(at);
+            s_Dragging = false;
+            s_DragLast = at;
+            return;
+        }
+        if (s_DragTarget == null) return;
+        if (Input.GetMouseButton(0))
+        {
+            if (at == s_DragLast) return;
+            if (!s_Dragging)
+            {
+                s_Dragging = true;
+                currentTouch = new MouseOrTouch { pressed = s_DragTarget, dragged = s_DragTarget };
+                Notify(s_DragTarget, "OnDragStart", null);
+            }
+            Notify(currentTouch.dragged, "OnDrag", at - s_DragLast);
+            s_DragLast = at;
+            return;
+        }
+        if (s_Dragging) Notify(currentTouch.dragged, "OnDragEnd", null);
+        s_DragTarget = null;
+        s_Dragging = false;
+    }
+
+    // As NGUI's UI raycast: of the colliders under the point, the one drawn on top (panel depth, then widget depth).
+    static GameObject DeepestHit(Vector2 at)
+    {
+        Camera cam = Camera.main;
+        if (cam == null) return null;
+        Vector3 origin = cam.ScreenToWorldPoint(at);
+        GameObject best = null;
+        int bestDepth = int.MinValue;
+        foreach (Collider c in Engine.s_Colliders)
+        {
+            if (!c.Usable || !c.GetWorldBox(out Vector3 min, out Vector3 max) || !Physics.RayBox(origin, Vector3.forward, min, max, out float t)) continue;
+            UIWidget w = c.GetComponent<UIWidget>();
+            UIPanel p = NGUITools.FindInParents<UIPanel>(c.gameObject);
+            int depth = (p != null ? p.depth : 0) * 1000 + (w != null ? w.depth : 0);
+            if (depth >= bestDepth) { best = c.gameObject; bestDepth = depth; }
+        }
+        return best;
+    }
 }
 
 public class UIButtonColor : MonoBehaviour
@@ -205,6 +259,12 @@ public class UICenterOnClick : MonoBehaviour
 public class UIDragScrollView : MonoBehaviour
 {
     public UIScrollView scrollView;
+
+    UIScrollView View { get { return scrollView != null ? scrollView : (scrollView = NGUITools.FindInParents<UIScrollView>(transform)); } }
+
+    void OnDrag(Vector2 delta) { if (View != null) View.DragBy(delta); }
+
+    void OnDragEnd() { if (View != null) View.DragEnd(); }
 }
 
 public class UIDragDropRoot : MonoBehaviour

@@ -1,4 +1,4 @@
-// Stand-in for NGUI: UIGrid, UITable, UIScrollView and UIWrapContent (grids place children; scroll views hold state, nothing scrolls).
+// Stand-in for NGUI: UIGrid, UITable, UIScrollView and UIWrapContent (grids place children; scroll views hold state and follow drags along their axis).
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -98,6 +98,32 @@ public class UIScrollView : MonoBehaviour
 
     public void ResetPosition() { }
     public void UpdatePosition() { }
+
+    // A drag (UIDragScrollView): the content follows the pointer along the movement axis, the clip stays put.
+    internal void DragBy(Vector2 screenDelta)
+    {
+        Camera cam = Camera.main;
+        if (cam == null) return;
+        Vector3 a = cam.ScreenToWorldPoint(Vector3.zero), b = cam.ScreenToWorldPoint(new Vector3(screenDelta.x, screenDelta.y, 0f));
+        Transform parent = transform.parent;
+        Vector3 d = parent != null ? parent.InverseTransformPointInternal(b) - parent.InverseTransformPointInternal(a) : b - a;
+        MoveRelative(new Vector3(0f, d.y, 0f));
+    }
+
+    // The drag's end: the game hears of it first, then the content springs back inside the clip.
+    internal void DragEnd()
+    {
+        if (onDragFinished != null) onDragFinished();
+        Bounds b = bounds;
+        Vector3 c = panel.CalculateConstrainOffset(b.min, b.max);
+        if (restrictWithinPanel && panel.clipping != UIDrawCall.Clipping.None) MoveRelative(new Vector3(0f, c.y, 0f));
+    }
+
+    void MoveRelative(Vector3 relative)
+    {
+        transform.localPosition += relative;
+        panel.clipOffset = new Vector2(panel.clipOffset.x - relative.x, panel.clipOffset.y - relative.y);
+    }
 }
 
 public class UIWrapContent : MonoBehaviour

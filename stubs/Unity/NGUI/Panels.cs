@@ -1,4 +1,5 @@
-// Stand-in for NGUI: UIPanel, UIRoot and the legacy UIAnchor/UIStretch layout components (values are kept; no layout runs).
+// Stand-in for NGUI: UIPanel, UIRoot and the legacy UIAnchor/UIStretch layout components (they place and size their object
+// on the container's widget rect, else the screen's, once or each frame; a stretch of style None, NGUI's default, does nothing).
 using System;
 using UnityEngine;
 
@@ -95,15 +96,56 @@ public class UIAnchor : MonoBehaviour
     public bool runOnlyOnce = true;
     public Vector2 relativeOffset = new Vector2(0f, 0f);
     public Vector2 pixelOffset = new Vector2(0f, 0f);
+
+    void Update()
+    {
+        Vector3 min, max;
+        UIStretch.ContainerRect(container, out min, out max);
+        float fx = side == Side.BottomLeft || side == Side.TopLeft ? 0f : side == Side.TopRight || side == Side.Right ? 1f : 0.5f;
+        float fy = side == Side.BottomLeft ? 0f : side == Side.Right || side == Side.Center ? 0.5f : 1f;
+        Vector3 p = transform.position;
+        p.x = min.x + (max.x - min.x) * (fx + relativeOffset.x) + pixelOffset.x;
+        p.y = min.y + (max.y - min.y) * (fy + relativeOffset.y) + pixelOffset.y;
+        transform.position = p;
+        if (runOnlyOnce) enabled = false;
+    }
 }
 
 public class UIStretch : MonoBehaviour
 {
-    public enum Style { Both }
+    public enum Style { None, Both }
 
     public GameObject container;
     public Style style;
     public bool runOnlyOnce = true;
     public Vector2 relativeSize = new Vector2(1f, 1f);
     public Vector2 borderPadding = new Vector2(0f, 0f);
+
+    void Update()
+    {
+        if (style == Style.None) return;
+        Vector3 min, max;
+        ContainerRect(container, out min, out max);
+        float w = (max.x - min.x - borderPadding.x * 2f) * relativeSize.x, h = (max.y - min.y - borderPadding.y * 2f) * relativeSize.y;
+        UIWidget widget = GetComponent<UIWidget>();
+        if (widget != null) widget.SetDimensions(Mathf.RoundToInt(w), Mathf.RoundToInt(h));
+        else transform.localScale = new Vector3(w, h, transform.localScale.z);
+        if (runOnlyOnce) enabled = false;
+    }
+
+    // The world rect of the container's widget, else of the screen as the main camera sees it.
+    internal static void ContainerRect(GameObject container, out Vector3 min, out Vector3 max)
+    {
+        UIWidget w = container != null ? container.GetComponent<UIWidget>() : null;
+        if (w != null)
+        {
+            Vector4 d = w.drawingDimensions;
+            min = w.transform.TransformPointInternal(new Vector3(d.x, d.y, 0f));
+            max = w.transform.TransformPointInternal(new Vector3(d.z, d.w, 0f));
+            return;
+        }
+        Camera cam = Camera.main;
+        min = cam != null ? cam.ScreenToWorldPoint(Vector3.zero) : new Vector3(-Screen.width * 0.5f, -Screen.height * 0.5f, 0f);
+        max = cam != null ? cam.ScreenToWorldPoint(new Vector3(Screen.width, Screen.height, 0f)) : new Vector3(-min.x, -min.y, 0f);
+    }
 }

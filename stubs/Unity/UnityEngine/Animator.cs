@@ -1,4 +1,5 @@
-// Stand-in for the Unity engine: Animator (bools kept, Play records the state; its time runs 1.0 per second).
+// Stand-in for the Unity engine: Animator (bools kept, Play records the state; its time runs 1.0 per second;
+// bools move a state only through a controller's transitions, which the host gives the prefabs whose art has them).
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -24,13 +25,26 @@ namespace UnityEngine
         }
     }
 
+    // A controller's transitions: a bool set true moves the animator to the state it names.
+    public class RuntimeAnimatorController : Object
+    {
+        public readonly Dictionary<string, string> transitions = new Dictionary<string, string>();
+    }
+
     public class Animator : Behaviour
     {
         private readonly Dictionary<string, bool> m_Bools = new Dictionary<string, bool>();
         private string m_State = "";
         private double m_StateStart = Time.s_Time;
 
-        public void SetBool(string name, bool value) { m_Bools[name] = value; }
+        public RuntimeAnimatorController runtimeAnimatorController { get; set; }
+
+        public void SetBool(string name, bool value)
+        {
+            m_Bools[name] = value;
+            if (value && runtimeAnimatorController != null && runtimeAnimatorController.transitions.TryGetValue(name, out string to) && to != m_State)
+                Play(to);
+        }
 
         public bool GetBool(string name) { return m_Bools.TryGetValue(name, out bool v) && v; }
 

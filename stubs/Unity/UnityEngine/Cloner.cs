@@ -59,7 +59,7 @@ namespace UnityEngine
             map[st] = t;
             foreach (Component c in src.m_Components)
             {
-                if (c is Transform || c.m_Destroyed) continue;
+                if (c is Transform || c.m_Destroyed || c.m_DestroyPending) continue;   // a component Destroy()ed this frame is not copied
                 var copy = (Component)Engine.Create(c.GetType());
                 if (c is Behaviour b) ((Behaviour)copy).m_Enabled = b.m_Enabled;
                 Engine.Attach(go, copy);

@@ -86,7 +86,7 @@ namespace UnityEngine
             foreach (Collider c in Engine.s_Colliders)
             {
                 if (!c.Usable || !c.GetWorldBox(out Vector3 min, out Vector3 max)) continue;
-                if (!RayBox(origin, dir, min, max, out float t) || t > maxDistance || t >= best) continue;
+                if (!RayBox(origin, dir, min, max, out float t) || t > maxDistance || t > best) continue;   // on a tie the collider made later (drawn over) wins
                 best = t;
                 hitInfo = new RaycastHit { collider = c, point = origin + dir * t, distance = t };
             }
@@ -94,7 +94,7 @@ namespace UnityEngine
         }
 
         // Slab test. A ray starting inside a box with depth along the ray misses it, as in Unity.
-        private static bool RayBox(Vector3 o, Vector3 d, Vector3 min, Vector3 max, out float hit)
+        internal static bool RayBox(Vector3 o, Vector3 d, Vector3 min, Vector3 max, out float hit)
         {
             double tmin = double.NegativeInfinity, tmax = double.PositiveInfinity;
             hit = 0f;

@@ -1,0 +1,126 @@
+using System.Linq;
+using System.Text.RegularExpressions;
+using Xunit;
+
+// In-game items (job 23), the active-skill check (job 24) and pause / leave (job 25) on the stage-1 board,
+// each run from the start. A new guest holds 3 of each item (potion, hint, bomb) and 100 medals.
+public class ItemTests
+{
+    const string ToStage = "\ntap worldMap\nwait 4\ntap Stage 1\nwait 2\ntap Start\nwait 2\ntap Party/Start\nwait 6\ntap TutorialObj\nwait 1\n";
+    const string UsePotion = "tap Potion\nwait 1\ntap item Use button\nwait 1\n";
+
+    static int Count(string text, string what) { return Regex.Matches(text, Regex.Escape(what)).Count; }
+
+    // Job 23: each item's Use (270 answered with the count left), the bomb breaking the cell it is dropped
+    // on, the hint revealing one more block to break.
+    [Fact]
+    public void PotionBombAndHintAreUsedUp()
+    {
+        string output = Play.Run(Play.ToHome + ToStage + UsePotion + "tap Bomb\nwait 1\ntap item Use button\nwait 1\ntap Puzzle 2 2\nwait 2\nshow\n"
+            + "tap Vision\nwait 1\ntap item Use button\nwait 2\nshow", "--log");
+        string hint = Play.LastShow(output), bomb = Play.LastShow(output.Substring(0, output.Length - hint.Length));
+        Assert.Matches("Puzzle 2 2  \\[(crash|shield)_block\\]", bomb);
+        Assert.Equal(Count(bomb, "[crash_block]") + 1, Count(hint, "[crash_block]"));
+        foreach (string item in new[] { "Potion", "Bomb", "Vision" }) Assert.Contains(item + " Count Label  \"x2\"", hint);
+        foreach (int id in new[] { 11, 13, 12 }) Assert.Contains("ItemID : " + id + " , itemCount : 2", output);
+    }
+
+    // Job 23's quick shop (271): three potions for 8 medals; the count on the HUD is the server's.
+    [Fact]
+    public void QuickShopBuysPotionsWithMedals()
+    {
+        string output = Play.Run(Play.ToHome + ToStage + "tap Potion\nwait 1\ntap item Buy button\nwait 1\ntap Quick Shop item : 2\nwait 1\nshow\n"
+            + "tap Ok button\nwait 2\nshow");
+        string done = Play.LastShow(output);
+        Assert.Contains("description Label  \"Potion x3\\nCost 8 medals\"", output.Substring(0, output.Length - done.Length));
+        Assert.Contains("description Label  \"PotionPurchase complete.\"", done);
+        Assert.Contains("Medal/Count  \"Medals 92\"", done);
+        Assert.Contains("Potion Count Label  \"x6\"", done);
+    }
+
+    // Job 23's line clear: the booster chosen in the stage popup sweeps the hint lines once play begins; a tap
+    // stops the sweep and breaks the blocks of the line it stopped on.
+    [Fact]
+    public void LineClearBoosterBreaksTheChosenLine()
+    {
+        string output = Play.Run(Play.ToHome + ToStage.Replace("tap Start\n", "tap Quick Shop item : 1\nwait 1\ntap Start\n") + "show\ntap Line Clear Choice\nwait 4\nshow");
+        string after = Play.LastShow(output);
+        Assert.Contains("UI/Line Clear Choice  (button)", Play.LastShow(output.Substring(0, output.Length - after.Length)));
+        Assert.DoesNotContain("Line Clear Choice", after);
+        Assert.Matches("Nemo/Puzzle \\d \\d(/crashing)?  \\[crash(ing)?_block\\]", after);
+    }
+
+    // The harmless mistake: with no potion left, the tooltip's Use is greyed and does nothing.
+    [Fact]
+    public void NoPotionLeftCannotBeUsed()
+    {
+        string output = Play.Run(Play.ToHome + ToStage + UsePotion + UsePotion + UsePotion + "tap Potion\nwait 1\nshow\ntap item Use button\nwait 1\nshow", "--log");
+        Assert.Contains("ToolTip/item Use button  [pz_item_button_01]\n", Play.LastShow(output).Replace("\r", ""));
+        Assert.Contains("Potion Count Label  \"x0\"", Play.LastShow(output));
+        Assert.Equal(3, Count(output, "ItemID : 11 ,"));
+    }
+
+    // The filled cells of the 5 x 5 board whose hints are shown (column hints X, row hints Y): each row's
+    // pattern among those its hint allows, such that every column's runs match its hint.
+    static string Runs(int bits)
+    {
+        string runs = string.Join(" ", Regex.Matches(string.Concat(Enumerable.Range(0, 5).Select(i => bits >> i & 1)), "1+").Select(m => m.Length));
+        return runs.Length > 0 ? runs : "0";
+    }
+
+    static (int x, int y)[] Filled(string show)
+    {
+        string Hint(string axis, int i) => Regex.Match(show, "Hint " + axis + " Label " + i + "  \"([^\"]*)\"").Groups[1].Value.Replace("\\n", " ");
+        int[][] options = Enumerable.Range(0, 5).Select(y => Enumerable.Range(0, 32).Where(b => Runs(b) == Hint("Y", y)).ToArray()).ToArray();
+        int[] rows = new int[5];
+        bool Search(int y) => y == 5 ? Enumerable.Range(0, 5).All(x => Runs(rows.Select((r, i) => (r >> x & 1) << i).Sum()) == Hint("X", x))
+            : options[y].Any(b => { rows[y] = b; return Search(y + 1); });
+        Assert.True(Search(0), show);
+        return Enumerable.Range(0, 25).Select(i => (x: i % 5, y: i / 5)).Where(c => (rows[c.y] >> c.x & 1) == 1).ToArray();
+    }
+
+    // Six breaks in a row on the stage-1 board reached by the walk; what shows once the combo has ended.
+    static string SixBreaks(string walk, string leader, out string log)
+    {
+        var s = new Play.Session("--log");
+        string board;
+        using (s)
+        {
+            board = Play.LastShow(s.Send(Play.ToHome + walk + ToStage + "show"));
+            Assert.Contains("My Character  [" + leader + "]", board);
+            board = Play.LastShow(s.Send(string.Join("\n", Filled(board).Take(6).Select(c => "tap Puzzle " + c.x + " " + c.y)) + "\nwait 4\nshow"));
+        }
+        log = s.Log;
+        return board;
+    }
+
+    // Job 24: Tsuchi (active skill "row breaker", every 6 combo at level 1) leads party 1; six breaks in a row
+    // end in a skill block, checked by the server (355: 0, play goes on).
+    [Fact]
+    public void ActiveSkillComboMakesASkillBlock()
+    {
+        const string Cell = "tap inventory/list/grid/inventoryItem/item";
+        string shown = SixBreaks("\ntap character\nwait 3\ntap Skip\nwait 1\ntap Yes\nwait 1\ntap Skip\nwait 1\ntap Yes\nwait 1\ntap quitButton\nwait 3\n"
+            + "tap TutorialObj\nwait 1\ntap character\nwait 3\n" + Cell + "1/1\nwait 1\ntap change\nwait 1\ntap party3rd\nwait 1\n"
+            + Cell + "3/3\nwait 1\ntap change\nwait 1\ntap party1st\nwait 1\ntap quitButton\nwait 3", "c3", out string log);
+        Assert.Contains("SkillBlock/Skill  [skill_103]", shown);
+        Assert.Contains("scene: game", shown);
+        Assert.DoesNotContain("MsgBox", shown);
+        string answer = log.Substring(log.IndexOf(">>> [RecvSkillValidation]"));   // throws if no answer came
+        Assert.DoesNotContain("fnDisconnect() - connect_gameServer", answer.Substring(0, answer.IndexOf("fnDisconnect() - connect_authServer")));
+    }
+
+    // Job 25: pause, resume (Top), the hint page (Center), leave (Bottom, then Yes) to the world map.
+    [Fact]
+    public void PauseResumesShowsHintAndLeaves()
+    {
+        string output = Play.Run(Play.ToHome + ToStage + "tap Pause\nwait 1\nshow\ntap Top\nwait 1\nshow\ntap Pause\nwait 1\ntap Center\nwait 1\nshow\n"
+            + "tap WebView/Close\nwait 1\ntap Bottom\nwait 1\nshow\ntap Yes\nwait 5\nshow");
+        string[] shows = output.Split("> show").Skip(output.Split("> show").Length - 5).ToArray();
+        Assert.Contains("Stop/Bottom/Label  \"Leave\"", shows[0]);
+        Assert.DoesNotContain("Stop/", shows[1]);
+        Assert.Contains("web page: http://127.0.0.1/hint", shows[2]);
+        Assert.Contains("\"Leave this stage?\"", shows[3]);
+        Assert.Contains("scene: worldMap", shows[4]);
+    }
+}
