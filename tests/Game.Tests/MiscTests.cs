@@ -97,6 +97,30 @@ public class MiscTests
         Assert.Equal("worldMap", LastScene(outp));
     }
 
+    // Job 53: the four stages of group 1, each won on a fixed puzzle not yet cleared (solved from its hints),
+    // complete the group: the collection shows it open with its picture and "new" badge; a tap on the picture
+    // takes the group's reward (SendCollectionReward 388; Collection.xml reward 12 = 60 x item 1003).
+    [Fact]
+    public void ClearingGroupOneOpensItAndTakesItsReward()
+    {
+        using (var game = new Play.Session())
+        {
+            string board = Play.LastShow(game.Send(Play.ToHome + PuzzleTests.ToGame));
+            for (int stage = 1; stage <= 4; stage++)
+            {
+                foreach (var c in PuzzleTests.Cells(PuzzleTests.Solve(board), true)) game.Send("tap Puzzle " + c.x + " " + c.y + "\nwait 0.3");
+                game.Send("wait 8\ntap rewardBackGround\nwait 4");   // the map offers the next stage (hidden stage skipped)
+                if (stage < 4) board = Play.LastShow(game.Send("tap Start\nwait 2\ntap Party/Start\nwait 6\nshow"));
+            }
+            string list = Play.LastShow(game.Send("tap collection\nwait 3\nshow"));
+            Assert.Contains("Object/List/Open 1/Image 1/New 1  [new_icon]", list);
+            Assert.Contains("Object/List/Close 2  [collection_clear_slot_03]", list);
+            string taken = Play.LastShow(game.Send("tap Image 1\nwait 4\nshow"));
+            Assert.Contains("item Desc Label  \"You got Tsuchi (character) x60.\"", taken);
+            Assert.DoesNotContain("New 1", taken);
+        }
+    }
+
     static string LastScene(string outp)
     {
         string s = outp.Replace("\r", "");

@@ -8,7 +8,7 @@ using Xunit;
 // by taps on the board's cells; the board is read from its printed hints.
 public class PuzzleTests
 {
-    const string ToGame = "\ntap worldMap\nwait 4\ntap Stage 1\nwait 2\ntap Start\nwait 2\ntap Party/Start\nwait 6\ntap TutorialObj\nwait 1\nshow";
+    internal const string ToGame = "\ntap worldMap\nwait 4\ntap Stage 1\nwait 2\ntap Start\nwait 2\ntap Party/Start\nwait 6\ntap TutorialObj\nwait 1\nshow";
 
     static readonly designData Design = DesignTests.Load();
 
@@ -23,7 +23,7 @@ public class PuzzleTests
     }
 
     // The fixed puzzle of stage 1's design group whose column and row hints the board shows.
-    static designData.stDesignFixedPuzzle Solve(string board)
+    internal static designData.stDesignFixedPuzzle Solve(string board)
     {
         foreach (short index in Design.m_dicDesignStageFixedPuzzleIndex[Stage1.m_tPuzzleGroup])
         {
@@ -36,7 +36,7 @@ public class PuzzleTests
         throw new Exception("the board's hints match no fixed puzzle of stage 1:\n" + board);
     }
 
-    static (int x, int y)[] Cells(designData.stDesignFixedPuzzle p, bool filled)
+    internal static (int x, int y)[] Cells(designData.stDesignFixedPuzzle p, bool filled)
     {
         return Enumerable.Range(0, 25).Select(i => (x: i % 5, y: i / 5)).Where(c => p.isCrash(c.x, c.y) == filled).ToArray();
     }
@@ -46,7 +46,7 @@ public class PuzzleTests
         return int.Parse(Regex.Match(show, "stat/" + side + "/hp/label  \"(?:HP )?(\\d+)\"").Groups[1].Value);
     }
 
-    static string Tap((int x, int y) c, double wait) { return "tap Puzzle " + c.x + " " + c.y + "\nwait " + wait + "\nshow"; }
+    internal static string Tap((int x, int y) c, double wait) { return "tap Puzzle " + c.x + " " + c.y + "\nwait " + wait + "\nshow"; }
 
     // Breaks empty cells one by one until the player's HP reaches 0 and the revive offer opens.
     static string Lose(Play.Session game, designData.stDesignFixedPuzzle p)
