@@ -60,25 +60,6 @@ public class ItemTests
         Assert.Equal(3, Count(output, "ItemID : 11 ,"));
     }
 
-    // The filled cells of the 5 x 5 board whose hints are shown (column hints X, row hints Y): each row's
-    // pattern among those its hint allows, such that every column's runs match its hint.
-    static string Runs(int bits)
-    {
-        string runs = string.Join(" ", Regex.Matches(string.Concat(Enumerable.Range(0, 5).Select(i => bits >> i & 1)), "1+").Select(m => m.Length));
-        return runs.Length > 0 ? runs : "0";
-    }
-
-    static (int x, int y)[] Filled(string show)
-    {
-        string Hint(string axis, int i) => Regex.Match(show, "Hint " + axis + " Label " + i + "  \"([^\"]*)\"").Groups[1].Value.Replace("\\n", " ");
-        int[][] options = Enumerable.Range(0, 5).Select(y => Enumerable.Range(0, 32).Where(b => Runs(b) == Hint("Y", y)).ToArray()).ToArray();
-        int[] rows = new int[5];
-        bool Search(int y) => y == 5 ? Enumerable.Range(0, 5).All(x => Runs(rows.Select((r, i) => (r >> x & 1) << i).Sum()) == Hint("X", x))
-            : options[y].Any(b => { rows[y] = b; return Search(y + 1); });
-        Assert.True(Search(0), show);
-        return Enumerable.Range(0, 25).Select(i => (x: i % 5, y: i / 5)).Where(c => (rows[c.y] >> c.x & 1) == 1).ToArray();
-    }
-
     // Six breaks in a row on the stage-1 board reached by the walk; what shows once the combo has ended.
     static string SixBreaks(string walk, string leader, out string log)
     {
@@ -88,7 +69,7 @@ public class ItemTests
         {
             board = Play.LastShow(s.Send(Play.ToHome + walk + ToStage + "show"));
             Assert.Contains("My Character  [" + leader + "]", board);
-            board = Play.LastShow(s.Send(string.Join("\n", Filled(board).Take(6).Select(c => "tap Puzzle " + c.x + " " + c.y)) + "\nwait 4\nshow"));
+            board = Play.LastShow(s.Send(string.Join("\n", Play.Filled(board).Take(6).Select(c => "tap Puzzle " + c.x + " " + c.y)) + "\nwait 4\nshow"));
         }
         log = s.Log;
         return board;

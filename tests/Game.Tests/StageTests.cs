@@ -23,25 +23,10 @@ public class StageTests
 
     static string NewData() { return Path.Combine(Path.GetTempPath(), "stage-tests-" + Guid.NewGuid().ToString("N")); }
 
-    // A line's hint as the board prints it: its runs of cells to break ("0" for none).
-    static string Runs(IEnumerable<int> line)
-    {
-        string r = string.Join(" ", Regex.Matches(string.Concat(line), "1+").Select(m => m.Length));
-        return r == "" ? "0" : r;
-    }
-
-    // Taps on the cells of a 5x5 board that satisfy the row and column hints the show printed.
+    // Taps on the cells of the 5x5 board that the show printed.
     static string Solve(string show)
     {
-        var hints = Regex.Matches(show, "Puzzle Hint (X|Y) Label (\\d+)  \"([^\"]*)\"").ToDictionary(m => m.Groups[1].Value + m.Groups[2].Value, m => m.Groups[3].Value.Replace("\\n", " "));
-        IEnumerable<int[][]> grids = new[] { new int[0][] };
-        for (int y = 0; y < 5; y++)
-        {
-            int[][] rows = Enumerable.Range(0, 32).Select(b => Enumerable.Range(0, 5).Select(x => b >> x & 1).ToArray()).Where(r => Runs(r) == hints["Y" + y]).ToArray();
-            grids = grids.SelectMany(g => rows.Select(r => g.Append(r).ToArray())).ToList();
-        }
-        int[][] sol = grids.First(g => Enumerable.Range(0, 5).All(x => Runs(g.Select(r => r[x])) == hints["X" + x]));
-        return string.Concat(Enumerable.Range(0, 25).Where(i => sol[i / 5][i % 5] == 1).Select(i => "tap Nemo/Puzzle " + i % 5 + " " + i / 5 + "\nwait 0.3\n"));
+        return string.Concat(Play.Filled(show).Select(c => "tap Nemo/Puzzle " + c.x + " " + c.y + "\nwait 0.3\n"));
     }
 
     // One run of the program (a new guest the first time, then the data folder's account) that clears a stage,
