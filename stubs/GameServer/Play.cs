@@ -103,7 +103,7 @@ namespace GameServer
 
         // 124 "bdddddddbs" clear, score, maxCombo, sumDouble, hp, maxHp, kills, playTime, 0, "" → 124 (see
         // Connector.RecvSingleEnd): gold and exp of the stage row (half on a loss), stars by remaining hp,
-        // the stage's fixed puzzle on a clear, keys for new stars.
+        // the stage's fixed puzzle on a clear, KeysPerStar keys for each new star.
         static void SingleEnd(Conn c, byte[] p)
         {
             Player pl = c.Player;
@@ -122,7 +122,7 @@ namespace GameServer
             short puzzle = 0;
             if (clear)
             {
-                if (stars > best) { pl.Key = (short)Math.Min(short.MaxValue, pl.Key + stars - best); best = stars; }
+                if (stars > best) { pl.Key = (short)Math.Min(short.MaxValue, pl.Key + (stars - best) * KeysPerStar); best = stars; }
                 pl.Stars[stage] = best;
                 if (row.Type != 1 && stage > pl.LastStage) pl.LastStage = stage;
                 if (row.PuzzleGroup > 0 && pl.PlayPuzzle > 0) { puzzle = pl.PlayPuzzle; pl.StagePuzzle[stage] = puzzle; }
@@ -135,6 +135,10 @@ namespace GameServer
                 .Add("dddd", bestKill, 0, 0, 0)
                 .Send(c, 124);
         }
+
+        // A hidden stage costs 30 keys (InvokeStage.OnHidden) and the map's first one follows stage 2,
+        // so stages 1 and 2 at three stars open it.
+        const int KeysPerStar = 5;
 
         static bool Spend(Player pl, int medals)
         {

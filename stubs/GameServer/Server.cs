@@ -38,14 +38,15 @@ namespace GameServer
         public static IEnumerable<int> Ports { get { return Config.Ports.Values; } }
 
         // configPath: the game's GameConfig XML; null looks for the shipped one (output folder, then the source tree).
-        public static void Start(string configPath = null)
+        // keepWorld: back up after a Stop with the players it had (a server that went down and came back).
+        public static void Start(string configPath = null, bool keepWorld = false)
         {
             lock (Gate)
             {
                 if (running) return;
                 Config.Load(configPath);
                 Design.Load(Config.ResourceDir);
-                World.Reset();
+                if (!keepWorld) World.Reset();
                 try
                 {
                     foreach (int port in new HashSet<int>(Config.Ports.Values))

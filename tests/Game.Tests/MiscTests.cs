@@ -3,6 +3,7 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using Xunit;
 
 public class MiscTests
@@ -201,6 +202,35 @@ public class MiscTests
         string after = Play.LastShow(outp);
         Assert.Contains("scene: home", after);
         Assert.DoesNotContain("MsgBox", after);
+    }
+
+    // Job 59's resend: the server goes down as the last cell of stage 1 is broken, so the stage end is kept
+    // (SAVE_*, isSendSingleEnd); once it is back with its players, the reconnect's load chain sends it again
+    // from the game scene and its answer shows the result.
+    [Fact]
+    public void StageEndIsResentAfterTheReconnect()
+    {
+        GameServer.Server.Start();
+        try
+        {
+            string after;
+            var s = new Play.Session("--no-server", "--log");
+            using (s)
+            {
+                string g = Play.LastShow(s.Send(Play.ToHome + "\ntap worldMap\nwait 4\ntap Stage 1\nwait 2\ntap Start\nwait 2\ntap Party/Start\nwait 6\ntap Skip\nwait 1\ntap Yes\nwait 2\nshow"));
+                var cells = Play.Filled(g).Select(c => "tap Nemo/Puzzle " + c.x + " " + c.y + "\nwait 0.3\n").ToArray();
+                s.Send(string.Concat(cells.SkipLast(1)));
+                GameServer.Server.Stop();
+                string down = Play.LastShow(s.Send(cells[^1] + "wait 8\nshow"));
+                Assert.Contains("Popup_IAP_Parent", down);   // waiting for the answer
+                Assert.DoesNotContain("rewardMainFrame", down);
+                GameServer.Server.Start(keepWorld: true);
+                after = Play.LastShow(s.Send("wait 12\nshow"));
+            }
+            Assert.Contains("rewardMainFrame/playPlayRewardFrame/PlayRewardAmount  \"Gold +20\"", after);
+            Assert.Equal(2, s.Log.Split("SendSingleEnd\n").Length - 1);
+        }
+        finally { GameServer.Server.Stop(); }
     }
 
     // Runs start --no-server against a server this process starts, and stops the server once the

@@ -10,8 +10,7 @@ using Xunit;
 // A new player has cleared nothing (last stage 0): only stage 1 opens; the gate (6 stars) and the hidden
 // stage (30 keys) ask for what clears bring, so those tests clear stages in runs on one server they hold.
 // Job 29 (sell a scroll) has no test: nothing calls MakeStage.OnSellScrollPrev or sets the scroll it reads
-// (ManageInformation.sellScrollPrev). Opening the hidden stage itself needs 30 keys, more than sector 1's
-// stages give (3 a stage), so SendStageOpenHidden is not reached.
+// (ManageInformation.sellScrollPrev).
 public class StageTests
 {
     const string ToWorldMap = "tap worldMap\nwait 4\n";
@@ -71,7 +70,7 @@ public class StageTests
     }
 
     // Jobs 19, 18 and 20's quick shop, each run a new start on one server the test holds: with stages 1 and 2
-    // cleared the hidden stage is next, but asks for 30 keys (a clear gives a key a star: 6 here); with stages 1-4
+    // cleared at 3 stars the hidden stage is next and its 30 keys open it (228), then its stage popup; with stages 1-4
     // cleared at 3 stars the gate opens with stars (medals not offered), its effect plays and the next sector's
     // first stage opens; its boost booster, all three used up, is bought there for gold (SendBuyItem).
     [Fact]
@@ -83,9 +82,10 @@ public class StageTests
         {
             Clear(data, "Stage 1", true);
             Clear(data, "Stage 2", false);
-            string hidden = Play.LastShow(Play.Run(Login + ToWorldMap + "tap Hidden 1\nwait 2\nshow", "--no-server", "--data", data));
-            Assert.Contains("Not enough keys\"", hidden);
-            Assert.Contains("Collect 30 keys to open the hidden stage.\"", hidden);
+            string[] hidden = Play.Run(Login + ToWorldMap + "tap Hidden 1\nwait 2\nshow\ntap Ok button\nwait 1\ntap Hidden 1\nwait 2\nshow", "--no-server", "--data", data).Split("> show");
+            Assert.Contains("TopPopUpframe description Label", hidden[^2]);   // TopPopUpHiddenOpen after 228
+            Assert.DoesNotContain("StagePopUp", hidden[^2]);
+            Assert.Contains("StagePopUp/Stage Label", hidden[^1]);
             Clear(data, "Stage 3", false);
             Clear(data, "Stage 4", false, false);
             string[] shows = Play.Run(Login + ToWorldMap + ToGate + "show\ntap Open\nwait 6\nshow\ntap Quick Shop item : 2\nwait 1\ntap Ok button\nwait 2\nshow",
