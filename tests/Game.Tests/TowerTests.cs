@@ -74,6 +74,18 @@ public class TowerTests
         Assert.Contains("RankLabel  \"1st\"", rewards);
     }
 
+    // The climbers come in pages of 5 (the player added): a drag up past the list's end asks page 2, whose rows are added.
+    [Fact]
+    public void RankingDragLoadsTheNextPage()
+    {
+        string output = Play.Run(Play.ToHome + "\n" + TutorialDone + "tap towerRankingButton\nwait 2\nshow\ndrag 360 400 360 1270\nrelease\nwait 2\nshow");
+        string[] shows = output.Split("> show");
+        Assert.DoesNotContain("\"Momo\"", shows[shows.Length - 2]);
+        string paged = shows[shows.Length - 1];
+        Assert.Matches("NameLabel  \"Momo\"(\\n[^\\n]*){1,3}RankNumber  \"Rank 6\"", paged);
+        Assert.Contains("\"Best floor 1\"", paged);
+    }
+
     [Fact]
     public void FloorWithoutStaminaOffersTheShop()
     {

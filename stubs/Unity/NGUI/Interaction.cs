@@ -262,6 +262,8 @@ public class UIDragScrollView : MonoBehaviour
 
     UIScrollView View { get { return scrollView != null ? scrollView : (scrollView = NGUITools.FindInParents<UIScrollView>(transform)); } }
 
+    void OnDragStart() { if (View != null) View.DragStart(); }
+
     void OnDrag(Vector2 delta) { if (View != null) View.DragBy(delta); }
 
     void OnDragEnd() { if (View != null) View.DragEnd(); }

@@ -93,8 +93,21 @@ public class UIScrollView : MonoBehaviour
 
     public bool isDragging { get { return false; } }
 
-    // Bounds of the active widgets below the scroll view, in its own space (zero when there are none).
-    public Bounds bounds { get { return NGUITools.WidgetBounds(transform, false); } }
+    Bounds mBounds;
+    bool mCalculatedBounds;
+
+    // Bounds of the active widgets below the scroll view, in its own space (zero when there are none); as in NGUI
+    // worked out once and kept until the next press on the view (DragStart).
+    public Bounds bounds
+    {
+        get
+        {
+            if (!mCalculatedBounds) { mCalculatedBounds = true; mBounds = NGUITools.WidgetBounds(transform, false); }
+            return mBounds;
+        }
+    }
+
+    internal void DragStart() { mCalculatedBounds = false; mBounds = bounds; }
 
     public void ResetPosition() { }
     public void UpdatePosition() { }

@@ -32,6 +32,14 @@ public class UIPanel : UIRect
         }
     }
 
+    // An anchored panel with clipping clips to the anchored rect wherever its content has moved.
+    internal override void OnAnchor(float left, float bottom, float right, float top)
+    {
+        if (clipping == UIDrawCall.Clipping.None) return;
+        Vector3 p = transform.localPosition;
+        baseClipRegion = new Vector4((left + right) * 0.5f - p.x - clipOffset.x, (bottom + top) * 0.5f - p.y - clipOffset.y, right - left, top - bottom);
+    }
+
     public Vector2 GetViewSize()
     {
         if (clipping != UIDrawCall.Clipping.None) return new Vector2(baseClipRegion.z, baseClipRegion.w);

@@ -1,4 +1,4 @@
-// Stand-in for NGUI: UIRect, UIWidget, sprites, labels, textures, atlases and fonts (they keep their values; nothing is drawn).
+// Stand-in for NGUI: UIRect, UIWidget, sprites, labels, textures, atlases and fonts (they keep their values, anchored rects follow their targets; nothing is drawn).
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -55,7 +55,25 @@ public abstract class UIRect : MonoBehaviour
     protected virtual void OnDisable() { }
     protected void Start() { OnStart(); }
     protected virtual void OnStart() { }
-    protected virtual void Update() { }
+
+    // Rect anchors (set together by SetAnchor), applied each frame as NGUI does: each edge lies at
+    // lerp(target rect's min, max, relative) + absolute in the parent's space; a target with no widget is a point.
+    protected virtual void Update()
+    {
+        if (leftAnchor.target == null) return;
+        OnAnchor(Edge(leftAnchor, true), Edge(bottomAnchor, false), Edge(rightAnchor, true), Edge(topAnchor, false));
+    }
+
+    float Edge(AnchorPoint a, bool x)
+    {
+        UIWidget w = a.target.GetComponent<UIWidget>();
+        Vector4 d = w != null ? w.drawingDimensions : new Vector4(0f, 0f, 0f, 0f);
+        Vector3 min = a.target.TransformPointInternal(new Vector3(d.x, d.y, 0f)), max = a.target.TransformPointInternal(new Vector3(d.z, d.w, 0f));
+        if (transform.parent != null) { min = transform.parent.InverseTransformPointInternal(min); max = transform.parent.InverseTransformPointInternal(max); }
+        return (x ? min.x + (max.x - min.x) * a.relative : min.y + (max.y - min.y) * a.relative) + a.absolute;
+    }
+
+    internal virtual void OnAnchor(float left, float bottom, float right, float top) { }
 }
 
 public class UIWidget : UIRect
@@ -160,6 +178,14 @@ public class UIWidget : UIRect
     }
 
     public virtual Material material { get { return mMaterial; } set { mMaterial = value; } }
+
+    // An anchored widget moves and resizes to the anchored rect.
+    internal override void OnAnchor(float left, float bottom, float right, float top)
+    {
+        Vector2 po = PivotOffset(mPivot);
+        transform.localPosition = new Vector3(left + (right - left) * po.x, bottom + (top - bottom) * po.y, transform.localPosition.z);
+        SetDimensions(Mathf.RoundToInt(right - left), Mathf.RoundToInt(top - bottom));
+    }
 
     public virtual void MakePixelPerfect() { }
 
