@@ -204,9 +204,9 @@ public class MiscTests
         Assert.DoesNotContain("MsgBox", after);
     }
 
-    // Job 59's resend: the server goes down as the last cell of stage 1 is broken, so the stage end is kept
-    // (SAVE_*, isSendSingleEnd); once it is back with its players, the reconnect's load chain sends it again
-    // from the game scene and its answer shows the result.
+    // Job 59's resend: the server goes down while stage 1's win effect plays after its last cell, so the stage
+    // end goes out on a closed connection and is kept (SAVE_*, isSendSingleEnd); once the server is back with its
+    // players, the game reconnects and its load chain sends the end again from the game scene; the answer shows the result.
     [Fact]
     public void StageEndIsResentAfterTheReconnect()
     {
@@ -220,9 +220,11 @@ public class MiscTests
                 string g = Play.LastShow(s.Send(Play.ToHome + "\ntap worldMap\nwait 4\ntap Stage 1\nwait 2\ntap Start\nwait 2\ntap Party/Start\nwait 6\ntap Skip\nwait 1\ntap Yes\nwait 2\nshow"));
                 var cells = Play.Filled(g).Select(c => "tap Nemo/Puzzle " + c.x + " " + c.y + "\nwait 0.3\n").ToArray();
                 s.Send(string.Concat(cells.SkipLast(1)));
+                Assert.DoesNotContain("Popup_IAP_Parent", Play.LastShow(s.Send(cells[^1] + "wait 0.1\nshow")));   // its win effect still plays
                 GameServer.Server.Stop();
-                string down = Play.LastShow(s.Send(cells[^1] + "wait 8\nshow"));
-                Assert.Contains("Popup_IAP_Parent", down);   // waiting for the answer
+                System.Threading.Thread.Sleep(500);   // the program, idle between batches, sees its connection closed
+                string down = Play.LastShow(s.Send("wait 8\nshow"));
+                Assert.Contains("Popup_IAP_Parent", down);   // the end was sent, and waits for its answer
                 Assert.DoesNotContain("rewardMainFrame", down);
                 GameServer.Server.Start(keepWorld: true);
                 after = Play.LastShow(s.Send("wait 12\nshow"));

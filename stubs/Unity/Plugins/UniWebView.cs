@@ -16,12 +16,6 @@ public class UniWebViewEvent
         return e;
     }
 
-    public static UniWebViewEvent operator -(UniWebViewEvent e, Delegate handler)
-    {
-        e.handlers.Remove(handler);
-        return e;
-    }
-
     internal object Raise(params object[] args)
     {
         object result = null;

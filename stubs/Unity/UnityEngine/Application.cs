@@ -88,7 +88,6 @@ namespace UnityEngine
         public static int width { get { return s_Width; } }
         public static int height { get { return s_Height; } }
         public static float dpi { get { return 320f; } }
-        public static int sleepTimeout { get; set; } = -2;
 
         public static void SetResolution(int width, int height, bool fullscreen)
         {

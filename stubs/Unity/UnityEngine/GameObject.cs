@@ -151,16 +151,5 @@ namespace UnityEngine
             if (!Engine.SendMessageTo(this, methodName, value) && options == SendMessageOptions.RequireReceiver)
                 Debug.LogError("SendMessage " + methodName + " has no receiver!");
         }
-
-        public void BroadcastMessage(string methodName, object parameter = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-        {
-            Check();
-            if (!IsLive) return;
-            bool any = false;
-            foreach (GameObject go in Engine.Tree(this))
-                if (go.IsLive) any |= Engine.SendMessageTo(go, methodName, parameter);
-            if (!any && options == SendMessageOptions.RequireReceiver)
-                Debug.LogError("BroadcastMessage " + methodName + " has no receiver!");
-        }
     }
 }

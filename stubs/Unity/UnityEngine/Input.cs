@@ -1,6 +1,5 @@
-// Stand-in for the Unity engine: Input (mouse button 0, one touch and keys, from the state the host sets).
+// Stand-in for the Unity engine: Input (mouse button 0 and one touch, from the state the host sets; no keys).
 using System;
-using System.Collections.Generic;
 
 namespace UnityEngine
 {
@@ -21,11 +20,9 @@ namespace UnityEngine
         // Raw state, as last set by the host.
         private static Vector2 s_RawPosition;
         private static bool s_RawDown;
-        private static readonly HashSet<KeyCode> s_RawKeys = new HashSet<KeyCode>();
 
         // A press released again before the next frame still counts for one frame.
         private static bool s_PressLatched;
-        private static readonly HashSet<KeyCode> s_KeysLatched = new HashSet<KeyCode>();
 
         // State seen by the scripts during the current frame.
         private static Vector2 s_Position;
@@ -33,8 +30,6 @@ namespace UnityEngine
         private static bool s_Down, s_DownEdge, s_UpEdge;
         private static Touch s_Touch;
         private static int s_TouchCount;
-        private static readonly HashSet<KeyCode> s_Keys = new HashSet<KeyCode>();
-        private static readonly HashSet<KeyCode> s_KeysDown = new HashSet<KeyCode>();
 
         public static Vector3 mousePosition { get { return new Vector3(s_Position.x, s_Position.y, 0f); } }
         public static int touchCount { get { return s_TouchCount; } }
@@ -49,20 +44,14 @@ namespace UnityEngine
             return s_Touch;
         }
 
-        public static bool GetKey(KeyCode key) { return s_Keys.Contains(key); }
-        public static bool GetKeyDown(KeyCode key) { return s_KeysDown.Contains(key); }
+        // The host's typed commands drive the pointer only: no key is ever held.
+        public static bool GetKey(KeyCode key) { return false; }
 
         internal static void SetPointer(Vector2 position, bool down)
         {
             if (down && !s_RawDown) s_PressLatched = true;
             s_RawPosition = position;
             s_RawDown = down;
-        }
-
-        internal static void SetKey(KeyCode key, bool down)
-        {
-            if (down && s_RawKeys.Add(key)) s_KeysLatched.Add(key);
-            else if (!down) s_RawKeys.Remove(key);
         }
 
         // Start of a frame: the edges are the changes since the previous frame.
@@ -85,26 +74,13 @@ namespace UnityEngine
                 s_TouchCount = 1;
             }
             else s_TouchCount = 0;
-            var now = new HashSet<KeyCode>(s_RawKeys);
-            foreach (KeyCode k in s_KeysLatched)
-                if (!s_Keys.Contains(k)) now.Add(k);
-            s_KeysLatched.Clear();
-            s_KeysDown.Clear();
-            foreach (KeyCode k in now)
-                if (!s_Keys.Contains(k)) s_KeysDown.Add(k);
-            s_Keys.Clear();
-            s_Keys.UnionWith(now);
         }
 
         internal static void Reset()
         {
             s_RawPosition = s_Position = s_LastPosition = Vector2.zero;
             s_RawDown = s_Down = s_DownEdge = s_UpEdge = s_PressLatched = false;
-            s_KeysLatched.Clear();
             s_TouchCount = 0;
-            s_RawKeys.Clear();
-            s_Keys.Clear();
-            s_KeysDown.Clear();
         }
     }
 }

@@ -26,9 +26,6 @@ namespace UnityEngine
         public static bool QuitRequested { get { return Application.s_Quit; } }
         public static string LastOpenedURL { get { return Application.s_LastUrl; } }
 
-        // Exceptions thrown by scripts (messages, invokes, coroutines) since the last Reset.
-        public static int ExceptionCount { get { return Engine.s_ExceptionCount; } }
-
         public static IEnumerable<GameObject> SceneObjects { get { return Engine.SceneObjects(); } }
 
         public static void LoadFirstScene(string name) { Engine.LoadScene(name); }
@@ -52,12 +49,6 @@ namespace UnityEngine
             Time.Advance();
         }
 
-        public static void RunSeconds(float seconds)
-        {
-            int frames = (int)Math.Ceiling(seconds / Time.Step - 1e-4);
-            for (int i = 0; i < frames; i++) RunFrame();
-        }
-
         // An asset object (not in the scene, no lifecycle) carrying those components.
         public static GameObject MakePrefab(string name, params Type[] components)
         {
@@ -67,8 +58,6 @@ namespace UnityEngine
         }
 
         public static void SetPointer(Vector2 screenPos, bool down) { Input.SetPointer(screenPos, down); }
-
-        public static void SetKey(KeyCode key, bool down) { Input.SetKey(key, down); }
 
         // Destroys everything and clears all engine state (time 0), for booting the game again in one process.
         public static void Reset()

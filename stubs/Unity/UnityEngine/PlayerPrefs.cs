@@ -29,8 +29,6 @@ namespace UnityEngine
             }
         }
 
-        public static string GetString(string key) { return GetString(key, ""); }
-
         public static string GetString(string key, string defaultValue)
         {
             return Values.TryGetValue(key, out string v) ? v : defaultValue;
@@ -38,7 +36,6 @@ namespace UnityEngine
 
         public static void SetString(string key, string value) { Values[key] = value ?? ""; }
         public static bool HasKey(string key) { return Values.ContainsKey(key); }
-        public static void DeleteKey(string key) { Values.Remove(key); }
 
         public static void Save()
         {

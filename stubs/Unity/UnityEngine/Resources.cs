@@ -19,8 +19,6 @@ namespace UnityEngine
                 return Encoding.UTF8.GetString(m_Bytes, skip, m_Bytes.Length - skip);
             }
         }
-
-        public byte[] bytes { get { return m_Bytes; } }
     }
 
     public sealed class Resources

@@ -16,7 +16,6 @@ namespace UnityEngine
         private static readonly List<Object> s_PendingDestroy = new List<Object>();
         private static readonly List<KeyValuePair<string, AsyncOperation>> s_PendingLoads = new List<KeyValuePair<string, AsyncOperation>>();
         internal static string s_LoadedLevelName = "";
-        internal static int s_ExceptionCount;
         internal static bool s_InFrame;
 
         // The frame a wait or invoke counts from: the current one inside RunFrame, else the one
@@ -347,7 +346,6 @@ namespace UnityEngine
             s_PendingDestroy.Clear();
             s_PendingLoads.Clear();
             s_LoadedLevelName = "";
-            s_ExceptionCount = 0;
             s_InFrame = false;
         }
 
@@ -373,7 +371,6 @@ namespace UnityEngine
 
         internal static void LogException(Exception e, string where)
         {
-            s_ExceptionCount++;
             Console.Error.WriteLine("[Exception] in " + where + ": " + e);
         }
 

@@ -16,7 +16,6 @@ namespace UnityEngine
         public static float fixedDeltaTime { get { return 0.02f; } }
         public static float timeSinceLevelLoad { get { return (float)(s_Time - s_LevelLoadTime); } }
         public static float realtimeSinceStartup { get { return (float)s_RealTime; } }
-        public static int frameCount { get { return s_FrameCount; } }
 
         public static float timeScale
         {

@@ -89,11 +89,9 @@ namespace UnityEngine
             else Finish(m_Task.Result);
         }
 
-        public string url { get { return m_Url; } }
         public bool isDone { get { Complete(); return true; } }
         public float progress { get { Complete(); return 1f; } }
         public string error { get { Complete(); return m_Error; } }
-        public byte[] bytes { get { Complete(); return m_Bytes; } }
 
         public string text
         {
