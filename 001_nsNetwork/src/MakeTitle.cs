@@ -51,9 +51,6 @@ public class MakeTitle : MonoBehaviour
         instance = this;
 
         InitLoadData();
-        // MakeBase compares against m_policyVersion, which is only set after this call, so on this
-        // pass the comparison sees the field's earlier value (0 on a fresh component).
-        MakeBase();
 
         string str = ManageScript.MyInformation.design.getEnvironment("SERVICE_POLICY_VERSION");
         // An empty SERVICE_POLICY_VERSION setting counts as version 1, so a first install still
@@ -62,6 +59,7 @@ public class MakeTitle : MonoBehaviour
             m_policyVersion = 1;
         else
             m_policyVersion = System.Convert.ToInt16(str);
+        MakeBase();
 
         AndroidManager.GetInstance().getRegisterId(); //푸시정보가져온다.
 

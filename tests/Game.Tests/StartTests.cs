@@ -92,7 +92,7 @@ public class StartTests
     }
 
     // Job 4: the terms popup shows the terms; cancel gets the game's refusal box, whose OK reopens the terms;
-    // Agree is stored, so the next start logs in without asking.
+    // Agree is stored, so the next start logs in without asking, until a newer terms version asks again.
     [Fact]
     public void PolicyCancelThenAgreeIsStored()
     {
@@ -106,6 +106,9 @@ public class StartTests
         string again = Play.LastShow(Play.Run(ToTitle + "tap Login\nwait 3\nshow", "--data", data));
         Assert.DoesNotContain("Policy/Agree", again);
         Assert.Contains("\"Nickname\"", again);
+        string newer = Resources("key=\"SERVICE_POLICY_VERSION\" value=\"1\"", "key=\"SERVICE_POLICY_VERSION\" value=\"2\"");
+        Assert.Contains("Policy/Agree  (button)", Play.Run(ToTitle + "tap Login\nwait 1\nshow\ntap Agree\nwait 3", "--data", data, "--resources", newer));
+        Assert.Contains("SERVICE_POLICY\t" + Convert.ToBase64String(Encoding.UTF8.GetBytes("2")), File.ReadAllText(Path.Combine(data, "PlayerPrefs.txt")));
     }
 
     // Job 5: the guest login keeps its guest id; the same device logs in to the same account next time
