@@ -1816,8 +1816,8 @@ using UnityEngine;
                 MyDebug.Log(string.Format("MakePopUpStage::OnStageStart() failed - m_dicDesignMainStage({0}) not exists", ManageScript.MyInformation.currentStageinTable));
                 return;
 			}
-			// Only stage type 0 can start from this popup.
-			if( 0 != sDesignMainStage.m_dicDesignStage[(Int16)ManageScript.Hard.normal].m_byStageType )
+			// Only normal (0) and hidden (1) stages start from this popup.
+			if( 1 < sDesignMainStage.m_dicDesignStage[(Int16)ManageScript.Hard.normal].m_byStageType )
 			{
                 MyDebug.Log(string.Format("MakePopUpStage::OnStageStart() failed - dicDesignStage({0}).m_byStageType({1}) abnormal",
                               ManageScript.MyInformation.currentStageinTable, sDesignMainStage.m_dicDesignStage[(Int16)ManageScript.Hard.normal].m_byStageType));

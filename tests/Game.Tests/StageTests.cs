@@ -70,9 +70,10 @@ public class StageTests
     }
 
     // Jobs 19, 18 and 20's quick shop, each run a new start on one server the test holds: with stages 1 and 2
-    // cleared at 3 stars the hidden stage is next and its 30 keys open it (228), then its stage popup; with stages 1-4
-    // cleared at 3 stars the gate opens with stars (medals not offered), its effect plays and the next sector's
-    // first stage opens; its boost booster, all three used up, is bought there for gold (SendBuyItem).
+    // cleared at 3 stars the hidden stage is next and its 30 keys open it (228), then its stage popup, and it plays to a
+    // 3-star win that the map shows; with stages 1-4 and the hidden stage cleared at 3 stars the gate opens with stars
+    // (medals not offered), its effect plays and the next sector's first stage opens; its boost booster, all three
+    // used up, is bought there for gold (SendBuyItem).
     [Fact]
     public void ClearedStagesReachTheHiddenStageAndOpenTheGate()
     {
@@ -86,11 +87,13 @@ public class StageTests
             Assert.Contains("TopPopUpframe description Label", hidden[^2]);   // TopPopUpHiddenOpen after 228
             Assert.DoesNotContain("StagePopUp", hidden[^2]);
             Assert.Contains("StagePopUp/Stage Label", hidden[^1]);
+            Clear(data, "Hidden 1", false, false);
             Clear(data, "Stage 3", false);
             Clear(data, "Stage 4", false, false);
             string[] shows = Play.Run(Login + ToWorldMap + ToGate + "show\ntap Open\nwait 6\nshow\ntap Quick Shop item : 2\nwait 1\ntap Ok button\nwait 2\nshow",
                 "--no-server", "--data", data).Split("> show");
-            Assert.Contains("GateInfo/GetStarLabel  \"Stars collected: 12\"", shows[^3]);
+            Assert.Contains("GateInfo/GetStarLabel  \"Stars collected: 15\"", shows[^3]);
+            Assert.Contains("Hidden 1 Star  [stage_star_3]", shows[^3]);
             Assert.Contains("GateInfo/Open  (button)\n", shows[^3]);
             Assert.Contains("GateInfo/CashOpen  (button, disabled)", shows[^3]);
             Assert.DoesNotContain("GateInfo", shows[^2]);
