@@ -106,17 +106,23 @@ public class StageTests
         finally { GameServer.Server.Stop(); }
     }
 
-    // Job 20: the stage popup shows the board size, the stamina cost and the boosters; a tap picks a booster.
+    // Job 20: the stage popup shows the board size, the stamina cost and the boosters; a tap picks a booster. A start
+    // with both spends one of each (the next popup shows the server's counts), a start with none sweeps no line.
     [Fact]
     public void StagePopupShowsCostAndPicksABooster()
     {
-        string o = Play.Run(Play.ToHome + "\n" + ToWorldMap + "tap Stage 1\nwait 2\nshow\ntap Quick Shop item : 1\nwait 1\nshow");
+        string o = Play.Run(Play.ToHome + "\n" + ToWorldMap + "tap Stage 1\nwait 2\nshow\ntap Quick Shop item : 1\nwait 1\nshow\ntap Quick Shop item : 2\n"
+            + ToGame.Substring(ToGame.IndexOf("tap Start")) + SkipGameTutorial + Leave + "tap Stage 1\nwait 2\nshow\ntap Start\nwait 2\ntap Party/Start\nwait 6\nshow");
         string[] shows = o.Split("> show");
-        Assert.Contains("StagePopUp/puzzle Count  \"5 x 5\"", shows[^2]);
-        Assert.Contains("\"Stamina cost 1\"", shows[^2]);
-        Assert.Contains("Quick Shop item count Label : 1  \"3\"", shows[^2]);
-        Assert.Contains("Quick Shop item count Label : 1  \"2\"", shows[^1]);
-        Assert.Contains("Quick Shop item count Label : 2  \"3\"", shows[^1]);
+        Assert.Contains("StagePopUp/puzzle Count  \"5 x 5\"", shows[^4]);
+        Assert.Contains("\"Stamina cost 1\"", shows[^4]);
+        Assert.Contains("Quick Shop item count Label : 1  \"3\"", shows[^4]);
+        Assert.Contains("Quick Shop item count Label : 1  \"2\"", shows[^3]);
+        Assert.Contains("Quick Shop item count Label : 2  \"3\"", shows[^3]);
+        Assert.Contains("Quick Shop item count Label : 1  \"2\"", shows[^2]);
+        Assert.Contains("Quick Shop item count Label : 2  \"2\"", shows[^2]);
+        Assert.Contains("scene: game", shows[^1]);
+        Assert.DoesNotContain("Line Clear Choice", shows[^1]);
     }
 
     // Job 21: Start opens the party choice with the stamina it costs; its Start sends the single start and the

@@ -483,6 +483,9 @@ namespace nsNetwork {
 			ManageScript.MyInformation.delItem4			= (short)(ManageScript.MyInformation.itemSlot4 - (short)arrStart[7]);
 			ManageScript.MyInformation.delItem5			= (short)(ManageScript.MyInformation.itemSlot5 - (short)arrStart[8]);
 			ManageScript.MyInformation.delItem6			= (short)(ManageScript.MyInformation.itemSlot6 - (short)arrStart[9]);
+			ManageScript.MyInformation.itemSlot4			= (short)arrStart[7];
+			ManageScript.MyInformation.itemSlot5			= (short)arrStart[8];
+			ManageScript.MyInformation.itemSlot6			= (short)arrStart[9];
 
 			MyDebug.Log ("RecvSingleStart Ok : " + ManageScript.MyInformation.apSingle);
 
@@ -560,6 +563,9 @@ namespace nsNetwork {
 			ManageScript.MyInformation.delItem4			= (short)(ManageScript.MyInformation.itemSlot4 - (short)arrStart[3]);
 			ManageScript.MyInformation.delItem5			= (short)(ManageScript.MyInformation.itemSlot5 - (short)arrStart[4]);
 			ManageScript.MyInformation.delItem6			= (short)(ManageScript.MyInformation.itemSlot6 - (short)arrStart[5]);
+			ManageScript.MyInformation.itemSlot4			= (short)arrStart[3];
+			ManageScript.MyInformation.itemSlot5			= (short)arrStart[4];
+			ManageScript.MyInformation.itemSlot6			= (short)arrStart[5];
 			
 			if(ManageScript.MyInformation.currentFloor < 1)
 			{
