@@ -646,7 +646,7 @@ public partial class MakeGame : MonoBehaviour {
 
                 sfxOpenDoor.OnDoorRight();
 
-                TouchLabelObject.gameObject.SetActive(true);
+                if (null != TouchLabelObject) TouchLabelObject.gameObject.SetActive(true);
 
                 if (!ManageScript.getIntToBit(ManageScript.MyInformation.isTutorial, (int)eTutorialFlagBit.next)
                     && eStageType.tower == ManageScript.MyInformation.typeStage) {

@@ -38,19 +38,23 @@ public class TowerTests
     [Fact]
     public void FloorClearedMakesThePlayerItsOwner()
     {
-        using (Play.Session s = new Play.Session())
+        Play.Session s = new Play.Session("--log");
+        using (s)
         {
             s.Send(Play.ToHome + "\n" + ToLobby + LobbyTutorial + ToFloor1 + "show");
             string game = Play.LastShow(s.Output);
             Assert.Contains("scene: game", game);
             Assert.Contains("[m_01]", game);          // the floor's first monster (Tower.xml 11,111)
-            s.Send(Solve(game) + "wait 14\nshow");
+            s.Send(Solve(game) + "wait 3\nshow");   // the floor cleared: the second tower tutorial
+            Assert.Contains("Comment 2 Label  \"Own a floor with a high score.\"", Play.LastShow(s.Output));
+            s.Send("tap Touch Plane\nwait 1\ntap Touch Plane\nwait 1\n" + Solve(game) + "wait 14\nshow");
             Assert.Contains("\"Tower clear\"", Play.LastShow(s.Output));
             s.Send("tap rewardBackGround\nwait 2\nshow");
             string owner = Play.LastShow(s.Output);
             Assert.Contains("\"New owner\"", owner);
             Assert.Contains("\"Owner Haru\"", owner);
         }
+        Assert.DoesNotContain("Exception", s.Log);
     }
 
     [Fact]
