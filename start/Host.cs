@@ -248,7 +248,8 @@ public static class Host
         ["prefab/prefab_homescene"] = new[] { "Character", "Character/Char1: UITexture Animation", "Character/Char2: UITexture Animation", "Character/Char3: UITexture Animation",
             "CharacterInfo: sprite", "CharacterInfo/Rank: sprite", "CharacterInfo/Attr: sprite", "CharacterInfo/Name: UILabel", "CharacterInfo/Level: UILabel",
             "UserLv", "UserLv/Level: UILabel", "UserLv/Name: UILabel", "UserLv/LevelGauge: sprite UISlider", "UserLv/Exp: UILabel",
-            "EventBoost", "EventBoost/BoostSet", "EventBoost/BoostSet/BoostBtn: btn off", "EventBoost/BoostSet/BoostBtn/label: UILabel", "EventBoost/BoostDesc: off", "EventBoost/BoostDesc/label: UILabel",
+            "EventBoost", "EventBoost/BoostSet", "EventBoost/BoostSet/BoostBtn: btn off", "EventBoost/BoostSet/BoostBtn/label: UILabel", "EventBoost/BoostDesc: off", "EventBoost/BoostDesc/label: UILabel", "EventBoost/BoostDesc/day: UILabel",
+            "EventBoost/BoostDesc/desc0: UILabel", "EventBoost/BoostDesc/desc0/add0: UILabel", "EventBoost/BoostDesc/desc1: UILabel", "EventBoost/BoostDesc/desc1/add1: UILabel", "EventBoost/BoostDesc/desc2: UILabel", "EventBoost/BoostDesc/desc2/add2: UILabel",
             "BannerScroll: UIScrollView", "BannerScroll/Grid: UIGrid UICenterOnChild" },
         ["prefab/item/prefab_banneritem"] = new[] { ".: btn UICenterOnClick", "Texture: UITexture" },
 

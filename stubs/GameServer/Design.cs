@@ -82,6 +82,8 @@ namespace GameServer
         static readonly Dictionary<int, short> towerReward = new Dictionary<int, short>();
         static readonly Dictionary<int, short> dayEvents = new Dictionary<int, short>();
         static readonly Dictionary<short, short> collectionRewards = new Dictionary<short, short>();
+        static readonly Dictionary<string, short> weekRankRewards = new Dictionary<string, short>();
+        static readonly Dictionary<int, int> eventTowerStamina = new Dictionary<int, int>();
         static readonly Dictionary<int, int> gradeSalePrice = new Dictionary<int, int>();
         static readonly SortedDictionary<int, int> levelComposePrice = new SortedDictionary<int, int>();
         static readonly SortedDictionary<int, int> battleGrades = new SortedDictionary<int, int>();
@@ -177,6 +179,10 @@ namespace GameServer
             foreach (var r in Rows(dir, "DayEvent")) dayEvents[I(r, "day")] = (short)I(r, "reward");
             collectionRewards.Clear();
             foreach (var r in Rows(dir, "Collection")) collectionRewards[(short)I(r, "group")] = (short)I(r, "reward");
+            weekRankRewards.Clear();
+            foreach (var r in Rows(dir, "WeekRank")) weekRankRewards[S(r, "kind") + I(r, "rank")] = (short)I(r, "reward");
+            eventTowerStamina.Clear();
+            foreach (var r in Rows(dir, "EventTower")) eventTowerStamina[I(r, "type") * 1000 + I(r, "floor")] = I(r, "stamina");
             gradeSalePrice.Clear();
             foreach (var r in Rows(dir, "CharacterGrade")) gradeSalePrice[I(r, "grade")] = I(r, "price");
             levelComposePrice.Clear();
@@ -203,6 +209,12 @@ namespace GameServer
         {
             if (image.Contains("://")) return image;
             return new Uri(Path.GetFullPath(Path.Combine(dir, "..", "Gacha", image.Length > 0 ? image : "gacha.png"))).AbsoluteUri;
+        }
+
+        // A file among the game's data (Resources/<folder>/<file>) as the file:// URL the client's WWW loads.
+        public static string Art(string folder, string file)
+        {
+            return new Uri(Path.GetFullPath(Path.Combine(GameServer.Config.ResourceDir, "..", folder, file))).AbsoluteUri;
         }
 
         public static long ApInterval { get { return ConfigInt("AP_INTERVAL", 300000); } }
@@ -266,6 +278,19 @@ namespace GameServer
         }
 
         public static int TowerStamina(int floor) { int s; return towerStamina.TryGetValue(floor, out s) ? s : 1; }
+
+        public static int EventTowerStamina(short tower, int floor) { int s; return eventTowerStamina.TryGetValue(tower * 1000 + floor, out s) ? s : 1; }
+
+        // The design's reward row for a closed week's rank ("battle", "tower", "occupy"); 0 for ranks without a row.
+        public static short WeekRankReward(string kind, int rank) { short r; return weekRankRewards.TryGetValue(kind + rank, out r) ? r : (short)0; }
+
+        // The stages of a puzzle group (their fixed puzzles make the group's collection).
+        public static List<short> GroupStages(short group)
+        {
+            List<short> list = new List<short>();
+            foreach (StageRow r in stages.Values) if (r.PuzzleGroup == group && r.Type == 0) list.Add(r.Id);
+            return list;
+        }
 
         public static int TowerGold(int floor) { return 100 + 10 * floor; }
 

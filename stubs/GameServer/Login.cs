@@ -36,18 +36,18 @@ namespace GameServer
                 case 102: MyInfo(c); return;
                 case 105: CharacterList(c); return;
                 case 103: NormalStorage(c); return;
-                case 104: GiftStorage(c); return;
+                case 104: GiftStorage(c); c.GiftsLoaded = true; return;
                 case 229: new Out(0).Add("w", c.Player.Hidden.Count).Add(new string('w', c.Player.Hidden.Count), c.Player.Hidden.ConvertAll(h => (object)h).ToArray()).Send(c, 229); return;
                 case 231: StageList(c); return;
                 case 387: new Out(0).Add("w", c.Player.Collections.Count).Add(new string('w', c.Player.Collections.Count), c.Player.Collections.ConvertAll(h => (object)h).ToArray()).Send(c, 387); return;
-                case 109: new Out(0).Add("db", 0, 1).Send(c, 110); return;
+                case 109: Banners(c); return;
                 case 110: new Out(0).Add("bbbb", c.Player.Push, c.Player.Message, c.Player.KakaoPrivate, c.Player.QuiesceType).Send(c, 111); return;
                 case 303: new Out(0).Add("bs", 1, "stand-in-verify-key").Send(c, 303); return;
                 case 412: QuiesceList(c); return;
                 case 113: PartyInfo(c); return;
-                case 420: case 421: new Out(0).Add("IIdddddddddd", 0L, 0L, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0).Send(c, 421); return;
+                case 420: case 421: new Out(0).Add("II", World.BoostStart, World.BoostEnd).Add("dddddddddd", Array.ConvertAll(World.BoostRates, r => (object)r)).Send(c, 421); return;
                 case 117: DailyRewardList(c); return;
-                case 118: new Out(0).Add("b", 0).Send(c, 120); return;
+                case 118: WebReward(c); return;
                 case 171: FriendList(c, p); return;
             }
             if (!HandleMore(c, type, p))
@@ -133,16 +133,17 @@ namespace GameServer
             new Out(0).Send(c, answerType);
         }
 
-        // A new day at login moves the day-event calendar one day on and puts that day's reward in the gift box.
-        static void DailyCheck(Player pl)
+        // A new day (at login, or while online) moves the day-event calendar one day on and puts that day's reward in
+        // the gift box.
+        static Gift DailyCheck(Player pl)
         {
             DateTime today = DateTime.UtcNow.AddHours(9).Date;
-            if (pl.DailyDay == today) return;
+            if (pl.DailyDay == today) return null;
             pl.DailyDay = today;
             pl.DailyCount = (short)(pl.DailyCount % 31 + 1);
             short reward = Design.DayEventReward(pl.DailyCount);
             pl.DailyReward = reward;
-            if (reward != 0) World.AddGift(pl, 0, 0, reward, 1);
+            return reward != 0 ? World.AddGift(pl, 0, 0, reward, 1) : null;
         }
 
         // 102 answer: the format at Connector.RecvMyInfo (level, stamina maximum and friend maximum follow from
@@ -233,6 +234,29 @@ namespace GameServer
                 o.Send(c, 231);
                 at += n;
             } while (at < stages.Count);
+        }
+
+        // 110: d ans · d count · b last · [d n · n×521 B {d index, 258 B UTF-16 image, b type, 258 B UTF-16 action}],
+        // one banner a frame (two do not fit the client's 1024 B frame); the client goes on with its load at the last.
+        static void Banners(Conn c)
+        {
+            List<Banner> list = World.Banners;
+            for (int i = 0; i < list.Count; i++)
+                new Out(0).Add("db", list.Count, i == list.Count - 1 ? 1 : 0).Add("d", 1)
+                    .Add("m", Out.Record(list[i].Index, Out.Text(list[i].Image, 258), list[i].Type, Out.Text(list[i].Action, 258))).Send(c, 110);
+            if (list.Count == 0) new Out(0).Add("db", 0, 1).Send(c, 110);
+        }
+
+        // 120: d ans · b n · n×"IdwwdI": the web campaigns' rewards this player has not had yet, now in the gift box.
+        static void WebReward(Conn c)
+        {
+            Player pl = c.Player;
+            List<Gift> given = new List<Gift>();
+            foreach (KeyValuePair<string, short> w in World.WebRewards)
+                if (pl.WebRewards.Add(w.Key)) given.Add(World.AddGift(pl, 0, 0, w.Value, 1));
+            Out o = new Out(0).Add("b", given.Count);
+            foreach (Gift g in given) o.Add("IdwwdI", GiftFields(g));
+            o.Send(c, 120);
         }
 
         static void QuiesceList(Conn c)

@@ -18,7 +18,7 @@ namespace GameServer
             switch (type)
             {
                 case 106: pl.Tutorial = (int)Read(p, "d")[0]; new Out(0).Add("d", pl.Tutorial).Send(c, 107); return true;
-                case 107: new Out(0).Send(c, 108); return true;
+                case 107: new Out(pl.AccountLevel >= 2 && World.TestKeys.Contains((string)Read(p, "s")[0]) ? 0 : (int)ANSWER.ANS_ERR).Send(c, 108); return true;
                 case 108: UserName(c, (string)Read(p, "s")[0]); return true;
                 case 111: a = Read(p, "bbbsbb"); pl.Push = (byte)a[0]; pl.Message = (byte)a[1]; pl.KakaoPrivate = (byte)a[4]; pl.QuiesceType = (byte)a[5]; new Out(0).Send(c, 112); return true;
                 case 112: new Out(0).Add("dbb", 0, 0, 0).Send(c, 113); return true;
@@ -112,8 +112,8 @@ namespace GameServer
             int kills = (int)a[6];
             short stage = pl.PlayStage;
             Design.StageRow row = Design.Stage(stage);
-            int gold = clear ? row.Gold : row.Gold / 2;
-            int exp = clear ? row.Exp : row.Exp / 2;
+            int gold = Boosted(clear ? row.Gold : row.Gold / 2, 1);
+            int exp = Boosted(clear ? row.Exp : row.Exp / 2, 0);
             pl.Money += gold;
             pl.Exp += exp;
             short stars = StarsOf(clear, (int)a[4], (int)a[5]);
@@ -134,6 +134,13 @@ namespace GameServer
                 .Add("wwwwww", stage, stars, best, puzzle, pl.LastStage, pl.Key)
                 .Add("dddd", bestKill, 0, 0, 0)
                 .Send(c, 124);
+        }
+
+        // A reward under the running boost event: its rate (World.BoostRates[i], hundredths) applies while it runs.
+        static int Boosted(int value, int i)
+        {
+            bool on = World.BoostStart <= World.Now && World.Now <= World.BoostEnd && World.BoostRates[i] > 0;
+            return on ? value * World.BoostRates[i] / 100 : value;
         }
 
         // A hidden stage costs 30 keys (InvokeStage.OnHidden) and the map's first one follows stage 2,
@@ -166,13 +173,14 @@ namespace GameServer
             object[] a = Read(p, "bwdwbbb");
             int floor = Math.Max(1, (int)a[2]);
             bool retry = p.Length > 15;
-            int stamina = Design.TowerStamina(floor);
+            byte towerType = (byte)a[0];
+            // A floor's stamina (an event tower's own rows); the normal tower's first play is free until the tower
+            // tutorial is done (tutorial bit 3, as PopupParty shows it), a retry costs the floor's stamina again.
+            int stamina = towerType == (byte)MakeTower.towerType.tower_normal ? Design.TowerStamina(floor) : Design.EventTowerStamina((short)a[1], floor);
+            if (!retry && towerType == (byte)MakeTower.towerType.tower_normal && (pl.Tutorial & 1 << 3) == 0) stamina = 0;
             pl.Refill();
-            if (!retry)
-            {
-                if (pl.ApSingle < stamina) { new Out((int)ANSWER.ANS_ERR_TOWER_START).Send(c, 334); return; }
-                pl.ApSingle -= stamina;
-            }
+            if (pl.ApSingle < stamina) { new Out((int)ANSWER.ANS_ERR_TOWER_START).Send(c, 334); return; }
+            pl.ApSingle -= stamina;
             if ((byte)a[5] != 0) Take(pl, 21, 1);
             if ((byte)a[6] != 0) Take(pl, 22, 1);
             pl.PlayTowerType = (byte)a[0];
@@ -190,14 +198,19 @@ namespace GameServer
             bool clear = (byte)a[0] != 0;
             int score = (int)a[1];
             int floor = (int)a[8] > 0 ? (int)a[8] : pl.PlayFloor;
-            int gold = clear ? Design.TowerGold(floor) : Design.TowerGold(floor) / 2;
-            int exp = clear ? Design.TowerExp(floor) : Design.TowerExp(floor) / 2;
+            int gold = Boosted(clear ? Design.TowerGold(floor) : Design.TowerGold(floor) / 2, 3);
+            int exp = Boosted(clear ? Design.TowerExp(floor) : Design.TowerExp(floor) / 2, 2);
             pl.Money += gold;
             pl.Exp += exp;
             bool ownerChange = false;
             Design.RewardRow bonus = clear ? Design.Reward(Design.TowerReward(floor)) : default(Design.RewardRow);
             if (bonus.ItemType != 0) Apply(pl, 0, bonus.ItemType, bonus.Count, bonus.CharacterId);
-            if (clear)
+            if (clear && pl.PlayTowerType != (byte)MakeTower.towerType.tower_normal)
+            {
+                // An event tower keeps the player's best floor and its play time for the lobby (399).
+                if (floor > pl.EventFloor.GetValueOrDefault(pl.PlayTowerId)) { pl.EventFloor[pl.PlayTowerId] = floor; pl.EventTime[pl.PlayTowerId] = (long)a[21]; }
+            }
+            else if (clear)
             {
                 if (floor > pl.TowerFloor) { pl.TowerFloor = floor; pl.TowerScore = score; pl.TowerTime = (long)a[21]; }
                 World.Owner owner;

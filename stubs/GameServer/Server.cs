@@ -69,6 +69,7 @@ namespace GameServer
                     new Thread(() => AcceptLoop(listener, port)) { IsBackground = true, Name = "GameServer:" + port }.Start();
                 }
                 running = true;
+                new Thread(TickLoop) { IsBackground = true, Name = "GameServer:tick" }.Start();
             }
         }
 
@@ -85,6 +86,50 @@ namespace GameServer
                 conns.Clear();
             }
             foreach (Conn c in open) c.Close();
+        }
+
+        // Once a second: what changes without a request is pushed to the players online, once their gift box is
+        // loaded (104): a stamina point refilled (248 single, 106 PvP), a gift landing in the box (250: the day's
+        // reward when the day turns, the system gifts when their time comes).
+        static void TickLoop()
+        {
+            while (true)
+            {
+                Thread.Sleep(1000);
+                lock (Gate)
+                {
+                    if (!running) return;
+                    foreach (World.SystemGift sg in World.SystemGifts)
+                    {
+                        if (sg.Sent || sg.Time > World.LocalNow) continue;
+                        sg.Sent = true;
+                        foreach (Player pl in World.ById.Values)
+                            if (!World.IsResident(pl)) PushGift(pl, World.AddGift(pl, 0, 0, sg.Reward, 1));
+                    }
+                    foreach (Conn c in conns.ToArray())
+                    {
+                        Player pl = c.Player;
+                        if (c.Kind != "game" || !c.GiftsLoaded || pl == null) continue;
+                        int single = pl.ApSingle, multi = pl.ApMulti;
+                        pl.Refill();
+                        if (pl.ApSingle != single) c.Send(248, "wwI", (short)eItemType.item_type_single_ticket, pl.ApSingle, pl.ApSingleUpdate);
+                        if (pl.ApMulti != multi)
+                        {
+                            Conn pvp = conns.Find(o => o.Player == pl && o.Kind == "pvp") ?? c;
+                            pvp.Send(106, "wI", pl.ApMulti, pl.ApMultiUpdate);
+                        }
+                        Gift daily = DailyCheck(pl);
+                        if (daily != null) PushGift(pl, daily);
+                    }
+                }
+            }
+        }
+
+        static void PushGift(Player pl, Gift g)
+        {
+            if (g == null) return;
+            foreach (Conn c in conns)
+                if (c.Player == pl && c.Kind == "game" && c.GiftsLoaded) new Out(0).Add("b", 1).Add("IdwwdI", GiftFields(g)).Send(c, 250);
         }
 
         static void AcceptLoop(TcpListener l, int port)
@@ -202,6 +247,7 @@ namespace GameServer
         public readonly NetworkStream Stream;
         public readonly string Kind;
         public Player Player;
+        public bool GiftsLoaded;   // the client holds the gift box (asked 104): gifts landing later are pushed (250)
 
         public Conn(TcpClient client, string kind)
         {

@@ -30,8 +30,8 @@ namespace GameServer
                 case 388: CollectionReward(c, (short)Read(p, "w")[0]); return true;
                 case 410: string add = ((string)Read(p, "s")[0]).ToUpperInvariant(); if (!pl.Quiesce.Contains(add)) pl.Quiesce.Add(add); new Out(0).Send(c, 410); return true;
                 case 411: pl.Quiesce.Remove(((string)Read(p, "s")[0]).ToUpperInvariant()); new Out(0).Send(c, 411); return true;
-                case 398: new Out(0).Add("wdIIddbdII", 0, 0, 0L, 0L, 0, 0, 0, 0, 0L, 0L).Add(new string('w', 20), new object[20]).Send(c, 398); return true;
-                case 399: new Out(0).Add("wdIIdd", 0, 0, 0L, 0L, 0, 0).Add("wdIIddbbwIIIwIIdwIIwI", 0, 0, 0L, 0L, 0, 0, 0, 0, 0, 0L, 0L, 0L, 0, 0L, 0L, 0, 0, 0L, 0L, 0, 0L).Send(c, 399); return true;
+                case 398: PvpLobby(c); return true;
+                case 399: TowerLobby(c); return true;
                 case 366: case 603: MyTowerInfo(c, type); return true;
                 case 367: case 604: TowerUsers(c, p, type); return true;
                 case 368: case 605: OccupyRanks(c, p, type); return true;
@@ -58,7 +58,9 @@ namespace GameServer
         {
             Character ch = f.PlayCharacter;
             string name = f.Name.Length > 32 ? f.Name.Substring(0, 32) : f.Name;
-            long logout = f.Online ? 0 : (long)(f.LogoutTime.AddHours(9) - new DateTime(1970, 1, 1)).TotalMilliseconds;
+            // ms since 1970 as the service sends it (UTC): FriendItem adds nine hours and compares with the device's
+            // DateTime.Now, so on this machine the time is sent nine hours before its local wall clock.
+            long logout = f.Online ? 0 : (long)(f.LogoutTime.ToLocalTime().AddHours(-9) - new DateTime(1970, 1, 1)).TotalMilliseconds;
             o.Add("dwbwIbs", f.UserId, f.Level, state, ch == null ? 0 : ch.Id, logout, Design.PvpGrade(f.LadderPointAccum), name);
             return o.Add("m", new byte[64 - name.Length * 2]);
         }
@@ -97,7 +99,7 @@ namespace GameServer
             if (f == null || f == pl) { new Out((int)ANSWER.ANS_ERR_FRIEND_NOT_FIND).Send(c, 166); return; }
             if (pl.Friends.Count >= Design.UserLevel(pl.Level).MaxFriend) { new Out((int)ANSWER.ANS_ERR_FRIEND_FULL).Send(c, 166); return; }
             if (pl.Requests.Contains(id)) MakeFriends(pl, f);
-            else if (!pl.Friends.Contains(id)) f.Requests.Add(pl.UserId);
+            else if (!pl.Friends.Contains(id) && f.Requests.Add(pl.UserId)) f.RequestTime[pl.UserId] = World.Now;
             // Resident players answer at once.
             if (World.IsResident(f) && f.Requests.Remove(pl.UserId)) MakeFriends(pl, f);
             new Out(0).Add("d", id).Send(c, 166);
@@ -131,7 +133,7 @@ namespace GameServer
             new Out(0).Add("d", id).Send(c, 168);
         }
 
-        // 170 "bI" (1, last look) → 170: d · b 1 · d pending requests; "bd" (2, id) → 170: d · b 2 · friend record.
+        // 170 "bI" (1, last look) → 170: d · b 1 · d requests since then; "bd" (2, id) → 170: d · b 2 · friend record.
         static void FriendInfo(Conn c, byte[] p)
         {
             if ((byte)Read(p, "b")[0] == 2)
@@ -142,7 +144,11 @@ namespace GameServer
                 new Out(0).Add("b", 2).Add("dwbwIbs", f.UserId, f.Level, 1, ch == null ? 0 : ch.Id, 0L, Design.PvpGrade(f.LadderPointAccum), f.Name).Send(c, 170);
                 return;
             }
-            new Out(0).Add("bd", 1, c.Player.Requests.Count).Send(c, 170);
+            // The requests that came after the player last looked at them (ms of the client's clock).
+            long seen = (long)Read(p, "bI")[1];
+            int fresh = 0;
+            foreach (int id in c.Player.Requests) { long t; if (!c.Player.RequestTime.TryGetValue(id, out t) || t > seen) fresh++; }
+            new Out(0).Add("bd", 1, fresh).Send(c, 170);
         }
 
         // 187 "dI" friend, activity → the friend's box gets one stamina (APRecv); 188 "dI" → the friend's box
@@ -151,7 +157,7 @@ namespace GameServer
         {
             Player f = World.Find((int)Read(p, "dI")[0]);
             if (f == null) { new Out((int)ANSWER.ANS_ERR_FRIEND_NOT_FIND).Send(c, type); return; }
-            f.Storage.Add(new Gift { Idx = World.NewIdx(), UserId = c.Player.UserId, Type = (short)(type == 187 ? 0 : 1), Count = 1, Time = World.Now });
+            f.Storage.Add(new Gift { Idx = World.NewIdx(), UserId = c.Player.UserId, Type = (short)(type == 187 ? 0 : 1), Count = 1, Time = World.LocalNow });
             new Out(0).Add("I", 0L).Send(c, type);
         }
 
@@ -162,7 +168,7 @@ namespace GameServer
             long idx = (long)a[0];
             c.Player.Storage.RemoveAll(g => g.Idx == idx);
             Player f = World.Find((int)a[1]);
-            if (f != null) f.Storage.Add(new Gift { Idx = World.NewIdx(), UserId = c.Player.UserId, Type = 0, Count = 1, Time = World.Now });
+            if (f != null) f.Storage.Add(new Gift { Idx = World.NewIdx(), UserId = c.Player.UserId, Type = 0, Count = 1, Time = World.LocalNow });
             new Out(0).Add("I", idx).Send(c, 190);
         }
 
@@ -242,11 +248,13 @@ namespace GameServer
             new Out(0).Add("b", 1).Add("IdwwdI", GiftFields(g)).Send(c, 249);
         }
 
-        // 388 "w" group → 388: d · w group · w reward id · [w item · d count · I gift idx · I time] when a reward exists.
+        // 388 "w" group → 388: d · w group · w reward id · [w item · d count · I gift idx · I time] when a reward exists;
+        // the group must be complete (a fixed puzzle cleared on each of its stages).
         static void CollectionReward(Conn c, short group)
         {
             Player pl = c.Player;
-            if (pl.Collections.Contains(group)) { new Out((int)ANSWER.ANS_ERR_COLLECTION).Send(c, 388); return; }
+            List<short> stages = Design.GroupStages(group);
+            if (pl.Collections.Contains(group) || stages.Count == 0 || !stages.TrueForAll(pl.StagePuzzle.ContainsKey)) { new Out((int)ANSWER.ANS_ERR_COLLECTION).Send(c, 388); return; }
             pl.Collections.Add(group);
             short reward = Design.CollectionReward(group);
             Out o = new Out(0).Add("ww", group, reward);
@@ -257,6 +265,47 @@ namespace GameServer
                 o.Add("wdII", r.ItemType, r.Count, g.Idx, g.Time);
             }
             o.Send(c, 388);
+        }
+
+        // A closed season's reward row as a gift of the given box type (11 PvP, 12 tower, 13 floor owner): "wdIIdd"
+        // reward, rank, gift idx, gift time, rank, players ranked; zeros when the player has none.
+        static Out SeasonReward(Out o, Player pl, string kind, int rank, short boxType)
+        {
+            int total = 0;
+            foreach (World.SeasonRank r in World.ClosedSeason.Values) if ((kind == "occupy" ? r.Owner : 1) > 0) total++;
+            short reward = rank > 0 ? Design.WeekRankReward(kind, rank) : (short)0;
+            Gift g = reward > 0 ? World.AddGift(pl, 0, boxType, reward, 1) : null;
+            return o.Add("wdIIdd", reward, rank, g == null ? 0L : g.Idx, g == null ? 0L : g.Time, rank, total);
+        }
+
+        // 398 → d · "wdIIdd" last season's PvP reward · b season reset · d event points · I event start · I event end ·
+        // 10×"ww" point, reward row. The closed season is told once (its reset, and the reward when ranked).
+        static void PvpLobby(Conn c)
+        {
+            Player pl = c.Player;
+            World.SeasonRank last;
+            bool news = World.ClosedSeason.TryGetValue(pl.UserId, out last) && !pl.PvpSeasonSeen;
+            pl.PvpSeasonSeen = true;
+            Out o = SeasonReward(new Out(0), pl, "battle", news ? last.Pvp : 0, 11).Add("bdII", news ? 1 : 0, pl.PvpEventPoint, World.PvpEventStart, World.PvpEventEnd);
+            for (int i = 0; i < 10; i++) o.Add("ww", i < World.PvpEventPoints.Length ? World.PvpEventPoints[i] : 0, i < World.PvpEventRewards.Length ? World.PvpEventRewards[i] : 0);
+            o.Send(c, 398);
+        }
+
+        // 399 → d · "wdIIdd" last season's tower reward · "wdIIdd" its floor-owner reward · b season reset · daily tower
+        // "bwIIIwII" (day, tower id, start, end, start of the day, best floor, play time, 0) · period tower "dwIIwI" (idx,
+        // tower id, start, end, best floor, play time).
+        static void TowerLobby(Conn c)
+        {
+            Player pl = c.Player;
+            World.SeasonRank last;
+            bool news = World.ClosedSeason.TryGetValue(pl.UserId, out last) && !pl.TowerSeasonSeen;
+            pl.TowerSeasonSeen = true;
+            Out o = SeasonReward(new Out(0), pl, "tower", news ? last.Tower : 0, 12);
+            SeasonReward(o, pl, "occupy", news ? last.Owner : 0, 13).Add("b", news ? 1 : 0);
+            o.Add("bwIIIwII", (int)DateTime.UtcNow.AddHours(9).DayOfWeek, World.DailyTower, World.DailyStart, World.DailyEnd, World.DailyStart,
+                pl.EventFloor.GetValueOrDefault(World.DailyTower), pl.EventTime.GetValueOrDefault(World.DailyTower), 0L);
+            o.Add("dwIIwI", 1, World.PeriodTower, World.PeriodStart, World.PeriodEnd, pl.EventFloor.GetValueOrDefault(World.PeriodTower), pl.EventTime.GetValueOrDefault(World.PeriodTower));
+            o.Send(c, 399);
         }
 
         static List<Player> Ranked(Comparison<Player> order)
@@ -285,7 +334,18 @@ namespace GameServer
             foreach (KeyValuePair<int, World.Owner> o in World.Owners) if (o.Value.UserId == pl.UserId) floors.Add(o.Key);
             Out a = new Out(0).Add("w", 1).Add("ddddIId", ranked.Count, ranked.IndexOf(pl) + 1, pl.TowerFloor, pl.TowerScore, pl.TowerTime, pl.TowerTime, floors.Count);
             foreach (int f in floors) a.Add("d", f);
-            a.Add("ddd", floors.Count, floors.Count > 0 ? 1 : 0, ranked.Count).Send(c, type);
+            List<int> owners = OwnerOrder();
+            a.Add("ddd", floors.Count, owners.IndexOf(pl.UserId) + 1, ranked.Count).Send(c, type);
+        }
+
+        // The floor owners, most floors first (the owner ranking).
+        static List<int> OwnerOrder()
+        {
+            Dictionary<int, int> owned = new Dictionary<int, int>();
+            foreach (World.Owner o in World.Owners.Values) owned[o.UserId] = owned.GetValueOrDefault(o.UserId) + 1;
+            List<int> ids = new List<int>(owned.Keys);
+            ids.Sort((x, y) => owned[y] != owned[x] ? owned[y] - owned[x] : x - y);
+            return ids;
         }
 
         // Paged rank lists: "dd" loaded page, requested page → d · d page · d n · b last/update · n×record.
@@ -318,13 +378,13 @@ namespace GameServer
         static void OccupyRanks(Conn c, byte[] p, ushort type)
         {
             int page = (int)Read(p, "dd")[1];
-            Dictionary<int, int> owned = new Dictionary<int, int>();
-            foreach (World.Owner o in World.Owners.Values) { int n; owned.TryGetValue(o.UserId, out n); owned[o.UserId] = n + 1; }
             List<byte[]> recs = new List<byte[]>();
-            foreach (KeyValuePair<int, int> o in owned)
+            foreach (int id in OwnerOrder())
             {
-                Player f = World.Find(o.Key);
-                if (f != null) recs.Add(Out.Record(f.UserId, Out.Text(f.Name, 66), o.Value, CharId(f), CharExp(f), Out.Text("", 514)));
+                Player f = World.Find(id);
+                int n = 0;
+                foreach (World.Owner o in World.Owners.Values) if (o.UserId == id) n++;
+                if (f != null) recs.Add(Out.Record(f.UserId, Out.Text(f.Name, 66), n, CharId(f), CharExp(f), Out.Text("", 514)));
             }
             SendRankPages(c, type, page, Page(recs, page));
         }
@@ -411,11 +471,23 @@ namespace GameServer
             bool win = (byte)Read(p, "b")[0] != 0;
             if (win) { pl.LadderPoint += 20; pl.LadderPointAccum += 20; pl.Win++; pl.Money += 50; pl.WinStreak++; pl.LoseStreak = 0; }
             else { pl.LadderPoint = Math.Max(0, pl.LadderPoint - 10); pl.LadderPointAccum = Math.Max(0, pl.LadderPointAccum - 10); pl.Lose++; pl.LoseStreak++; pl.WinStreak = 0; }
+            // While the PvP event runs a match earns event points (10 a win, 3 a loss); the first threshold passed gives
+            // its reward row as a gift.
+            Gift gift = null;
+            if (World.PvpEventStart <= World.Now && World.Now <= World.PvpEventEnd)
+            {
+                int before = pl.PvpEventPoint;
+                pl.PvpEventPoint += win ? 10 : 3;
+                for (int i = 0; i < World.PvpEventPoints.Length && gift == null; i++)
+                    if (before < World.PvpEventPoints[i] && World.PvpEventPoints[i] <= pl.PvpEventPoint) gift = World.AddGift(pl, 0, 0, World.PvpEventRewards[i], 1);
+            }
             List<Player> ranked = Ranked(PvpOrder);
             int rank = ranked.IndexOf(pl) + 1;
-            new Out(0).Add("dddddddd", pl.LadderPoint, pl.Win, pl.WinStreak, pl.Lose, pl.LoseStreak, pl.Money, rank, ranked.Count)
-                .Add("dddddddd", pl.LadderPointAccum, pl.Win, pl.WinStreak, pl.Lose, pl.LoseStreak, rank, ranked.Count, 0)
-                .Add("bb", 0, 0).Send(c, answerType);
+            Out o = new Out(0).Add("dddddddd", pl.LadderPoint, pl.Win, pl.WinStreak, pl.Lose, pl.LoseStreak, pl.Money, rank, ranked.Count)
+                .Add("dddddddd", pl.LadderPointAccum, pl.Win, pl.WinStreak, pl.Lose, pl.LoseStreak, rank, ranked.Count, pl.PvpEventPoint)
+                .Add("b", gift == null ? 0 : 1);
+            if (gift != null) o.Add("IdwwdI", GiftFields(gift));
+            o.Add("b", 0).Send(c, answerType);
         }
     }
 }

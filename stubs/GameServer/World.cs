@@ -34,6 +34,15 @@ namespace GameServer
         public string Text;
     }
 
+    // A banner of the server's list (109 → 110): type 1 the home carousel, 2 the gacha's; its image is served from
+    // this machine, its action is what a tap does (BannerItem: Shop, ShopGold, Gacha... or a web page's URL).
+    sealed class Banner
+    {
+        public int Index;
+        public byte Type;
+        public string Image, Action;
+    }
+
     sealed class Player
     {
         public int UserId;
@@ -85,6 +94,12 @@ namespace GameServer
         public int FriendOpponent;   // the friend of the running friend match: asks for a rematch at its end
         public DateTime LogoutTime = DateTime.UtcNow;
         public bool Online;
+        public readonly Dictionary<int, long> RequestTime = new Dictionary<int, long>();   // requester → when (World.Now)
+        public readonly HashSet<string> WebRewards = new HashSet<string>();
+        public bool PvpSeasonSeen, TowerSeasonSeen;
+        public int PvpEventPoint;
+        public readonly Dictionary<short, int> EventFloor = new Dictionary<short, int>();   // event tower id → best floor
+        public readonly Dictionary<short, long> EventTime = new Dictionary<short, long>();
 
         public int Item(short id) { int n; return Items.TryGetValue(id, out n) ? n : 0; }
 
@@ -99,17 +114,24 @@ namespace GameServer
 
         public int ApMax { get { return Design.UserLevel(Level).MaxStamina; } }
 
-        // Stamina refills one point per interval up to the level's maximum; the update time is when the
-        // next count started (ms since 1970 on the client's clock, see World.Now).
+        // Stamina refills one point per interval up to the level's maximum, PvP stamina likewise up to MultiMax; the
+        // update time is when the next count started (ms since 1970 on the device's clock, see World.LocalNow).
         public void Refill()
         {
-            long now = World.Now;
-            long interval = Design.ApInterval;
-            if (ApSingle >= ApMax) { ApSingleUpdate = now; return; }
-            long n = (now - ApSingleUpdate) / interval;
+            Count(ref ApSingle, ref ApSingleUpdate, ApMax);
+            Count(ref ApMulti, ref ApMultiUpdate, MultiMax);
+        }
+
+        public const int MultiMax = 5;
+
+        static void Count(ref int ap, ref long update, int max)
+        {
+            long now = World.LocalNow;
+            if (ap >= max) { update = now; return; }
+            long n = (now - update) / Design.ApInterval;
             if (n <= 0) return;
-            ApSingle = (int)Math.Min(ApMax, ApSingle + n);
-            ApSingleUpdate = ApSingle >= ApMax ? now : ApSingleUpdate + n * interval;
+            ap = (int)Math.Min(max, ap + n);
+            update = ap >= max ? now : update + n * Design.ApInterval;
         }
     }
 
@@ -132,10 +154,48 @@ namespace GameServer
         // The coupon codes this server accepts (each once per player) and the reward row each gives.
         public static readonly Dictionary<string, short> CouponCodes = new Dictionary<string, short> { ["WELCOME"] = 3, ["NEMO"] = 11 };
 
-        // The client's clock: ms since 1970 of UTC+9 (ManageScript.gettimeof64bit).
+        // The test keys a staff account (account level 2 and more) may type at the world map (107; the client sends
+        // them in lower case).
+        public static readonly HashSet<string> TestKeys = new HashSet<string> { "abc" };
+
+        // Web campaigns (118 → 120): each gives its reward row once per player, into the gift box.
+        public static readonly Dictionary<string, short> WebRewards = new Dictionary<string, short> { ["PRE-REGISTRATION"] = 4 };
+
+        // The banners (109 → 110), set at Reset: images are files beside the game's data (Resources/Banner/).
+        public static readonly List<Banner> Banners = new List<Banner>();
+
+        // The running boost event (420 → 421): start, end (World.Now) and the ten rates of EventBoost.init in
+        // hundredths (150 = x1.5): stage exp and gold, tower exp and gold, sale, enchant, four level-up chances.
+        public static long BoostStart, BoostEnd;
+        public static readonly int[] BoostRates = new int[10];
+
+        // The running events of the lobbies (398, 399): the daily tower (event tower 1, today), the period tower
+        // (event tower 2) and the PvP event with its point thresholds and their reward rows.
+        public static long DailyStart, DailyEnd, PeriodStart, PeriodEnd, PvpEventStart, PvpEventEnd;
+        public const short DailyTower = 1, PeriodTower = 2;
+        public static readonly short[] PvpEventPoints = { 10, 30, 50 }, PvpEventRewards = { 1, 3, 4 };
+
+        // The closed season (last week's ranking, frozen when it closed): each ranked player's PvP, tower and
+        // floor-owner rank, told once at the player's next lobby entry with the design's week rank reward.
+        public sealed class SeasonRank { public int Pvp, Tower, Owner; }
+        public static readonly Dictionary<int, SeasonRank> ClosedSeason = new Dictionary<int, SeasonRank>();
+
+        // System gifts sent at a set time to every player's gift box (250 to those online): time (World.LocalNow), reward row.
+        public sealed class SystemGift { public long Time; public short Reward; public bool Sent; }
+        public static readonly List<SystemGift> SystemGifts = new List<SystemGift>();
+
+        // The client's clock: ms since 1970 of UTC+9 (ManageScript.gettimeof64bit, EventPromotion).
         public static long Now
         {
             get { return (long)(DateTime.UtcNow.AddHours(9) - new DateTime(1970, 1, 1)).TotalMilliseconds; }
+        }
+
+        // The device's wall clock as ms since 1970: what the client reads against DateTime.Now (GlobalTopInfo's
+        // stamina, MakePopUpStorage's box times). On the service's own phones (UTC+9) it equals Now; the stand-in
+        // runs on the client's machine, so it stamps these for that machine's time zone.
+        public static long LocalNow
+        {
+            get { return (long)(DateTime.Now - new DateTime(1970, 1, 1)).TotalMilliseconds; }
         }
 
         public static long NewIdx() { return ++nextIdx; }
@@ -150,6 +210,23 @@ namespace GameServer
             Notices.Clear();
             Notices.Add(new Notice { Idx = 1, Position = 0, Start = Now - 86400000L, End = Now + 30 * 86400000L, Text = "Welcome to Nemo!" });
             Notices.Add(new Notice { Idx = 2, Position = 2, Start = Now - 86400000L, End = Now + 30 * 86400000L, Text = "Daily gifts wait in your mailbox." });
+            Banners.Clear();
+            string[] actions = { "ShopGold", "Gacha", "Shop", "http://127.0.0.1/event" };
+            for (int i = 0; i < actions.Length; i++)
+                Banners.Add(new Banner { Index = i + 1, Type = 1, Image = Design.Art("Banner", "banner" + (i + 1) + ".png"), Action = actions[i] });
+            Banners.Add(new Banner { Index = 5, Type = 2, Image = Design.Art("Banner", "banner5.png"), Action = "ShopGold" });
+            BoostStart = Now - 86400000L;
+            BoostEnd = Now + 7 * 86400000L;
+            Array.Clear(BoostRates, 0, BoostRates.Length);
+            BoostRates[0] = 150;
+            BoostRates[1] = 200;
+            DailyStart = Now - Now % 86400000L;
+            DailyEnd = DailyStart + 86400000L - 1;
+            PeriodStart = PvpEventStart = Now - 86400000L;
+            PeriodEnd = PvpEventEnd = Now + 7 * 86400000L;
+            ClosedSeason.Clear();
+            SystemGifts.Clear();
+            SystemGifts.Add(new SystemGift { Time = LocalNow + 30000, Reward = 13 });
             string[] names = { "Nemo", "Piku", "Rion", "Daeho", "Jisu", "Momo" };
             for (int i = 0; i < names.Length; i++)
             {
@@ -166,6 +243,8 @@ namespace GameServer
                 p.LogoutTime = DateTime.UtcNow.AddMinutes(-10 * (i + 1));
                 if (Design.CharacterIds.Count > 0) p.Characters[0].Id = Design.CharacterIds[i % Design.CharacterIds.Count];
                 if (i < 3) Owners[i + 1] = new Owner { UserId = p.UserId, Score = 500 * (3 - i), Time = Now, PlayTime = p.TowerTime };
+                // Last week they stood in the same order (the owners of floors 1-3 first among the owners).
+                ClosedSeason[p.UserId] = new SeasonRank { Pvp = i + 1, Tower = i + 1, Owner = i < 3 ? i + 1 : 0 };
             }
             // An account that has left (login answers 10006 until the leave is cancelled), known by the guest id "resident-left".
             Create("resident-left").Left = true;
@@ -200,10 +279,10 @@ namespace GameServer
             p.RealCash = 0;
             p.EventCash = Design.ConfigInt("START_MEDAL", 100);
             p.ApSingle = p.ApMax;
-            p.ApSingleUpdate = Now;
+            p.ApSingleUpdate = LocalNow;
             p.ApMulti = 5;
             p.ApTower = 5;
-            p.ApMultiUpdate = p.ApTowerUpdate = Now;
+            p.ApMultiUpdate = p.ApTowerUpdate = LocalNow;
             foreach (short item in new short[] { 11, 12, 13, 21, 22 }) p.Items[item] = Design.ConfigInt("START_ITEM_COUNT", 3);
             // Party 1 holds three characters (the home carousel shows its three slots): the design's first three.
             for (int i = 0; i < 3; i++)
@@ -220,8 +299,9 @@ namespace GameServer
                 p.Friends.Add(friend.UserId);
                 friend.Friends.Add(p.UserId);
                 p.Requests.Add(asker.UserId);
+                p.RequestTime[asker.UserId] = Now;
                 for (short type = 0; type < 2; type++)
-                    p.Storage.Add(new Gift { Idx = NewIdx(), UserId = friend.UserId, Type = type, Count = 1, Time = Now });
+                    p.Storage.Add(new Gift { Idx = NewIdx(), UserId = friend.UserId, Type = type, Count = 1, Time = LocalNow });
             }
             return p;
         }
@@ -235,7 +315,7 @@ namespace GameServer
 
         public static Gift AddGift(Player to, int fromUserId, short type, short itemId, int count)
         {
-            Gift g = new Gift { Idx = NewIdx(), UserId = fromUserId, Type = type, ItemId = itemId, Count = count, Time = Now };
+            Gift g = new Gift { Idx = NewIdx(), UserId = fromUserId, Type = type, ItemId = itemId, Count = count, Time = LocalNow };
             to.Gifts.Add(g);
             return g;
         }

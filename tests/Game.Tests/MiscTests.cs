@@ -229,7 +229,7 @@ public class MiscTests
                 GameServer.Server.Start(keepWorld: true);
                 after = Play.LastShow(s.Send("wait 12\nshow"));
             }
-            Assert.Contains("rewardMainFrame/playPlayRewardFrame/PlayRewardAmount  \"Gold +20\"", after);
+            Assert.Contains("rewardMainFrame/playPlayRewardFrame/PlayRewardAmount  \"Gold +40\"", after);   // x2 under the server's gold boost
             Assert.Equal(2, s.Log.Split("SendSingleEnd\n").Length - 1);
         }
         finally { GameServer.Server.Stop(); }

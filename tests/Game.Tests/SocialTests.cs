@@ -84,7 +84,7 @@ public class SocialTests
         Assert.Contains("User NameLabel  \"Reply to Piku\"", shows[shows.Length - 3]);
         Assert.Contains("\"Stamina 7 / 6\"", shows[shows.Length - 2]);
         Assert.Contains("DataNotExists Label  \"No stamina gifts\"", shows[shows.Length - 2]);
-        Assert.Contains("Msg  \"1 gifts received.\"", shows[shows.Length - 1]);
+        Assert.Contains("Msg  \"2 gifts received.\"", shows[shows.Length - 1]);
     }
 
     // Rule: gifts past PRESENT_EXPIRYDATE (here 0 minutes) are skipped by receive-all.
@@ -151,14 +151,38 @@ public class SocialTests
         Assert.Contains("Name  \"Nemo\"", shown);
     }
 
-    // Job 51: home shows the friend-request badge while a request waits; after accepting it, no badge.
+    // Job 51: home shows the friend-request badge for a request that came after the player last looked (the first
+    // look at home counts from then): Kumo's request to Haru puts it on; Haru sees the request list, no badge.
     [Fact]
     public void FriendRequestBadgeOnHome()
     {
         string badge = "GlobalMenu/HomeMenu/Friend/NewIcon  [icon_new]";
-        Assert.Contains(badge, Play.LastShow(Play.Run(Play.ToHome + "\nwait 1\nshow")));
-        string output = Play.Run(Play.ToHome + "\ntap Friend\nwait 2\ntap FriendRequest\nwait 1\ntap Accept\nwait 1\ntap Yes\ntap Close\nwait 3\nscene\nshow");
-        Assert.Contains("scene: home", Play.LastShow(output));
-        Assert.DoesNotContain(badge, Play.LastShow(output));
+        GameServer.Server.Start();
+        try
+        {
+            using (var haru = new Play.Session("--no-server"))
+            {
+                Assert.DoesNotContain(badge, Play.LastShow(haru.Send(Play.ToHomeAfterTutorials + "tap Ok button\nwait 1\ntap OkButton\nwait 2\nshow")));
+                Play.Run(Play.ToHome.Replace("Back Haru", "Back Kumo") + "\ntap Friend\nwait 2\ntap FriendSearch\nwait 1\ntype Input Haru\ntap Search\nwait 2\ntap SendFriendRequest\nwait 2", "--no-server");
+                Assert.Contains(badge, Play.LastShow(haru.Send("tap worldMap\nwait 4\ntap home\nwait 4\nshow")));
+            }
+        }
+        finally { GameServer.Server.Stop(); }
+    }
+
+    // Job 13: a gift landing while the player is online (the server's system gift, 30 s after it starts) is pushed
+    // (250) into the open gift box.
+    [Fact]
+    public void SystemGiftIsPushedIntoTheOpenBox()
+    {
+        var started = System.Diagnostics.Stopwatch.StartNew();
+        using (var s = new Play.Session())
+        {
+            Assert.Contains("GiftStorageLabel  \"2\"", Play.LastShow(s.Send(Play.ToHome + "\ntap Mail\nwait 2\nshow")));
+            System.Threading.Thread.Sleep(TimeSpan.FromSeconds(Math.Max(0, 33 - started.Elapsed.TotalSeconds)));
+            string box = Play.LastShow(s.Send("wait 1\nshow"));
+            Assert.Contains("GiftStorageLabel  \"3\"", box);
+            Assert.Contains("User NameLabel  \"Gold\"", box);
+        }
     }
 }

@@ -140,7 +140,8 @@ public class StartTests
     }
 
     // Job 7: after the nickname the load chain runs to its end (the tutorial offer), then home holds the
-    // server's data: three party characters, friend request badge, user level.
+    // server's data: three party characters, user level; no friend request badge for the request that came
+    // before the player looked (the first look at home counts from now, job 51).
     [Fact]
     public void InitialLoadFillsHome()
     {
@@ -148,7 +149,7 @@ public class StartTests
         Assert.Contains("\"Play the tutorial stage now?\"", o);
         string home = Play.LastShow(o);
         Assert.Contains("Home/Character/Char3  <c3>", home);
-        Assert.Contains("GlobalMenu/HomeMenu/Friend/NewIcon", home);
+        Assert.DoesNotContain("GlobalMenu/HomeMenu/Friend/NewIcon", home);
         Assert.Contains("\"EXP 0 / 100\"", home);
     }
 
@@ -192,6 +193,31 @@ public class StartTests
         Assert.Contains("\"Character Tsuchi\"", shows[shows.Length - 2]);
         Assert.Contains("\"Character Rin\"", shows[shows.Length - 1]);
         Assert.Contains("\"Tap Gacha.\"", shows[shows.Length - 1]);
+    }
+
+    // Jobs 10, 16: home shows the server's banners (images from this machine); the gold one opens the gold shop
+    // (after the birth date it asks first), the page one a web page, the gacha one the gacha.
+    [Fact]
+    public void HomeBannersOpenShopPageAndGacha()
+    {
+        string o = Play.Run(Play.ToHomeAfterTutorials + "tap Ok button\nwait 1\ntap OkButton\nwait 2\nshow\ntap Home/BannerScroll/Grid/0\nwait 2\n"
+            + "tap Yes\nwait 2\nshow\ntap quitButton\nwait 1\ntap Home/BannerScroll/Grid/3\nwait 1\nshow\ntap WebView/Close\nwait 1\n"
+            + "tap Home/BannerScroll/Grid/1\nwait 4\nscene");
+        string[] shows = o.Split("> show");
+        Assert.Contains("Home/BannerScroll/Grid/0/Texture  <banner1>", shows[^3]);
+        Assert.Contains("Home/BannerScroll/Grid/3/Texture  <banner4>", shows[^3]);
+        Assert.Contains("PopupRoot/Popup_Shop_Parent", shows[^2]);
+        Assert.Contains("web page: http://127.0.0.1/event", shows[^1]);
+        Assert.Contains("> scene\ngacha", o.Replace("\r", ""));
+    }
+
+    // Job 10: the server's boost event (stage exp x1.5, gold x2) shows its two buttons on home.
+    [Fact]
+    public void HomeShowsTheRunningBoost()
+    {
+        string home = Play.LastShow(Play.Run(Play.ToHomeAfterTutorials + "tap Ok button\nwait 1\nshow"));
+        Assert.Contains("Home/EventBoost/BoostSet/Exp/label  \"EXP boost event\"", home);
+        Assert.Contains("Home/EventBoost/BoostSet/Gold/label  \"Gold boost event\"", home);
     }
 
     // Job 11: each menu button leads to its scene (collection's button shows on the world map only).

@@ -90,7 +90,7 @@ public class TowerTests
     public void FloorWithoutStaminaOffersTheShop()
     {
         var spend = new StringBuilder();
-        for (int i = 0; i < 5; i++) spend.Append("tap quickStart\nwait 2\ntap TowerEnter\nwait 2\ntap Party/Start\nwait 6\n" + Leave);
+        for (int i = 0; i < 6; i++) spend.Append("tap quickStart\nwait 2\ntap TowerEnter\nwait 2\ntap Party/Start\nwait 6\n" + Leave);
         string output = Play.Run(Play.ToHome + "\n" + TutorialDone + spend + "tap quickStart\nwait 2\ntap TowerEnter\nwait 2\nshow\ntap Ok button\nwait 2\nshow");
         string[] shows = output.Split("> show");
         string refused = shows[shows.Length - 2];
@@ -172,5 +172,25 @@ public class TowerTests
         if (a.Count != b.Length) return false;
         for (int i = 0; i < b.Length; i++) if (a[i] != b[i]) return false;
         return true;
+    }
+
+    // Jobs 31, 33, 34: a resident who ranked first last season is told so once in each lobby (PvP, then tower
+    // and, from its OK, networkMain.OnRankTowerOwnerOk's floor owner reward); the running events show: the PvP
+    // event's points and the daily and period towers' quick buttons.
+    [Fact]
+    public void LobbiesTellLastSeasonAndRunningEvents()
+    {
+        string data = Path.Combine(Path.GetTempPath(), "tower-tests-" + Guid.NewGuid().ToString("N"));
+        Directory.CreateDirectory(data);
+        File.WriteAllText(Path.Combine(data, "PlayerPrefs.txt"), "GUEST_LOGIN_ID\t" + Convert.ToBase64String(Encoding.UTF8.GetBytes("resident-0")) + "\n");
+        string o = Play.Run(Play.ToHomeAfterTutorials + "tap Ok button\nwait 1\ntap multiplay\nwait 4\nshow\ntap Ok button\nwait 1\n"
+            + ToLobby + "show\ntap Ok button\nwait 1\nshow", "--data", data);
+        string[] shows = o.Split("> show");
+        Assert.Contains("\"PvP ranking reward received.\"", shows[^3]);
+        Assert.Contains("Event/Point/Label  \"Event points 0\"", shows[^3]);
+        Assert.Contains("\"Tower ranking reward received.\"", shows[^2]);
+        Assert.Contains("leftQuickStart/dailyQuickStart Label  \"Daily tower\"", shows[^2]);
+        Assert.Contains("rightQuickStart/periodQuickStart Label  \"Period tower\"", shows[^2]);
+        Assert.Contains("\"Floor owner reward received.\"", shows[^1]);
     }
 }
