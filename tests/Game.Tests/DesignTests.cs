@@ -28,6 +28,10 @@ public class DesignTests
         Assert.True(design.m_dicDesignFixedPuzzle[1].isCrash(1, 0));
         Assert.False(design.m_dicDesignFixedPuzzle[1].isCrash(0, 0));
         Assert.True(designData.getShopItem(designData.stDesignShop.eShopType.medal_shop, 1).m_nCost > 0);
+        // Every event name StatisticsManager is given in the code has its row (one without is dropped).
+        foreach (string name in new[] { "createAccount", "startTutorial", "completeTutorial", "playQuest", "playTower", "playPvp", "userGradeUp_D1",
+            "userGradeUp_C2", "userGradeUp_C1", "userGradeUp_B2", "userGradeUp_B1", "userGradeUp_A2", "userGradeUp_A1", "userGradeUp_S", "userGradeUp_SS" })
+            Assert.NotNull(designData.getStatistics(name));
 
         Assert.Equal("", design.getGameConfig("NO_SUCH_KEY"));
         Assert.Equal(0, design.getCharacter(999).m_tId);
