@@ -9,7 +9,7 @@ public class TopPopUpHiddenOpen : MakeTopPopUp {
 	public void showTopPopUp()
 	{
 		setMainString(6078);
-		setDescriptionString(6113);
+		setDescriptionString(6112);
 		makeTopPopUp();
 	}
 }

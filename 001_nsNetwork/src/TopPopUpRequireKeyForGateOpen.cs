@@ -18,7 +18,7 @@ public class TopPopUpRequireKeyForGateOpen : MakeTopPopUp {
 		string str2 = selectInfo.getString();
 
 		// This composed title is set before the id-based title on the next line.
-		setMainString(string.Format(str1 + " " + str2)); 
+		setMainString(string.Format(str1 + " " + str2, ManageScript.MyInformation.key)); 
 
 		setMainString(6006);
 		
@@ -36,7 +36,7 @@ public class TopPopUpRequireKeyForGateOpen : MakeTopPopUp {
 
 		// Same pattern for the description: the composed text is set first, then the id-based call
 		// follows.
-		setDescriptionString(string.Format(str1 + str2 + "\n" + str3)); 
+		setDescriptionString(string.Format(str1 + str2 + "\n" + str3, ManageScript.MyInformation.key)); 
 
 		// Differs from the hidden-area variant only in this entry.
 		setDescriptionString(6114);

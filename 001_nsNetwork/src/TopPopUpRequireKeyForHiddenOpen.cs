@@ -16,7 +16,7 @@ public class TopPopUpRequireKeyForHiddenOpen : MakeTopPopUp {
 			return;
 		string str2 = selectInfo.getString();
 
-		setMainString(string.Format(str1 + " " + str2)); 
+		setMainString(string.Format(str1 + " " + str2, ManageScript.MyInformation.key)); 
 
 		setMainString(6006);
 		
@@ -32,7 +32,7 @@ public class TopPopUpRequireKeyForHiddenOpen : MakeTopPopUp {
 			return;
 		string str3 = selectInfo.getString();
 
-		setDescriptionString(string.Format(str1 + str2 + "\n" + str3)); 
+		setDescriptionString(string.Format(str1 + str2 + "\n" + str3, ManageScript.MyInformation.key)); 
 
 		// This id-based description is set after the composed text.
 		setDescriptionString(6115);

@@ -6,7 +6,7 @@ using Xunit;
 // each run from the start. A new guest holds 3 of each item (potion, hint, bomb) and 100 medals.
 public class ItemTests
 {
-    const string ToStage = "\ntap worldMap\nwait 4\ntap Stage 1\nwait 2\ntap Start\nwait 2\ntap Party/Start\nwait 6\ntap TutorialObj\nwait 1\n";
+    static readonly string ToStage = "\ntap worldMap\nwait 4\ntap Stage 1\nwait 2\ntap Start\nwait 2\ntap Party/Start\nwait 6\n" + Play.StageTutorial + "tap TutorialObj\nwait 1\n";
     const string UsePotion = "tap Potion\nwait 1\ntap item Use button\nwait 1\n";
 
     static int Count(string text, string what) { return Regex.Matches(text, Regex.Escape(what)).Count; }
@@ -33,7 +33,7 @@ public class ItemTests
             + "tap Ok button\nwait 2\nshow");
         string done = Play.LastShow(output);
         Assert.Contains("description Label  \"Potion x3\\nCost 8 medals\"", output.Substring(0, output.Length - done.Length));
-        Assert.Contains("description Label  \"PotionPurchase complete.\"", done);
+        Assert.Contains("description Label  \"Potion purchase complete.\"", done);
         Assert.Contains("Medal/Count  \"Medals 92\"", done);
         Assert.Contains("Potion Count Label  \"x6\"", done);
     }

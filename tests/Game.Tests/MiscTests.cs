@@ -217,7 +217,7 @@ public class MiscTests
             var s = new Play.Session("--no-server", "--log");
             using (s)
             {
-                string g = Play.LastShow(s.Send(Play.ToHome + "\ntap worldMap\nwait 4\ntap Stage 1\nwait 2\ntap Start\nwait 2\ntap Party/Start\nwait 6\ntap Skip\nwait 1\ntap Yes\nwait 2\nshow"));
+                string g = Play.LastShow(s.Send(Play.ToHome + "\ntap worldMap\nwait 4\ntap Stage 1\nwait 2\ntap Start\nwait 2\ntap Party/Start\nwait 6\n" + Play.StageTutorial + "tap Skip\nwait 1\ntap Yes\nwait 2\nshow"));
                 var cells = Play.Filled(g).Select(c => "tap Nemo/Puzzle " + c.x + " " + c.y + "\nwait 0.3\n").ToArray();
                 s.Send(string.Concat(cells.SkipLast(1)));
                 Assert.DoesNotContain("Popup_IAP_Parent", Play.LastShow(s.Send(cells[^1] + "wait 0.1\nshow")));   // its win effect still plays

@@ -23,6 +23,10 @@ static class Play
         + "tap TutorialObj\nwait 1\ntap TutorialObj\nwait 1\ntap TutorialObj/TutorialObject/character\nwait 3\n"
         + "tap Skip\nwait 1\ntap Yes\nwait 1\ntap Skip\nwait 1\ntap Yes\nwait 1\ntap TutorialObj/TutorialObject/quitButton\nwait 4\ntap WebView/Close\nwait 1\n";
 
+    // The stage tutorial a new player meets on stage 1 (MainStage.xml tutorial 4): nine taps on its touch plane,
+    // each once the step's hold time has passed; then the stage's ready-go and its guide (TutorialObj) follow.
+    public static readonly string StageTutorial = string.Concat(Enumerable.Repeat("tap Touch Plane\nwait 2.5\n", 9));
+
     public static string Run(string commands, params string[] args)
     {
         var psi = new ProcessStartInfo("dotnet") { RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true };

@@ -8,7 +8,7 @@ using Xunit;
 // by taps on the board's cells; the board is read from its printed hints.
 public class PuzzleTests
 {
-    internal const string ToGame = "\ntap worldMap\nwait 4\ntap Stage 1\nwait 2\ntap Start\nwait 2\ntap Party/Start\nwait 6\ntap TutorialObj\nwait 1\nshow";
+    internal static readonly string ToGame = "\ntap worldMap\nwait 4\ntap Stage 1\nwait 2\ntap Start\nwait 2\ntap Party/Start\nwait 6\n" + Play.StageTutorial + "tap TutorialObj\nwait 1\nshow";
 
     static readonly designData Design = DesignTests.Load();
 
@@ -84,6 +84,8 @@ public class PuzzleTests
                 if (Hp(miss, "my") != 3000) break;
             }
             Assert.Equal(3000 - Stage1.m_tWrongDamage, Hp(miss, "my"));
+            // Job 23: a potion heals what the wrong cell cost (Item.xml row 11's functionValue).
+            Assert.Equal(3000, Hp(Play.LastShow(game.Send("tap Potion\nwait 1\ntap item Use button\nwait 2\nshow")), "my"));
         }
     }
 

@@ -56,10 +56,25 @@ public class ShopTests
     [Fact]
     public void MedalShopBuysStaminaWithOwnedMedals()
     {
-        string show = Play.LastShow(Play.Run(AtGacha + "tap GlobalTopInfo/Medal\nwait 1\n" + Birth(30) + "tap apShop\nwait 1\ntap apShop/Manager/Grid/22/UserAction\nwait 1\ntap Yes\nwait 2\nshow"));
+        string output = Play.Run(AtGacha + "tap GlobalTopInfo/Medal\nwait 1\n" + Birth(30) + "tap apShop\nwait 1\ntap apShop/Manager/Grid/22/UserAction\nwait 1\nshow\ntap Yes\nwait 2\nshow");
+        Assert.Contains("Msg  \"Stamina x10 Buy this item?\"", output.Split("> show")[^2]);
+        string show = Play.LastShow(output);
         Assert.Contains("\"Medals 91\"", show);
         Assert.Contains("\"Stamina 16 / 6\"", show);
-        Assert.Contains("\"StaminaPurchase complete.\"", show);
+        Assert.Contains("\"Stamina purchase complete.\"", show);
+    }
+
+    // Jobs 4 and 56: the options' customer support page and the shop's two notices (TradeLaw, CashPayment) each
+    // show their own text.
+    [Fact]
+    public void SupportPageAndShopNoticesShowTheirTexts()
+    {
+        string output = Play.Run(Play.ToHomeAfterTutorials + "tap Option\nwait 1\ntap Customer\nwait 1\nshow\ntap Close\nwait 1\ntap Close\nwait 1\n"
+            + "tap GlobalTopInfo/Medal\nwait 1\n" + Birth(30) + "tap TradeLaw\nwait 1\nshow\ntap Close\nwait 1\ntap CashPayment\nwait 1\nshow");
+        string[] shows = output.Split("> show");
+        Assert.Contains("Policy/Scroll/Desc  \"For questions or problems, write to customer support.\"", shows[^3]);
+        Assert.Contains("Policy/Scroll/Desc  \"Cancelling a purchase: medals once used cannot be refunded.\"", shows[^2]);
+        Assert.Contains("Policy/Scroll/Desc  \"Payment: medals are paid through the store, at the price it shows before you pay.\"", shows[^1]);
     }
 
     [Fact]

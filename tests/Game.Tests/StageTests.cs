@@ -29,15 +29,19 @@ public class StageTests
     }
 
     // One run of the program (a new guest the first time, then the data folder's account) that clears a stage,
-    // with the boost booster picked in the stage popup, or not.
-    static void Clear(string data, string stage, bool first, bool boost = true)
+    // with the boost booster picked in the stage popup, or not; for 2 stars empty cells are broken first until
+    // a third of the HP is left (the Guard skill may block one at random).
+    static void Clear(string data, string stage, bool first, bool boost = true, int stars = 3)
     {
         using (var s = new Play.Session("--no-server", "--data", data))
         {
             string g = Play.LastShow(s.Send((first ? Play.ToHome + "\n" : Login) + ToWorldMap + "tap " + stage + "\nwait 2\n"
-                + (boost ? "tap Quick Shop item : 2\n" : "") + "tap Start\nwait 2\ntap Party/Start\nwait 6\nshow"));
+                + (boost ? "tap Quick Shop item : 2\n" : "") + "tap Start\nwait 2\ntap Party/Start\nwait 6\n" + (first ? Play.StageTutorial : "") + "show"));
             while (g.Contains("TutorialObj/")) g = Play.LastShow(s.Send("tap TutorialObj\nwait 1\nshow"));
-            Assert.Contains("getStar/GetStar  [reward_star_03]", Play.LastShow(s.Send(Solve(g) + "wait 8\nshow")));
+            if (stars == 2)
+                foreach (var c in Enumerable.Range(0, 25).Select(i => (x: i % 5, y: i / 5)).Except(Play.Filled(g)))
+                    if (Play.LastShow(s.Send("tap Nemo/Puzzle " + c.x + " " + c.y + "\nwait 3\nshow")).Contains("my/hp/label  \"1000\"")) break;
+            Assert.Contains("getStar/GetStar  [reward_star_0" + stars + "]", Play.LastShow(s.Send(Solve(g) + "wait 8\nshow")));
         }
     }
 
@@ -69,10 +73,12 @@ public class StageTests
         Assert.Contains("StagePopUp/Stage Label  \"Stage 1\"", shows[^1]);
     }
 
-    // Jobs 19, 18 and 20's quick shop, each run a new start on one server the test holds: with stages 1 and 2
-    // cleared at 3 stars the hidden stage is next and its 30 keys open it (228), then its stage popup; with stages 1-4
-    // cleared at 3 stars the gate opens with stars (medals not offered), its effect plays and the next sector's
-    // first stage opens; its boost booster, all three used up, is bought there for gold (SendBuyItem).
+    // Jobs 19, 18, 20's quick shop and 55's second stage tutorial, each run a new start on one server the test
+    // holds: with stage 1 cleared at 3 stars and stage 2 at 2 (25 keys) the hidden stage is next and asks for 30
+    // keys; with stage 3 cleared too its keys open it (228), then its stage popup; with stage 4 cleared the gate
+    // (its stars shown as a share of the 6 it asks) opens with stars (medals not offered), its effect plays and the
+    // next sector's first stage opens; its boost booster, all three used up, is bought there for gold
+    // (SendBuyItem), and its start shows the stage tutorial (MainStage.xml tutorial 5).
     [Fact]
     public void ClearedStagesReachTheHiddenStageAndOpenTheGate()
     {
@@ -81,24 +87,29 @@ public class StageTests
         try
         {
             Clear(data, "Stage 1", true);
-            Clear(data, "Stage 2", false);
+            Clear(data, "Stage 2", false, stars: 2);
+            string keys = Play.LastShow(Play.Run(Login + ToWorldMap + "tap Hidden 1\nwait 2\nshow", "--no-server", "--data", data));
+            Assert.Contains("TopPopUpframe Label  \"x25 Not enough keys\"", keys);
+            Assert.Contains("TopPopUpframe description Label  \"x25 keys held\\nCollect 30 keys to open the hidden stage.\"", keys);
+            Clear(data, "Stage 3", false);
             string[] hidden = Play.Run(Login + ToWorldMap + "tap Hidden 1\nwait 2\nshow\ntap Ok button\nwait 1\ntap Hidden 1\nwait 2\nshow", "--no-server", "--data", data).Split("> show");
-            Assert.Contains("TopPopUpframe description Label", hidden[^2]);   // TopPopUpHiddenOpen after 228
+            Assert.Contains("TopPopUpframe description Label  \"A new area is open.\"", hidden[^2]);   // TopPopUpHiddenOpen after 228
             Assert.DoesNotContain("StagePopUp", hidden[^2]);
             Assert.Contains("StagePopUp/Stage Label", hidden[^1]);
-            Clear(data, "Stage 3", false);
             Clear(data, "Stage 4", false, false);
-            string[] shows = Play.Run(Login + ToWorldMap + ToGate + "show\ntap Open\nwait 6\nshow\ntap Quick Shop item : 2\nwait 1\ntap Ok button\nwait 2\nshow",
-                "--no-server", "--data", data).Split("> show");
-            Assert.Contains("GateInfo/GetStarLabel  \"Stars collected: 12\"", shows[^3]);
-            Assert.Contains("GateInfo/Open  (button)\n", shows[^3]);
-            Assert.Contains("GateInfo/CashOpen  (button, disabled)", shows[^3]);
-            Assert.DoesNotContain("GateInfo", shows[^2]);
-            Assert.Contains("StagePopUp/Stage Label  \"Stage 5\"", shows[^2]);
-            Assert.Contains("Quick Shop item count Label : 2  \"0\"", shows[^2]);
-            Assert.Contains("Quick Shop item count Label : 2  \"1\"", shows[^1]);
+            string[] shows = Play.Run(Login + ToWorldMap + ToGate + "show\ntap Open\nwait 6\nshow\ntap Quick Shop item : 2\nwait 1\ntap Ok button\nwait 2\nshow\n"
+                + "tap Ok button\nwait 1\ntap Start\nwait 2\ntap Party/Start\nwait 6\nshow", "--no-server", "--data", data).Split("> show");
+            Assert.Contains("Gate 1 Number  \"183% of the stars\"", shows[^4]);
+            Assert.Contains("GateInfo/GetStarLabel  \"Stars collected: 11\"", shows[^4]);
+            Assert.Contains("GateInfo/Open  (button)\n", shows[^4]);
+            Assert.Contains("GateInfo/CashOpen  (button, disabled)", shows[^4]);
+            Assert.DoesNotContain("GateInfo", shows[^3]);
+            Assert.Contains("StagePopUp/Stage Label  \"Stage 5\"", shows[^3]);
+            Assert.Contains("Quick Shop item count Label : 2  \"0\"", shows[^3]);
+            Assert.Contains("Quick Shop item count Label : 2  \"1\"", shows[^2]);
             Func<string, int> gold = show => int.Parse(Regex.Match(show, "\"Gold (\\d+)\"").Groups[1].Value);
-            Assert.Equal(gold(shows[^2]) - 500, gold(shows[^1]));   // Shop.xml row 32
+            Assert.Equal(gold(shows[^3]) - 500, gold(shows[^2]));   // Shop.xml row 32
+            Assert.Contains("Tutorial/Comment Parent/Comment Label  \"Break the blocks to attack.\"", shows[^1]);
         }
         finally { GameServer.Server.Stop(); }
     }
@@ -129,6 +140,7 @@ public class StageTests
         Assert.Contains("scene: game", shows[^1]);
         Assert.Contains("Object/UI/Stage  \"STAGE 1\"", shows[^1]);
         Assert.Contains("\"Stamina 5 / 6\"", shows[^1]);
+        Assert.Contains("Tutorial/Comment Parent/Comment Label  \"Break the blocks to attack.\"", shows[^1]);   // job 55, MainStage.xml tutorial 4
     }
 
     // The group's harmless mistake: with the stamina spent (six starts left at once), Start opens the ticket
@@ -136,12 +148,13 @@ public class StageTests
     [Fact]
     public void StartWithoutStaminaOpensTheTicketShop()
     {
-        var c = new StringBuilder(Play.ToHome + "\n" + ToWorldMap + ToGame + SkipGameTutorial + Leave);
+        var c = new StringBuilder(Play.ToHome + "\n" + ToWorldMap + ToGame + Play.StageTutorial + SkipGameTutorial + Leave);
         for (int i = 0; i < 5; i++) c.Append(ToGame + Leave);
         string o = Play.Run(c + "tap Stage 1\nwait 2\ntap Start\nwait 2\nshow\ntap Ok button\nwait 2\nshow");
         string[] shows = o.Split("> show");
         Assert.Contains("\"Stamina 0 / 6\"", shows[^2]);
         Assert.Contains("TopPopUpframe Label  \"Not enough stamina\"", shows[^2]);
+        Assert.Contains("TopPopUpframe description Label  \"Stamina is empty. Buy stamina?\\nGo to the medal shop?\"", shows[^2]);
         Assert.DoesNotContain("Popup_Party", shows[^2]);
         Assert.Contains("Popup_BirthDate_Parent/BirthDate/Yes", shows[^1]);   // the shop asks the birth date first
     }
@@ -156,7 +169,7 @@ public class StageTests
         GameServer.Server.Start();
         try
         {
-            string first = Play.LastShow(Play.Run(Play.ToHome + "\n" + ToWorldMap + ToGame + SkipGameTutorial + "tap Nemo/Puzzle 0 0\nwait 1\nshow", "--no-server", "--data", data));
+            string first = Play.LastShow(Play.Run(Play.ToHome + "\n" + ToWorldMap + ToGame + Play.StageTutorial + SkipGameTutorial + "tap Nemo/Puzzle 0 0\nwait 1\nshow", "--no-server", "--data", data));
             string cell = first.Substring(first.IndexOf("Nemo/Puzzle 0 0"), 30);
             Assert.DoesNotContain("block_sample_3", cell);
             string o = Play.Run("wait 7\ntap Login\nwait 5\ntap Option\nwait 1\ntap Daily\nwait 2\ntap OkButton\nwait 2\nshow\ntap Ok button\nwait 6\nshow",

@@ -163,12 +163,14 @@ public class StartTests
             Assert.Contains("\"Data transfer registered.\"", Play.LastShow(first));
             string id = System.Text.RegularExpressions.Regex.Match(first, "\"Your ID: (NM\\d+)\"").Groups[1].Value;
             Assert.NotEqual("", id);
-            return Play.Run(ToTitle + "tap Transfer\nwait 2\ntype id/label " + id.ToLowerInvariant() + "\ntype pw/label pass1234\ntap ok\nwait 2\nshow\ntap Yes\nwait 8\nscene\ntap Login\nwait 1\ntap Agree\nwait 4\nshow", "--no-server");
+            return Play.Run(ToTitle + "tap Transfer\nwait 2\ntype id/label " + id.ToLowerInvariant() + "\ntype pw/label pass9999\ntap ok\nwait 2\nshow\ntap Yes\nwait 1\n"
+                + "type pw/label pass1234\ntap ok\nwait 2\nshow\ntap Yes\nwait 8\nscene\ntap Login\nwait 1\ntap Agree\nwait 4\nshow", "--no-server");
         });
         string[] shows = o.Split("> show");
-        Assert.Contains("\"Your data was moved to another device.\"", shows[1]);
-        Assert.Contains("scene: home", shows[2]);
-        Assert.Contains("\"Player Haru\"", shows[2]);
+        Assert.Contains("Msg  \"Check the ID and password.\"", shows[1]);   // the harmless mistake: a wrong password
+        Assert.Contains("\"Your data was moved to another device.\"", shows[2]);
+        Assert.Contains("scene: home", shows[3]);
+        Assert.Contains("\"Player Haru\"", shows[3]);
     }
 
     // Job 9: an account the server knows as left asks at login; OK cancels the leave and the login goes on.

@@ -50,7 +50,22 @@ public class TowerTests
             string owner = Play.LastShow(s.Output);
             Assert.Contains("\"New owner\"", owner);
             Assert.Contains("\"Owner Haru\"", owner);
+            // Back in the lobby the player's climb ranks 6th of the 7 climbers (job 33).
+            s.Send("tap getTowerBack\nwait 4\ntap getAdditionRewardBack\nwait 4\ntap quit button\nwait 1\ntap towerRankingButton\nwait 2\nshow");
+            Assert.Contains("myRankPercentLabel  \"Top 86%\"", Play.LastShow(s.Output));
         }
+    }
+
+    // Job 32's quick shop, once the tower tutorial is done: a tap picks the line clear booster (one less shown).
+    [Fact]
+    public void QuickShopPicksABooster()
+    {
+        string output = Play.Run(Play.ToHome + "\n" + TutorialDone + "tap quickStart\nwait 2\ntap Quick Shop item : 1\nwait 1\nshow");
+        string popup = Play.LastShow(output);
+        Assert.Contains("Quick Shop item Label : 1  \"Line clear\"", popup);
+        Assert.Contains("Quick Shop item Label : 2  \"Boost\"", popup);
+        Assert.Contains("Quick Shop item count Label : 1  \"2\"", popup);
+        Assert.Contains("Quick Shop item count Label : 2  \"3\"", popup);
     }
 
     [Fact]
