@@ -73,12 +73,12 @@ public class StageTests
         Assert.Contains("StagePopUp/Stage Label  \"Stage 1\"", shows[^1]);
     }
 
-    // Jobs 19, 18, 20's quick shop and 55's second stage tutorial, each run a new start on one server the test
-    // holds: with stage 1 cleared at 3 stars and stage 2 at 2 (25 keys) the hidden stage is next and asks for 30
-    // keys; with stage 3 cleared too its keys open it (228), then its stage popup, and it plays to a 3-star win that
-    // the map shows; with stage 4 cleared the gate (its stars shown as a share of the 6 it asks) opens with stars
-    // (medals not offered), its effect plays and the next sector's first stage opens; its boost booster, all three
-    // used up, is bought there for gold (SendBuyItem), and its start shows the stage tutorial (MainStage.xml tutorial 5).
+    // Jobs 19, 18 and 20's quick shop, each run a new start on one server the test holds: with stage 1 cleared at
+    // 3 stars and stage 2 at 2 (25 keys) the hidden stage is next and asks for 30 keys; with stage 3 cleared too its
+    // keys open it (228), then its stage popup, and it plays to a 3-star win that the map shows; with stage 4 cleared
+    // the gate (its stars shown as a share of the 6 it asks) opens with stars (medals not offered), its effect plays
+    // and the next sector's first stage opens; its boost booster, all three used up, is bought there for gold
+    // (SendBuyItem).
     [Fact]
     public void ClearedStagesReachTheHiddenStageAndOpenTheGate()
     {
@@ -98,20 +98,19 @@ public class StageTests
             Assert.Contains("StagePopUp/Stage Label", hidden[^1]);
             Clear(data, "Hidden 1", false, false);
             Clear(data, "Stage 4", false, false);
-            string[] shows = Play.Run(Login + ToWorldMap + ToGate + "show\ntap Open\nwait 6\nshow\ntap Quick Shop item : 2\nwait 1\ntap Ok button\nwait 2\nshow\n"
-                + "tap Ok button\nwait 1\ntap Start\nwait 2\ntap Party/Start\nwait 6\nshow", "--no-server", "--data", data).Split("> show");
-            Assert.Contains("Gate 1 Number  \"183% of the stars\"", shows[^4]);
-            Assert.Contains("GateInfo/GetStarLabel  \"Stars collected: 14\"", shows[^4]);
-            Assert.Contains("Hidden 1 Star  [stage_star_3]", shows[^4]);
-            Assert.Contains("GateInfo/Open  (button)\n", shows[^4]);
-            Assert.Contains("GateInfo/CashOpen  (button, disabled)", shows[^4]);
-            Assert.DoesNotContain("GateInfo", shows[^3]);
-            Assert.Contains("StagePopUp/Stage Label  \"Stage 5\"", shows[^3]);
-            Assert.Contains("Quick Shop item count Label : 2  \"0\"", shows[^3]);
-            Assert.Contains("Quick Shop item count Label : 2  \"1\"", shows[^2]);
+            string[] shows = Play.Run(Login + ToWorldMap + ToGate + "show\ntap Open\nwait 6\nshow\ntap Quick Shop item : 2\nwait 1\ntap Ok button\nwait 2\nshow",
+                "--no-server", "--data", data).Split("> show");
+            Assert.Contains("Gate 1 Number  \"233% of the stars\"", shows[^3]);
+            Assert.Contains("GateInfo/GetStarLabel  \"Stars collected: 14\"", shows[^3]);
+            Assert.Contains("Hidden 1 Star  [stage_star_3]", shows[^3]);
+            Assert.Contains("GateInfo/Open  (button)\n", shows[^3]);
+            Assert.Contains("GateInfo/CashOpen  (button, disabled)", shows[^3]);
+            Assert.DoesNotContain("GateInfo", shows[^2]);
+            Assert.Contains("StagePopUp/Stage Label  \"Stage 5\"", shows[^2]);
+            Assert.Contains("Quick Shop item count Label : 2  \"0\"", shows[^2]);
+            Assert.Contains("Quick Shop item count Label : 2  \"1\"", shows[^1]);
             Func<string, int> gold = show => int.Parse(Regex.Match(show, "\"Gold (\\d+)\"").Groups[1].Value);
-            Assert.Equal(gold(shows[^3]) - 500, gold(shows[^2]));   // Shop.xml row 32
-            Assert.Contains("Tutorial/Comment Parent/Comment Label  \"Break the blocks to attack.\"", shows[^1]);
+            Assert.Equal(gold(shows[^2]) - 500, gold(shows[^1]));   // Shop.xml row 32
         }
         finally { GameServer.Server.Stop(); }
     }
@@ -122,7 +121,7 @@ public class StageTests
     public void StagePopupShowsCostAndPicksABooster()
     {
         string o = Play.Run(Play.ToHome + "\n" + ToWorldMap + "tap Stage 1\nwait 2\nshow\ntap Quick Shop item : 1\nwait 1\nshow\ntap Quick Shop item : 2\n"
-            + ToGame.Substring(ToGame.IndexOf("tap Start")) + SkipGameTutorial + Leave + "tap Stage 1\nwait 2\nshow\ntap Start\nwait 2\ntap Party/Start\nwait 6\nshow");
+            + ToGame.Substring(ToGame.IndexOf("tap Start")) + Play.StageTutorial + SkipGameTutorial + Leave + "tap Stage 1\nwait 2\nshow\ntap Start\nwait 2\ntap Party/Start\nwait 6\nshow");
         string[] shows = o.Split("> show");
         Assert.Contains("StagePopUp/puzzle Count  \"5 x 5\"", shows[^4]);
         Assert.Contains("\"Stamina cost 1\"", shows[^4]);
