@@ -52,18 +52,22 @@ public class PvpTests
         Assert.Contains("Object/UI/stat/other/hp/label", Play.LastShow(output));
     }
 
-    // Friend match with the resident friend Piku; at its end Piku asks for a rematch, which is accepted.
+    // Friend match with the resident friend Piku; at its end (its length depends on the random board) Piku asks
+    // for a rematch, which is accepted.
     [Fact]
     public void FriendMatchEndsWithARematchRequest()
     {
-        string output = Play.Run(ToLobby + "tap FriendMatch\nwait 2\ntap Match\nwait 1\nshow\ntap Yes\nwait 3\nscene\nwait 90\nshow\ntap Accept\nwait 5\nshow");
-        Assert.Contains("\"Ask Piku for a match?\"", output);
-        string request = output.Substring(0, output.LastIndexOf("> show"));
-        Assert.Contains("IDMatchRecive/Desc  \"Match request from Piku\"", Play.LastShow(request));
-        string rematch = Play.LastShow(output);
-        Assert.Contains("scene: game", rematch);
-        Assert.DoesNotContain("IDMatchRecive", rematch);
-        Assert.Contains("Object/UI/stat/my/hp/label  \"3000\"", rematch);
+        using (var game = new Play.Session())
+        {
+            Assert.Contains("\"Ask Piku for a match?\"", game.Send(ToLobby + "tap FriendMatch\nwait 2\ntap Match\nwait 1\nshow\ntap Yes\nwait 3"));
+            string request = "";
+            for (int i = 0; i < 40 && !request.Contains("IDMatchRecive/Desc"); i++) request = Play.LastShow(game.Send("wait 5\nshow"));
+            Assert.Contains("IDMatchRecive/Desc  \"Match request from Piku\"", request);
+            string rematch = Play.LastShow(game.Send("tap Accept\nwait 5\nshow"));
+            Assert.Contains("scene: game", rematch);
+            Assert.DoesNotContain("IDMatchRecive", rematch);
+            Assert.Contains("Object/UI/stat/my/hp/label  \"3000\"", rematch);
+        }
     }
 
     [Fact]
