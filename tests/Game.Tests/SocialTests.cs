@@ -175,12 +175,15 @@ public class SocialTests
     [Fact]
     public void SystemGiftIsPushedIntoTheOpenBox()
     {
-        var started = System.Diagnostics.Stopwatch.StartNew();
         using (var s = new Play.Session())
         {
-            Assert.Contains("GiftStorageLabel  \"2\"", Play.LastShow(s.Send(Play.ToHome + "\ntap Mail\nwait 2\nshow")));
-            System.Threading.Thread.Sleep(TimeSpan.FromSeconds(Math.Max(0, 33 - started.Elapsed.TotalSeconds)));
-            string box = Play.LastShow(s.Send("wait 1\nshow"));
+            string box = Play.LastShow(s.Send(Play.ToHome + "\ntap Mail\nwait 2\nshow"));
+            Assert.Contains("GiftStorageLabel  \"2\"", box);
+            for (int i = 0; i < 60 && box.Contains("GiftStorageLabel  \"2\""); i++)
+            {
+                System.Threading.Thread.Sleep(1000);
+                box = Play.LastShow(s.Send("wait 1\nshow"));
+            }
             Assert.Contains("GiftStorageLabel  \"3\"", box);
             Assert.Contains("User NameLabel  \"Gold\"", box);
         }
