@@ -784,8 +784,9 @@ public class ManageInformation : MonoBehaviour
 		return (int)(score * value / 100);
 	}
 
-	// Clears the state of the stage just played. True after a finished PvP match: the round
-	// counters and results of that match are cleared as well.
+	// Clears the state of the stage just played. True after a finished PvP match: its round
+	// counters, results and forced win stay, as the result effect that follows reads them
+	// (ManageSFXBattle); the next match start clears them.
 	public void resetStage(bool b = false)
 	{
 		score = 0;
@@ -800,13 +801,6 @@ public class ManageInformation : MonoBehaviour
 		llDotHpTime = 0;
 		isStageClear = false;
 		character1Bonus = 1f;
-		if (b)
-		{
-			pvpPlayCount = 0;
-			pvpWinCount = 0;
-			Array.Clear(pvpResult, 0, pvpResult.Length);
-			isForceWin = false;
-		}
 	}
 
 	public void releaseRetryValue()

@@ -1,5 +1,6 @@
-// PvP round result as the server sends it in RecvPvpEnd and Connector.9's end path reads it (2 won, 1 lost).
+// PvP round result as pvpResult keeps it: 1 a round won, 0 a round lost (RecvPvpMatch and RecvPvpPrevEnd from the
+// server, MakeGame against the AI; RoundWinLose takes it as a bool).
 public enum eBattleResultType {
-	defeat = 1,
-	win = 2,
+	defeat = 0,
+	win = 1,
 }
