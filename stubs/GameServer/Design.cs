@@ -3,6 +3,7 @@
 // <Root> with one element per row, values in attributes, as designData loads them).
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Xml;
 
@@ -73,6 +74,8 @@ namespace GameServer
         static readonly Dictionary<short, int> characterSellType = new Dictionary<short, int>();
         static readonly Dictionary<short, int> characterHp = new Dictionary<short, int>();
         static readonly Dictionary<short, int> characterSkill = new Dictionary<short, int>();
+        static readonly Dictionary<short, int[]> characterBattle = new Dictionary<short, int[]>();   // atk, def, attribute
+        static readonly Dictionary<int, float> attributeBalance = new Dictionary<int, float>();   // attacker * 100 + defender
         static readonly Dictionary<int, int> skillLevels = new Dictionary<int, int>();
         static readonly SortedDictionary<int, UserLevelRow> userLevels = new SortedDictionary<int, UserLevelRow>();
         static readonly Dictionary<short, RewardRow> rewards = new Dictionary<short, RewardRow>();
@@ -135,6 +138,13 @@ namespace GameServer
                 characterSellType[id] = I(r, "sellType", 1);
                 characterHp[id] = I(r, "hp", 10);
                 characterSkill[id] = I(r, "skill");
+                characterBattle[id] = new[] { I(r, "atk"), I(r, "def"), I(r, "attribute") };
+            }
+            attributeBalance.Clear();
+            foreach (var r in Rows(dir, "AttributeBalance"))
+            {
+                attributeBalance[I(r, "attribute1") * 100 + I(r, "attribute2")] = float.Parse(S(r, "value1"), CultureInfo.InvariantCulture);
+                attributeBalance[I(r, "attribute2") * 100 + I(r, "attribute1")] = float.Parse(S(r, "value2"), CultureInfo.InvariantCulture);
             }
             skillLevels.Clear();
             foreach (var r in Rows(dir, "Skill")) skillLevels[I(r, "id")] = Math.Max(I(r, "level"), skillLevels.GetValueOrDefault(I(r, "id")));
@@ -307,12 +317,26 @@ namespace GameServer
             return (short)grade;
         }
 
-        public static int PvpHp(Player p)
+        public static int PvpHp(Character ch)
         {
-            Character ch = p.PlayCharacter;
             int hp;
             if (ch == null || !characterHp.TryGetValue(ch.Id, out hp)) hp = 10;
             return Math.Min(short.MaxValue, hp * 10);
+        }
+
+        // A live PvP move's damage as the client's BattleCalculation.getDamage reckons it (base stats): 1000 for a whole
+        // board, more for a double tap and a combo, times attack / 100 and the attribute balance, less for defence.
+        public static int PvpDamage(Character attacker, Character defender, int crash, int total, bool doubleTap, int combo)
+        {
+            int[] a, d;
+            if (attacker == null || !characterBattle.TryGetValue(attacker.Id, out a)) a = new int[3];
+            if (defender == null || !characterBattle.TryGetValue(defender.Id, out d)) d = new int[3];
+            float balance;
+            if (!attributeBalance.TryGetValue(a[2] * 100 + d[2], out balance)) balance = 1f;
+            int puzzle = (int)Math.Floor(crash * 1000 / (float)Math.Max(1, total) * (1f + (doubleTap ? 0.1f : 0f) + combo * 0.05f / (1.1f + 0.05f * combo)));
+            int damage = (int)Math.Floor(puzzle * (a[0] / 100f * balance));
+            damage = (int)Math.Floor(damage * (1 - (d[1] * 0.001f / (0.2f + 0.001f * d[1]) - 0.23f)));
+            return Math.Max(1, damage);
         }
     }
 }

@@ -89,6 +89,7 @@ namespace GameServer
             Player pl = c.Player;
             if (pl.Left) { new Out((int)ANSWER.ANS_ERR_MEMBER_LEAVE).Send(c, answerType); return; }
             CloseOtherSessions(c);
+            Leave(pl);
             pl.Online = true;
             DailyCheck(pl);
             new Out(0).Add("ddss", pl.UserId, pl.AccountLevel, pl.Name, pl.TransferId).Send(c, answerType);

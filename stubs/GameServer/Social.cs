@@ -1,6 +1,6 @@
 // Stand-in for the game's servers: friends, friend stamina, the gift box, coupons, collection rewards, the
-// ID-match ban list, the tower and PvP lobbies with their rankings, and PvP matches (every opponent plays as
-// the client's AI: this stand-in keeps no second live player in a match).
+// ID-match ban list, the tower and PvP lobbies with their rankings, and PvP matches: two players online play
+// each other (a random match, a friend or ID match they accept), any other opponent plays as the client's AI.
 using System;
 using System.Collections.Generic;
 using System.Text;
@@ -38,18 +38,22 @@ namespace GameServer
                 case 369: case 606: TowerOwner(c, (int)Read(p, "d")[0], type); return true;
                 case 370: case 607: MyPvpInfo(c, type); return true;
                 case 371: case 372: case 608: case 609: PvpRanks(c, p, type); return true;
-                // PvP on the game (standalone) or pvp connection: request number → answer number.
-                case 144: case 1105: MatchAI(c, null, type == 144 ? 151 : 1112); return true;
-                case 145: case 146: case 147: case 1106: case 1107: case 1108: new Out(0).Send(c, type); return true;
-                case 148: case 1109: return true;
-                case 149: case 150: case 1110: case 1111: PvpEnd(c, p, type == 149 || type == 150 ? 149 : 1110); Rematch(c, type < 1000 ? 154 : 1115); return true;
-                case 151: case 1112: new Out(0).Send(c, type + 1); return true;
-                case 152: case 1113: FriendMatch(c, World.Find((int)Read(p, "db")[0]), type == 152 ? 153 : 1114, type == 152 ? 151 : 1112); pl.FriendOpponent = (int)Read(p, "db")[0]; return true;
-                // The player accepts a friend's request (the rematch): answer, then the match; a reject is answered.
-                case 153: case 1114: new Out(0).Send(c, type + 2); MatchAI(c, World.Find((int)Read(p, "d")[0]), type == 153 ? 151 : 1112); return true;
-                case 154: case 1115: new Out(0).Send(c, type + 2); return true;
-                case 155: case 1116: FriendMatch(c, World.Find(SolsaVan.WeldeLix.IDToUID((string)Read(p, "bs")[1])), type == 155 ? 158 : 1119, type == 155 ? 151 : 1112); return true;
-                case 156: case 157: case 1117: case 1118: new Out(0).Send(c, type + 4); return true;
+                // PvP on the game (standalone) or pvp connection (the same numbers 961 on, see Num).
+                case 144: case 1105: RandomMatch(c); return true;
+                case 145: case 146: case 147: case 1106: case 1107: case 1108: Step(c, type); return true;
+                case 148: case 1109: Move(c, p); return true;
+                case 149: case 150: case 1110: case 1111:
+                    if (pl.Duel != null && pl.Duel.Over) { DuelEnd(c); return true; }
+                    pl.MatchAsks = 0;
+                    PvpEnd(c, (byte)Read(p, "b")[0] != 0, Num(c, 149)); Rematch(c, Num(c, 154)); return true;
+                case 151: case 1112: Leave(pl); new Out(0).Send(c, type + 1); return true;
+                case 152: case 1113: Ask(c, World.Find((int)Read(p, "db")[0]), type, true); return true;
+                case 155: case 1116: Ask(c, World.Find(SolsaVan.WeldeLix.IDToUID((string)Read(p, "bs")[1])), type, false); return true;
+                // A request accepted (friend 153, ID 156): answered, then the match (a resident's rematch request: the
+                // AI); a request rejected or called off (154, 157 "dd" user id, reason): answered, and the reason told
+                // to the other player.
+                case 153: case 1114: case 156: case 1117: Accept(c, World.Find((int)Read(p, "d")[0]), Num(c, type % 961 == 153 ? 155 : 160)); return true;
+                case 154: case 1115: case 157: case 1118: Reject(c, Read(p, "dd"), type % 961 == 154); return true;
             }
             return false;
         }
@@ -437,22 +441,20 @@ namespace GameServer
                 others.RemoveAll(x => x == pl || x.Name.Length == 0);
                 opponent = others[World.Rng.Next(others.Count)];
             }
-            Out o = new Out(0).Add("dwwwwwbbw", opponent.UserId, CharId(opponent), opponent.Level, 1, Design.PvpHp(opponent), 100, 10, 10, 100);
+            pl.MatchAsks = -1;
+            Out o = new Out(0).Add("dwwwwwbbw", opponent.UserId, CharId(opponent), opponent.Level, 1, Design.PvpHp(opponent.PlayCharacter), 100, 10, 10, 100);
+            Party(o, opponent).Add("s", opponent.Name).Send(c, answerType);
+        }
+
+        // The opponent's party as the match answers carry it: 3×"ww" character, skill level.
+        static Out Party(Out o, Player opponent)
+        {
             for (int i = 0; i < 3; i++)
             {
                 Character ch = opponent.Char(opponent.Party[opponent.PartyId - 1, i]) ?? opponent.PlayCharacter;
                 o.Add("ww", ch == null ? 0 : ch.Id, ch == null ? 1 : ch.SkillLevel);
             }
-            o.Add("s", opponent.Name).Send(c, answerType);
-        }
-
-        // 152/1113 "db" friend, party or 155/1116 "bs" party, ID (the user id as the client's 8 letters) → 153/1114 or
-        // 158/1119 "d", then the match.
-        static void FriendMatch(Conn c, Player opponent, int answerType, int matchType)
-        {
-            if (opponent == null || opponent == c.Player) { new Out((int)ANSWER.ANS_ERR_PVP_NOT_FIND).Send(c, answerType); return; }
-            new Out(0).Send(c, answerType);
-            MatchAI(c, opponent, matchType);
+            return o;
         }
 
         // A friend match ended: that friend asks for a rematch (154/1115 push "ds" user id, name), once.
@@ -463,12 +465,186 @@ namespace GameServer
             if (f != null) new Out().Add("ds", f.UserId, f.Name).Send(c, pushType);
         }
 
-        // 149/150 ("bs"/"bbs" win) and 1110/1111 → 149/1110: d · 8×d season (ladder, wins, streak, losses, streak,
-        // gold, rank, users) · 8×d total (ladder, wins, streak, losses, streak, rank, users, event point) · b 0 · b 0.
-        static void PvpEnd(Conn c, byte[] p, int answerType)
+        // PvP answers on the pvp connection carry the game connection's numbers 961 on (144 → 1105 ... 162 → 1123).
+        static int Num(Conn c, int n) { return c.Kind == "pvp" ? n + 961 : n; }
+
+        static Conn ConnOf(Player p, string kind) { return conns.Find(o => o.Player == p && o.Kind == kind); }
+
+        // 144/1105: the client asks every 2 s until it is answered (MakeMulti.Update). A first ask waits for an
+        // opponent; an ask while another player waits pairs the two; asking again with nobody come gets the AI.
+        static void RandomMatch(Conn c)
         {
             Player pl = c.Player;
-            bool win = (byte)Read(p, "b")[0] != 0;
+            if (pl.Duel != null || pl.MatchAsks < 0) return;
+            foreach (Player o in World.ById.Values)
+                if (o != pl && o.MatchAsks > 0 && o.Online && ConnOf(o, c.Kind) != null)
+                {
+                    o.MatchAsks = pl.MatchAsks = 0;
+                    StartDuel(o, pl, c.Kind, false);
+                    return;
+                }
+            if (pl.MatchAsks++ > 0) MatchAI(c, null, Num(c, 151));
+        }
+
+        // A friend match (152/1113 "db" friend, party) or an ID match (155/1116 "bs" party, ID, the user id as the
+        // client's 8 letters) is answered (153/158 "d"); a player online gets the request (154/159 "ds" asker's id, name)
+        // to accept or reject, any other plays as the AI, as before. Nobody found, or a player in a match, is told as a
+        // reject (157/162 "d" 803, 804), the only answer the client shows for it.
+        static void Ask(Conn c, Player target, int type, bool friend)
+        {
+            int answerType = type + (friend ? 1 : 3), pushType = type + (friend ? 2 : 4);
+            Conn to = target == null ? null : ConnOf(target, c.Kind);
+            new Out(0).Send(c, answerType);
+            if (target == null || target == c.Player) new Out((int)ANSWER.ANS_ERR_PVP_NOT_FIND).Send(c, pushType + 3);
+            else if (to == null)
+            {
+                if (friend) c.Player.FriendOpponent = target.UserId;
+                MatchAI(c, target, Num(c, 151));
+            }
+            else if (target.Duel != null || target.MatchAsks < 0) new Out((int)ANSWER.ANS_ERR_PVP_NOT_ABLE).Send(c, pushType + 3);
+            else
+            {
+                c.Player.Asked = target;
+                new Out().Add("ds", c.Player.UserId, c.Player.Name).Send(to, pushType);
+            }
+        }
+
+        static void Accept(Conn c, Player asker, int answerType)
+        {
+            new Out(0).Send(c, answerType);
+            if (asker != null && asker.Asked == c.Player && ConnOf(asker, c.Kind) != null)
+            {
+                asker.Asked = null;
+                StartDuel(asker, c.Player, c.Kind, true);
+            }
+            else MatchAI(c, asker, Num(c, 151));
+        }
+
+        // The target's reject (805, 807 timed out, 804 busy scene, 809 blocked: Connector.RecvPvpMatchNickname) goes to
+        // the asker, the asker's calling off (806) to the target, as 157/162 "d" reason.
+        static void Reject(Conn c, object[] a, bool friend)
+        {
+            new Out(0).Send(c, Num(c, friend ? 156 : 161));
+            Player other = World.Find((int)a[0]);
+            if (other == null) return;
+            if (other.Asked == c.Player) other.Asked = null;
+            if (c.Player.Asked == other) c.Player.Asked = null;
+            Conn to = ConnOf(other, c.Kind);
+            if (to != null) new Out((int)a[1]).Send(to, Num(c, friend ? 157 : 162));
+        }
+
+        // The character a side plays in a round: party slot 1, 2, then 3 (MakeGame.MakeCharacter).
+        static Character RoundChar(Player p, int round) { return p.Char(p.Party[p.PartyId - 1, Math.Min(round, 2)]) ?? p.PlayCharacter; }
+
+        static void StartDuel(Player a, Player b, string kind, bool friendly)
+        {
+            a.Duel = new Duel { Pl = a, Kind = kind, Friendly = friendly };
+            b.Duel = new Duel { Pl = b, Kind = kind, Friendly = friendly, Other = a.Duel };
+            a.Duel.Other = b.Duel;
+            NewRound(a.Duel);
+        }
+
+        // Each round each side gets a new board (10-12 a side, 0.6 of its cells to break) and the HP of the round's
+        // character: 144 "d dwwwwwbbwbbwwwwwws" opponent id, character, level, skill level, HP, cells to break · own
+        // board size, cells to break · round (0 the first) · own round wins · opponent's party · opponent's name.
+        static void NewRound(Duel d)
+        {
+            foreach (Duel s in new[] { d, d.Other })
+            {
+                s.SizeX = (byte)World.Rng.Next(10, 13);
+                s.SizeY = (byte)World.Rng.Next(10, 13);
+                s.Total = (int)Math.Round(s.SizeX * s.SizeY * 0.6);
+                s.Crash = s.Step = 0;
+                s.Hp = Design.PvpHp(RoundChar(s.Pl, s.Round));
+            }
+            foreach (Duel s in new[] { d, d.Other })
+            {
+                Duel o = s.Other;
+                Character ch = RoundChar(o.Pl, s.Round);
+                Out m = new Out(0).Add("dwwwwwbbwbb", o.Pl.UserId, ch == null ? 0 : ch.Id, o.Pl.Level, 1, o.Hp, o.Total, s.SizeX, s.SizeY, s.Total, s.Round, s.Wins);
+                Tell(s, 144, Party(m, o.Pl).Add("s", o.Pl.Name));
+            }
+        }
+
+        static void Tell(Duel d, int type, Out o)
+        {
+            Conn c = ConnOf(d.Pl, d.Kind);
+            if (c != null) o.Send(c, Num(c, type));
+        }
+
+        // 145-147 Ready, Set, Go: in a live match each step is answered to both sides once both asked it, and the round
+        // runs from Go; outside one, answered at once.
+        static void Step(Conn c, ushort type)
+        {
+            Duel d = c.Player.Duel;
+            int step = type % 961 - 144;
+            if (d == null) { new Out(0).Send(c, type); return; }
+            d.Step = Math.Max(d.Step, step);
+            if (d.Other.Step < step) return;
+            Tell(d, 144 + step, new Out(0));
+            Tell(d.Other, 144 + step, new Out(0));
+        }
+
+        // 148/1109 "dwbw" 0, cells broken, double tap, combo: the other side loses HP (Design.PvpDamage), and all of it
+        // when the board is done; "dw" 4: a wrong cell costs the mover BATTLEWRONGDAMAGE; 3 (a skill): no change. Both
+        // are told (148 "d ddwwwwwwww" gold, score, other's extra, HP, cells broken, skill, own extra, HP, cells broken,
+        // skill); a side out of HP loses the round.
+        static void Move(Conn c, byte[] p)
+        {
+            Duel d = c.Player.Duel;
+            if (d == null || d.Step < 3 || d.Other.Step < 3 || d.Hp == 0 || d.Other.Hp == 0) return;
+            Duel o = d.Other;
+            int kind = (int)Read(p, "d")[0];
+            if (kind == 0)
+            {
+                object[] a = Read(p, "dwbw");
+                d.Crash = Math.Min(d.Total, d.Crash + (short)a[1]);
+                o.Hp = d.Crash >= d.Total ? 0 : Math.Max(0, o.Hp - Design.PvpDamage(RoundChar(d.Pl, d.Round), RoundChar(o.Pl, o.Round), (short)a[1], d.Total, (byte)a[2] != 0, (short)a[3]));
+            }
+            else if (kind == 4) d.Hp = Math.Max(0, d.Hp - Design.ConfigInt("BATTLEWRONGDAMAGE", 600));
+            foreach (Duel s in new[] { d, o })
+                Tell(s, 148, new Out(0).Add("ddwwwwwwww", s.Pl.Money, 0, 0, s.Other.Hp, s.Other.Crash, 0, 0, s.Hp, s.Crash, 0));
+            if (o.Hp == 0) RoundWon(d);
+            else if (d.Hp == 0) RoundWon(o);
+        }
+
+        // The second round won ends the match: 150 "db" 0, 1 won / 0 lost to each, whose 149 then gets the result;
+        // else the next round.
+        static void RoundWon(Duel w)
+        {
+            w.Round = ++w.Other.Round;
+            if (++w.Wins < 2) { NewRound(w); return; }
+            w.Won = w.Over = w.Other.Over = true;
+            Tell(w, 150, new Out(0).Add("b", 1));
+            Tell(w.Other, 150, new Out(0).Add("b", 0));
+        }
+
+        // 149 of a live match: the result (a friend or ID match: 808, nothing won or lost).
+        static void DuelEnd(Conn c)
+        {
+            Duel d = c.Player.Duel;
+            c.Player.Duel = null;
+            if (d.Friendly) new Out((int)ANSWER.ANS_OK_PVP_FRIEND).Send(c, Num(c, 149));
+            else PvpEnd(c, d.Won, Num(c, 149));
+        }
+
+        // Leaving the matching or a live match (and logging in again): a match left gives the other side the win.
+        static void Leave(Player pl)
+        {
+            pl.MatchAsks = 0;
+            Duel d = pl.Duel;
+            pl.Duel = null;
+            if (d == null || d.Over) return;
+            d.Other.Won = d.Other.Over = true;
+            Tell(d.Other, 150, new Out(0).Add("b", 1));
+        }
+
+        // 149/150 ("bs"/"bbs" win; a live match's from its rounds) and 1110/1111 → 149/1110: d · 8×d season (ladder,
+        // wins, streak, losses, streak, gold, rank, users) · 8×d total (ladder, wins, streak, losses, streak, rank, users,
+        // event point) · b 0 · b 0.
+        static void PvpEnd(Conn c, bool win, int answerType)
+        {
+            Player pl = c.Player;
             if (win) { pl.LadderPoint += 20; pl.LadderPointAccum += 20; pl.Win++; pl.Money += 50; pl.WinStreak++; pl.LoseStreak = 0; }
             else { pl.LadderPoint = Math.Max(0, pl.LadderPoint - 10); pl.LadderPointAccum = Math.Max(0, pl.LadderPointAccum - 10); pl.Lose++; pl.LoseStreak++; pl.WinStreak = 0; }
             // While the PvP event runs a match earns event points (10 a win, 3 a loss); the first threshold passed gives
@@ -489,5 +665,17 @@ namespace GameServer
             if (gift != null) o.Add("IdwwdI", GiftFields(gift));
             o.Add("b", 0).Send(c, answerType);
         }
+    }
+
+    // One side of a live match: its player and connection kind, the other side, the round (0 the first) with its
+    // board and HP, round wins, the last of Ready/Set/Go asked (1-3), and the result once the match is over.
+    sealed class Duel
+    {
+        public Player Pl;
+        public string Kind;
+        public Duel Other;
+        public bool Friendly, Over, Won;
+        public int Round, Wins, Step, Hp, Crash, Total;
+        public byte SizeX, SizeY;
     }
 }

@@ -92,6 +92,9 @@ namespace GameServer
         public short DailyCount, DailyReward;
         public int WinStreak, LoseStreak;
         public int FriendOpponent;   // the friend of the running friend match: asks for a rematch at its end
+        public int MatchAsks;        // random-match asks with nobody else waiting (1: waiting; -1: the AI answered)
+        public Player Asked;         // the player this one asked for a friend or ID match, until it is answered
+        public Duel Duel;            // this player's side of the live match it plays
         public DateTime LogoutTime = DateTime.UtcNow;
         public bool Online;
         public readonly Dictionary<int, long> RequestTime = new Dictionary<int, long>();   // requester → when (World.Now)

@@ -1,4 +1,9 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
 using System.Text;
+using System.Threading.Tasks;
 using Xunit;
 
 public class PvpTests
@@ -6,8 +11,8 @@ public class PvpTests
     // Home → the PvP lobby (its first-visit tutorial tapped away).
     static readonly string ToLobby = Play.ToHome + "\ntap multiplay\nwait 3\ntap TutorialObj\nwait 1\n";
 
-    // A random match from the lobby: party popup, Start, matching (the server's choice: the AI plays).
-    const string RandomMatch = "tap MultiPlay\nwait 2\ntap PopupRoot/Popup_Party_Parent/Party/Start\nwait 5\n";
+    // A random match from the lobby: party popup, Start, matching (nobody else waiting at the second ask: the AI plays).
+    const string RandomMatch = "tap MultiPlay\nwait 2\ntap PopupRoot/Popup_Party_Parent/Party/Start\nwait 7\n";
 
     // Waiting lets the AI take both rounds; the friend offer is declined and the result left for the lobby.
     const string LoseMatch = RandomMatch + "wait 170\ntap No\nwait 1\ntap rewardBackGround\nwait 3\n";
@@ -112,5 +117,39 @@ public class PvpTests
         string shown = Play.LastShow(output);
         Assert.Contains("scene: game", shown);
         Assert.Contains("Object/UI/stat/my/hp/label  \"3000\"", shown);
+    }
+
+    // Two programs on the stand-in server started on its own (README): both ask for a random match and are paired.
+    // Each sees the other's name; Kumo taps cells blindly until the match ends, so its wrong cells cost it its HP
+    // while the cells it breaks cost Haru some, and Haru takes both rounds: Haru wins (ladder +20), Kumo loses.
+    [Fact]
+    public void TwoPlayersPlayALiveRandomMatch()
+    {
+        var psi = new ProcessStartInfo("dotnet", Path.Combine(AppContext.BaseDirectory, "GameServer.dll")) { RedirectStandardOutput = true };
+        using (Process server = Process.Start(psi))
+        {
+            server.StandardOutput.ReadLine();
+            try
+            {
+                using (var haru = new Play.Session("--no-server", "--data", Path.Combine(Path.GetTempPath(), "pvp-" + Guid.NewGuid().ToString("N"))))
+                using (var kumo = new Play.Session("--no-server", "--data", Path.Combine(Path.GetTempPath(), "pvp-" + Guid.NewGuid().ToString("N"))))
+                {
+                    string[] Both(string h, string k) => Task.WhenAll(Task.Run(() => haru.Send(h)), Task.Run(() => kumo.Send(k))).Result;
+                    string taps = string.Concat(Enumerable.Range(0, 100).Select(i => "tap Nemo/Puzzle " + i % 10 + " " + i / 10 + "\nwait 0.3\n"));
+                    Both(ToLobby, ToLobby.Replace("Back Haru", "Back Kumo"));
+                    string[] start = Both(RandomMatch + "wait 6\nshow", RandomMatch + "wait 6\nshow");
+                    Assert.Contains("Object/UI/Other Name Text  \"Kumo\"", Play.LastShow(start[0]));
+                    Assert.Contains("Object/UI/Other Name Text  \"Haru\"", Play.LastShow(start[1]));
+                    for (int i = 0; i < 4 && !kumo.Output.Contains("TotalScore"); i++) Both("wait 60", taps + "wait 10\nshow");
+                    string[] end = Both("wait 10\nshow", "wait 1\nshow");
+                    Assert.Contains("TotalScore  \"2 wins", Play.LastShow(end[0]));
+                    Assert.Contains("PlayRewardGetMultiLadder  \"Ladder points 20 (+20)\"", Play.LastShow(end[0]));
+                    Assert.DoesNotContain("Object/UI/stat/my/hp/label  \"2800\"", Play.LastShow(end[0]));
+                    Assert.Contains("TotalScore  \"0 wins", Play.LastShow(end[1]));
+                    Assert.Contains("Object/UI/stat/my/hp/label  \"0\"", Play.LastShow(end[1]));
+                }
+            }
+            finally { server.Kill(); }
+        }
     }
 }
