@@ -223,9 +223,10 @@ public static class Host
         // MakeTitle: the title buttons, wired by setEventButton.
         ["title/prefab_titlescene"] = new[] { "Login: btn", "Policy: btn", "Transfer: btn" },
 
-        // MsgBox: the message label and the buttons under "Background".
-        ["popup/prefab_msgbox_1"] = new[] { "Msg: UILabel LanguageApply", "Background: sprite", "Background/Yes: btn", "Background/Yes/Label: UILabel lang=6001" },
-        ["popup/prefab_msgbox_2"] = new[] { "Msg: UILabel LanguageApply", "Background: sprite", "Background/Yes: btn", "Background/Yes/Label: UILabel lang=6139", "Background/No: btn", "Background/No/Label: UILabel lang=6140" },
+        // MsgBox: the message label (its LanguageApply on the text-only line "{0}" until Show sets the message's id) and
+        // the buttons under "Background".
+        ["popup/prefab_msgbox_1"] = new[] { "Msg: UILabel lang=6003", "Background: sprite", "Background/Yes: btn", "Background/Yes/Label: UILabel lang=6001" },
+        ["popup/prefab_msgbox_2"] = new[] { "Msg: UILabel lang=6003", "Background: sprite", "Background/Yes: btn", "Background/Yes/Label: UILabel lang=6139", "Background/No: btn", "Background/No/Label: UILabel lang=6140" },
 
         // PopupManager popups.
         ["popup/prefab_popup_policy"] = new[] { "Close: btn", "Scroll: UIScrollView", "Scroll/Desc: UILabel", "Policy", "Policy/Agree: btn", "Policy/Cancel: btn", "Policy/PrivateInfo: btn", "PolicyCancel: off", "PolicyCancel/PolicyClose: btn", "Customer: btn off" },
