@@ -1,7 +1,7 @@
 // The host's part of the game: what the Unity player and the scene files did. It builds each scene's own
 // objects when the scene loads (cameras, "UI Root", "FixedRoot/Root", the ManageScene object with its prefab
 // fields), gives the placeholder prefabs the parts the game's code reads, runs frames, and interprets the
-// typed commands (show, tap, type, touch, drag, release, wait, scene, quit). The tests boot through here too.
+// typed commands (show, tap, type, touch, drag, release, key, wait, scene, quit). The tests boot through here too.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -663,8 +663,18 @@ public static class Host
                     UnityPlayer.SetPointer(s_Pointer, false);
                     Frames(1);
                     break;
+                case "key":
+                {
+                    // Held for one frame; the Android back key is "escape".
+                    KeyCode key;
+                    if (!Enum.TryParse(rest, true, out key) || !Enum.IsDefined(typeof(KeyCode), key)) throw new FormatException();
+                    UnityPlayer.SetKey(key, true);
+                    Frames(1);
+                    UnityPlayer.SetKey(key, false);
+                    break;
+                }
                 default:
-                    Out.WriteLine("unknown command: " + cmd + " (show, tap, type, touch, drag, release, wait, scene, quit)");
+                    Out.WriteLine("unknown command: " + cmd + " (show, tap, type, touch, drag, release, key, wait, scene, quit)");
                     Frames(1);
                     break;
             }

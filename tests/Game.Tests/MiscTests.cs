@@ -204,6 +204,22 @@ public class MiscTests
         Assert.DoesNotContain("MsgBox", after);
     }
 
+    // Job 59: the Android back key asks to quit (6343); No goes on at home, Yes ends the game (its process is gone,
+    // so nothing after the tap runs). The box's message label finds its language line (the log says no other).
+    [Fact]
+    public void BackKeyAsksToQuit()
+    {
+        string outp = Home("key escape\nwait 1\nshow\ntap No\nwait 1\nshow\nkey escape\nwait 1\ntap Yes\nwait 1\nscene", "--log");
+        string box = Play.LastShow(outp.Substring(0, outp.IndexOf("> tap No")));
+        Assert.Contains("Msg  \"Quit the game?\"", box);
+        Assert.DoesNotContain("objectName : Msg", outp);
+        string after = Play.LastShow(outp.Substring(0, outp.LastIndexOf("> key escape")));
+        Assert.Contains("scene: home", after);
+        Assert.DoesNotContain("MsgBox", after);
+        Assert.Contains("> tap Yes", outp);
+        Assert.DoesNotContain("> scene", outp.Substring(outp.LastIndexOf("> tap Yes")));
+    }
+
     // Job 59's resend: the server goes down while stage 1's win effect plays after its last cell, so the stage
     // end goes out on a closed connection and is kept (SAVE_*, isSendSingleEnd); once the server is back with its
     // players, the game reconnects and its load chain sends the end again from the game scene; the answer shows the result.

@@ -1,5 +1,6 @@
-// Stand-in for the Unity engine: Input (mouse button 0 and one touch, from the state the host sets; no keys).
+// Stand-in for the Unity engine: Input (mouse button 0, one touch and the keys held, from the state the host sets).
 using System;
+using System.Collections.Generic;
 
 namespace UnityEngine
 {
@@ -20,6 +21,7 @@ namespace UnityEngine
         // Raw state, as last set by the host.
         private static Vector2 s_RawPosition;
         private static bool s_RawDown;
+        private static readonly HashSet<KeyCode> s_Keys = new HashSet<KeyCode>();
 
         // A press released again before the next frame still counts for one frame.
         private static bool s_PressLatched;
@@ -44,14 +46,19 @@ namespace UnityEngine
             return s_Touch;
         }
 
-        // The host's typed commands drive the pointer only: no key is ever held.
-        public static bool GetKey(KeyCode key) { return false; }
+        public static bool GetKey(KeyCode key) { return s_Keys.Contains(key); }
 
         internal static void SetPointer(Vector2 position, bool down)
         {
             if (down && !s_RawDown) s_PressLatched = true;
             s_RawPosition = position;
             s_RawDown = down;
+        }
+
+        internal static void SetKey(KeyCode key, bool down)
+        {
+            if (down) s_Keys.Add(key);
+            else s_Keys.Remove(key);
         }
 
         // Start of a frame: the edges are the changes since the previous frame.
@@ -81,6 +88,7 @@ namespace UnityEngine
             s_RawPosition = s_Position = s_LastPosition = Vector2.zero;
             s_RawDown = s_Down = s_DownEdge = s_UpEdge = s_PressLatched = false;
             s_TouchCount = 0;
+            s_Keys.Clear();
         }
     }
 }

@@ -59,6 +59,8 @@ namespace UnityEngine
 
         public static void SetPointer(Vector2 screenPos, bool down) { Input.SetPointer(screenPos, down); }
 
+        public static void SetKey(KeyCode key, bool down) { Input.SetKey(key, down); }
+
         // Destroys everything and clears all engine state (time 0), for booting the game again in one process.
         public static void Reset()
         {
