@@ -122,7 +122,8 @@ public class PuzzleTests
     }
 
     // Job 26: at HP 0 the revive is offered for the medal price of the game config; taking it (SendSingleRetry,
-    // answered by the stand-in server) spends the medals and restores full HP.
+    // answered by the stand-in server) spends the medals and restores full HP, and play goes on: once the monster's
+    // finishing blow has played out, a filled cell breaks again.
     [Fact]
     public void ReviveForMedalsRestoresHp()
     {
@@ -135,6 +136,8 @@ public class PuzzleTests
             Assert.Contains("Medal/Count  \"Medals 95\"", revived);
             Assert.Equal(3000, Hp(revived, "my"));
             Assert.DoesNotContain("TopPopUp", revived);
+            var cell = Cells(p, true)[0];
+            Assert.Contains("Puzzle " + cell.x + " " + cell.y + "  [crash_block]", Play.LastShow(game.Send(Tap(cell, 2))));
         }
     }
 

@@ -1,5 +1,6 @@
-// Stand-in for the Unity engine: Animator (bools kept, Play records the state; its time runs 1.0 per second;
-// bools move a state only through a controller's transitions, which the host gives the prefabs whose art has them).
+// Stand-in for the Unity engine: Animator (bools kept, Play records the state; its time runs 1.0 per second and a
+// played state's clip ends at 1.0, back to the state it was played over, whose time ran on meanwhile; bools move a
+// state only through a controller's transitions, which the host gives the prefabs whose art has them).
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -36,28 +37,50 @@ namespace UnityEngine
         private readonly Dictionary<string, bool> m_Bools = new Dictionary<string, bool>();
         private string m_State = "";
         private double m_StateStart = Time.s_Time;
+        // While a played state runs: the state its clip's end goes back to, and when that one started.
+        private string m_Back;
+        private double m_BackStart;
 
         public RuntimeAnimatorController runtimeAnimatorController { get; set; }
 
         public void SetBool(string name, bool value)
         {
             m_Bools[name] = value;
-            if (value && runtimeAnimatorController != null && runtimeAnimatorController.transitions.TryGetValue(name, out string to) && to != m_State)
+            if (value && runtimeAnimatorController != null && runtimeAnimatorController.transitions.TryGetValue(name, out string to) && to != CurrentState())
+            {
                 Play(to);
+                m_Back = null;
+            }
         }
 
         public bool GetBool(string name) { return m_Bools.TryGetValue(name, out bool v) && v; }
 
         public void Play(string stateName)
         {
+            if (m_Back == null)
+            {
+                m_Back = m_State;
+                m_BackStart = m_StateStart;
+            }
             m_State = stateName ?? "";
             m_StateStart = Time.s_Time;
         }
 
-        // Every layer reports the last played state.
+        // Every layer reports the same state.
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
         {
-            return new AnimatorStateInfo(m_State, (float)(Time.s_Time - m_StateStart));
+            return new AnimatorStateInfo(CurrentState(), (float)(Time.s_Time - m_StateStart));
+        }
+
+        private string CurrentState()
+        {
+            if (m_Back != null && Time.s_Time - m_StateStart >= 1.0)
+            {
+                m_State = m_Back;
+                m_StateStart = m_BackStart;
+                m_Back = null;
+            }
+            return m_State;
         }
     }
 }
