@@ -217,7 +217,8 @@ public static class Host
     // input = a UILabel with a UIInput showing it, off = inactive, lang=N = a LanguageApply with id N,
     // sprite=NAME = a sprite showing NAME, text=T = a label showing T (its default text in the prefab),
     // vertical = a UIGrid laid out in a column, states=BOOL>STATE,... = an Animator whose controller goes to
-    // STATE when BOOL is set true.
+    // STATE when BOOL is set true, pos=X,Y = its place in its parent (pixels; else the parent's centre), screen = a
+    // collider over the whole screen.
     static readonly Dictionary<string, string[]> AssetParts = new Dictionary<string, string[]>
     {
         // MakeTitle: the title buttons, wired by setEventButton.
@@ -253,8 +254,9 @@ public static class Host
             "BannerScroll: UIScrollView", "BannerScroll/Grid: UIGrid UICenterOnChild" },
         ["prefab/item/prefab_banneritem"] = new[] { ".: btn UICenterOnClick", "Texture: UITexture" },
 
-        // MakeFriend: the tab buttons (Menu) and their panels (MenuObj/<tab>Obj), the list's scroll view and grid.
-        ["prefab/prefab_friendscene"] = new[] { "Close: btn", "Menu", "Menu/FriendList: btn", "Menu/FriendRequest: btn", "Menu/FriendRequest/NewMark: sprite",
+        // MakeFriend: close at the top right, the tab buttons (Menu) over their panels (MenuObj/<tab>Obj) at the top, the
+        // list's scroll view below them with its rows one under the other.
+        ["prefab/prefab_friendscene"] = new[] { "Close: btn pos=300,580", "Menu: pos=0,560", "MenuObj: pos=0,480", "Menu/FriendList: btn", "Menu/FriendRequest: btn", "Menu/FriendRequest/NewMark: sprite",
             "Menu/FriendRecommend: btn", "Menu/FriendSearch: btn", "MenuObj", "MenuObj/FriendListObj", "MenuObj/FriendListObj/FriendCountLabel: UILabel",
             "MenuObj/FriendListObj/SortNickName: btn", "MenuObj/FriendListObj/SortNickName/Arrow: sprite", "MenuObj/FriendListObj/SortLevel: btn", "MenuObj/FriendListObj/SortLevel/Arrow: sprite",
             "MenuObj/FriendListObj/SortLogin: btn", "MenuObj/FriendListObj/SortLogin/Arrow: sprite", "MenuObj/FriendListObj/Empty", "MenuObj/FriendListObj/Empty/EmptyCharacter: UITexture",
@@ -262,7 +264,7 @@ public static class Host
             "MenuObj/FriendRequestObj/Empty/EmptyCharactershadow: UITexture", "MenuObj/FriendRecommendObj", "MenuObj/FriendRecommendObj/RefreshRecommend: btn",
             "MenuObj/FriendRecommendObj/RefreshRecommend/Label: UILabel", "MenuObj/FriendSearchObj", "MenuObj/FriendSearchObj/Input: input", "MenuObj/FriendSearchObj/Search: btn",
             "MenuObj/FriendSearchObj/Empty", "MenuObj/FriendSearchObj/Empty/EmptyCharacter: UITexture", "MenuObj/FriendSearchObj/Empty/EmptyCharactershadow: UITexture",
-            "MenuObj/FriendSearchObj/Empty/EmptyLabel: UILabel", "Scroll: UIScrollView", "Scroll/Grid: UIGrid" },
+            "MenuObj/FriendSearchObj/Empty/EmptyLabel: UILabel", "Scroll: UIScrollView pos=0,360", "Scroll/Grid: UIGrid vertical" },
         // FriendItem rows: friends (PvP, delete), recommended or found players (request), requests to me (accept, reject).
         ["prefab/friend/prefab_frienditem"] = new[] { "Character: sprite", "Name: UILabel", "PvpGrade: UILabel", "Level: UILabel", "Time: UILabel", "PVP: btn", "Delete: btn" },
         ["prefab/friend/prefab_friendrecommenditem"] = new[] { "Character: sprite", "Name: UILabel", "PvpGrade: UILabel", "Level: UILabel", "Time: UILabel", "SendFriendRequest: btn" },
@@ -311,19 +313,21 @@ public static class Host
         ["fx/prefab/complete/prefab_gatch_10_grade_1"] = new[] { "grade_1: Animation" },
         ["fx/prefab/complete/prefab_gatch_10_grade_2"] = new[] { "grade_2: Animation" },
         ["fx/prefab/complete/prefab_gatch_10_grade_3"] = new[] { "grade_3: Animation" },
-        // PopupShop: the medal and stamina tabs (each a button holding its list, scroll bar and background), quit and
-        // the two legal notices; a row (named after its shop idx) with its buy button "UserAction"; PopupBirthDate's
-        // year, month and day fields with their default text.
-        ["popup/prefab_popup_shop"] = new[] { "quitButton: btn", "CashPayment: btn", "TradeLaw: btn",
-            "medalShop: btn", "medalShop/background: sprite", "medalShop/Manager: UIPanel UIScrollView", "medalShop/Manager/Grid: UIGrid", "medalShop/ScrollBar: UIScrollBar",
-            "apShop: btn", "apShop/background: sprite", "apShop/Manager: UIPanel UIScrollView", "apShop/Manager/Grid: UIGrid", "apShop/ScrollBar: UIScrollBar" },
-        ["popup/item/prefab_shopitem"] = new[] { ".: BoxCollider", "itemNumberBox: sprite", "itemIcon: sprite", "itemLabel: UILabel", "buttonItemIcon: sprite",
-            "UserAction: btn", "UserAction/label: UILabel", "sale: sprite off", "sale/label: UILabel" },
+        // PopupShop: the medal and stamina tabs side by side at the top (each a button holding its list of rows one below the
+        // other down the middle of the screen, scroll bar and background), quit at the top right and the two legal notices
+        // at the bottom; a row (named after its shop idx) with its buy button "UserAction", a drag on either scrolling the
+        // list; PopupBirthDate's year, month and day fields with their default text.
+        ["popup/prefab_popup_shop"] = new[] { "quitButton: btn pos=300,580", "CashPayment: btn pos=-250,-580", "TradeLaw: btn pos=250,-580",
+            "medalShop: btn pos=-150,500", "medalShop/background: sprite", "medalShop/Manager: UIPanel UIScrollView pos=150,-600", "medalShop/Manager/Grid: UIGrid vertical", "medalShop/ScrollBar: UIScrollBar",
+            "apShop: btn pos=150,500", "apShop/background: sprite", "apShop/Manager: UIPanel UIScrollView pos=-150,-600", "apShop/Manager/Grid: UIGrid vertical", "apShop/ScrollBar: UIScrollBar" },
+        ["popup/item/prefab_shopitem"] = new[] { ".: BoxCollider UIDragScrollView", "itemNumberBox: sprite", "itemIcon: sprite", "itemLabel: UILabel", "buttonItemIcon: sprite",
+            "UserAction: btn UIDragScrollView", "UserAction/label: UILabel", "sale: sprite off", "sale/label: UILabel" },
         ["popup/prefab_popup_birthdate"] = new[] { "Input/YYYY BG: sprite", "Input/YYYY BG/YYYY: input text=2000", "Input/MM BG: sprite", "Input/MM BG/MM: input text=1",
             "Input/DD BG: sprite", "Input/DD BG/DD: input text=1", "Yes: btn", "Close: btn" },
 
         // PvP popups: ID match (ID input, option, match), its options (reject type toggles, ban list), waiting,
-        // incoming request, and the rankings (current/accumulated lists with rows, reward button).
+        // incoming request, and the rankings (current/accumulated lists with rows, the reward button below them, close
+        // at the top right).
         ["popup/prefab_popup_idmatch"] = new[] { "UserInput: input", "Option: btn", "Match: btn", "Close: btn" },
         ["popup/prefab_popup_idmatchoption"] = new[] { ".: UIPanel", "Toggle", "Toggle/ALL: toggle", "Toggle/Friend: toggle", "Toggle/ReciveReject: toggle",
             "RejectCount: UILabel", "EmptyReject: UILabel", "List", "List/scrollViewSize", "List/ScrollView: UIPanel UIDraggablePanel2", "List/ScrollView/grid: UIGrid",
@@ -337,7 +341,7 @@ public static class Host
         ["popup/prefab_popup_eventpvpreward"] = new[] { "Scroll: UIScrollView", "Scroll/Grid: UIGrid vertical", "Close: btn" },
         ["popup/item/prefab_gradeinfoitem"] = new[] { "Background: sprite", "RankIcon: sprite", "Point: UILabel", "RewardIcon: sprite", "RewardCount: UILabel", "Complete: sprite" },
         ["popup/item/prefab_eventpvprewarditem"] = new[] { "Background: sprite", "RankIcon: sprite", "Point: UILabel", "RewardIcon: sprite", "RewardCount: UILabel", "Complete: sprite" },
-        ["popup/prefab_popup_rankinginfo"] = new[] { "MyRankingBack", "MyRankingBack/MyRanking: UILabel", "RewardInfo: btn", "Desc: UILabel", "Close: btn",
+        ["popup/prefab_popup_rankinginfo"] = new[] { "MyRankingBack", "MyRankingBack/MyRanking: UILabel", "RewardInfo: btn pos=0,-560", "Desc: UILabel", "Close: btn pos=300,580",
             "Ranking: btn", "Ranking/Label: UILabel", "WeekRanking: btn", "WeekRanking/Label: UILabel" }.Concat(RankList("Ranking/List/")).Concat(RankList("WeekRanking/List/")).ToArray(),
 
         // MakeGame (game and tutorial scenes): the two sides' stat panels and the PvP round lamps.
@@ -345,7 +349,7 @@ public static class Host
         ["prefab/prefab_multi_roundlight"] = Sides("1: sprite", "1/win: sprite", "2: sprite", "2/win: sprite"),
 
         // Tutorial overlay: full-screen collider, touch hint, dimmed background, balloons per position, guide character, skip.
-        ["prefab/tutorial/prefab_tutorial_main"] = new[] { ".: UIPanel BoxCollider", "Touch: UILabel", "Background: sprite", "Comment: UIPanel",
+        ["prefab/tutorial/prefab_tutorial_main"] = new[] { ".: UIPanel screen", "Touch: UILabel", "Background: sprite", "Comment: UIPanel",
             "Comment/Bottom: UIPanel", "Comment/Bottom/CommentBG: sprite", "Comment/Bottom/CommentLabel: UILabel",
             "Comment/Ground: UIPanel", "Comment/Ground/CommentBG: sprite", "Comment/Ground/CommentLabel: UILabel",
             "Character: UITexture", "Skip: btn" },
@@ -357,12 +361,13 @@ public static class Host
         // MakeCharacter (character scene): quit button; party tabs and carousel; inventory count with its extend
         // button, sort keys with arrows, filter, and the list; a carousel page (three slot sets); an inventory row.
         ["prefab/character/quitbutton"] = new[] { ".: btn" },
-        ["prefab/character/partyslot"] = new[] { "Scroll: UIScrollView", "Scroll/Grid: UIGrid UICenterOnChild", "slot",
+        // The party carousel lies above the inventory, so an inventory character can be dragged onto a slot set.
+        ["prefab/character/partyslot"] = new[] { ".: pos=0,300", "Scroll: UIScrollView", "Scroll/Grid: UIGrid UICenterOnChild", "slot",
             "slot/slot1: btn", "slot/slot1/label: UILabel", "slot/slot2: btn", "slot/slot2/label: UILabel", "slot/slot3: btn", "slot/slot3/label: UILabel",
             "slot/slot4: btn", "slot/slot4/label: UILabel", "slot/slot5: btn", "slot/slot5/label: UILabel" },
-        ["prefab/character/inventory"] = new[] { "anchorbackGround", "count", "count/label: UILabel", "count/extend: btn", "sort",
+        ["prefab/character/inventory"] = new[] { ".: pos=0,-300", "anchorbackGround", "count", "count/label: UILabel", "count/extend: btn", "sort",
             "sort/grade: btn", "sort/grade/arrow: sprite", "sort/level: btn", "sort/level/arrow: sprite", "sort/attribute: btn", "sort/attribute/arrow: sprite",
-            "sort/filter: btn", "sort/filter/label: UILabel", "list: UIDraggablePanel2", "list/grid: UIGrid" },
+            "sort/filter: btn", "sort/filter/label: UILabel", "list: UIDraggablePanel2", "list/grid: UIGrid vertical" },
         ["prefab/character/partyinfo"] = CharacterPage(),
         ["prefab/character/inventoryitem"] = InventoryRow(),
         // The character screen's popups: character info, party slot choice, inventory filter, enchant and its result.
@@ -389,27 +394,28 @@ public static class Host
         ["prefab/enchant/prefab_skill_level_up"] = new[] { "Effect: Animation" },
     };
 
-    // A character-screen carousel page: three slot sets (grade, attribute, image, name, level, stats, "empty").
+    // A character-screen carousel page: three slot sets side by side (grade, attribute, image, name, level, stats, "empty").
     static string[] CharacterPage()
     {
         List<string> list = new List<string> { ".: UICenterOnClick" };
         for (int i = 1; i <= 3; i++)
         {
             string c = "character" + i, set = c + "Set/" + c;
-            list.AddRange(new[] { c + "Set: btn", set + "Resource: sprite", set + "Attr: sprite", set + "Image: UITexture", set + "Name: UILabel", set + "Level: UILabel",
+            list.AddRange(new[] { c + "Set: btn pos=" + (i - 2) * 200 + ",0", set + "Resource: sprite", set + "Attr: sprite", set + "Image: UITexture", set + "Name: UILabel", set + "Level: UILabel",
                 set + "Desc/def/label: UILabel", set + "Desc/atk/label: UILabel", set + "Desc/hp/label: UILabel", set + "Empty: UILabel" });
         }
         return list.ToArray();
     }
 
-    // An inventory row: the row button (the extend row) with its icon, and five cells whose button is renamed to its position.
+    // An inventory row: the row button (the extend row) with its icon, and five cells side by side whose button is renamed
+    // to its position.
     static string[] InventoryRow()
     {
         List<string> list = new List<string> { ".: btn", "extend: sprite" };
         for (int i = 1; i <= 5; i++)
         {
             string b = "item" + i + "/GameObject";
-            list.AddRange(new[] { b + ": btn UIDragScrollView", b + "/icon: sprite", b + "/rank: sprite", b + "/level: sprite", b + "/level/label: UILabel", b + "/attribute: sprite",
+            list.AddRange(new[] { "item" + i + ": pos=" + (i - 3) * 100 + ",0", b + ": btn UIDragScrollView", b + "/icon: sprite", b + "/rank: sprite", b + "/level: sprite", b + "/level/label: UILabel", b + "/attribute: sprite",
                 b + "/isSkillLevelUp: sprite", b + "/isMaxLevelUp: sprite", b + "/isParty: sprite", b + "/isNew: sprite" });
         }
         return list.ToArray();
@@ -532,6 +538,18 @@ public static class Host
             if (word.StartsWith("text="))
             {
                 ((UILabel)(go.GetComponent<UILabel>() ?? Add(go, typeof(UILabel)))).text = word.Substring(5);
+                continue;
+            }
+            if (word == "screen")
+            {
+                ((BoxCollider)(go.GetComponent<BoxCollider>() ?? Add(go, typeof(BoxCollider)))).size = new Vector3(Screen.width, Screen.height, 1f);
+                continue;
+            }
+            if (word.StartsWith("pos="))
+            {
+                string[] xy = word.Substring(4).Split(',');
+                go.transform.localPosition = new Vector3(float.Parse(xy[0], System.Globalization.CultureInfo.InvariantCulture),
+                    float.Parse(xy[1], System.Globalization.CultureInfo.InvariantCulture), go.transform.localPosition.z);
                 continue;
             }
             if (word == "vertical")
@@ -852,44 +870,34 @@ public static class Host
             Frames(1);
             return;
         }
-        if (ClickKind(clickable, true) == "invoke")
+        // A press and release where the finger reaches it: the game's own raycast input picks an InvokeUI, NGUI's
+        // UICamera the collider on top.
+        bool raycast = ClickKind(clickable, true) == "invoke";
+        UICamera.aim = raycast ? null : clickable;
+        Vector2? at = ScreenPointOn(clickable, raycast);
+        if (at == null)
+            Out.WriteLine("tap: " + PathOf(clickable) + " is covered (no screen point reaches it)");
+        else
         {
-            // The game's own input picks it: press and release the pointer over it.
-            Vector2? at = ScreenPointOn(clickable, true);
-            if (at == null)
-            {
-                Out.WriteLine("tap: " + PathOf(clickable) + " is covered (no screen point reaches it)");
-                Frames(1);
-                return;
-            }
             s_Pointer = at.Value;
             UnityPlayer.SetPointer(s_Pointer, true);
             Frames(2);
             UnityPlayer.SetPointer(s_Pointer, false);
-            Frames(2);
-            return;
         }
-        // NGUI: the touch goes down and up at the object while UICamera delivers press and click.
-        Vector2? point = ScreenPointOn(clickable, false);
-        if (point != null)
-        {
-            s_Pointer = point.Value;
-            UnityPlayer.SetPointer(s_Pointer, true);
-            Frames(1);
-        }
-        UICamera.Tap(clickable);
-        if (point != null) UnityPlayer.SetPointer(s_Pointer, false);
         Frames(2);
+        UICamera.aim = null;
     }
 
-    // A screen point whose ray from the main camera hits the object first; for NGUI taps (exact false) a
-    // point on it where the ray meets nothing the game's raycast input would act on.
-    static Vector2? ScreenPointOn(GameObject go, bool exact)
+    // A screen point on the object's collider that a finger reaches: for the game's raycast input (raycast true) the
+    // first collider its ray from the main camera meets; for NGUI the collider on top (UICamera.Raycast), where
+    // possible at a point where the game's raycast input meets nothing it would act on.
+    static Vector2? ScreenPointOn(GameObject go, bool raycast)
     {
         Camera cam = Camera.main;
         Collider col = go.GetComponent<Collider>();
         if (cam == null || col == null) return null;
         Bounds b = col.bounds;
+        Vector2? shared = null;
         const int n = 7;
         for (int iy = 0; iy < n; iy++)
             for (int ix = 0; ix < n; ix++)
@@ -902,10 +910,16 @@ public static class Host
                 if (screen.x < 0 || screen.y < 0 || screen.x > Screen.width || screen.y > Screen.height) continue;
                 RaycastHit hit;
                 bool any = Physics.Raycast(cam.ScreenToWorldPoint(screen), Vector3.forward, out hit);
-                if (any && hit.collider.gameObject == go) return screen;
-                if (!exact && (!any || hit.collider.gameObject.GetComponent<InvokeUI>() == null)) return screen;
+                if (raycast)
+                {
+                    if (any && hit.collider.gameObject == go) return screen;
+                    continue;
+                }
+                if (!UICamera.Raycast(screen) || UICamera.hoveredObject != go) continue;
+                if (!any || hit.collider.gameObject.GetComponent<InvokeUI>() == null) return screen;
+                if (shared == null) shared = screen;
             }
-        return null;
+        return shared;
     }
 
     // ---- type

@@ -16,7 +16,7 @@ public class ItemTests
     [Fact]
     public void PotionBombAndHintAreUsedUp()
     {
-        string output = Play.Run(Play.ToHome + ToStage + UsePotion + "tap Bomb\nwait 1\ntap item Use button\nwait 1\ntap Puzzle 2 2\nwait 2\nshow\n"
+        string output = Play.Run(Play.ToHomeAfterTutorials + ToStage + UsePotion + "tap Bomb\nwait 1\ntap item Use button\nwait 1\ntap Puzzle 2 2\nwait 2\nshow\n"
             + "tap Vision\nwait 1\ntap item Use button\nwait 2\nshow", "--log");
         string hint = Play.LastShow(output), bomb = Play.LastShow(output.Substring(0, output.Length - hint.Length));
         Assert.Matches("Puzzle 2 2  \\[(crash|shield)_block\\]", bomb);
@@ -29,7 +29,7 @@ public class ItemTests
     [Fact]
     public void QuickShopBuysPotionsWithMedals()
     {
-        string output = Play.Run(Play.ToHome + ToStage + "tap Potion\nwait 1\ntap item Buy button\nwait 1\ntap Quick Shop item : 2\nwait 1\nshow\n"
+        string output = Play.Run(Play.ToHomeAfterTutorials + ToStage + "tap Potion\nwait 1\ntap item Buy button\nwait 1\ntap Quick Shop item : 2\nwait 1\nshow\n"
             + "tap Ok button\nwait 2\nshow");
         string done = Play.LastShow(output);
         Assert.Contains("description Label  \"Potion x3\\nCost 8 medals\"", output.Substring(0, output.Length - done.Length));
@@ -43,7 +43,7 @@ public class ItemTests
     [Fact]
     public void LineClearBoosterBreaksTheChosenLine()
     {
-        string output = Play.Run(Play.ToHome + ToStage.Replace("tap Start\n", "tap Quick Shop item : 1\nwait 1\ntap Start\n") + "show\ntap Line Clear Choice\nwait 4\nshow");
+        string output = Play.Run(Play.ToHomeAfterTutorials + ToStage.Replace("tap Start\n", "tap Quick Shop item : 1\nwait 1\ntap Start\n") + "show\ntap Line Clear Choice\nwait 4\nshow");
         string after = Play.LastShow(output);
         Assert.Contains("UI/Line Clear Choice  (button)", Play.LastShow(output.Substring(0, output.Length - after.Length)));
         Assert.DoesNotContain("Line Clear Choice", after);
@@ -54,7 +54,7 @@ public class ItemTests
     [Fact]
     public void NoPotionLeftCannotBeUsed()
     {
-        string output = Play.Run(Play.ToHome + ToStage + UsePotion + UsePotion + UsePotion + "tap Potion\nwait 1\nshow\ntap item Use button\nwait 1\nshow", "--log");
+        string output = Play.Run(Play.ToHomeAfterTutorials + ToStage + UsePotion + UsePotion + UsePotion + "tap Potion\nwait 1\nshow\ntap item Use button\nwait 1\nshow", "--log");
         Assert.Contains("ToolTip/item Use button  [pz_item_button_01]\n", Play.LastShow(output).Replace("\r", ""));
         Assert.Contains("Potion Count Label  \"x0\"", Play.LastShow(output));
         Assert.Equal(3, Count(output, "ItemID : 11 ,"));
@@ -67,7 +67,7 @@ public class ItemTests
         string board;
         using (s)
         {
-            board = Play.LastShow(s.Send(Play.ToHome + walk + ToStage + "show"));
+            board = Play.LastShow(s.Send(Play.ToHomeAfterTutorials + walk + ToStage + "show"));
             Assert.Contains("My Character  [" + leader + "]", board);
             board = Play.LastShow(s.Send(string.Join("\n", Play.Filled(board).Take(6).Select(c => "tap Puzzle " + c.x + " " + c.y)) + "\nwait 4\nshow"));
         }
@@ -81,8 +81,7 @@ public class ItemTests
     public void ActiveSkillComboMakesASkillBlock()
     {
         const string Cell = "tap inventory/list/grid/inventoryItem/item";
-        string shown = SixBreaks("\ntap character\nwait 3\ntap Skip\nwait 1\ntap Yes\nwait 1\ntap Skip\nwait 1\ntap Yes\nwait 1\ntap quitButton\nwait 3\n"
-            + "tap TutorialObj\nwait 1\ntap character\nwait 3\n" + Cell + "1/1\nwait 1\ntap change\nwait 1\ntap party3rd\nwait 1\n"
+        string shown = SixBreaks("tap character\nwait 3\n" + Cell + "1/1\nwait 1\ntap change\nwait 1\ntap party3rd\nwait 1\n"
             + Cell + "3/3\nwait 1\ntap change\nwait 1\ntap party1st\nwait 1\ntap quitButton\nwait 3", "c3", out string log);
         Assert.Contains("SkillBlock/Skill  [skill_103]", shown);
         Assert.Contains("scene: game", shown);
@@ -95,7 +94,7 @@ public class ItemTests
     [Fact]
     public void PauseResumesShowsHintAndLeaves()
     {
-        string output = Play.Run(Play.ToHome + ToStage + "tap Pause\nwait 1\nshow\ntap Top\nwait 1\nshow\ntap Pause\nwait 1\ntap Center\nwait 1\nshow\n"
+        string output = Play.Run(Play.ToHomeAfterTutorials + ToStage + "tap Pause\nwait 1\nshow\ntap Top\nwait 1\nshow\ntap Pause\nwait 1\ntap Center\nwait 1\nshow\n"
             + "tap WebView/Close\nwait 1\ntap Bottom\nwait 1\nshow\ntap Yes\nwait 5\nshow");
         string[] shows = output.Split("> show").Skip(output.Split("> show").Length - 5).ToArray();
         Assert.Contains("Stop/Bottom/Label  \"Leave\"", shows[0]);

@@ -8,7 +8,7 @@ using Xunit;
 
 public class MiscTests
 {
-    static string Home(string more, params string[] args) { return Play.Run(Play.ToHome + "\n" + more, args); }
+    static string Home(string more, params string[] args) { return Play.Run(Play.ToHomeAfterTutorials + more, args); }
 
     // Job 12: Option > Daily shows the 25-day calendar with today's stamp; OK goes back to the options.
     [Fact]
@@ -56,14 +56,15 @@ public class MiscTests
         Assert.Equal("home", LastScene(outp));
     }
 
-    // Job 55: from home the guided tutorials follow one another as the game leads: Gacha (a free draw), Home2,
-    // Character (skipped at its drag step: the NGUI stand-in delivers no drag-and-drop), Enchant (one material),
-    // HomeWebView (the quit button), then home shows the tutorial's end page. Each step's text is a design row.
+    // Jobs 55 and 40: from home the guided tutorials follow one another as the game leads: Gacha (a free draw), Home2,
+    // Character (at its drag step the new character, first in the inventory at screen 160,340, is held and dragged
+    // onto the leader's set at 160,940, which changes the party), Enchant (one material), HomeWebView (the quit
+    // button), then home shows the tutorial's end page. Each step's text is a design row.
     const string ThroughTutorials = "tap gacha\nwait 3\ntap TutorialObj\nwait 3\ntap TutorialObj\nwait 1\n"
         + "tap TutorialObj/TutorialObject/Item0\nwait 1\ntap TutorialObj/TutorialObject/Buy\nwait 5\nshow\n"
         + "tap TutorialObj\nwait 1\ntap TutorialObj\nwait 1\ntap TutorialObj/TutorialObject/Close\nwait 2\ntap TutorialObj\nwait 1\n"
         + "tap TutorialObj/TutorialObject/home\nwait 3\ntap TutorialObj\nwait 1\ntap TutorialObj\nwait 1\n"
-        + "tap TutorialObj/TutorialObject/character\nwait 3\n" + Taps7 + "show\ntap Skip\nwait 1\ntap Yes\nwait 1\n"
+        + "tap TutorialObj/TutorialObject/character\nwait 3\n" + Taps7 + "show\ntouch 160 340\nwait 5\ndrag 160 340 160 940\nrelease\nwait 2\nshow\n"
         + "tap TutorialObj\nwait 1\ntap TutorialObj\nwait 1\ntap partySlot/Scroll/Grid/1/character1Set\nwait 1\n"
         + "tap TutorialObj\nwait 1\ntap TutorialObj/TutorialObject/enchant\nwait 1\ntap TutorialObj\nwait 1\n"
         + "tap inventory/list/grid/inventoryItem/item1/1\nwait 1\n" + Taps4 + "tap TutorialObj/TutorialObject/enchant\nwait 5\nshow\n"
@@ -75,11 +76,14 @@ public class MiscTests
     [Fact]
     public void GuidedTutorialsRunFromHomeToTheEndPage()
     {
-        string[] shows = Home(ThroughTutorials + "show").Split("> show");
-        Assert.Contains("CommentLabel  \"A new character joined you!\"", shows[^4]);
-        Assert.Contains("GachaResult/Info/Name", shows[^4]);
-        Assert.Contains("CommentLabel  \"Drag the new character onto the leader.\"", shows[^3]);
-        Assert.Contains("EnchantResult/Info/SkillSet/SkillLevel  \"Skill Lv.2\"", shows[^2]);
+        string[] shows = Play.Run(Play.ToHome + "\n" + ThroughTutorials + "show").Split("> show");
+        Assert.Contains("CommentLabel  \"A new character joined you!\"", shows[^5]);
+        Assert.Contains("GachaResult/Info/Name", shows[^5]);
+        Assert.Contains("CommentLabel  \"Drag the new character onto the leader.\"", shows[^4]);
+        Assert.Contains("Grid/1/character1Set/character1Name  \"Rin\"", shows[^4]);
+        Assert.Contains("Grid/1/character1Set/character1Name  \"Rai\"", shows[^3]);
+        Assert.Contains("CommentLabel  \"Enchant a character with others.\"", shows[^3]);
+        Assert.Contains("EnchantResult/Info/SkillSet/SkillLevel", shows[^2]);
         Assert.Contains("web page: http://127.0.0.1/tutorial_end", shows[^1]);
         Assert.Contains("Home/CharacterInfo/Level  \"Lv.5\"", shows[^1]);
         Assert.DoesNotContain("TutorialObj", shows[^1]);
@@ -106,14 +110,14 @@ public class MiscTests
     {
         using (var game = new Play.Session())
         {
-            string board = Play.LastShow(game.Send(Play.ToHome + PuzzleTests.ToGame));
+            string board = Play.LastShow(game.Send(Play.ToHomeAfterTutorials + PuzzleTests.ToGame));
             for (int stage = 1; stage <= 4; stage++)
             {
                 foreach (var c in PuzzleTests.Cells(PuzzleTests.Solve(board), true)) game.Send("tap Puzzle " + c.x + " " + c.y + "\nwait 0.3");
                 game.Send("wait 8\ntap rewardBackGround\nwait 4");   // the map offers the next stage (hidden stage skipped)
                 if (stage < 4) board = Play.LastShow(game.Send("tap Start\nwait 2\ntap Party/Start\nwait 6\nshow"));
             }
-            string list = Play.LastShow(game.Send("tap collection\nwait 3\nshow"));
+            string list = Play.LastShow(game.Send("tap Close\nwait 1\ntap collection\nwait 3\nshow"));   // the gate's popup, offered next, closed
             Assert.Contains("Object/List/Open 1/Image 1/New 1  [new_icon]", list);
             Assert.Contains("Object/List/Close 2  [collection_clear_slot_03]", list);
             string taken = Play.LastShow(game.Send("tap Image 1\nwait 4\nshow"));
@@ -154,6 +158,16 @@ public class MiscTests
             Assert.Contains("Toggle/BGM  (on)", show);
         }
         finally { if (Directory.Exists(data)) Directory.Delete(data, true); }
+    }
+
+    // A tap lands on the collider on top at its point: with the options open, the menu's Option under them is covered
+    // and opens no second options popup.
+    [Fact]
+    public void MenuUnderTheOptionsIsCovered()
+    {
+        string outp = Home("tap Option\nwait 1\ntap GlobalMenu/Option\nwait 1\nshow");
+        Assert.Contains("tap: GlobalMenu/Option is covered", outp);
+        Assert.Single(System.Text.RegularExpressions.Regex.Matches(Play.LastShow(outp), "Option/Close  "));
     }
 
     // The harmless mistake: Push switched off and on again before Close sends nothing.
@@ -233,7 +247,7 @@ public class MiscTests
             var s = new Play.Session("--no-server", "--log");
             using (s)
             {
-                string g = Play.LastShow(s.Send(Play.ToHome + "\ntap worldMap\nwait 4\ntap Stage 1\nwait 2\ntap Start\nwait 2\ntap Party/Start\nwait 6\ntap Skip\nwait 1\ntap Yes\nwait 2\nshow"));
+                string g = Play.LastShow(s.Send(Play.ToHomeAfterTutorials + "tap worldMap\nwait 4\ntap Stage 1\nwait 2\ntap Start\nwait 2\ntap Party/Start\nwait 6\ntap Skip\nwait 1\ntap Yes\nwait 2\nshow"));
                 var cells = Play.Filled(g).Select(c => "tap Nemo/Puzzle " + c.x + " " + c.y + "\nwait 0.3\n").ToArray();
                 s.Send(string.Concat(cells.SkipLast(1)));
                 Assert.DoesNotContain("Popup_IAP_Parent", Play.LastShow(s.Send(cells[^1] + "wait 0.1\nshow")));   // its win effect still plays

@@ -48,7 +48,7 @@ public class NetTests
         File.WriteAllText(stages, changed);
         string output;
         GameServer.Server.Start(Path.Combine(res, "XML", "GameConfig.xml"));
-        try { output = Play.Run(Play.ToHome + "\ntap worldMap\nwait 4\ntap Stage 1\nwait 2\ntap Start\nwait 2\ntap Party/Start\nwait 6\nshow", "--no-server", "--log"); }
+        try { output = Play.Run(Play.ToHomeAfterTutorials + "tap worldMap\nwait 4\ntap Stage 1\nwait 2\ntap Start\nwait 2\ntap Party/Start\nwait 6\nshow", "--no-server", "--log"); }
         finally { GameServer.Server.Stop(); Directory.Delete(res, true); }
         string refused = "RecvSingleStart Error : " + (int)nsNetwork.ANSWER.ANS_ERR_SINGLE_NOT_START;
         Assert.Contains(refused, output);

@@ -16,12 +16,14 @@ static class Play
     public static readonly string ToHome = File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "walk-home.txt"));
 
     // On from there the short way through the guided tutorials (the gacha's free draw, Home2, character and enchant
-    // skipped, the guide page closed) back to home, with no tutorial left.
+    // skipped, the guide page closed) back to home, with no tutorial left and the day's login reward and calendar
+    // closed, so nothing lies over the home screen.
     public static readonly string ToHomeAfterTutorials = ToHome + "\ntap gacha\nwait 3\ntap TutorialObj\nwait 3\ntap TutorialObj\nwait 1\n"
         + "tap TutorialObj/TutorialObject/Item0\nwait 1\ntap TutorialObj/TutorialObject/Buy\nwait 5\ntap TutorialObj\nwait 1\ntap TutorialObj\nwait 1\n"
         + "tap TutorialObj/TutorialObject/Close\nwait 2\ntap TutorialObj\nwait 1\ntap TutorialObj/TutorialObject/home\nwait 3\n"
         + "tap TutorialObj\nwait 1\ntap TutorialObj\nwait 1\ntap TutorialObj/TutorialObject/character\nwait 3\n"
-        + "tap Skip\nwait 1\ntap Yes\nwait 1\ntap Skip\nwait 1\ntap Yes\nwait 1\ntap TutorialObj/TutorialObject/quitButton\nwait 4\ntap WebView/Close\nwait 1\n";
+        + "tap Skip\nwait 1\ntap Yes\nwait 1\ntap Skip\nwait 1\ntap Yes\nwait 1\ntap TutorialObj/TutorialObject/quitButton\nwait 4\ntap WebView/Close\nwait 1\n"
+        + "tap Ok button\nwait 2\ntap OkButton\nwait 2\n";
 
     public static string Run(string commands, params string[] args)
     {

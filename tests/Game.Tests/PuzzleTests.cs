@@ -67,7 +67,7 @@ public class PuzzleTests
     {
         using (var game = new Play.Session())
         {
-            string board = Play.LastShow(game.Send(Play.ToHome + ToGame));
+            string board = Play.LastShow(game.Send(Play.ToHomeAfterTutorials + ToGame));
             Assert.Contains("Object/UI/Puzzle Size  \"5 x 5\"", board);
             designData.stDesignFixedPuzzle p = Solve(board);
             var right = Cells(p, true)[0];
@@ -98,7 +98,7 @@ public class PuzzleTests
     {
         using (var game = new Play.Session())
         {
-            designData.stDesignFixedPuzzle p = Solve(Play.LastShow(game.Send(Play.ToHome + ToGame)));
+            designData.stDesignFixedPuzzle p = Solve(Play.LastShow(game.Send(Play.ToHomeAfterTutorials + ToGame)));
             var cells = Cells(p, true);
             var line = Enumerable.Range(0, 10).Select(l => Enumerable.Range(0, 5).Select(i => l < 5 ? (x: i, y: l) : (x: l - 5, y: i)).ToArray())
                 .First(l => l.All(c => p.isCrash(c.x, c.y)));   // every stage-1 puzzle has a full row or column
@@ -129,7 +129,7 @@ public class PuzzleTests
     {
         using (var game = new Play.Session())
         {
-            designData.stDesignFixedPuzzle p = Solve(Play.LastShow(game.Send(Play.ToHome + ToGame)));
+            designData.stDesignFixedPuzzle p = Solve(Play.LastShow(game.Send(Play.ToHomeAfterTutorials + ToGame)));
             string offer = Lose(game, p);
             Assert.Contains("item Desc Label  \"Continue for " + Design.getGameConfig("RETRY_SINGLE_MEDAL_PRICE") + " medals?\"", offer);
             string revived = Play.LastShow(game.Send("tap Ok button\nwait 2\nshow"));
@@ -141,15 +141,16 @@ public class PuzzleTests
         }
     }
 
-    // Jobs 26 and 27 (loss): declining the revive ends the stage lost; the result popup shows the lose rewards.
+    // Jobs 26 and 27 (loss): declining the revive ends the stage lost; the result popup shows the lose rewards. The
+    // offer is declined as built again after a look at its hint page.
     [Fact]
     public void DecliningTheReviveEndsTheStageLost()
     {
         using (var game = new Play.Session())
         {
-            designData.stDesignFixedPuzzle p = Solve(Play.LastShow(game.Send(Play.ToHome + ToGame)));
+            designData.stDesignFixedPuzzle p = Solve(Play.LastShow(game.Send(Play.ToHomeAfterTutorials + ToGame)));
             Lose(game, p);
-            string result = Play.LastShow(game.Send("tap Ok button2\nwait 6\nshow"));
+            string result = Play.LastShow(game.Send("tap Ok button3\nwait 2\ntap Close\nwait 2\ntap Ok button2\nwait 6\nshow"));
             Assert.Contains("Medal/Count  \"Medals 100\"", result);
             Assert.Contains("WinLoseFrame/TotalScore  \"0\"", result);
             Assert.Contains("PlayRecord CrashBlockCount  \"0\"", result);

@@ -4,7 +4,7 @@ using Xunit;
 public class PvpTests
 {
     // Home → the PvP lobby (its first-visit tutorial tapped away).
-    static readonly string ToLobby = Play.ToHome + "\ntap multiplay\nwait 3\ntap TutorialObj\nwait 1\n";
+    static readonly string ToLobby = Play.ToHomeAfterTutorials + "tap multiplay\nwait 3\ntap TutorialObj\nwait 1\n";
 
     // A random match from the lobby: party popup, Start, matching (the server's choice: the AI plays).
     const string RandomMatch = "tap MultiPlay\nwait 2\ntap PopupRoot/Popup_Party_Parent/Party/Start\nwait 5\n";

@@ -119,12 +119,15 @@ public class ShopTests
         Assert.DoesNotContain("Popup_IAP", show);
     }
 
+    // The medal list dragged up until its fifth row, the big pack, shows.
+    const string ToBigPack = "drag 360 340 360 1140\nrelease\nwait 1\n";
+
     [Theory]
     [InlineData(14, true)]
     [InlineData(18, false)]
     public void MinorCapRefusesTheBigPackUnderSixteen(int age, bool refused)
     {
-        string output = Play.Run(AtGacha + "tap GlobalTopInfo/Medal\nwait 1\n" + Birth(age) + "tap medalShop/Manager/Grid/5/UserAction\nwait 2\nshow", "--log");
+        string output = Play.Run(AtGacha + "tap GlobalTopInfo/Medal\nwait 1\n" + Birth(age) + ToBigPack + "tap medalShop/Manager/Grid/5/UserAction\nwait 2\nshow", "--log");
         Assert.Equal(refused, Play.LastShow(output).Contains("\"This exceeds the monthly purchase limit for your age.\""));
         Assert.Equal(!refused, output.Contains("invokeShopAction shop_medal, itemIdx : 5"));
     }

@@ -57,7 +57,7 @@ public class SocialTests
     public void CouponGivesAGiftOnce()
     {
         string coupon = "\ntap Coupon\nwait 1\ntype Input Back welcome\ntap Ok button\nwait 1";
-        string output = Play.Run(Play.ToHome + coupon + "\nshow" + coupon + "\nshow\ntap Ok button\nwait 1\ntap Mail\nwait 2\nshow");
+        string output = Play.Run(Play.ToHomeAfterTutorials + coupon + "\nshow" + coupon + "\nshow\ntap Ok button\nwait 1\ntap Mail\nwait 2\nshow");
         Assert.Contains("description Label  \"This coupon was already used.\"", output);
         Assert.Contains("User NameLabel  \"Medal\"", Play.LastShow(output));
     }
@@ -66,7 +66,7 @@ public class SocialTests
     [Fact]
     public void EmptyCouponAsksAgain()
     {
-        string output = Play.Run(Play.ToHome + "\ntap Coupon\nwait 1\ntap Ok button\nwait 1\nshow\ntap Ok button\nwait 1\nshow");
+        string output = Play.Run(Play.ToHomeAfterTutorials + "tap Coupon\nwait 1\ntap Ok button\nwait 1\nshow\ntap Ok button\nwait 1\nshow");
         Assert.Contains("description Label  \"This coupon is not valid.\"", output);
         Assert.Contains("description Label  \"Enter a coupon code.\"", Play.LastShow(output));
     }
@@ -76,7 +76,7 @@ public class SocialTests
     [Fact]
     public void GiftBoxReceivesGiftsAndStamina()
     {
-        string output = Play.Run(Play.ToHome + "\ntap Coupon\nwait 1\ntype Input Back welcome\ntap Ok button\nwait 1\ntap Mail\nwait 2\ntap User Action\nwait 2\nshow"
+        string output = Play.Run(Play.ToHomeAfterTutorials + "tap Coupon\nwait 1\ntype Input Back welcome\ntap Ok button\nwait 1\ntap Mail\nwait 2\ntap User Action\nwait 2\nshow"
             + "\ntap Ok button\nwait 1\ntap NormalStorage\nwait 1\nshow\ntap User Action\nwait 2\ntap User Action\nwait 2\nshow\ntap GiftStorage\nwait 1\ntap bottom btn\nwait 3\nshow");
         string[] shows = output.Split("> show");
         Assert.Contains("description Label  \"You received ", shows[shows.Length - 4]);
@@ -92,7 +92,7 @@ public class SocialTests
     public void ExpiredGiftsAreNotReceived()
     {
         string res = ResourcesWith("GameConfig.xml", "key=\"PRESENT_EXPIRYDATE\" value=\"10080\"", "key=\"PRESENT_EXPIRYDATE\" value=\"0\"");
-        string output = Play.Run(Play.ToHome + "\ntap Mail\nwait 2\ntap bottom btn\nwait 3\nshow", "--resources", res);
+        string output = Play.Run(Play.ToHomeAfterTutorials + "tap Mail\nwait 2\ntap bottom btn\nwait 3\nshow", "--resources", res);
         Directory.Delete(res, true);
         Assert.Contains("Msg  \"No gifts to receive.\"", Play.LastShow(output));
     }
@@ -101,9 +101,9 @@ public class SocialTests
     [Fact]
     public void FriendsListRequestsAndSearch()
     {
-        string output = Play.Run(Play.ToHome + "\ntap Friend\nwait 2\nshow\ntap FriendRequest\nwait 1\ntap Accept\nwait 1\nshow\ntap Yes\ntap FriendList\nwait 1"
+        string output = Play.Run(Play.ToHomeAfterTutorials + "tap Friend\nwait 2\nshow\ntap FriendRequest\nwait 1\ntap Accept\nwait 1\nshow\ntap Yes\nwait 1\ntap FriendList\nwait 1"
             + "\ntap SortLevel\nwait 1\nshow\ntap Delete\nwait 1\ntap Yes\nwait 1\nshow\ntap FriendRecommend\nwait 1\ntap SendFriendRequest\nwait 1\nshow"
-            + "\ntap Yes\ntap FriendSearch\nwait 1\ntype Input mo\ntap Search\nwait 1\nshow");
+            + "\ntap Yes\nwait 1\ntap FriendSearch\nwait 1\ntype Input mo\ntap Search\nwait 1\nshow");
         string[] shows = output.Split("> show");
         Assert.Contains("Name  \"Piku\"", shows[shows.Length - 6]);
         Assert.Contains("Msg  \"Nemo is now your friend.\"", shows[shows.Length - 5]);
@@ -125,7 +125,7 @@ public class SocialTests
     {
         using (var s = new Play.Session())
         {
-            s.Send(Play.ToHome);
+            s.Send(Play.ToHomeAfterTutorials);
             for (int i = 1; i <= 9; i++)
             {
                 string data = Path.Combine(Path.GetTempPath(), "social-mo-" + Guid.NewGuid().ToString("N"));
@@ -144,7 +144,7 @@ public class SocialTests
     public void FullFriendListRefusesARequest()
     {
         string res = ResourcesWith("UserLevel.xml", "<Row level=\"1\" stamina=\"6\" friend=\"22\"", "<Row level=\"1\" stamina=\"6\" friend=\"1\"");
-        string output = Play.Run(Play.ToHome + "\ntap Friend\nwait 2\ntap FriendRequest\nwait 1\ntap Accept\nwait 1\nshow", "--resources", res);
+        string output = Play.Run(Play.ToHomeAfterTutorials + "tap Friend\nwait 2\ntap FriendRequest\nwait 1\ntap Accept\nwait 1\nshow", "--resources", res);
         Directory.Delete(res, true);
         string shown = Play.LastShow(output);
         Assert.Contains("Msg  \"Your friend list is full.\"", shown);
@@ -157,7 +157,7 @@ public class SocialTests
     {
         string badge = "GlobalMenu/HomeMenu/Friend/NewIcon  [icon_new]";
         Assert.Contains(badge, Play.LastShow(Play.Run(Play.ToHome + "\nwait 1\nshow")));
-        string output = Play.Run(Play.ToHome + "\ntap Friend\nwait 2\ntap FriendRequest\nwait 1\ntap Accept\nwait 1\ntap Yes\ntap Close\nwait 3\nscene\nshow");
+        string output = Play.Run(Play.ToHomeAfterTutorials + "tap Friend\nwait 2\ntap FriendRequest\nwait 1\ntap Accept\nwait 1\ntap Yes\nwait 1\ntap Close\nwait 3\nscene\nshow");
         Assert.Contains("scene: home", Play.LastShow(output));
         Assert.DoesNotContain(badge, Play.LastShow(output));
     }

@@ -34,7 +34,7 @@ public class StageTests
     {
         using (var s = new Play.Session("--no-server", "--data", data))
         {
-            string g = Play.LastShow(s.Send((first ? Play.ToHome + "\n" : Login) + ToWorldMap + "tap " + stage + "\nwait 2\n"
+            string g = Play.LastShow(s.Send((first ? Play.ToHomeAfterTutorials : Login) + ToWorldMap + "tap " + stage + "\nwait 2\n"
                 + (boost ? "tap Quick Shop item : 2\n" : "") + "tap Start\nwait 2\ntap Party/Start\nwait 6\nshow"));
             while (g.Contains("TutorialObj/")) g = Play.LastShow(s.Send("tap TutorialObj\nwait 1\nshow"));
             Assert.Contains("getStar/GetStar  [reward_star_03]", Play.LastShow(s.Send(Solve(g) + "wait 8\nshow")));
@@ -44,7 +44,7 @@ public class StageTests
     [Fact]
     public void WorldMapShowsSectorsStagesGateAndHidden()
     {
-        string map = Play.LastShow(Play.Run(Play.ToHome + "\n" + ToWorldMap + "show"));
+        string map = Play.LastShow(Play.Run(Play.ToHomeAfterTutorials + ToWorldMap + "show"));
         Assert.Contains("scene: worldMap", map);
         Assert.Contains("WorldMap_1/Stage 1 Number  \"Stage 1\"", map.Replace("Stage 1/", ""));
         Assert.Contains("WorldMap_1/Hidden 1", map);
@@ -57,7 +57,7 @@ public class StageTests
     [Fact]
     public void GateAndLaterStagesStayShutForANewPlayer()
     {
-        string o = Play.Run(Play.ToHome + "\n" + ToWorldMap + ToGate + "show\ntap Close\nwait 1\n"
+        string o = Play.Run(Play.ToHomeAfterTutorials + ToWorldMap + ToGate + "show\ntap Close\nwait 1\n"
             + "drag 360 300 360 1100\nrelease\nwait 1\ntap Stage 2\nwait 2\ntap Hidden 1\nwait 2\nshow\ntap Stage 1\nwait 2\nshow");
         string[] shows = o.Split("> show");
         Assert.Contains("GateInfo/MinStarLabel  \"Stars needed: 6\"", shows[^3]);
@@ -107,7 +107,7 @@ public class StageTests
     [Fact]
     public void StagePopupShowsCostAndPicksABooster()
     {
-        string o = Play.Run(Play.ToHome + "\n" + ToWorldMap + "tap Stage 1\nwait 2\nshow\ntap Quick Shop item : 1\nwait 1\nshow");
+        string o = Play.Run(Play.ToHomeAfterTutorials + ToWorldMap + "tap Stage 1\nwait 2\nshow\ntap Quick Shop item : 1\nwait 1\nshow");
         string[] shows = o.Split("> show");
         Assert.Contains("StagePopUp/puzzle Count  \"5 x 5\"", shows[^2]);
         Assert.Contains("\"Stamina cost 1\"", shows[^2]);
@@ -121,7 +121,7 @@ public class StageTests
     [Fact]
     public void PartyStartEntersTheStage()
     {
-        string o = Play.Run(Play.ToHome + "\n" + ToWorldMap + "tap Stage 1\nwait 2\ntap Start\nwait 2\nshow\ntap Party/Start\nwait 6\nshow");
+        string o = Play.Run(Play.ToHomeAfterTutorials + ToWorldMap + "tap Stage 1\nwait 2\ntap Start\nwait 2\nshow\ntap Party/Start\nwait 6\nshow");
         string[] shows = o.Split("> show");
         Assert.Contains("Party/Scroll/Grid/1/character1set/character1Name  \"Rin\"", shows[^2]);
         Assert.Contains("Party/Start/NormalLabel/APUse  \"1\"", shows[^2]);
@@ -136,7 +136,7 @@ public class StageTests
     [Fact]
     public void StartWithoutStaminaOpensTheTicketShop()
     {
-        var c = new StringBuilder(Play.ToHome + "\n" + ToWorldMap + ToGame + SkipGameTutorial + Leave);
+        var c = new StringBuilder(Play.ToHomeAfterTutorials + ToWorldMap + ToGame + SkipGameTutorial + Leave);
         for (int i = 0; i < 5; i++) c.Append(ToGame + Leave);
         string o = Play.Run(c + "tap Stage 1\nwait 2\ntap Start\nwait 2\nshow\ntap Ok button\nwait 2\nshow");
         string[] shows = o.Split("> show");
@@ -147,8 +147,8 @@ public class StageTests
     }
 
     // Job 28: a stage left mid-way (the program closed in the game) is offered again at the next start, here
-    // when the daily calendar (Option > Daily) closes, as the home's guided tutorial still runs; Yes goes back
-    // into it with the broken block kept. Both runs talk to one server the test holds.
+    // when the daily calendar (Option > Daily) closes; Yes goes back into it with the broken block kept. Both runs
+    // talk to one server the test holds.
     [Fact]
     public void InterruptedPlayContinuesAtTheNextStart()
     {
@@ -156,7 +156,7 @@ public class StageTests
         GameServer.Server.Start();
         try
         {
-            string first = Play.LastShow(Play.Run(Play.ToHome + "\n" + ToWorldMap + ToGame + SkipGameTutorial + "tap Nemo/Puzzle 0 0\nwait 1\nshow", "--no-server", "--data", data));
+            string first = Play.LastShow(Play.Run(Play.ToHomeAfterTutorials + ToWorldMap + ToGame + SkipGameTutorial + "tap Nemo/Puzzle 0 0\nwait 1\nshow", "--no-server", "--data", data));
             string cell = first.Substring(first.IndexOf("Nemo/Puzzle 0 0"), 30);
             Assert.DoesNotContain("block_sample_3", cell);
             string o = Play.Run("wait 7\ntap Login\nwait 5\ntap Option\nwait 1\ntap Daily\nwait 2\ntap OkButton\nwait 2\nshow\ntap Ok button\nwait 6\nshow",
@@ -177,7 +177,7 @@ public class StageTests
         string data = NewData();
         Directory.CreateDirectory(data);
         File.WriteAllText(Path.Combine(data, "PlayerPrefs.txt"), "GUEST_LOGIN_ID\t" + Convert.ToBase64String(Encoding.UTF8.GetBytes("resident-tester")) + "\n");
-        string o = Play.Run(Play.ToHome + "\n" + ToWorldMap + "drag 360 200 360 1100\nrelease\nwait 2\ntap CheatKey\nwait 1\nshow\n"
+        string o = Play.Run(Play.ToHomeAfterTutorials + ToWorldMap + "drag 360 200 360 1100\nrelease\nwait 2\ntap CheatKey\nwait 1\nshow\n"
             + "type Input Back ABC\ntap Ok button\nwait 2\nscene", "--data", data);
         Assert.Contains("TopPopUpframe description Label  \"CKCK Bang\"", Play.LastShow(o));
         Assert.Contains("> tap Ok button", o);

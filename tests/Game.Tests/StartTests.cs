@@ -159,7 +159,7 @@ public class StartTests
     {
         string o = WithServer(() =>
         {
-            string first = Play.Run(Play.ToHome + "\ntap Option\nwait 1\ntap DeviceChange\nwait 1\ntap dataSet\nwait 1\nshow\ntype id/label pass1234\ntype pw/label pass1234\ntap ok\nwait 2\nshow", "--no-server");
+            string first = Play.Run(Play.ToHomeAfterTutorials + "tap Option\nwait 1\ntap DeviceChange\nwait 1\ntap dataSet\nwait 1\nshow\ntype id/label pass1234\ntype pw/label pass1234\ntap ok\nwait 2\nshow", "--no-server");
             Assert.Contains("\"Data transfer registered.\"", Play.LastShow(first));
             string id = System.Text.RegularExpressions.Regex.Match(first, "\"Your ID: (NM\\d+)\"").Groups[1].Value;
             Assert.NotEqual("", id);
@@ -194,18 +194,22 @@ public class StartTests
         Assert.Contains("\"Tap Gacha.\"", shows[shows.Length - 1]);
     }
 
-    // Job 11: each menu button leads to its scene (collection's button shows on the world map only).
+    // Job 11: each menu button leads to its scene (collection's button shows on the world map only; the character
+    // screen has no menu). The PvP lobby's first-visit tutorial lies over the menu until tapped away; the tower
+    // lobby's, until its first floor is played, so the tower ends a walk.
     [Fact]
     public void GlobalMenuReachesEachScene()
     {
-        Walk("worldMap", "multiplay", "tower", "gacha", "home", "character");
+        Walk("worldMap", "multiplay", "gacha", "home", "tower");
         Walk("worldMap", "collection");
+        Walk("character");
     }
 
     static void Walk(params string[] scenes)
     {
-        var cmds = new StringBuilder(Play.ToHome).Append('\n');
-        foreach (string s in scenes) cmds.Append("tap ").Append(s).Append("\nwait 4\nscene\n");
+        var cmds = new StringBuilder(Play.ToHomeAfterTutorials);
+        foreach (string s in scenes)
+            cmds.Append("tap ").Append(s).Append("\nwait 4\nscene\n").Append(s == "multiplay" ? "tap TutorialObj\nwait 1\n" : "");
         string o = Play.Run(cmds.ToString()).Replace("\r", "");
         foreach (string s in scenes)
             Assert.Contains("> tap " + s + "\n> wait 4\n> scene\n" + s + "\n", o);

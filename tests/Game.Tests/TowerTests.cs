@@ -22,7 +22,7 @@ public class TowerTests
     [Fact]
     public void LobbyShowsFloorsTutorialAndFloorOwner()
     {
-        string output = Play.Run(Play.ToHome + "\n" + ToLobby + "show\n" + LobbyTutorial + "tap quickStart\nwait 2\nshow");
+        string output = Play.Run(Play.ToHomeAfterTutorials + ToLobby + "show\n" + LobbyTutorial + "tap quickStart\nwait 2\nshow");
         string lobby = output.Substring(output.LastIndexOf("> tap tower"));
         Assert.Contains("scene: tower", lobby);
         Assert.Contains("\"Floor 1\"", lobby);
@@ -40,7 +40,7 @@ public class TowerTests
     {
         using (Play.Session s = new Play.Session())
         {
-            s.Send(Play.ToHome + "\n" + ToLobby + LobbyTutorial + ToFloor1 + "show");
+            s.Send(Play.ToHomeAfterTutorials + ToLobby + LobbyTutorial + ToFloor1 + "show");
             string game = Play.LastShow(s.Output);
             Assert.Contains("scene: game", game);
             Assert.Contains("[m_01]", game);          // the floor's first monster (Tower.xml 11,111)
@@ -56,7 +56,7 @@ public class TowerTests
     [Fact]
     public void RankingListsClimbersAndOwnersAndRewards()
     {
-        string output = Play.Run(Play.ToHome + "\n" + TutorialDone + "tap towerRankingButton\nwait 2\nshow\ntap Rank2\nwait 1\nshow\ntap rewardButton\nwait 3\nshow");
+        string output = Play.Run(Play.ToHomeAfterTutorials + TutorialDone + "tap towerRankingButton\nwait 2\nshow\ntap Rank2\nwait 1\nshow\ntap rewardButton\nwait 3\nshow");
         string[] shows = output.Split("> show");
         // Best floors from the rank connection, highest first.
         string climbers = shows[shows.Length - 3];
@@ -78,7 +78,7 @@ public class TowerTests
     [Fact]
     public void RankingDragLoadsTheNextPage()
     {
-        string output = Play.Run(Play.ToHome + "\n" + TutorialDone + "tap towerRankingButton\nwait 2\nshow\ndrag 360 400 360 1270\nrelease\nwait 2\nshow");
+        string output = Play.Run(Play.ToHomeAfterTutorials + TutorialDone + "tap towerRankingButton\nwait 2\nshow\ndrag 360 400 360 1270\nrelease\nwait 2\nshow");
         string[] shows = output.Split("> show");
         Assert.DoesNotContain("\"Momo\"", shows[shows.Length - 2]);
         string paged = shows[shows.Length - 1];
@@ -91,7 +91,7 @@ public class TowerTests
     {
         var spend = new StringBuilder();
         for (int i = 0; i < 5; i++) spend.Append("tap quickStart\nwait 2\ntap TowerEnter\nwait 2\ntap Party/Start\nwait 6\n" + Leave);
-        string output = Play.Run(Play.ToHome + "\n" + TutorialDone + spend + "tap quickStart\nwait 2\ntap TowerEnter\nwait 2\nshow\ntap Ok button\nwait 2\nshow");
+        string output = Play.Run(Play.ToHomeAfterTutorials + TutorialDone + spend + "tap quickStart\nwait 2\ntap TowerEnter\nwait 2\nshow\ntap Ok button\nwait 2\nshow");
         string[] shows = output.Split("> show");
         string refused = shows[shows.Length - 2];
         Assert.Contains("\"Stamina 0 / 6\"", refused);

@@ -1,4 +1,4 @@
-// Stand-in for NGUI: UICamera events (plus the host's Tap), buttons, toggles, inputs, centring and drag helpers.
+// Stand-in for NGUI: UICamera events, buttons, toggles, inputs, centring and drag helpers.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -15,67 +15,76 @@ public class UICamera : MonoBehaviour
     public static int currentTouchID = -100;
     public static RaycastHit lastHit;
 
+    // As NGUI 3's Notify: a notification sent while another is being delivered is dropped (so the drag-drop handover's
+    // OnPress(false) to the original, sent from its OnDragStart, does not arrive).
+    static bool s_Notifying;
+
     public static void Notify(GameObject go, string funcName, object obj)
     {
-        if (go != null && go.activeInHierarchy)
-            go.SendMessage(funcName, obj, SendMessageOptions.DontRequireReceiver);
+        if (s_Notifying) return;
+        s_Notifying = true;
+        try
+        {
+            if (go != null && go.activeInHierarchy)
+                go.SendMessage(funcName, obj, SendMessageOptions.DontRequireReceiver);
+        }
+        finally { s_Notifying = false; }
     }
 
-    // Host-facing (not NGUI API): a finger press and release on go, delivered as NGUI's UICamera would.
-    public static void Tap(GameObject go)
-    {
-        if (go == null) return;
-        currentTouch = new MouseOrTouch { pressed = go };
-        currentTouchID = -1;
-        hoveredObject = go;
-        lastHit = RaycastHit.For(go.GetComponent<Collider>());
-        Notify(go, "OnPress", true);
-        Notify(go, "OnPress", false);
-        Notify(go, "OnClick", null);
-    }
-
-    // Drags as NGUI delivers them (presses and clicks come from the host's Tap): the object under the
-    // pointer where it went down gets OnDragStart, OnDrag(screen delta) while it moves, OnDragEnd at release.
-    static GameObject s_DragTarget;
+    // The pointer as NGUI delivers it: while it is down and at its release the collider on top under it is hoveredObject
+    // (and lastHit), so at a drop it is what the dragged object lands on. The collider where the pointer goes down gets
+    // OnPress(true); moving drags it (OnDragStart, OnDrag with the screen delta); at release it gets OnDragEnd after a
+    // drag, then OnPress(false), then OnClick if it was not dragged and is still under the pointer.
     static bool s_Dragging;
     static Vector2 s_DragLast;
 
     void Update()
     {
+        bool down = Input.GetMouseButtonDown(0), up = Input.GetMouseButtonUp(0);
+        if (!down && !up && !Input.GetMouseButton(0)) return;
         Vector2 at = Input.mousePosition;
-        if (Input.GetMouseButtonDown(0))
+        Raycast(at);
+        if (down)
         {
-            s_DragTarget = DeepestHit(at);
+            currentTouch = new MouseOrTouch { pressed = hoveredObject, dragged = hoveredObject };
+            currentTouchID = -1;
             s_Dragging = false;
             s_DragLast = at;
+            Notify(currentTouch.pressed, "OnPress", true);
             return;
         }
-        if (s_DragTarget == null) return;
-        if (Input.GetMouseButton(0))
+        if (currentTouch == null) return;
+        if (!up)
         {
             if (at == s_DragLast) return;
             if (!s_Dragging)
             {
                 s_Dragging = true;
-                currentTouch = new MouseOrTouch { pressed = s_DragTarget, dragged = s_DragTarget };
-                Notify(s_DragTarget, "OnDragStart", null);
+                Notify(currentTouch.dragged, "OnDragStart", null);
             }
             Notify(currentTouch.dragged, "OnDrag", at - s_DragLast);
             s_DragLast = at;
             return;
         }
         if (s_Dragging) Notify(currentTouch.dragged, "OnDragEnd", null);
-        s_DragTarget = null;
-        s_Dragging = false;
+        Notify(currentTouch.pressed, "OnPress", false);
+        if (!s_Dragging && currentTouch.pressed == hoveredObject) Notify(currentTouch.pressed, "OnClick", null);
+        currentTouch = null;
     }
 
-    // As NGUI's UI raycast: of the colliders under the point, the one drawn on top (panel depth, then widget depth).
-    static GameObject DeepestHit(Vector2 at)
+    // Host-facing (not NGUI API): the collider a tap aims at. The placeholder prefabs carry no layout, so their colliders
+    // overlap at equal depth; of those on top under the point the aimed one is taken, as a finger on the real layout would.
+    public static GameObject aim;
+
+    // As NGUI's UI raycast: of the colliders under the screen point, the one drawn on top (panel depth, then widget depth)
+    // becomes hoveredObject and lastHit.
+    public static bool Raycast(Vector3 inPos)
     {
+        hoveredObject = null;
+        lastHit = default(RaycastHit);
         Camera cam = Camera.main;
-        if (cam == null) return null;
-        Vector3 origin = cam.ScreenToWorldPoint(at);
-        GameObject best = null;
+        if (cam == null) return false;
+        Vector3 origin = cam.ScreenToWorldPoint(inPos);
         int bestDepth = int.MinValue;
         foreach (Collider c in Engine.s_Colliders)
         {
@@ -83,9 +92,14 @@ public class UICamera : MonoBehaviour
             UIWidget w = c.GetComponent<UIWidget>();
             UIPanel p = NGUITools.FindInParents<UIPanel>(c.gameObject);
             int depth = (p != null ? p.depth : 0) * 1000 + (w != null ? w.depth : 0);
-            if (depth >= bestDepth) { best = c.gameObject; bestDepth = depth; }
+            if (depth > bestDepth || depth == bestDepth && hoveredObject != aim)
+            {
+                hoveredObject = c.gameObject;
+                lastHit = RaycastHit.For(c);
+                bestDepth = depth;
+            }
         }
-        return best;
+        return hoveredObject != null;
     }
 }
 
