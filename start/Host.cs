@@ -178,8 +178,9 @@ public static class Host
         ["m_PrefabSFX_Door"] = new[] { ".: sprite Animator" },
         // The player's battle portrait: the skill effects find its sprite by the name "My Character" (MakeGame.18).
         ["m_PrefabSFX_OwnCharacter"] = new[] { ".: Animator", "My Character: sprite UIAnchor UIStretch" },
-        // The single-play monster: the skill effects find its sprite by the name "Other Character" (MakeGame.18).
+        // The single-play monster and the PvP opponent: the skill effects find its sprite by the name "Other Character" (MakeGame.18).
         ["m_PrefabSFX_Monster"] = new[] { ".: Animator", "Other Character: sprite UIAnchor UIStretch" },
+        ["m_PrefabSFX_OtherCharacter"] = new[] { ".: Animator", "Other Character: sprite UIAnchor UIStretch" },
         ["m_PrefabSFX_Heal"] = new[] { ".: sprite Animator" },
         ["m_PrefabSFX_PuzzleClear"] = new[] { ".: sprite Animator UIStretch", "Sprite: sprite" },
         ["m_PrefabSFX_PuzzleClear2"] = new[] { ".: sprite Animator UIStretch", "Sprite: sprite" },

@@ -444,6 +444,11 @@ public class MakePuzzle : MonoBehaviour
         return pattern;
     }
 
+    static bool IsMulti
+    {
+        get { return eStageType.multi == ManageScript.MyInformation.typeStage || eStageType.multi_ai == ManageScript.MyInformation.typeStage; }
+    }
+
     void MakeLayout()
     {
         float width = MyScreen.width;
@@ -460,9 +465,10 @@ public class MakePuzzle : MonoBehaviour
         m_fViewW = 0.669f * width;
         m_fViewH = 0.444f * height;
 
-        // Up to ten cells a side fit the box; bigger boards are panned.
-        float cellW = m_fViewW / Mathf.Min(m_nSizeX, 10);
-        float cellH = m_fViewH / Mathf.Min(m_nSizeY, 10);
+        // Up to ten cells a side fit the box; bigger boards are panned, but a multi game's fits whole: the touch plane
+        // MakeGame.8 lays over everything but the board leaves no border to pan with.
+        float cellW = m_fViewW / (IsMulti ? m_nSizeX : Mathf.Min(m_nSizeX, 10));
+        float cellH = m_fViewH / (IsMulti ? m_nSizeY : Mathf.Min(m_nSizeY, 10));
         puzzleSize = Mathf.Max(8, Mathf.FloorToInt(Mathf.Min(cellW, cellH)));
 
         m_v2Offset = Vector2.zero;
@@ -481,15 +487,18 @@ public class MakePuzzle : MonoBehaviour
         int size = puzzleSize;
         m_arrPuzzle = new stPuzzle[m_nSizeX, m_nSizeY];
         UIAtlas atlas = GetAtlas("game_bg/", "Prefab_Game_BG_01");
+        // A multi game lays its touch plane at -100 over everything for the whole match (MakeGame.8): there the
+        // cells lie in front of it, at -101, so a press on the board still reaches them.
+        float z = IsMulti ? -101f : 20f;
 
         for (int x = 0; x < m_nSizeX; x++)
         {
             for (int y = 0; y < m_nSizeY; y++)
             {
                 Transform form = NewSprite(string.Format("Puzzle {0} {1}", x, y), ParentObject_Nemo);
-                // z 20: behind the hint borders MakeGame puts at -25 (a press there pans) and the
-                // skill blocks at 10, in front of the board box at 30.
-                form.localPosition = new Vector3((x + 0.5f) * size, -(y + 0.5f) * size, 20f);
+                // z 20 (a multi game's: above): behind the hint borders MakeGame puts at -25 (a press
+                // there pans) and the skill blocks at 10, in front of the board box at 30.
+                form.localPosition = new Vector3((x + 0.5f) * size, -(y + 0.5f) * size, z);
                 form.gameObject.tag = "Puzzle";
                 RemoveLayout(form, true);
 
@@ -1274,6 +1283,11 @@ public class MakePuzzle : MonoBehaviour
             game.updateMyHP((float)info.curHp / info.maxHp);
         }
 
+        // Completing the board first is a finishing blow, as the AI's is (AiPvp).
+        if (eStageType.multi_ai == info.typeStage && isClear())
+        {
+            damage = Mathf.Max(damage, info.curOtherHp);
+        }
         object[] param = { -damage };
         if (eStageType.multi_ai == info.typeStage && 0 >= info.curOtherHp - damage)
         {

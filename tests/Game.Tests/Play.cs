@@ -1,6 +1,7 @@
 // Runs the program as the README starts it (start, fed typed commands on standard input, with its stand-in
 // server) and returns what it printed, so each test drives the game the way a player does.
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
@@ -48,23 +49,31 @@ static class Play
         return i < 0 ? "" : output.Substring(i);
     }
 
-    // The filled cells of the 5 x 5 board whose hints are shown (column hints X, row hints Y): each row's
-    // pattern among those its hint allows, such that every column's runs match its hint.
-    static string Runs(int bits)
+    // The filled cells of the board whose hints are shown (column hints X, row hints Y): each row's pattern among
+    // those its hint allows, such that the columns' runs so far begin their hints (and match them at the end).
+    static int[] Runs(IEnumerable<bool> line)
     {
-        string runs = string.Join(" ", Regex.Matches(string.Concat(Enumerable.Range(0, 5).Select(i => bits >> i & 1)), "1+").Select(m => m.Length));
-        return runs.Length > 0 ? runs : "0";
+        return string.Concat(line.Select(b => b ? '1' : '0')).Split('0', StringSplitOptions.RemoveEmptyEntries).Select(r => r.Length).ToArray();
     }
 
     public static (int x, int y)[] Filled(string show)
     {
-        string Hint(string axis, int i) => Regex.Match(show, "Hint " + axis + " Label " + i + "  \"([^\"]*)\"").Groups[1].Value.Replace("\\n", " ");
-        int[][] options = Enumerable.Range(0, 5).Select(y => Enumerable.Range(0, 32).Where(b => Runs(b) == Hint("Y", y)).ToArray()).ToArray();
-        int[] rows = new int[5];
-        bool Search(int y) => y == 5 ? Enumerable.Range(0, 5).All(x => Runs(rows.Select((r, i) => (r >> x & 1) << i).Sum()) == Hint("X", x))
-            : options[y].Any(b => { rows[y] = b; return Search(y + 1); });
+        int[] Hint(string axis, int i) => Regex.Match(show, "Hint " + axis + " Label " + i + "  \"([^\"]*)\"").Groups[1].Value
+            .Split(new[] { ' ', '\\', 'n' }, StringSplitOptions.RemoveEmptyEntries).Select(int.Parse).Where(n => n > 0).ToArray();
+        int nx = Regex.Matches(show, "Hint X Label \\d+  ").Count, ny = Regex.Matches(show, "Hint Y Label \\d+  ").Count;
+        int[][] hx = Enumerable.Range(0, nx).Select(x => Hint("X", x)).ToArray(), hy = Enumerable.Range(0, ny).Select(y => Hint("Y", y)).ToArray();
+        int[][] options = hy.Select(h => Enumerable.Range(0, 1 << nx).Where(b => Runs(Enumerable.Range(0, nx).Select(x => (b >> x & 1) == 1)).SequenceEqual(h)).ToArray()).ToArray();
+        int[] rows = new int[ny];
+        bool Fits(int y) => Enumerable.Range(0, nx).All(x =>
+        {
+            int[] got = Runs(Enumerable.Range(0, y + 1).Select(r => (rows[r] >> x & 1) == 1));
+            bool open = y + 1 < ny && (rows[y] >> x & 1) == 1;
+            return y + 1 == ny ? got.SequenceEqual(hx[x])
+                : got.Length <= hx[x].Length && got.Select((g, i) => open && i == got.Length - 1 ? g <= hx[x][i] : g == hx[x][i]).All(ok => ok);
+        });
+        bool Search(int y) => y == ny || options[y].Any(b => { rows[y] = b; return Fits(y) && Search(y + 1); });
         Assert.True(Search(0), show);
-        return Enumerable.Range(0, 25).Select(i => (x: i % 5, y: i / 5)).Where(c => (rows[c.y] >> c.x & 1) == 1).ToArray();
+        return Enumerable.Range(0, nx * ny).Select(i => (x: i % nx, y: i / nx)).Where(c => (rows[c.y] >> c.x & 1) == 1).ToArray();
     }
 
     // The program as Run starts it, fed a batch of commands at a time, so a test can read the screen

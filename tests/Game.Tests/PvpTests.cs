@@ -1,3 +1,4 @@
+using System.Linq;
 using System.Text;
 using Xunit;
 
@@ -42,6 +43,26 @@ public class PvpTests
         string result = Play.LastShow(output);
         Assert.Contains("PartyInfoLabel  \"Defeat\"", result);
         Assert.Contains("TotalScore  \"0 wins", result);
+    }
+
+    // Job 35 from the start: the board of a random (AI) match is picked as a stage board is (a board of eleven or twelve
+    // cells a side shows whole). A round's board solved before the AI solves its own is the round's finishing blow; two
+    // rounds won win the match, and the result shows them and the ladder points.
+    [Fact]
+    public void RandomMatchIsWonBySolvingTheBoards()
+    {
+        using (var game = new Play.Session())
+        {
+            string shown = Play.LastShow(game.Send(ToLobby + RandomMatch + "show"));
+            for (int i = 0; i < 60 && !shown.Contains("WinLoseFrame/TotalScore"); i++)
+            {
+                var left = shown.Contains("Puzzle Hint X Label") ? Play.Filled(shown).Where(c => !shown.Contains("/Puzzle " + c.x + " " + c.y + "  [crash_block]")) : new (int x, int y)[0];
+                shown = Play.LastShow(game.Send(string.Concat(left.Select(c => "tap Puzzle " + c.x + " " + c.y + "\n")) + "wait 2\nshow"));
+            }
+            shown = Play.LastShow(game.Send("wait 3\nshow"));
+            Assert.Contains("WinLoseFrame/TotalScore  \"2 wins", shown);
+            Assert.Contains("PlayRewardGetMultiLadder  \"Ladder points 20 (+20)\"", shown);
+        }
     }
 
     [Fact]
