@@ -1,6 +1,7 @@
 // Runs the program as the README starts it (start, fed typed commands on standard input, with its stand-in
 // server) and returns what it printed, so each test drives the game the way a player does.
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
@@ -16,12 +17,14 @@ static class Play
     public static readonly string ToHome = File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "walk-home.txt"));
 
     // On from there the short way through the guided tutorials (the gacha's free draw, Home2, character and enchant
-    // skipped, the guide page closed) back to home, with no tutorial left.
+    // skipped, the guide page closed) back to home, with no tutorial left and the day's login reward and calendar
+    // closed, so nothing lies over the home screen.
     public static readonly string ToHomeAfterTutorials = ToHome + "\ntap gacha\nwait 3\ntap TutorialObj\nwait 3\ntap TutorialObj\nwait 1\n"
         + "tap TutorialObj/TutorialObject/Item0\nwait 1\ntap TutorialObj/TutorialObject/Buy\nwait 5\ntap TutorialObj\nwait 1\ntap TutorialObj\nwait 1\n"
         + "tap TutorialObj/TutorialObject/Close\nwait 2\ntap TutorialObj\nwait 1\ntap TutorialObj/TutorialObject/home\nwait 3\n"
         + "tap TutorialObj\nwait 1\ntap TutorialObj\nwait 1\ntap TutorialObj/TutorialObject/character\nwait 3\n"
-        + "tap Skip\nwait 1\ntap Yes\nwait 1\ntap Skip\nwait 1\ntap Yes\nwait 1\ntap TutorialObj/TutorialObject/quitButton\nwait 4\ntap WebView/Close\nwait 1\n";
+        + "tap Skip\nwait 1\ntap Yes\nwait 1\ntap Skip\nwait 1\ntap Yes\nwait 1\ntap TutorialObj/TutorialObject/quitButton\nwait 4\ntap WebView/Close\nwait 1\n"
+        + "tap Ok button\nwait 2\ntap OkButton\nwait 2\n";
 
     // The stage tutorial a new player meets on stage 1 (MainStage.xml tutorial 4): nine taps on its touch plane,
     // each once the step's hold time has passed; then the stage's ready-go and its guide (TutorialObj) follow.
@@ -50,23 +53,31 @@ static class Play
         return i < 0 ? "" : output.Substring(i);
     }
 
-    // The filled cells of the 5 x 5 board whose hints are shown (column hints X, row hints Y): each row's
-    // pattern among those its hint allows, such that every column's runs match its hint.
-    static string Runs(int bits)
+    // The filled cells of the board whose hints are shown (column hints X, row hints Y): each row's pattern among
+    // those its hint allows, such that the columns' runs so far begin their hints (and match them at the end).
+    static int[] Runs(IEnumerable<bool> line)
     {
-        string runs = string.Join(" ", Regex.Matches(string.Concat(Enumerable.Range(0, 5).Select(i => bits >> i & 1)), "1+").Select(m => m.Length));
-        return runs.Length > 0 ? runs : "0";
+        return string.Concat(line.Select(b => b ? '1' : '0')).Split('0', StringSplitOptions.RemoveEmptyEntries).Select(r => r.Length).ToArray();
     }
 
     public static (int x, int y)[] Filled(string show)
     {
-        string Hint(string axis, int i) => Regex.Match(show, "Hint " + axis + " Label " + i + "  \"([^\"]*)\"").Groups[1].Value.Replace("\\n", " ");
-        int[][] options = Enumerable.Range(0, 5).Select(y => Enumerable.Range(0, 32).Where(b => Runs(b) == Hint("Y", y)).ToArray()).ToArray();
-        int[] rows = new int[5];
-        bool Search(int y) => y == 5 ? Enumerable.Range(0, 5).All(x => Runs(rows.Select((r, i) => (r >> x & 1) << i).Sum()) == Hint("X", x))
-            : options[y].Any(b => { rows[y] = b; return Search(y + 1); });
+        int[] Hint(string axis, int i) => Regex.Match(show, "Hint " + axis + " Label " + i + "  \"([^\"]*)\"").Groups[1].Value
+            .Split(new[] { ' ', '\\', 'n' }, StringSplitOptions.RemoveEmptyEntries).Select(int.Parse).Where(n => n > 0).ToArray();
+        int nx = Regex.Matches(show, "Hint X Label \\d+  ").Count, ny = Regex.Matches(show, "Hint Y Label \\d+  ").Count;
+        int[][] hx = Enumerable.Range(0, nx).Select(x => Hint("X", x)).ToArray(), hy = Enumerable.Range(0, ny).Select(y => Hint("Y", y)).ToArray();
+        int[][] options = hy.Select(h => Enumerable.Range(0, 1 << nx).Where(b => Runs(Enumerable.Range(0, nx).Select(x => (b >> x & 1) == 1)).SequenceEqual(h)).ToArray()).ToArray();
+        int[] rows = new int[ny];
+        bool Fits(int y) => Enumerable.Range(0, nx).All(x =>
+        {
+            int[] got = Runs(Enumerable.Range(0, y + 1).Select(r => (rows[r] >> x & 1) == 1));
+            bool open = y + 1 < ny && (rows[y] >> x & 1) == 1;
+            return y + 1 == ny ? got.SequenceEqual(hx[x])
+                : got.Length <= hx[x].Length && got.Select((g, i) => open && i == got.Length - 1 ? g <= hx[x][i] : g == hx[x][i]).All(ok => ok);
+        });
+        bool Search(int y) => y == ny || options[y].Any(b => { rows[y] = b; return Fits(y) && Search(y + 1); });
         Assert.True(Search(0), show);
-        return Enumerable.Range(0, 25).Select(i => (x: i % 5, y: i / 5)).Where(c => (rows[c.y] >> c.x & 1) == 1).ToArray();
+        return Enumerable.Range(0, nx * ny).Select(i => (x: i % nx, y: i / nx)).Where(c => (rows[c.y] >> c.x & 1) == 1).ToArray();
     }
 
     // The program as Run starts it, fed a batch of commands at a time, so a test can read the screen
