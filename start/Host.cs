@@ -217,7 +217,7 @@ public static class Host
     // btn = a sprite with a collider and a UIButton, toggle = the same with a UIToggle before the button,
     // input = a UILabel with a UIInput showing it, off = inactive, lang=N = a LanguageApply with id N,
     // sprite=NAME = a sprite showing NAME, text=T = a label showing T (its default text in the prefab),
-    // vertical = a UIGrid laid out in a column, states=BOOL>STATE,... = an Animator whose controller goes to
+    // vertical = a UIGrid laid out in a column (on a scroll view: one that scrolls up and down), states=BOOL>STATE,... = an Animator whose controller goes to
     // STATE when BOOL is set true, pos=X,Y = its place in its parent (pixels; else the parent's centre), screen = a
     // collider over the whole screen.
     static readonly Dictionary<string, string[]> AssetParts = new Dictionary<string, string[]>
@@ -231,7 +231,7 @@ public static class Host
         ["popup/prefab_msgbox_2"] = new[] { "Msg: UILabel lang=6003", "Background: sprite", "Background/Yes: btn", "Background/Yes/Label: UILabel lang=6139", "Background/No: btn", "Background/No/Label: UILabel lang=6140" },
 
         // PopupManager popups.
-        ["popup/prefab_popup_policy"] = new[] { "Close: btn", "Scroll: UIScrollView", "Scroll/Desc: UILabel", "Policy", "Policy/Agree: btn", "Policy/Cancel: btn", "Policy/PrivateInfo: btn", "PolicyCancel: off", "PolicyCancel/PolicyClose: btn", "Customer: btn off" },
+        ["popup/prefab_popup_policy"] = new[] { "Close: btn", "Scroll: UIScrollView vertical", "Scroll/Desc: UILabel", "Policy", "Policy/Agree: btn", "Policy/Cancel: btn", "Policy/PrivateInfo: btn", "PolicyCancel: off", "PolicyCancel/PolicyClose: btn", "Customer: btn off" },
         ["popup/prefab_popup_datatransfer"] = new[] { "close: btn", "dataSet: btn", "dataTransfer: btn" },
         ["popup/prefab_popup_datatransferinput"] = new[] { "close: btn", "ok: btn", "label: UILabel", "desc1: UILabel", "desc2: UILabel", "id: sprite", "id/label: input", "pw: sprite", "pw/label: input" },
         ["popup/prefab_popup_option"] = new[] { "Close: btn", "Info", "Info/Info: UILabel", "Info/Info2: UILabel", "Toggle", "Toggle/BGM: toggle", "Toggle/SE: toggle", "Toggle/Push: toggle",
@@ -253,8 +253,8 @@ public static class Host
             "UserLv", "UserLv/Level: UILabel", "UserLv/Name: UILabel", "UserLv/LevelGauge: sprite UISlider", "UserLv/Exp: UILabel",
             "EventBoost", "EventBoost/BoostSet", "EventBoost/BoostSet/BoostBtn: btn off", "EventBoost/BoostSet/BoostBtn/label: UILabel", "EventBoost/BoostDesc: off", "EventBoost/BoostDesc/label: UILabel", "EventBoost/BoostDesc/day: UILabel",
             "EventBoost/BoostDesc/desc0: UILabel", "EventBoost/BoostDesc/desc0/add0: UILabel", "EventBoost/BoostDesc/desc1: UILabel", "EventBoost/BoostDesc/desc1/add1: UILabel", "EventBoost/BoostDesc/desc2: UILabel", "EventBoost/BoostDesc/desc2/add2: UILabel",
-            "BannerScroll: UIScrollView", "BannerScroll/Grid: UIGrid UICenterOnChild" },
-        ["prefab/item/prefab_banneritem"] = new[] { ".: btn UICenterOnClick", "Texture: UITexture" },
+            "BannerScroll: UIScrollView pos=0,-450", "BannerScroll/Grid: UIGrid UICenterOnChild" },
+        ["prefab/item/prefab_banneritem"] = new[] { ".: btn UICenterOnClick UIDragScrollView", "Texture: UITexture" },
 
         // MakeFriend: close at the top right, the tab buttons (Menu) over their panels (MenuObj/<tab>Obj) at the top, the
         // list's scroll view below them with its rows one under the other.
@@ -266,7 +266,7 @@ public static class Host
             "MenuObj/FriendRequestObj/Empty/EmptyCharactershadow: UITexture", "MenuObj/FriendRecommendObj", "MenuObj/FriendRecommendObj/RefreshRecommend: btn",
             "MenuObj/FriendRecommendObj/RefreshRecommend/Label: UILabel", "MenuObj/FriendSearchObj", "MenuObj/FriendSearchObj/Input: input", "MenuObj/FriendSearchObj/Search: btn",
             "MenuObj/FriendSearchObj/Empty", "MenuObj/FriendSearchObj/Empty/EmptyCharacter: UITexture", "MenuObj/FriendSearchObj/Empty/EmptyCharactershadow: UITexture",
-            "MenuObj/FriendSearchObj/Empty/EmptyLabel: UILabel", "Scroll: UIScrollView pos=0,360", "Scroll/Grid: UIGrid vertical" },
+            "MenuObj/FriendSearchObj/Empty/EmptyLabel: UILabel", "Scroll: UIScrollView vertical pos=0,360", "Scroll/Grid: UIGrid vertical" },
         // FriendItem rows: friends (PvP, delete), recommended or found players (request), requests to me (accept, reject).
         ["prefab/friend/prefab_frienditem"] = new[] { "Character: sprite", "Name: UILabel", "PvpGrade: UILabel", "Level: UILabel", "Time: UILabel", "PVP: btn", "Delete: btn" },
         ["prefab/friend/prefab_friendrecommenditem"] = new[] { "Character: sprite", "Name: UILabel", "PvpGrade: UILabel", "Level: UILabel", "Time: UILabel", "SendFriendRequest: btn" },
@@ -320,8 +320,8 @@ public static class Host
         // at the bottom; a row (named after its shop idx) with its buy button "UserAction", a drag on either scrolling the
         // list; PopupBirthDate's year, month and day fields with their default text.
         ["popup/prefab_popup_shop"] = new[] { "quitButton: btn pos=300,580", "CashPayment: btn pos=-250,-580", "TradeLaw: btn pos=250,-580",
-            "medalShop: btn pos=-150,500", "medalShop/background: sprite", "medalShop/Manager: UIPanel UIScrollView pos=150,-600", "medalShop/Manager/Grid: UIGrid vertical", "medalShop/ScrollBar: UIScrollBar",
-            "apShop: btn pos=150,500", "apShop/background: sprite", "apShop/Manager: UIPanel UIScrollView pos=-150,-600", "apShop/Manager/Grid: UIGrid vertical", "apShop/ScrollBar: UIScrollBar" },
+            "medalShop: btn pos=-150,500", "medalShop/background: sprite", "medalShop/Manager: UIPanel UIScrollView vertical pos=150,-600", "medalShop/Manager/Grid: UIGrid vertical", "medalShop/ScrollBar: UIScrollBar",
+            "apShop: btn pos=150,500", "apShop/background: sprite", "apShop/Manager: UIPanel UIScrollView vertical pos=-150,-600", "apShop/Manager/Grid: UIGrid vertical", "apShop/ScrollBar: UIScrollBar" },
         ["popup/item/prefab_shopitem"] = new[] { ".: BoxCollider UIDragScrollView", "itemNumberBox: sprite", "itemIcon: sprite", "itemLabel: UILabel", "buttonItemIcon: sprite",
             "UserAction: btn UIDragScrollView", "UserAction/label: UILabel", "sale: sprite off", "sale/label: UILabel" },
         ["popup/prefab_popup_birthdate"] = new[] { "Input/YYYY BG: sprite", "Input/YYYY BG/YYYY: input text=2000", "Input/MM BG: sprite", "Input/MM BG/MM: input text=1",
@@ -339,8 +339,11 @@ public static class Host
         ["popup/prefab_popup_idmatchingwait"] = new[] { "Time: UILabel", "Cancel: btn" },
         ["popup/prefab_popup_idmatchrecive"] = new[] { "Desc: UILabel", "Accept: btn", "Reject: btn" },
         // PopupGradeInfo and PopupEventPvpReward: a list of grades (or event tiers) with points, reward and a done mark.
-        ["popup/prefab_popup_gradeinfo"] = new[] { "Scroll: UIScrollView", "Scroll/Grid: UIGrid vertical", "Close: btn" },
-        ["popup/prefab_popup_eventpvpreward"] = new[] { "Scroll: UIScrollView", "Scroll/Grid: UIGrid vertical", "Close: btn" },
+        ["popup/prefab_popup_gradeinfo"] = new[] { "Scroll: UIScrollView vertical", "Scroll/Grid: UIGrid vertical", "Close: btn" },
+        ["popup/prefab_popup_eventpvpreward"] = new[] { "Scroll: UIScrollView vertical", "Scroll/Grid: UIGrid vertical", "Close: btn" },
+        // PopupRankChange: the grade went up (with its reward line) or down, the new grade's sprite, and Close.
+        ["popup/prefab_popup_rankchange"] = new[] { "RankUp", "RankUp/Msg: UILabel", "RankUp/Msg2: UILabel", "RankUp/RankGrade: sprite",
+            "RankDown", "RankDown/Msg: UILabel", "RankDown/RankGrade: sprite", "Close: btn" },
         ["popup/item/prefab_gradeinfoitem"] = new[] { "Background: sprite", "RankIcon: sprite", "Point: UILabel", "RewardIcon: sprite", "RewardCount: UILabel", "Complete: sprite" },
         ["popup/item/prefab_eventpvprewarditem"] = new[] { "Background: sprite", "RankIcon: sprite", "Point: UILabel", "RewardIcon: sprite", "RewardCount: UILabel", "Complete: sprite" },
         ["popup/prefab_popup_rankinginfo"] = new[] { "MyRankingBack", "MyRankingBack/MyRanking: UILabel", "RewardInfo: btn pos=0,-560", "Desc: UILabel", "Close: btn pos=300,580",
@@ -450,7 +453,7 @@ public static class Host
     // A PvP ranking list: its scroll view with grid, and the row template (portrait with rank badge, name, rank, points).
     static string[] RankList(string list)
     {
-        return new[] { list + "ScrollView: UIPanel UIDraggablePanel2", list + "ScrollView/grid: UIGrid vertical", list + "item: sprite BoxCollider cUIScrollListBase UIDragScrollView off",
+        return new[] { list + "ScrollView: UIPanel UIDraggablePanel2 vertical", list + "ScrollView/grid: UIGrid vertical", list + "item: sprite BoxCollider cUIScrollListBase UIDragScrollView off",
             list + "item/User Image Back: sprite", list + "item/User Image Back/User Image: sprite", list + "item/User Image Back/User Image/User RankImage: sprite",
             list + "item/User NameLabel: UILabel", list + "item/User RankNumber: UILabel", list + "item/User RankPoint: UILabel" };
     }
@@ -556,7 +559,9 @@ public static class Host
             }
             if (word == "vertical")
             {
-                ((UIGrid)(go.GetComponent<UIGrid>() ?? Add(go, typeof(UIGrid)))).arrangement = UIGrid.Arrangement.Vertical;
+                UIScrollView view = go.GetComponent<UIScrollView>();
+                if (view != null) view.movement = UIScrollView.Movement.Vertical;
+                else ((UIGrid)(go.GetComponent<UIGrid>() ?? Add(go, typeof(UIGrid)))).arrangement = UIGrid.Arrangement.Vertical;
                 continue;
             }
             if (word.StartsWith("states="))

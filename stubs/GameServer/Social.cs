@@ -647,23 +647,20 @@ namespace GameServer
             Player pl = c.Player;
             if (win) { pl.LadderPoint += 20; pl.LadderPointAccum += 20; pl.Win++; pl.Money += 50; pl.WinStreak++; pl.LoseStreak = 0; }
             else { pl.LadderPoint = Math.Max(0, pl.LadderPoint - 10); pl.LadderPointAccum = Math.Max(0, pl.LadderPointAccum - 10); pl.Lose++; pl.LoseStreak++; pl.WinStreak = 0; }
-            // While the PvP event runs a match earns event points (10 a win, 3 a loss); the first threshold passed gives
-            // its reward row as a gift.
-            Gift gift = null;
+            // While the PvP event runs a match earns event points (10 a win, 3 a loss); the first threshold passed puts
+            // its reward row in the gift box (250). The answer's own gift is the grade-up reward (none here).
             if (World.PvpEventStart <= World.Now && World.Now <= World.PvpEventEnd)
             {
                 int before = pl.PvpEventPoint;
                 pl.PvpEventPoint += win ? 10 : 3;
-                for (int i = 0; i < World.PvpEventPoints.Length && gift == null; i++)
-                    if (before < World.PvpEventPoints[i] && World.PvpEventPoints[i] <= pl.PvpEventPoint) gift = World.AddGift(pl, 0, 0, World.PvpEventRewards[i], 1);
+                int i = Array.FindIndex(World.PvpEventPoints, p => before < p && p <= pl.PvpEventPoint);
+                if (i >= 0) PushGift(pl, World.AddGift(pl, 0, 0, World.PvpEventRewards[i], 1));
             }
             List<Player> ranked = Ranked(PvpOrder);
             int rank = ranked.IndexOf(pl) + 1;
-            Out o = new Out(0).Add("dddddddd", pl.LadderPoint, pl.Win, pl.WinStreak, pl.Lose, pl.LoseStreak, pl.Money, rank, ranked.Count)
+            new Out(0).Add("dddddddd", pl.LadderPoint, pl.Win, pl.WinStreak, pl.Lose, pl.LoseStreak, pl.Money, rank, ranked.Count)
                 .Add("dddddddd", pl.LadderPointAccum, pl.Win, pl.WinStreak, pl.Lose, pl.LoseStreak, rank, ranked.Count, pl.PvpEventPoint)
-                .Add("b", gift == null ? 0 : 1);
-            if (gift != null) o.Add("IdwwdI", GiftFields(gift));
-            o.Add("b", 0).Send(c, answerType);
+                .Add("bb", 0, 0).Send(c, answerType);
         }
     }
 

@@ -51,7 +51,7 @@ public class PvpTests
 
     // Job 35 from the start: the board of a random (AI) match is picked as a stage board is (a board of eleven or twelve
     // cells a side shows whole). A round's board solved before the AI solves its own is the round's finishing blow; two
-    // rounds won win the match, and the result shows them and the ladder points.
+    // rounds won win the match, and the result shows them and the ladder points, then leads back to the lobby.
     [Fact]
     public void RandomMatchIsWonBySolvingTheBoards()
     {
@@ -66,6 +66,7 @@ public class PvpTests
             shown = Play.LastShow(game.Send("wait 3\nshow"));
             Assert.Contains("WinLoseFrame/TotalScore  \"2 wins", shown);
             Assert.Contains("PlayRewardGetMultiLadder  \"Ladder points 20 (+20)\"", shown);
+            Assert.Contains("scene: multiplay", Play.LastShow(game.Send("tap No\nwait 1\ntap rewardBackGround\nwait 3\nshow")));
         }
     }
 

@@ -201,17 +201,19 @@ public class StartTests
     }
 
     // Jobs 10, 16: home shows the server's banners (images from this machine); the gold one opens the gold shop
-    // (after the birth date it asks first), the page one a web page, the gacha one the gacha.
+    // (after the birth date it asks first), the page one, out of reach until two swipes bring it in, a web page, the
+    // gacha one the gacha.
     [Fact]
     public void HomeBannersOpenShopPageAndGacha()
     {
-        string o = Play.Run(Play.ToHomeAfterTutorials + "show\ntap Home/BannerScroll/Grid/0\nwait 2\n"
-            + "tap Yes\nwait 2\nshow\ntap quitButton\nwait 1\ntap Home/BannerScroll/Grid/3\nwait 1\nshow\ntap WebView/Close\nwait 1\n"
-            + "tap Home/BannerScroll/Grid/1\nwait 4\nscene");
+        string o = Play.Run(Play.ToHomeAfterTutorials + "show\ntap Home/BannerScroll/Grid/0\nwait 2\ntap Yes\nwait 2\nshow\ntap quitButton\nwait 1\n"
+            + "tap Home/BannerScroll/Grid/3\ndrag 360 190 160 190\nrelease\ndrag 360 190 100 190\nrelease\nwait 1\ntap Home/BannerScroll/Grid/3\nwait 1\nshow\n"
+            + "tap WebView/Close\nwait 1\ntap Home/BannerScroll/Grid/1\nwait 4\nscene");
         string[] shows = o.Split("> show");
         Assert.Contains("Home/BannerScroll/Grid/0/Texture  <banner1>", shows[^3]);
         Assert.Contains("Home/BannerScroll/Grid/3/Texture  <banner4>", shows[^3]);
         Assert.Contains("PopupRoot/Popup_Shop_Parent", shows[^2]);
+        Assert.Contains("tap: Home/BannerScroll/Grid/3 is covered", shows[^2]);
         Assert.Contains("web page: http://127.0.0.1/event", shows[^1]);
         Assert.Contains("> scene\ngacha", o.Replace("\r", ""));
     }

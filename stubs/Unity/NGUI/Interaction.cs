@@ -255,9 +255,35 @@ public class UICenterOnChild : MonoBehaviour
 
     public GameObject centeredObject { get { return mCenteredObject; } }
 
+    // As NGUI: the target is brought to the panel's centre along the scroll view's movement.
     internal void CenterOn(Transform target)
     {
         mCenteredObject = target != null ? target.gameObject : null;
+        UIScrollView view = NGUITools.FindInParents<UIScrollView>(gameObject);
+        if (target != null && view != null) view.MoveRelative(view.Along(ToCentre(view, target)));
+    }
+
+    // At a drag's end: the active child nearest the panel's centre is centred.
+    internal void Recenter()
+    {
+        UIScrollView view = NGUITools.FindInParents<UIScrollView>(gameObject);
+        Transform nearest = null;
+        float best = float.MaxValue;
+        foreach (Transform c in transform)
+        {
+            Vector3 d = view.Along(ToCentre(view, c));
+            float dist = Mathf.Abs(d.x) + Mathf.Abs(d.y);
+            if (c.gameObject.activeSelf && dist < best) { nearest = c; best = dist; }
+        }
+        if (nearest != null) CenterOn(nearest);
+    }
+
+    // How far the target lies from the panel's centre (centre less target), in the scroll view's space.
+    static Vector3 ToCentre(UIScrollView view, Transform target)
+    {
+        Vector3 at = view.transform.InverseTransformPointInternal(target.position);
+        UIPanel p = view.panel;
+        return new Vector3(p.baseClipRegion.x + p.clipOffset.x - at.x, p.baseClipRegion.y + p.clipOffset.y - at.y, 0f);
     }
 }
 

@@ -61,12 +61,12 @@ public class UITable : MonoBehaviour
 [RequireComponent(typeof(UIPanel))]
 public class UIScrollView : MonoBehaviour
 {
-    public enum Movement { Vertical }
+    public enum Movement { Horizontal, Vertical }
     public enum DragEffect { Momentum }
     public enum ShowCondition { WhenDragging }
     public delegate void OnDragNotification();
 
-    public Movement movement;
+    public Movement movement;   // Horizontal, as NGUI's default
     public DragEffect dragEffect;
     public ShowCondition showScrollBars;
     public UIWidget.Pivot contentPivot = UIWidget.Pivot.TopLeft;
@@ -91,7 +91,8 @@ public class UIScrollView : MonoBehaviour
         }
     }
 
-    public bool isDragging { get { return false; } }
+    bool mDragging;
+    public bool isDragging { get { return mDragging; } }
 
     Bounds mBounds;
     bool mCalculatedBounds;
@@ -107,7 +108,7 @@ public class UIScrollView : MonoBehaviour
         }
     }
 
-    internal void DragStart() { mCalculatedBounds = false; mBounds = bounds; }
+    internal void DragStart() { mCalculatedBounds = false; mBounds = bounds; mDragging = true; }
 
     public void ResetPosition() { }
     public void UpdatePosition() { }
@@ -120,19 +121,28 @@ public class UIScrollView : MonoBehaviour
         Vector3 a = cam.ScreenToWorldPoint(Vector3.zero), b = cam.ScreenToWorldPoint(new Vector3(screenDelta.x, screenDelta.y, 0f));
         Transform parent = transform.parent;
         Vector3 d = parent != null ? parent.InverseTransformPointInternal(b) - parent.InverseTransformPointInternal(a) : b - a;
-        MoveRelative(new Vector3(0f, d.y, 0f));
+        MoveRelative(Along(d));
     }
 
-    // The drag's end: the game hears of it first, then the content springs back inside the clip.
+    // The drag's end: the game hears of it first, then a centring grid centres its nearest child, or else the content
+    // springs back inside the clip.
     internal void DragEnd()
     {
+        mDragging = false;
         if (onDragFinished != null) onDragFinished();
+        UICenterOnChild center = GetComponentInChildren<UICenterOnChild>();
+        if (center != null) { center.Recenter(); return; }
         Bounds b = bounds;
         Vector3 c = panel.CalculateConstrainOffset(b.min, b.max);
-        if (restrictWithinPanel && panel.clipping != UIDrawCall.Clipping.None) MoveRelative(new Vector3(0f, c.y, 0f));
+        if (restrictWithinPanel && panel.clipping != UIDrawCall.Clipping.None) MoveRelative(Along(c));
     }
 
-    void MoveRelative(Vector3 relative)
+    internal Vector3 Along(Vector3 d)
+    {
+        return movement == Movement.Horizontal ? new Vector3(d.x, 0f, 0f) : new Vector3(0f, d.y, 0f);
+    }
+
+    internal void MoveRelative(Vector3 relative)
     {
         transform.localPosition += relative;
         panel.clipOffset = new Vector2(panel.clipOffset.x - relative.x, panel.clipOffset.y - relative.y);
