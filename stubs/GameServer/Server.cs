@@ -90,7 +90,7 @@ namespace GameServer
 
         // Once a second: what changes without a request is pushed to the players online, once their gift box is
         // loaded (104): a stamina point refilled (248 single, 106 PvP), a gift landing in the box (250: the day's
-        // reward when the day turns, the system gifts when their time comes).
+        // reward when the day turns, the system gifts when their time comes); the daily tower turns with the day.
         static void TickLoop()
         {
             while (true)
@@ -99,6 +99,7 @@ namespace GameServer
                 lock (Gate)
                 {
                     if (!running) return;
+                    World.NextDay();
                     foreach (World.SystemGift sg in World.SystemGifts)
                     {
                         if (sg.Sent || sg.Time > World.LocalNow) continue;

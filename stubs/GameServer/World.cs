@@ -203,6 +203,15 @@ namespace GameServer
 
         public static long NewIdx() { return ++nextIdx; }
 
+        // The daily tower runs for the day (UTC+9, as Now); a new day starts it again with no floors reached.
+        public static void NextDay()
+        {
+            if (Now <= DailyEnd) return;
+            DailyStart = Now - Now % 86400000L;
+            DailyEnd = DailyStart + 86400000L - 1;
+            foreach (Player p in ById.Values) { p.EventFloor.Remove(DailyTower); p.EventTime.Remove(DailyTower); }
+        }
+
         public static void Reset()
         {
             ByKey.Clear();
@@ -223,8 +232,7 @@ namespace GameServer
             Array.Clear(BoostRates, 0, BoostRates.Length);
             BoostRates[0] = 150;
             BoostRates[1] = 200;
-            DailyStart = Now - Now % 86400000L;
-            DailyEnd = DailyStart + 86400000L - 1;
+            NextDay();
             PeriodStart = PvpEventStart = Now - 86400000L;
             PeriodEnd = PvpEventEnd = Now + 7 * 86400000L;
             ClosedSeason.Clear();

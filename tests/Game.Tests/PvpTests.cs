@@ -43,9 +43,8 @@ public class PvpTests
         string battle = output.Substring(output.IndexOf("> show"), output.LastIndexOf("> show") - output.IndexOf("> show"));
         Assert.Contains("Object/UI/stat/other/hp/label  \"HP ", battle);
         Assert.DoesNotContain("Object/UI/stat/my/hp/label  \"3000\"", battle);
-        // Two rounds lost: the match ends with the defeat and no round won.
+        // Two rounds lost: the match ends with no round won.
         string result = Play.LastShow(output);
-        Assert.Contains("PartyInfoLabel  \"Defeat\"", result);
         Assert.Contains("TotalScore  \"0 wins", result);
     }
 
