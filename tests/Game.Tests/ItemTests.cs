@@ -70,8 +70,11 @@ public class ItemTests
             board = Play.LastShow(s.Send(Play.ToHomeAfterTutorials + walk + ToStage + "show"));
             Assert.Contains("My Character  [" + leader + "]", board);
             board = Play.LastShow(s.Send(string.Join("\n", Play.Filled(board).Take(6).Select(c => "tap Puzzle " + c.x + " " + c.y)) + "\nwait 4\nshow"));
+            // The log up to a second after the server's answer, before the quit closes the connections.
+            for (int i = 0; i < 30 && !s.Log.Contains(">>> [RecvSkillValidation]"); i++) s.Send("wait 1");
+            s.Send("wait 1");
+            log = s.Log;
         }
-        log = s.Log;
         return board;
     }
 
@@ -87,7 +90,7 @@ public class ItemTests
         Assert.Contains("scene: game", shown);
         Assert.DoesNotContain("MsgBox", shown);
         string answer = log.Substring(log.IndexOf(">>> [RecvSkillValidation]"));   // throws if no answer came
-        Assert.DoesNotContain("fnDisconnect() - connect_gameServer", answer.Substring(0, answer.IndexOf("fnDisconnect() - connect_authServer")));
+        Assert.DoesNotContain("fnDisconnect() - connect_gameServer", answer);
     }
 
     // Job 25: pause, resume (Top), the hint page (Center), leave (Bottom, then Yes) to the world map.
