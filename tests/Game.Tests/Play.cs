@@ -66,7 +66,10 @@ static class Play
             .Split(new[] { ' ', '\\', 'n' }, StringSplitOptions.RemoveEmptyEntries).Select(int.Parse).Where(n => n > 0).ToArray();
         int nx = Regex.Matches(show, "Hint X Label \\d+  ").Count, ny = Regex.Matches(show, "Hint Y Label \\d+  ").Count;
         int[][] hx = Enumerable.Range(0, nx).Select(x => Hint("X", x)).ToArray(), hy = Enumerable.Range(0, ny).Select(y => Hint("Y", y)).ToArray();
-        int[][] options = hy.Select(h => Enumerable.Range(0, 1 << nx).Where(b => Runs(Enumerable.Range(0, nx).Select(x => (b >> x & 1) == 1)).SequenceEqual(h)).ToArray()).ToArray();
+        // A cell already broken is filled, a cell already missed (a board with more than one answer) is empty.
+        bool Shown(int x, int y, string sprite) => show.Contains("/Puzzle " + x + " " + y + "  [" + sprite + "]");
+        int[][] options = hy.Select((h, y) => Enumerable.Range(0, 1 << nx).Where(b => Runs(Enumerable.Range(0, nx).Select(x => (b >> x & 1) == 1)).SequenceEqual(h)
+            && Enumerable.Range(0, nx).All(x => !Shown(x, y, (b >> x & 1) == 1 ? "fail_block" : "crash_block"))).ToArray()).ToArray();
         int[] rows = new int[ny];
         bool Fits(int y) => Enumerable.Range(0, nx).All(x =>
         {
