@@ -218,8 +218,8 @@ public static class Host
     // input = a UILabel with a UIInput showing it, off = inactive, lang=N = a LanguageApply with id N,
     // sprite=NAME = a sprite showing NAME, text=T = a label showing T (its default text in the prefab),
     // vertical = a UIGrid laid out in a column (on a scroll view: one that scrolls up and down), states=BOOL>STATE,... = an Animator whose controller goes to
-    // STATE when BOOL is set true, pos=X,Y = its place in its parent (pixels; else the parent's centre), screen = a
-    // collider over the whole screen.
+    // STATE when BOOL is set true, pos=X,Y[,Z] = its place in its parent (pixels; else the parent's centre), screen = a
+    // collider over the whole screen, cell=W = a grid's cell width, group=N = a toggle of the set N (one on at a time).
     static readonly Dictionary<string, string[]> AssetParts = new Dictionary<string, string[]>
     {
         // MakeTitle: the title buttons, wired by setEventButton.
@@ -284,6 +284,10 @@ public static class Host
         // WorldMapCharacter: the player's marker on the map (idle and jump clips).
         ["prefab/prefab_worldmapchar"] = new[] { ".: Animation" },
 
+        // MakeTower's event towers: the event's name and time over the lobby, and the floor popup.
+        ["prefab/tower/eventtowerdesc"] = new[] { "panel/TowerName: UILabel", "panel/TowerTime: UILabel" },
+        ["prefab/tower/popup_eventtowerstart"] = EventTowerPopup(),
+
         // MakeMulti: the PvP lobby's party portraits, rank/grade info with its gauge and event rows, and buttons.
         ["prefab/prefab_multiscene"] = new[] { "Char1: UITexture", "Char2: UITexture", "Char3: UITexture",
             "Info", "Info/RankGrade: sprite", "Info/Rank: UILabel", "Info/WeekPoint: UILabel", "Info/RankPoint: UILabel", "Info/LowPoint: UILabel", "Info/HighPoint: UILabel",
@@ -327,13 +331,13 @@ public static class Host
         ["popup/prefab_popup_birthdate"] = new[] { "Input/YYYY BG: sprite", "Input/YYYY BG/YYYY: input text=2000", "Input/MM BG: sprite", "Input/MM BG/MM: input text=1",
             "Input/DD BG: sprite", "Input/DD BG/DD: input text=1", "Yes: btn", "Close: btn" },
 
-        // PvP popups: ID match (ID input, option, match), its options (reject type toggles, ban list), waiting,
-        // incoming request, and the rankings (current/accumulated lists with rows, the reward button below them, close
-        // at the top right).
+        // PvP popups: ID match (ID input, option, match), its options (one reject type of three at the top, the ban list
+        // below, add under it, close at the top right), waiting, incoming request, and the rankings (current/accumulated
+        // lists with rows, the reward button below them, close at the top right).
         ["popup/prefab_popup_idmatch"] = new[] { "UserInput: input", "Option: btn", "Match: btn", "Close: btn" },
-        ["popup/prefab_popup_idmatchoption"] = new[] { ".: UIPanel", "Toggle", "Toggle/ALL: toggle", "Toggle/Friend: toggle", "Toggle/ReciveReject: toggle",
+        ["popup/prefab_popup_idmatchoption"] = new[] { ".: UIPanel", "Toggle: pos=0,400", "Toggle/ALL: toggle group=1 pos=-200,0", "Toggle/Friend: toggle group=1", "Toggle/ReciveReject: toggle group=1 pos=200,0",
             "RejectCount: UILabel", "EmptyReject: UILabel", "List", "List/scrollViewSize", "List/ScrollView: UIPanel UIDraggablePanel2", "List/ScrollView/grid: UIGrid",
-            "List/ScrollItem: sprite BoxCollider off", "List/ScrollItem/User NameLabel: UILabel", "List/ScrollItem/Cancel: btn", "Plus: btn", "Close: btn" },
+            "List/ScrollItem: sprite BoxCollider off", "List/ScrollItem/User NameLabel: UILabel", "List/ScrollItem/Cancel: btn", "Plus: btn pos=0,-500", "Close: btn pos=300,580" },
         ["popup/prefab_popup_friendmatch"] = new[] { "Scroll: UIScrollView", "Scroll/Grid: UIGrid", "Empty", "Empty/EmptyCharacter: UITexture", "Empty/EmptyCharactershadow: UITexture", "Close: btn" },
         ["popup/item/prefab_friendmatchitem"] = new[] { "Character: sprite", "Name: UILabel", "Level: UILabel", "PvpGrade: UILabel", "Match: btn" },
         ["popup/prefab_popup_idmatchingwait"] = new[] { "Time: UILabel", "Cancel: btn" },
@@ -366,8 +370,9 @@ public static class Host
         // MakeCharacter (character scene): quit button; party tabs and carousel; inventory count with its extend
         // button, sort keys with arrows, filter, and the list; a carousel page (three slot sets); an inventory row.
         ["prefab/character/quitbutton"] = new[] { ".: btn" },
-        // The party carousel lies above the inventory, so an inventory character can be dragged onto a slot set.
-        ["prefab/character/partyslot"] = new[] { ".: pos=0,300", "Scroll: UIScrollView", "Scroll/Grid: UIGrid UICenterOnChild", "slot",
+        // The party carousel lies above the inventory, so an inventory character can be dragged onto a slot set; its pages
+    // (three slot sets 200 apart) stand a page's width apart.
+        ["prefab/character/partyslot"] = new[] { ".: pos=0,300", "Scroll: UIScrollView", "Scroll/Grid: UIGrid UICenterOnChild cell=600", "slot",
             "slot/slot1: btn", "slot/slot1/label: UILabel", "slot/slot2: btn", "slot/slot2/label: UILabel", "slot/slot3: btn", "slot/slot3/label: UILabel",
             "slot/slot4: btn", "slot/slot4/label: UILabel", "slot/slot5: btn", "slot/slot5/label: UILabel" },
         ["prefab/character/inventory"] = new[] { ".: pos=0,-300", "anchorbackGround", "count", "count/label: UILabel", "count/extend: btn", "sort",
@@ -408,6 +413,24 @@ public static class Host
             string c = "character" + i, set = c + "Set/" + c;
             list.AddRange(new[] { c + "Set: btn pos=" + (i - 2) * 200 + ",0", set + "Resource: sprite", set + "Attr: sprite", set + "Image: UITexture", set + "Name: UILabel", set + "Level: UILabel",
                 set + "Desc/def/label: UILabel", set + "Desc/atk/label: UILabel", set + "Desc/hp/label: UILabel", set + "Empty: UILabel" });
+        }
+        return list.ToArray();
+    }
+
+    // The event tower's floor popup: the floor and story labels, enter (below), the board size and stamina, the floor's
+    // monster, quit (top right) and the quick shop's two boosters (bottom, side by side) with their counts; the buttons
+    // stand before the popup's backdrop, as the normal tower's code-built ones do.
+    static string[] EventTowerPopup()
+    {
+        List<string> list = new List<string> { ".: sprite", "Floor Label: UILabel", "Floor Label2: UILabel", "TowerEnter: sprite BoxCollider pos=0,-150,-30", "puzzle Count: UILabel",
+            "Stamina Information Right Label: UILabel", "monsterStatic/label: UILabel", "monsterInfo/monsterStaticImage: sprite", "monsterInfo/attr: sprite", "monsterInfo/name: UILabel",
+            "monsterInfo/stat/hp/value: UILabel", "monsterInfo/stat/atk/value: UILabel", "monsterInfo/stat/def/value: UILabel", "quit: sprite BoxCollider pos=250,250,-30",
+            "Quick Shop: sprite", "Quick Shop Label: UILabel" };
+        for (int i = 1; i <= 2; i++)
+        {
+            string bg = "Quick Shop item bg : " + i, count = "Quick Shop item count bg : " + i;
+            list.AddRange(new[] { bg + ": sprite", bg + "/Quick Shop item Label : " + i + ": UILabel", "Quick Shop item : " + i + ": sprite BoxCollider pos=" + (i * 200 - 300) + ",-350,-30",
+                count + ": sprite", count + "/Quick Shop item count Label : " + i + ": UILabel" });
         }
         return list.ToArray();
     }
@@ -511,7 +534,7 @@ public static class Host
     {
         foreach (string part in parts)
         {
-            int colon = part.IndexOf(':');
+            int colon = part.LastIndexOf(": ", StringComparison.Ordinal);   // a name may hold " : "
             string path = (colon < 0 ? part : part.Substring(0, colon)).Trim();
             string spec = colon < 0 ? "" : part.Substring(colon + 1);
             GameObject go = root;
@@ -554,7 +577,18 @@ public static class Host
             {
                 string[] xy = word.Substring(4).Split(',');
                 go.transform.localPosition = new Vector3(float.Parse(xy[0], System.Globalization.CultureInfo.InvariantCulture),
-                    float.Parse(xy[1], System.Globalization.CultureInfo.InvariantCulture), go.transform.localPosition.z);
+                    float.Parse(xy[1], System.Globalization.CultureInfo.InvariantCulture),
+                    xy.Length > 2 ? float.Parse(xy[2], System.Globalization.CultureInfo.InvariantCulture) : go.transform.localPosition.z);
+                continue;
+            }
+            if (word.StartsWith("group="))
+            {
+                ((UIToggle)(go.GetComponent<UIToggle>() ?? Add(go, typeof(UIToggle)))).group = int.Parse(word.Substring(6));
+                continue;
+            }
+            if (word.StartsWith("cell="))
+            {
+                ((UIGrid)(go.GetComponent<UIGrid>() ?? Add(go, typeof(UIGrid)))).cellWidth = float.Parse(word.Substring(5), System.Globalization.CultureInfo.InvariantCulture);
                 continue;
             }
             if (word == "vertical")

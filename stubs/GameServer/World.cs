@@ -285,7 +285,7 @@ namespace GameServer
         static Player Create(string userKey)
         {
             Player p = new Player { UserId = ++nextUserId, UserKey = userKey };
-            p.TransferId = "NM" + p.UserId.ToString("D6");
+            p.TransferId = SolsaVan.WeldeLix.UIDToID(p.UserId);   // the ID an ID match and the ban list take
             p.Money = Design.ConfigInt("START_GOLD", 1000);
             p.RealCash = 0;
             p.EventCash = Design.ConfigInt("START_MEDAL", 100);

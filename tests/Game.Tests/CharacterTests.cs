@@ -63,6 +63,15 @@ public class CharacterTests
         Assert.Contains("Home/Character/Char3  <c4>", home);
     }
 
+    // A long press on Rai dropped on party 1's second slot set puts Rai there; the leader stays.
+    [Fact]
+    public void DragOntoTheSecondSlotChangesIt()
+    {
+        string show = Play.LastShow(Play.Run(AtCharacters + "touch 160 340\nwait 5\ndrag 160 340 360 940\nrelease\nwait 2\nshow"));
+        Assert.Contains("partySlot/Scroll/Grid/1/character2Set/character2Name  \"Rai\"", show);
+        Assert.Contains("partySlot/Scroll/Grid/1/character1Set/character1Name  \"Rin\"", show);
+    }
+
     // Rin (party slot 1) with the spare Rin and the spare Mizu: 1 + 2 x (1 + 100) exp is level 6, the same
     // character adds 5 max levels (grade N to R) and a skill level; closing the result reopens the enchant.
     [Fact]

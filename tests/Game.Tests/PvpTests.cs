@@ -3,6 +3,7 @@ using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Text;
+using System.Text.RegularExpressions;
 using System.Threading.Tasks;
 using Xunit;
 
@@ -103,12 +104,16 @@ public class PvpTests
         Assert.Contains("scene: multiplay", shown);
     }
 
+    // The reject types are one choice: ALL after ReciveReject turns it off, and is kept. A blocked ID is listed, Close
+    // (beside the list) leaves the options, and the row's button unblocks it.
     [Fact]
-    public void BanListAddsAndRemovesAnId()
+    public void IdMatchOptionsKeepOneRejectTypeAndTheBanList()
     {
-        string output = Play.Run(ToLobby + "tap IDMatch\nwait 1\ntap Option\nwait 1\ntap Plus\nwait 1\ntype Input Back " + RionId +
-            "\ntap Ok button\nwait 2\nshow\ntap 0\nwait 2\nshow");
+        string output = Play.Run(ToLobby + "tap IDMatch\nwait 1\ntap Option\nwait 1\ntap ReciveReject\ntap ALL\ntap Plus\nwait 1\ntype Input Back " + RionId +
+            "\ntap Ok button\nwait 2\ntap Close\nwait 1\ntap Option\nwait 1\nshow\ntap 0\nwait 2\nshow");
         string added = output.Substring(0, output.LastIndexOf("> show"));
+        Assert.Contains("Toggle/ALL  (on)", added);
+        Assert.Contains("Toggle/ReciveReject  (off)", added);
         Assert.Contains("\"Blocked 1 / 10\"", added);
         Assert.Contains("\"Blocked player " + RionId + "\"", added);
         string removed = Play.LastShow(output);
@@ -149,6 +154,37 @@ public class PvpTests
     [Fact]
     public void TwoPlayersPlayALiveRandomMatch()
     {
+        TwoPlayers((haru, kumo) =>
+        {
+            string taps = string.Concat(Enumerable.Range(0, 100).Select(i => "tap Nemo/Puzzle " + i % 10 + " " + i / 10 + "\nwait 0.3\n"));
+            string[] start = Both(haru, RandomMatch + "wait 6\nshow", kumo, RandomMatch + "wait 6\nshow");
+            Assert.Contains("Object/UI/Other Name Text  \"Kumo\"", Play.LastShow(start[0]));
+            Assert.Contains("Object/UI/Other Name Text  \"Haru\"", Play.LastShow(start[1]));
+            for (int i = 0; i < 4 && !kumo.Output.Contains("TotalScore"); i++) Both(haru, "wait 60", kumo, taps + "wait 10\nshow");
+            string[] end = Both(haru, "wait 10\nshow", kumo, "wait 1\nshow");
+            Assert.Contains("TotalScore  \"2 wins", Play.LastShow(end[0]));
+            Assert.Contains("PlayRewardGetMultiLadder  \"Ladder points 20 (+20)\"", Play.LastShow(end[0]));
+            Assert.DoesNotContain("Object/UI/stat/my/hp/label  \"2800\"", Play.LastShow(end[0]));
+            Assert.Contains("TotalScore  \"0 wins", Play.LastShow(end[1]));
+            Assert.Contains("Object/UI/stat/my/hp/label  \"0\"", Play.LastShow(end[1]));
+        });
+    }
+
+    // Job 36: the ID Haru's options show is the one Kumo types to ask Haru for a match.
+    [Fact]
+    public void IdTheOptionsShowTakesAMatchRequest()
+    {
+        TwoPlayers((haru, kumo) =>
+        {
+            string id = Regex.Match(haru.Send("tap GlobalMenu/Option\nwait 1\nshow\ntap Option/Close\nwait 1"), "\"ID ([A-X]{8}) ").Groups[1].Value;
+            kumo.Send("tap IDMatch\nwait 1\ntype UserInput " + id + "\ntap Match\nwait 3");
+            Assert.Contains("IDMatchRecive/Desc  \"Kumo wants a match.\"", Play.LastShow(haru.Send("wait 2\nshow")));
+        });
+    }
+
+    // The stand-in server on its own and two programs, Haru and Kumo, each in the PvP lobby.
+    static void TwoPlayers(Action<Play.Session, Play.Session> body)
+    {
         var psi = new ProcessStartInfo("dotnet", Path.Combine(AppContext.BaseDirectory, "GameServer.dll")) { RedirectStandardOutput = true };
         using (Process server = Process.Start(psi))
         {
@@ -158,22 +194,16 @@ public class PvpTests
                 using (var haru = new Play.Session("--no-server", "--data", Path.Combine(Path.GetTempPath(), "pvp-" + Guid.NewGuid().ToString("N"))))
                 using (var kumo = new Play.Session("--no-server", "--data", Path.Combine(Path.GetTempPath(), "pvp-" + Guid.NewGuid().ToString("N"))))
                 {
-                    string[] Both(string h, string k) => Task.WhenAll(Task.Run(() => haru.Send(h)), Task.Run(() => kumo.Send(k))).Result;
-                    string taps = string.Concat(Enumerable.Range(0, 100).Select(i => "tap Nemo/Puzzle " + i % 10 + " " + i / 10 + "\nwait 0.3\n"));
-                    Both(ToLobby, ToLobby.Replace("Back Haru", "Back Kumo"));
-                    string[] start = Both(RandomMatch + "wait 6\nshow", RandomMatch + "wait 6\nshow");
-                    Assert.Contains("Object/UI/Other Name Text  \"Kumo\"", Play.LastShow(start[0]));
-                    Assert.Contains("Object/UI/Other Name Text  \"Haru\"", Play.LastShow(start[1]));
-                    for (int i = 0; i < 4 && !kumo.Output.Contains("TotalScore"); i++) Both("wait 60", taps + "wait 10\nshow");
-                    string[] end = Both("wait 10\nshow", "wait 1\nshow");
-                    Assert.Contains("TotalScore  \"2 wins", Play.LastShow(end[0]));
-                    Assert.Contains("PlayRewardGetMultiLadder  \"Ladder points 20 (+20)\"", Play.LastShow(end[0]));
-                    Assert.DoesNotContain("Object/UI/stat/my/hp/label  \"2800\"", Play.LastShow(end[0]));
-                    Assert.Contains("TotalScore  \"0 wins", Play.LastShow(end[1]));
-                    Assert.Contains("Object/UI/stat/my/hp/label  \"0\"", Play.LastShow(end[1]));
+                    Both(haru, ToLobby, kumo, ToLobby.Replace("Back Haru", "Back Kumo"));
+                    body(haru, kumo);
                 }
             }
             finally { server.Kill(); }
         }
+    }
+
+    static string[] Both(Play.Session a, string forA, Play.Session b, string forB)
+    {
+        return Task.WhenAll(Task.Run(() => a.Send(forA)), Task.Run(() => b.Send(forB))).Result;
     }
 }

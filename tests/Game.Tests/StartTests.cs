@@ -165,7 +165,7 @@ public class StartTests
         {
             string first = Play.Run(Play.ToHomeAfterTutorials + "tap Option\nwait 1\ntap DeviceChange\nwait 1\ntap dataSet\nwait 1\nshow\ntype id/label pass1234\ntype pw/label pass1234\ntap ok\nwait 2\nshow", "--no-server");
             Assert.Contains("\"Data transfer registered.\"", Play.LastShow(first));
-            string id = System.Text.RegularExpressions.Regex.Match(first, "\"Your ID: (NM\\d+)\"").Groups[1].Value;
+            string id = System.Text.RegularExpressions.Regex.Match(first, "\"Your ID: ([A-X]{8})\"").Groups[1].Value;
             Assert.NotEqual("", id);
             return Play.Run(ToTitle + "tap Transfer\nwait 2\ntype id/label " + id.ToLowerInvariant() + "\ntype pw/label pass9999\ntap ok\nwait 2\nshow\ntap Yes\nwait 1\n"
                 + "type pw/label pass1234\ntap ok\nwait 2\nshow\ntap Yes\nwait 8\nscene\ntap Login\nwait 1\ntap Agree\nwait 4\nshow", "--no-server");

@@ -193,6 +193,21 @@ public class TowerTests
         return true;
     }
 
+    // The period and daily towers (the lobby's side buttons) show their name, time and floors; a daily floor starts.
+    [Fact]
+    public void EventTowersShowTheirFloorsAndStart()
+    {
+        string output = Play.Run(Play.ToHomeAfterTutorials + TutorialDone + "tap rightQuickStart\nwait 3\nshow\ntap leftQuickStart\nwait 3\nshow\n"
+            + "tap quickStart\nwait 2\ntap TowerEnter\nwait 2\ntap Party/Start\nwait 6\nshow");
+        string[] shows = output.Split("> show");
+        Assert.Contains("TowerName  \"Event tower Period tower\"", shows[^3]);
+        Assert.Matches("TowerTime  \"\\d+/\\d+ \\d+:\\d\\d - \\d+/\\d+ \\d+:\\d\\d\"", shows[^3]);
+        Assert.Contains("List Item Label  \"Floor 3\"", shows[^3]);
+        Assert.Contains("TowerName  \"Event tower Daily tower\"", shows[^2]);
+        Assert.Contains("scene: game", shows[^1]);
+        Assert.Contains("[m_boss_01]", shows[^1]);
+    }
+
     // Jobs 31, 33, 34: a resident who ranked first last season is told so once in each lobby (PvP, then tower
     // and, from its OK, networkMain.OnRankTowerOwnerOk's floor owner reward); the running events show: the PvP
     // event's points and the daily and period towers' quick buttons.
