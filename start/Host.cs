@@ -371,7 +371,7 @@ public static class Host
         // button, sort keys with arrows, filter, and the list; a carousel page (three slot sets); an inventory row.
         ["prefab/character/quitbutton"] = new[] { ".: btn" },
         // The party carousel lies above the inventory, so an inventory character can be dragged onto a slot set; its pages
-    // (three slot sets 200 apart) stand a page's width apart.
+        // (three slot sets 200 apart) stand a page's width apart.
         ["prefab/character/partyslot"] = new[] { ".: pos=0,300", "Scroll: UIScrollView", "Scroll/Grid: UIGrid UICenterOnChild cell=600", "slot",
             "slot/slot1: btn", "slot/slot1/label: UILabel", "slot/slot2: btn", "slot/slot2/label: UILabel", "slot/slot3: btn", "slot/slot3/label: UILabel",
             "slot/slot4: btn", "slot/slot4/label: UILabel", "slot/slot5: btn", "slot/slot5/label: UILabel" },
