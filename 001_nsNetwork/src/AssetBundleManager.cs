@@ -215,7 +215,7 @@ public class AssetBundleManager : MonoBehaviour {
 
             MyDebug.Log("Download Complete - " + assetBundleName + " (" + url + ") Count : " + m_curPatchCount + " / " + m_maxPatchCount);
 
-            m_currentWWW.Dispose();
+            if (m_currentWWW != null) m_currentWWW.Dispose();
         }
 
     }
@@ -428,7 +428,7 @@ public class AssetBundleManager : MonoBehaviour {
             AssetBundleRef assetBundle;
 
             if (m_dictAssetBundleRefs.TryGetValue(data, out assetBundle)) {
-                yield return StartCoroutine(DownloadAssetBundle(assetBundle._assetName, assetBundle._version));
+                yield return StartCoroutine(DownloadAssetBundle(data, assetBundle._version));
             }
 
             yield return new WaitForEndOfFrame();
@@ -464,11 +464,14 @@ public class AssetBundleManager : MonoBehaviour {
 
                 url = MakeUrl(assetBundle._assetName);
 
-                HttpWebRequest req = (HttpWebRequest)WebRequest.Create(url);
-                req.Method = "HEAD";
-                HttpWebResponse resp = (HttpWebResponse)req.GetResponse();
+                try {
+                    HttpWebRequest req = (HttpWebRequest)WebRequest.Create(url);
+                    req.Method = "HEAD";
+                    HttpWebResponse resp = (HttpWebResponse)req.GetResponse();
 
-                _downloadSize += resp.ContentLength;
+                    _downloadSize += resp.ContentLength;
+                } catch (WebException) {
+                }
             }
 
             yield return new WaitForEndOfFrame();
