@@ -150,8 +150,8 @@ public class AutoFade : MonoBehaviour
         if (isAbnormal == false)
         {
             lSendTime = 0;
-            // Polls every 0.1 s and exits only when the flag is cleared elsewhere. A timeout here
-            // sets isAbnormal but keeps polling.
+            // Polls every 0.1 s and exits when the flag is cleared elsewhere. A timeout here
+            // sets isAbnormal and stops polling.
             while (m_WaitForFadeInPakcet)
             {
                 // Runs once per fade and only for loads by name. Index loads send nothing, so no
@@ -215,12 +215,13 @@ public class AutoFade : MonoBehaviour
                     ManageScript.instance.Invoke("ChangeScene", 0.2f);
 
                     isAbnormal = true;
+                    break;
                 }
             }
             ManageScript.isAbnormalLoadScene_connectServer = nsNetwork.Connector.ConnectServer.connect_size;
 
             // Fully opaque, so the asset unload and the scene switch are hidden.
-            UpdateDrawQuad(aColor, 1f);
+            if (isAbnormal == false) UpdateDrawQuad(aColor, 1f);
 
             if (isAbnormal == false)
             {
