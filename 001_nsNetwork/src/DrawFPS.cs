@@ -13,12 +13,12 @@ public class DrawFPS : MonoBehaviour
     // Use this for initialization
     void Start()
     {
-        timeA = Time.timeSinceLevelLoad;
+        timeA = Time.time;
         DontDestroyOnLoad(this);
     }
     void Update()
     {
-        float timeB = Time.timeSinceLevelLoad;
+        float timeB = Time.time;
         if (timeB - timeA <= 1)
         {
             fps++;
@@ -27,7 +27,7 @@ public class DrawFPS : MonoBehaviour
         {
             // Adds the frame that crossed the window, so 60 counted frames show as 61.
             lastFPS = fps + 1;
-            timeA = Time.timeSinceLevelLoad;
+            timeA = Time.time;
             fps = 0;
         }
 
