@@ -46,8 +46,8 @@ public class GlobalTopInfo : MonoBehaviour
 	{
 		if (ManageScript.MyInformation == null)
 		{
-			_staminaLabel.text		= string.Format (ManageScript.MyInformation.design.m_dicDesignLanguage[6311].getString(), 5, 5);
-			_staminaTimeLabel.text	= string.Format (ManageScript.MyInformation.design.m_dicDesignLanguage[6691].getString(), "Max");
+			// The label templates live in the user information, so nothing can be shown until it has loaded.
+			return;
 		}
 		else if (ManageScript.MyInformation.isGetLastUpdate)
 		{
