@@ -69,6 +69,7 @@ public class InvokeDrop : MonoBehaviour
       {
         // Any scroll after the press cancels the drag by destroying the spawned copy.
         OnDestroy();
+        pressTime = new System.DateTime(1970, 1, 1, 0, 0, 0, 0);
       }
     }
 
@@ -163,11 +164,13 @@ public class InvokeDrop : MonoBehaviour
 
     // The touch is handed to the copy: the original gets a release, and later drag events go to
     // the copy.
+    GameObject dragged = clone;
+    clone = null;
     UICamera.Notify(UICamera.currentTouch.pressed, "OnPress", false);
-    UICamera.currentTouch.pressed = clone;
-    UICamera.currentTouch.dragged = clone;
+    UICamera.currentTouch.pressed = dragged;
+    UICamera.currentTouch.dragged = dragged;
 
-    InvokeDrop iDrop = clone.GetComponent<InvokeDrop>();
+    InvokeDrop iDrop = dragged.GetComponent<InvokeDrop>();
     if ( null != iDrop )
     {
       // Start is called by hand because the new copy has not run it yet, and OnDragDropStart needs
