@@ -1814,8 +1814,7 @@ public class InvokePuzzle : InvokeUI
     }
 
     /// <summary>
-    /// Commits an unpaint drag. This path never saves, unlike the tap toggle, which writes ' ' on
-    /// normal stages.
+    /// Commits an unpaint drag. Like the tap toggle, this path writes ' ' on normal stages.
     /// </summary>
     public void OnPuzzleDragPaintDeleteRelease()
     {
@@ -1841,6 +1840,10 @@ public class InvokePuzzle : InvokeUI
                 }
                 transform.GetComponent<UISprite>().color = Color.white;
                 state = ePuzzleState.Solid;
+                if (ManageScript.MyInformation.typeStage == eStageType.normal)
+                {
+                    ManageScript.MyInformation.SaveSingleData(indexX, indexY, ' ');
+                }
                 dragState = state;
 
                 sfxPaintRestore();

@@ -167,8 +167,8 @@ public class StageTests
     }
 
     // Job 28: a stage left mid-way (the program closed in the game) is offered again at the next start, here
-    // when the daily calendar (Option > Daily) closes; Yes goes back into it with the broken block kept. Both runs
-    // talk to one server the test holds.
+    // when the daily calendar (Option > Daily) closes; Yes goes back into it with the broken block kept, and the
+    // marks a drag took off again off. Both runs talk to one server the test holds.
     [Fact]
     public void InterruptedPlayContinuesAtTheNextStart()
     {
@@ -176,15 +176,18 @@ public class StageTests
         GameServer.Server.Start();
         try
         {
-            string first = Play.LastShow(Play.Run(Play.ToHomeAfterTutorials + ToWorldMap + ToGame + Play.StageTutorial + SkipGameTutorial + "tap Nemo/Puzzle 0 0\nwait 1\nshow", "--no-server", "--data", data));
+            string first = Play.LastShow(Play.Run(Play.ToHomeAfterTutorials + ToWorldMap + ToGame + Play.StageTutorial + SkipGameTutorial + "tap Nemo/Puzzle 0 0\nwait 1\n"
+                + "tap Paint\nwait 1\ntap Nemo/Puzzle 0 4\nwait 1\ntap Nemo/Puzzle 1 4\nwait 1\ndrag 244 382 340 382\nrelease\nwait 1\nshow", "--no-server", "--data", data));
             string cell = first.Substring(first.IndexOf("Nemo/Puzzle 0 0"), 30);
             Assert.DoesNotContain("block_sample_3", cell);
+            Assert.Contains("Nemo/Puzzle 1 4  [block_sample_3]", first);
             string o = Play.Run("wait 7\ntap Login\nwait 5\ntap Option\nwait 1\ntap Daily\nwait 2\ntap OkButton\nwait 2\nshow\ntap Ok button\nwait 6\nshow",
                 "--no-server", "--data", data);
             string[] shows = o.Split("> show");
             Assert.Contains("TopPopUpframe description Label  \"Continue the stage you were playing?\"", shows[^2]);
             Assert.Contains("scene: game", shows[^1]);
             Assert.Contains(cell, shows[^1]);
+            Assert.Contains("Nemo/Puzzle 1 4  [block_sample_3]", shows[^1]);
         }
         finally { GameServer.Server.Stop(); }
     }
