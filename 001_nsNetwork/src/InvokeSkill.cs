@@ -36,8 +36,8 @@ public class InvokeSkill : InvokeUI {
 		if(null != invokePuzzle)
 			MyDebug.Log(string.Format("onSkillBlock - x({0}), y({1}) - {2}, {3}", invokePuzzle.indexX, invokePuzzle.indexY, objSkill.name, MakeGame.instance.byCurrentSkillType));
 		
-		UISprite sprite_Container = goContainer.GetComponent<UISprite>();
-		if (sprite_Container.enabled) {
+		UISprite sprite_Container = null != goContainer ? goContainer.GetComponent<UISprite>() : null;
+		if (null != sprite_Container && sprite_Container.enabled) {
 			tr_EffectSFX = Instantiate (ManageScene.m_Instance.m_PrefabSFX_SkillBlock_Delete, Vector3.zero, Quaternion.identity) as Transform;
 			tr_EffectSFX.name = string.Format ("Skill Delete SFX");
 			
