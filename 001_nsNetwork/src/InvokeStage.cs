@@ -82,11 +82,10 @@ public class InvokeStage : InvokeUI {
 		
 		// If stage 1 of the next stage after lastStage has m_byStageType 1, the allowed range
 		// grows by one. For example, lastStage 4 then allows up to stage 6.
-		if(false == ManageScript.MyInformation.design.m_dicDesignMainStage.TryGetValue((short)(ManageScript.MyInformation.lastStage+1), out design))
-			return;
+		bool hasNextStage = ManageScript.MyInformation.design.m_dicDesignMainStage.TryGetValue((short)(ManageScript.MyInformation.lastStage+1), out design);
 		
 		short UpCount = 0;
-		if(design.m_dicDesignStage[(short)1].m_byStageType == 1)
+		if(hasNextStage && design.m_dicDesignStage[(short)1].m_byStageType == 1)
 			UpCount++;
 		
 		// 비정상인 용 예외처리
@@ -117,11 +116,10 @@ public class InvokeStage : InvokeUI {
 		
 		stDesignMainStage design = new stDesignMainStage();
 		
-		if(false == ManageScript.MyInformation.design.m_dicDesignMainStage.TryGetValue((short)(ManageScript.MyInformation.lastStage+1), out design))
-			return;
+		bool hasNextStage = ManageScript.MyInformation.design.m_dicDesignMainStage.TryGetValue((short)(ManageScript.MyInformation.lastStage+1), out design);
 	
 		short UpCount = 0;
-		if(design.m_dicDesignStage[(short)1].m_byStageType == 1)
+		if(hasNextStage && design.m_dicDesignStage[(short)1].m_byStageType == 1)
 			UpCount++;
 		
 		// 비정상인 용 예외처리
