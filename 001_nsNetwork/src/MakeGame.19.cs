@@ -599,7 +599,7 @@ public partial class MakeGame : MonoBehaviour
 			if(remainAmount < remainTotal)
 				Gauagesprite.fillAmount -= remainAmount;
 			else
-				Gauagesprite.fillAmount += remainAmount;
+				Gauagesprite.fillAmount -= remainAmount;
 			remainAmount = 0.0f;
 			return;
 		}
