@@ -179,7 +179,9 @@ public class MakeHome : MonoBehaviour
 			boostSprite.SetDimensions( widthSize , boostSprite.height );
 			boostLabel.SetDimensions( labelSize , boostLabel.height );
 
-			Boost boost = boostObj.gameObject.AddComponent<Boost>();
+			Boost boost = boostObj.gameObject.GetComponent<Boost>();
+			if( null == boost )
+				boost = boostObj.gameObject.AddComponent<Boost>();
 			boost._boostDesc	= descObj;
 			boost._boostGroup	= i;
 
@@ -287,7 +289,7 @@ public class MakeHome : MonoBehaviour
 		ManageScript.instance.PopUpDayEvent(true);
 		
 		
-		if( ManageScript.instance.scriptMakePopUpDayEvent.additionDailyEventRewardId != 0 )
+		if( ManageScript.instance.scriptMakePopUpDayEvent.additionDailyEventRewardId == 0 )
 		{
 			// 싱글 플레이 데이터가 있다면...이어서 하시겠습니까?
 			if( ManageScript.MyInformation.isExistsSingleData() )
