@@ -554,7 +554,7 @@ public class MakePopUpRewardVictory : MonoBehaviour
 					}
 
 					ManageScript.setLabelfromTable(tableNum, ulabel, string.Format(
-						ManageScript.MyInformation.design.m_dicDesignLanguage[tableNum].getString(), getItemValue));
+						ManageScript.MyInformation.design.m_dicDesignLanguage[tableNum].getString(), "+", getItemValue));
 
 					popupObj_sub6.SetActive(true);
 				}
