@@ -121,6 +121,7 @@ public class MakePopUpTowerRank : MonoBehaviour
                 towerRankObj_subManager1.SetActive(false);
                 towerRankObj_subManager2.SetActive(false);
                 formBackground.gameObject.SetActive(false);
+                return;
             }
 
             UISprite sprite = towerRankObj_sub1.GetComponent<UISprite>();
@@ -129,8 +130,7 @@ public class MakePopUpTowerRank : MonoBehaviour
             sprite = towerRankObj_sub2.GetComponent<UISprite>();
             sprite.spriteName = "button_06_3_toggle";
 
-            // This line does not check bShow, so the popup is shown again on this path even when
-            // bShow is false.
+            // Only the show path reaches this line, so the popup is shown again here.
             towerRankPositionObj.gameObject.SetActive(true);
             towerRankObj.SetActive(true);
             towerRankObj_subManager1.SetActive(true);
