@@ -71,9 +71,9 @@ public class MakeTexture : MonoBehaviour
         {
             if (isReady == false)
             {
-				// Loads by the raw enum name, without the underscore-to-folder mapping that
+				// Loads with the same underscore-to-folder mapping that
 				// GetMaterial applies.
-				imgTexture	= Resources.Load(name.ToString(), typeof(Texture2D)) as Texture2D;
+				imgTexture	= Resources.Load(ResourcePath(name), typeof(Texture2D)) as Texture2D;
 				if (null == imgTexture)
 				{
 					Debug.LogError(string.Format("{0} is not exist in Resources.", name.ToString()));
@@ -128,6 +128,15 @@ public class MakeTexture : MonoBehaviour
 		Debug.LogError(string.Format("{0} is not material from texture list.", _name));
 		return null;
 	}
+	private static string ResourcePath(eTextureName _name)
+	{
+		string	str		= _name.ToString();
+		if(str.Contains("___"))
+		{
+			str = "image/"+str.Replace("___","/");
+		}
+		return str;
+	}
 	// シェーダーを指定することができます.
 	public Material GetMaterial(eTextureName _name, ref Material matShader)
 	{
@@ -136,7 +145,7 @@ public class MakeTexture : MonoBehaviour
 		// 非同期読込が完了してない場合はまだ取得しない.
 		if (null == listTexture[num].mainTexture)
 		{
-			image	= Resources.Load(_name.ToString(), typeof(Texture2D)) as Texture2D;
+			image	= Resources.Load(ResourcePath(_name), typeof(Texture2D)) as Texture2D;
 			if (null == image)
 			{
 				Debug.LogError(string.Format("{0} is not exist in Resources.", _name.ToString()));
