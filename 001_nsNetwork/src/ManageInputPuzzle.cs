@@ -1021,7 +1021,7 @@ public class ManageInputPuzzle : MonoBehaviour
 									{
 										if (puzzle.resultState == ePuzzleState.Crash)
 										{
-											if (puzzle.state != ePuzzleState.Crash || puzzle.state != ePuzzleState.FailCrash)
+											if (puzzle.state != ePuzzleState.Crash && puzzle.state != ePuzzleState.FailCrash)
 											{
 												// The game input type is forced to Crash for the
 												// bomb and put back afterwards, so the cell's crash
@@ -1516,7 +1516,7 @@ public class ManageInputPuzzle : MonoBehaviour
 									{
 										if (puzzle.resultState == ePuzzleState.Crash)
 										{
-											if (puzzle.state != ePuzzleState.Crash || puzzle.state != ePuzzleState.FailCrash)
+											if (puzzle.state != ePuzzleState.Crash && puzzle.state != ePuzzleState.FailCrash)
 											{
 												eGameInputType tempInputType = puzzle.scriptMakeGame.inputType;
 												puzzle.scriptMakeGame.inputType = eGameInputType.Crash;
