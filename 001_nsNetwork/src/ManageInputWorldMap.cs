@@ -210,8 +210,8 @@ public class ManageInputWorldMap : MonoBehaviour {
         }
 
         // Open popups or message boxes swallow map input, but only after the first update has run.
-        if( PopupManager.Instance.CheckOpenPopup() ) return;
-        if( MsgBox.Instance.CheckOpenBox() ) return;
+        if( PopupManager.Instance.CheckOpenPopup() ) { ResetControlState(); return; }
+        if( MsgBox.Instance.CheckOpenBox() ) { ResetControlState(); return; }
 
         // Polled a second time in the same frame.
         InputUpdate();
