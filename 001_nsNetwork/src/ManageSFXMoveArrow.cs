@@ -113,7 +113,7 @@ public class ManageSFXMoveArrow : MonoBehaviour {
 				isStart = false;
 				ani.SetBool("start", true);
 			}
-			else if (true == isEnd) {
+			else if (true == isEnd && false == ani.GetBool("start")) {
 				isEnd = false;
 			}
 		}
