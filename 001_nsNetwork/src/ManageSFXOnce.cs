@@ -130,8 +130,8 @@ public class ManageSFXOnce: MonoBehaviour
 				}
 			}
 		}
-		// For sfx_size, or when createSFX returns null because no gate was found for a skill
-		// start, sfxOnce stays null and the SetStart call below throws.
+		// For sfx_size, sfxOnce stays null and the SetStart call below throws. When createSFX
+		// returns null because no gate was found for a skill start, null is returned.
 		switch(type) {
 		case SFXtype.sfx_reward_win:
 			sfxOnce = createSFX(ManageScene.m_Instance.m_PrefabSFX_RewardWin, type);
@@ -147,6 +147,9 @@ public class ManageSFXOnce: MonoBehaviour
 			break;
 		case SFXtype.sfx_skill_start:
 			sfxOnce = createSFX(ManageScene.m_Instance.m_PrefabSFX_skillStart, type);
+			if (null == sfxOnce) {
+				return null;
+			}
 			sfxOnce.aniStateDefaultName = "ani_pz_skill_start";
 			break;
 		case SFXtype.sfx_skill_select:
