@@ -14,8 +14,8 @@ public class ManageSFXPuzzleBomb : MonoBehaviour
 	protected Animator ani;
 
 	/// <summary>
-	/// These are never assigned from Initialize's parameters, so EndSFX always looks up the puzzle
-	/// at (-1, -1).
+	/// These are assigned from Initialize's parameters, and EndSFX uses them to look up the puzzle
+	/// cell.
 	/// </summary>
 	private int indexX = -1, indexY = -1;
 
@@ -44,11 +44,13 @@ public class ManageSFXPuzzleBomb : MonoBehaviour
 	}
 
 	/// <summary>
-	/// The parameters shadow the fields and are not stored. Playing the default state first makes
+	/// The parameters shadow the fields and are stored through this. Playing the default state first makes
 	/// the effect start from its end state, so Set* calls find it idle.
 	/// </summary>
 	public void Initialize(int indexX, int indexY)
 	{
+		this.indexX = indexX;
+		this.indexY = indexY;
 		//상태확인.
 		ani = gameObject.GetComponentInChildren<Animator>();
 		if(null != ani) {
