@@ -34,6 +34,8 @@ public class ManageSFXPuzzleCrash : MonoBehaviour
 	}
 	public void Initialize(int indexX, int indexY)
 	{
+		this.indexX = indexX;
+		this.indexY = indexY;
 		//상태확인.
 		ani = gameObject.GetComponentInChildren<Animator>();
 		if(null != ani) {
@@ -270,11 +272,12 @@ public class ManageSFXPuzzleCrash : MonoBehaviour
 
 			//예약상태 시작.
 			if(this.isIng) {
-				// isIng and isCancel are never cleared here, so these bools are set again every
-				// frame while in this state.
 				this.ani.SetBool("crash_ing", true);
+				this.isIng = false;
 			}
 			//취소상태.
+			// isCancel is never cleared here, so crash_cancel is set again every frame while in
+			// this state.
 			else if(this.isCancel) {
 				this.ani.SetBool("crash_cancel", true);
 			}
