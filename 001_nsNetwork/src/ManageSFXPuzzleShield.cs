@@ -41,6 +41,8 @@ public class ManageSFXPuzzleShield : MonoBehaviour
 
 	public void Initialize(int indexX, int indexY)
 	{
+		this.indexX = indexX;
+		this.indexY = indexY;
 		//상태확인.
 		ani = gameObject.GetComponentInChildren<Animator>();
 		if(null != ani) {
@@ -267,6 +269,7 @@ public class ManageSFXPuzzleShield : MonoBehaviour
 			//예약.
 			else if(this.isIng == true) {
 				this.ani.SetBool("shield_end", true);
+				this.isIng = false;
 			}
 			else {
 				//그건에 모든 처리가 끝났으며 애니메이션이 일정 이상 출력됬고 기타 조건이 충족될때 위치변경.
