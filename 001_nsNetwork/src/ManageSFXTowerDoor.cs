@@ -201,7 +201,7 @@ public class ManageSFXTowerDoor : MonoBehaviour
 		if (null != UpdateOhterHpFunc)
 		{
 			UpdateOhterHpFunc(
-					(int)MethodParameter[0]
+					System.Convert.ToInt32(MethodParameter[0])
 							);
 			UpdateOhterHpFunc = null;
 		}
