@@ -2163,7 +2163,7 @@ public partial class ManageScript : MonoBehaviour {
 		
 		string message = Application.systemLanguage + "-" + GetPlatform()
 									+ "-" + string.Format("{0:X}", Convert.ToInt32(secCount))
-									+ "-" + string.Format("{0:X}", Convert.ToInt32( Time.time * 1000000))
+									+ "-" + string.Format("{0:X}", Convert.ToInt64( Time.time * 1000000))
 									+ "-" + string.Format("{0:X}", rd.Next( 1000000000))
 									;
 		
