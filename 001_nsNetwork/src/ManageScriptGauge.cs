@@ -88,7 +88,7 @@ public class ManageScriptGauge : MonoBehaviour {
         }
         else if (GaugeType.horizontalLeft == type)
         {
-            pos.x = -(MyScreen.height * (fill * stretchVec.x));
+            pos.x = -(MyScreen.width * (fill * stretchVec.x));
             if (null != mainForm.parent)
             {
                 pos.x -= mainForm.parent.localPosition.x;
