@@ -314,13 +314,16 @@ public partial class MsgBox : MonoBehaviour
 	public void Close(GameObject popup, bool isImmediately, Define.POPUPANIMATION closeAnimation)
 	{
 		PopupDepth popupDepth = popup.GetComponent<PopupDepth>();
-		// Returns this popup's 80 to the depth counter. If boxes close out of order, the counter
-		// drops below the depths still in use, and the next box can land on an occupied depth.
+		// Returns this popup's 80 to the depth counter. The counter is then matched to the box
+		// left on top, so the next box never lands on an occupied depth.
 		_popupCount -= popupDepth.depth;
 
 		// Removed from the list at once, even while the close animation still plays, so
 		// CloseTopMsg and CheckOpenBox ignore a closing box.
 		_msgList.Remove(popup);
+		_popupCount = (_msgList.Count > 0)
+			? _msgList[_msgList.Count - 1].GetComponent<UIPanel>().depth - MSGBOX_DEPTH + 40
+			: 1;
 		if(isImmediately)
 		{
 			// The popup normally sits under its own blocker parent, which is destroyed with it.
@@ -399,6 +402,11 @@ public partial class MsgBox : MonoBehaviour
 	/// </summary>
 	void OnBtnClick(GameObject obj, UIButton btn)
 	{
+		if(!_msgList.Contains(obj))
+		{
+			return;
+		}
+
 		if(_delegateList.ContainsKey(obj))
 		{
 			if(_delegateList[obj] != null)
