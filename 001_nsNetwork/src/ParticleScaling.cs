@@ -33,15 +33,15 @@ public class ParticleScaling : MonoBehaviour {
 	    var systems = gameObject.GetComponentsInChildren<ParticleSystem>();
 	    foreach(var system in systems)
 	    {
-	    	// The magnitude of a uniform scale s is s times the square root of 3, so scale 1 gives
-	    	// a factor of about 1.732, not 1.
-	    	system.startSize = initialSizes[index++] * gameObject.transform.localScale.magnitude;
+	    	// The magnitude of a uniform scale s is s times the square root of 3, so it is divided
+	    	// by the square root of 3 to give a factor of s.
+	    	system.startSize = initialSizes[index++] * gameObject.transform.localScale.magnitude / Mathf.Sqrt(3f);
 	    
 	    	var renderer = system.GetComponent<ParticleSystemRenderer>();
 	    	if(renderer)
 	    	{
-	    		renderer.lengthScale = initialSizes[index++] * gameObject.transform.localScale.magnitude;
-	    		renderer.velocityScale = initialSizes[index++] * gameObject.transform.localScale.magnitude;
+	    		renderer.lengthScale = initialSizes[index++] * gameObject.transform.localScale.magnitude / Mathf.Sqrt(3f);
+	    		renderer.velocityScale = initialSizes[index++] * gameObject.transform.localScale.magnitude / Mathf.Sqrt(3f);
 	    	}
 	    }
 	}
