@@ -94,7 +94,7 @@ public class ParticleWidget : UIWidget
         base.OnEnable();
         // While this flag is true, OnSetEffectMatsToDrawCall only reassigns the draw call's base
         // material.
-        m_bRegMaterial = true;
+        m_bRegMaterial = false;
         StartCoroutine("PlayEffect");
     }
 
