@@ -91,7 +91,7 @@ public class PopupBirthDate : MonoBehaviour
 						MakePuzzle.instance.isCrashEnd = true;
 					}
 
-					if(ManageScript.instance.TopPopUpObject == null && MakePuzzle.instance.isClear() == false)
+					if(ManageScript.instance.TopPopUpObject == null && MakePuzzle.instance != null && MakePuzzle.instance.isClear() == false)
 					{
 						if (ManageScene.m_Instance.m_MakeGame != null)
 						{
