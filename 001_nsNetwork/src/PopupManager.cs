@@ -805,7 +805,7 @@ public class PopupManager : MonoBehaviour
 				Close(obj);
 			}
 		}
-		else
+		else if (_popupList.Contains(obj))
 		{
 			Close(obj);
 		}
