@@ -116,7 +116,7 @@ public class PopupParty : MonoBehaviour
 		_grid.Reposition ();
 
 		// If the saved partyID was skipped above, TryGetValue leaves click null and SetSlot
-		// throws.
+		// skips the centring.
 		SetSlot (ManageScript.MyInformation.partyID, true);
 	}
 
@@ -174,7 +174,8 @@ public class PopupParty : MonoBehaviour
 
 		// The first centring waits 1.05 s, presumably to let the grid finish laying out; later
 		// slot taps use 0.05 s.
-		click.Invoke("OnClick", isInit ? 1.05f : 0.05f);
+		if (click != null)
+			click.Invoke("OnClick", isInit ? 1.05f : 0.05f);
 
 		UpdateSlot(); 
 	}
