@@ -339,6 +339,7 @@ public class PopupRankingInfo : MonoBehaviour
             stInstanceRankPvp pvpRank = new stInstanceRankPvp();
             pvpRank.userId = item.Value.userId;
             pvpRank.userName = item.Value.userName;
+            pvpRank.char1 = item.Value.char1;
             pvpRank.ladderPoint = item.Value.ladderPoint;
             pvpRank.winCount = item.Value.winCount;
             pvpRank.loseCount = item.Value.loseCount;
@@ -673,6 +674,7 @@ public class PopupRankingInfo : MonoBehaviour
             stInstanceRankPvp pvpRank = new stInstanceRankPvp();
             pvpRank.userId = item.Value.userId;
             pvpRank.userName = item.Value.userName;
+            pvpRank.char1 = item.Value.char1;
             pvpRank.ladderPoint = item.Value.ladderPoint;
             pvpRank.winCount = item.Value.winCount;
             pvpRank.loseCount = item.Value.loseCount;
