@@ -319,7 +319,7 @@ public class PopupShop : MonoBehaviour
 				
 				// The prompt is rebuilt only when no top popup is up and the puzzle is not
 				// cleared. Otherwise the saved single-play data is deleted.
-				if(ManageScript.instance.TopPopUpObject == null && !MakePuzzle.instance.isClear())
+				if(ManageScript.instance.TopPopUpObject == null && null != mkPuzzle && !mkPuzzle.isClear())
 				{
 					if( null != ManageScene.m_Instance.m_MakeGame )
 					{
