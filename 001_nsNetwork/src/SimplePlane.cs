@@ -96,12 +96,12 @@ public class SimplePlane : MonoBehaviour
         if (actMirror)
         {
             this.transform.Rotate(Vector3.up, 180);
-            _mesh.triangles = new int[] { 2, 1, 0, 3, 1, 2 };
+            _mesh.triangles = (actMirror != actFlip) ? new int[] { 2, 1, 0, 3, 1, 2 } : new int[] { 0, 1, 2, 2, 1, 3 };
         }
         else
         {
             this.transform.Rotate(Vector3.up, -180);
-            _mesh.triangles = new int[] { 0, 1, 2, 2, 1, 3 };
+            _mesh.triangles = (actMirror != actFlip) ? new int[] { 2, 1, 0, 3, 1, 2 } : new int[] { 0, 1, 2, 2, 1, 3 };
         }
 
     }
@@ -119,9 +119,11 @@ public class SimplePlane : MonoBehaviour
         actFlip = _actFlip;
 
         if (actFlip)
-            _mesh.triangles = new int[] { 2, 1, 0, 3, 1, 2 };
+            this.transform.Rotate(Vector3.right, 180);
         else
-            _mesh.triangles = new int[] { 0, 1, 2, 2, 1, 3 };
+            this.transform.Rotate(Vector3.right, -180);
+
+        _mesh.triangles = (actMirror != actFlip) ? new int[] { 2, 1, 0, 3, 1, 2 } : new int[] { 0, 1, 2, 2, 1, 3 };
     }
 
     public bool isFlip()
@@ -172,7 +174,7 @@ public class SimplePlane : MonoBehaviour
 
     public void Black20()
     {
-        Black100();
+        _meshRenderer.material.color = new Color(0.8f, 0.8f, 0.8f, 1);
     }
 
     public void Black50()
