@@ -110,7 +110,7 @@ public class SoundApply : MonoBehaviour {
 						}
 						
 						if( _audio.enabled )
-							_audio.PlayOneShot(_audio.clip);
+							_audio.UnPause();
 					
 					}
 				}

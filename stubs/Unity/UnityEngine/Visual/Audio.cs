@@ -12,10 +12,12 @@ namespace UnityEngine
         public float volume { get; set; } = 1f;
         public float pitch { get; set; } = 1f;
         public bool isPlaying { get; private set; }
+        bool paused;
 
-        public void Play() { isPlaying = true; }
-        public void Pause() { isPlaying = false; }
-        public void Stop() { isPlaying = false; }
+        public void Play() { isPlaying = true; paused = false; }
+        public void Pause() { paused = isPlaying || paused; isPlaying = false; }
+        public void UnPause() { if (paused) isPlaying = true; paused = false; }
+        public void Stop() { isPlaying = false; paused = false; }
 
         // A one-shot has no length here, so it is over as soon as it starts.
         public void PlayOneShot(AudioClip clip) { }
