@@ -29,7 +29,7 @@ public class UIScaleAnimation : MonoBehaviour
 
     void OnDisable()
     {
-        close();
+        gameObject.transform.localScale = new Vector3(0, 0, 0);
     }
 
     void open()
