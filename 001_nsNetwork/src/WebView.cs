@@ -175,7 +175,7 @@ public class WebView : MonoBehaviour
         }
         else
         {
-            return new UniWebViewEdgeInsets((int)_webViewSize.yMin, (int)_webViewSize.xMin, (int)_webViewSize.xMax, (int)_webViewSize.yMax);
+            return new UniWebViewEdgeInsets((int)_webViewSize.yMin, (int)_webViewSize.xMin, (int)_webViewSize.yMax, (int)_webViewSize.xMax);
         }
     }
 }
