@@ -752,11 +752,12 @@ namespace nsNetwork {
 				tmpGift.eventTime = gachaEventTime;
 				ManageScript.MyInformation.m_dicGiftStorage.Add( tmpGift.idx, tmpGift );
 
-				// AddInGiftView is called before the null check on the next line, so it relies on
-				// scriptMakePopUpStorage already being set.
-				ManageScript.instance.scriptMakePopUpStorage.AddInGiftView( tmpGift, ManageScript.MyInformation.m_dicGiftStorage.Count - 1 );
+				// AddInGiftView is called only when scriptMakePopUpStorage is set.
 				if( null != ManageScript.instance.scriptMakePopUpStorage )
+				{
+					ManageScript.instance.scriptMakePopUpStorage.AddInGiftView( tmpGift, ManageScript.MyInformation.m_dicGiftStorage.Count - 1 );
 					ManageScript.instance.scriptMakePopUpStorage.RefreshStorageCount();
+				}
 			}
 			else
 			{	// 일반 캐릭터 정보 갱신
