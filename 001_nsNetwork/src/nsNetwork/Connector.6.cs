@@ -107,7 +107,10 @@ namespace nsNetwork
 				if(ManageScript.MyInformation.m_listMyFloor.Contains(result3) && rankTower2.userId!=ManageScript.MyInformation.myInfo._m_User.m_nUserId){
 					ManageScript.MyInformation.m_listMyFloor.Remove(result3);	
 					ManageScript.instance.scriptMakeTowerRank.refreshListRank2 ();
-					ManageScene.m_Instance.m_MakeTower.refreshFloorCount();
+					if (null != ManageScene.m_Instance.m_MakeTower)
+					{
+						ManageScene.m_Instance.m_MakeTower.refreshFloorCount();
+					}
 				}
 
 				// The cache is keyed by the floor number read from the record, while the stored
