@@ -715,10 +715,12 @@ namespace nsNetwork
                     // Dictionary.Add throws on a duplicate key, so a gift idx that is already
                     // stored aborts the rest of this handler.
                     ManageScript.MyInformation.m_dicGiftStorage.Add(gift.idx, gift);
-                    ManageScript.instance.scriptMakePopUpStorage.AddInGiftView(gift, ManageScript.MyInformation.m_dicGiftStorage.Count - 1);
 
                     if (null != ManageScript.instance.scriptMakePopUpStorage)
+                    {
+                        ManageScript.instance.scriptMakePopUpStorage.AddInGiftView(gift, ManageScript.MyInformation.m_dicGiftStorage.Count - 1);
                         ManageScript.instance.scriptMakePopUpStorage.RefreshStorageCount(-1);
+                    }
                 }
             }
 
@@ -800,10 +802,12 @@ namespace nsNetwork
                     gift.itemCount = reward_item_count;
                     gift.eventTime = reward_time;
                     ManageScript.MyInformation.m_dicGiftStorage.Add(gift.idx, gift);
-                    ManageScript.instance.scriptMakePopUpStorage.AddInGiftView(gift, ManageScript.MyInformation.m_dicGiftStorage.Count - 1);
 
                     if (null != ManageScript.instance.scriptMakePopUpStorage)
+                    {
+                        ManageScript.instance.scriptMakePopUpStorage.AddInGiftView(gift, ManageScript.MyInformation.m_dicGiftStorage.Count - 1);
                         ManageScript.instance.scriptMakePopUpStorage.RefreshStorageCount(-1);
+                    }
                 }
             }
             // 스탯 저장 보상 팝업 설정 끝
