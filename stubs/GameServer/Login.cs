@@ -19,13 +19,14 @@ namespace GameServer
                 // handshakes and login
                 case 2: Connect(c, p); return;
                 case 3: GameLogin(c, p, 5); return;
-                case 5: if (c.Kind == "auth") new Out(0).Send(c, 807); else new Out(0).Send(c, 7); return;
+                case 5: new Out(0).Send(c, 7); return;
                 case 6: LeaveCancel(c, p, 8); return;
                 case 7: Leave(c, 9); return;
                 case 10: return;
                 case 503: c.Player = World.Find((int)Read(p, "dd")[1]); new Out(0).Send(c, 503); return;
                 case 804: new Out(0).Send(c, 804); return;
                 case 805: AuthLogin(c, p); return;
+                case 807: new Out(0).Send(c, 807); return;
                 case 808: LeaveCancel(c, p, 808); return;
                 case 809: Leave(c, 809); return;
                 case 810: case 115: TransferRequest(c, p, type == 810 ? 810 : 117); return;

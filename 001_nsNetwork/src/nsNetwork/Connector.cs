@@ -800,9 +800,9 @@ namespace nsNetwork
 			
 			byte[] pWriteBuffer = new byte[SEND_BUFFER_SIZE];
 			
-			// The packet type is 5 although it goes out over the auth connection, whose table has
-			// no handler for 5; the answer comes back as 807.
-			nWriteIndex = WritePacket(pWriteBuffer, nWriteIndex, 5, "s", strUserKey );
+			// The packet type is 807 from the auth range, as it goes out over the auth connection;
+			// the answer comes back as 807.
+			nWriteIndex = WritePacket(pWriteBuffer, nWriteIndex, 807, "s", strUserKey );
 		
 			DoSend(pWriteBuffer, (short)(nWriteIndex + 1));
 		}
@@ -818,10 +818,11 @@ namespace nsNetwork
 			nWriteIndex = ReadPacket(packetData, nWriteIndex, "d", ref sendObjects);
 			_nAnswer = (int)sendObjects[0];
 			
-			// On failure nothing is shown and the waiting screen set by the request is left as it
-			// is.
+			// On failure the error is logged and the waiting screen set by the request is hidden.
 			if(!ANSWER.ANS_OK.Equals((ANSWER)_nAnswer))
 			{
+				Debug.LogError("RecvAuthIntegrationkakaoSuccess Error : " + _nAnswer);
+				Recv("Wait");
 				return;
 			}
 			
