@@ -191,10 +191,9 @@ namespace nsNetwork {
 
                     // The view position passed is the last index of the dictionary, counted after
                     // the Add.
-                    ManageScript.instance.scriptMakePopUpStorage.AddInGiftView(_tempGiftStorage, ManageScript.MyInformation.m_dicGiftStorage.Count - 1);
-
                     if (null != ManageScript.instance.scriptMakePopUpStorage)
                     {
+                        ManageScript.instance.scriptMakePopUpStorage.AddInGiftView(_tempGiftStorage, ManageScript.MyInformation.m_dicGiftStorage.Count - 1);
                         ManageScript.instance.scriptMakePopUpStorage.RefreshStorageCount(-1);
                     }
                     _tempInstanceUserCharacter.isSeal = false;
@@ -945,10 +944,9 @@ namespace nsNetwork {
 				// is removed first.
 				ManageScript.MyInformation.m_dicGiftStorage.Add(giftStorage.idx, giftStorage);
 
-				ManageScript.instance.scriptMakePopUpStorage.AddInGiftView(giftStorage, ManageScript.MyInformation.m_dicGiftStorage.Count - 1);
-
                 if (null != ManageScript.instance.scriptMakePopUpStorage)
                 {
+                    ManageScript.instance.scriptMakePopUpStorage.AddInGiftView(giftStorage, ManageScript.MyInformation.m_dicGiftStorage.Count - 1);
                     ManageScript.instance.scriptMakePopUpStorage.RefreshStorageCount(-1);
                 }
 			}

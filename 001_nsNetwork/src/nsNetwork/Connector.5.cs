@@ -522,10 +522,10 @@ namespace nsNetwork
 					giftStorage.eventTime = nEventTime;
 
 					ManageScript.MyInformation.m_dicGiftStorage.Add(giftStorage.idx, giftStorage);
-					ManageScript.instance.scriptMakePopUpStorage.AddInGiftView(giftStorage,
-																				ManageScript.MyInformation.m_dicGiftStorage.Count - 1);
 					if (null != ManageScript.instance.scriptMakePopUpStorage)
 					{
+						ManageScript.instance.scriptMakePopUpStorage.AddInGiftView(giftStorage,
+																				ManageScript.MyInformation.m_dicGiftStorage.Count - 1);
 						ManageScript.instance.scriptMakePopUpStorage.RefreshStorageCount();
 					}
 				}
@@ -634,10 +634,10 @@ namespace nsNetwork
 					giftStorage.eventTime = nEventTime2;
 
 					ManageScript.MyInformation.m_dicGiftStorage.Add(giftStorage.idx, giftStorage);
-					ManageScript.instance.scriptMakePopUpStorage.AddInGiftView(giftStorage,
-																				ManageScript.MyInformation.m_dicGiftStorage.Count - 1);
 					if (null != ManageScript.instance.scriptMakePopUpStorage)
 					{
+						ManageScript.instance.scriptMakePopUpStorage.AddInGiftView(giftStorage,
+																				ManageScript.MyInformation.m_dicGiftStorage.Count - 1);
 						ManageScript.instance.scriptMakePopUpStorage.RefreshStorageCount();
 					}
 				}

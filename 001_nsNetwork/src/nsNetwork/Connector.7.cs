@@ -140,8 +140,8 @@ namespace nsNetwork {
 					// Dictionary.Add throws if idx is already in the gift storage. The list index
 					// passed next is the new entry's position, Count - 1, taken after the add.
 					ManageScript.MyInformation.m_dicGiftStorage.Add(temp.idx, temp);
-					ManageScript.instance.scriptMakePopUpStorage.AddInGiftView(temp, ManageScript.MyInformation.m_dicGiftStorage.Count-1);
 					if (null != ManageScript.instance.scriptMakePopUpStorage) {
+						ManageScript.instance.scriptMakePopUpStorage.AddInGiftView(temp, ManageScript.MyInformation.m_dicGiftStorage.Count-1);
 						ManageScript.instance.scriptMakePopUpStorage.RefreshStorageCount(-1);
 					}
 
