@@ -141,7 +141,7 @@ public static class Host
     };
 
     // The blank prefabs of ManageScene's inspector fields, with the components the code fetches
-    // from their copies (MakeGame.15: sprite, anchor, stretch, colour tween, collider). The effect
+    // from their copies (MakeGame.ControlBar: sprite, anchor, stretch, colour tween, collider). The effect
     // prefabs (m_PrefabSFX_*) carry their animator and, below it, an anchored and stretched sprite.
     static GameObject ScenePrefab(string field)
     {
@@ -176,9 +176,9 @@ public static class Host
         ["m_PrefabMonster_m_Image"] = new[] { ".: sprite" },
         ["m_PrefabCharacter_c_white_Image"] = new[] { ".: sprite" },
         ["m_PrefabSFX_Door"] = new[] { ".: sprite Animator" },
-        // The player's battle portrait: the skill effects find its sprite by the name "My Character" (MakeGame.18).
+        // The player's battle portrait: the skill effects find its sprite by the name "My Character" (MakeGame.BuyPopup).
         ["m_PrefabSFX_OwnCharacter"] = new[] { ".: Animator", "My Character: sprite UIAnchor UIStretch" },
-        // The single-play monster and the PvP opponent: the skill effects find its sprite by the name "Other Character" (MakeGame.18).
+        // The single-play monster and the PvP opponent: the skill effects find its sprite by the name "Other Character" (MakeGame.BuyPopup).
         ["m_PrefabSFX_Monster"] = new[] { ".: Animator", "Other Character: sprite UIAnchor UIStretch" },
         ["m_PrefabSFX_OtherCharacter"] = new[] { ".: Animator", "Other Character: sprite UIAnchor UIStretch" },
         ["m_PrefabSFX_Heal"] = new[] { ".: sprite Animator" },

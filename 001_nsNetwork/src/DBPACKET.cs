@@ -1,4 +1,4 @@
-// Item ids and language ids RecvGift / the nickname and friend answers use (Connector.7).
+// Item ids and language ids RecvGift / the nickname and friend answers use (Connector.Gifts).
 public static class DBPACKET {
 	// The cash (medal) currency.
 	public const int ITEM_INDEX_CASH = (int)eItemType.item_type_medal;

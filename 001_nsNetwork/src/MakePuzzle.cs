@@ -466,7 +466,7 @@ public class MakePuzzle : MonoBehaviour
         m_fViewH = 0.444f * height;
 
         // Up to ten cells a side fit the box; bigger boards are panned, but a multi game's fits whole: the touch plane
-        // MakeGame.8 lays over everything but the board leaves no border to pan with.
+        // MakeGame.MatchSetup lays over everything but the board leaves no border to pan with.
         float cellW = m_fViewW / (IsMulti ? m_nSizeX : Mathf.Min(m_nSizeX, 10));
         float cellH = m_fViewH / (IsMulti ? m_nSizeY : Mathf.Min(m_nSizeY, 10));
         puzzleSize = Mathf.Max(8, Mathf.FloorToInt(Mathf.Min(cellW, cellH)));
@@ -487,7 +487,7 @@ public class MakePuzzle : MonoBehaviour
         int size = puzzleSize;
         m_arrPuzzle = new stPuzzle[m_nSizeX, m_nSizeY];
         UIAtlas atlas = GetAtlas("game_bg/", "Prefab_Game_BG_01");
-        // A multi game lays its touch plane at -100 over everything for the whole match (MakeGame.8): there the
+        // A multi game lays its touch plane at -100 over everything for the whole match (MakeGame.MatchSetup): there the
         // cells lie in front of it, at -101, so a press on the board still reaches them.
         float z = IsMulti ? -101f : 20f;
 

@@ -1,4 +1,4 @@
-// Storage kind byte of each RecvGift record (Connector.7). The server's numbers are not in the code;
+// Storage kind byte of each RecvGift record (Connector.Gifts). The server's numbers are not in the code;
 // these are the project's own, shared with the stand-in server.
 public enum StorageType {
 	STORAGE_NORMAL = 1,

@@ -142,7 +142,7 @@ public enum eItemType
     /// 11.
     /// </summary>
     item_type_tower_ticket,
-    point, item_type_cash, item_type_cash_second, item_type_character, price_card, // 6-10; not in the code: point bounds the directly applied types (Connector.4.cs:783)
+    point, item_type_cash, item_type_cash_second, item_type_character, price_card, // 6-10; not in the code: point bounds the directly applied types (Connector.PvpRequests.cs:783)
 
     // 소비성 아이템. 인게임.
     item_type_potion = 11,

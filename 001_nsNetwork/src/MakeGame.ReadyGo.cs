@@ -1,6 +1,6 @@
 using UnityEngine;
 
-// The end of the ready-go effect, which MakeGame.cs, MakeGame.8/.10 and PopupItemTutorial name by string
+// The end of the ready-go effect, which MakeGame.cs, MakeGame.MatchSetup/.TutorialSteps and PopupItemTutorial name by string
 // (ManageSFXOnce.m_methodToInvoke) and no piece holds. Play begins: the stage clock runs (UpdateTime, and the
 // monster AI waits on it; pauses, shops and retries stop it and start it again). It starts what waits for it: the first-run tutorial
 // overlay in the tutorial scene (MakeTutorial.StartTutorial), else the quest tutorial of a normal stage,

@@ -1,6 +1,6 @@
 namespace nsNetwork
 {
-    // The request number as the Send methods of Connector.4 pass it, (short)SEND_TYPE.X; the first-commit
+    // The request number as the Send methods of Connector.PvpRequests pass it, (short)SEND_TYPE.X; the first-commit
     // WritePacket / WriteReceiptPacket take a UInt16.
     public partial class Connector
     {

@@ -78,7 +78,7 @@ public partial class ManageScript {
 		eRank_ex,
 	}
 
-	// Bit of MyInformation.isTutorial: the tower tutorial sets bit 3 (MakeGame.10.cs:646).
+	// Bit of MyInformation.isTutorial: the tower tutorial sets bit 3 (MakeGame.TutorialSteps.cs:646).
 	public enum eTutorialAction {
 		tutorealAction_tower = 3,
 	}

@@ -1,7 +1,7 @@
 using System;
 using UnityEngine;
 
-// The three tower-floor steps MakeGame calls and no piece holds (MakeGame.8.cs:323-325, MakeGame.cs:485).
+// The three tower-floor steps MakeGame calls and no piece holds (MakeGame.MatchSetup.cs:323-325, MakeGame.cs:485).
 public partial class MakeGame : MonoBehaviour {
 
 	// Fills floorMonsterQueue / nTowerMonsterTotalCount for a tower floor, skipping the monsters already
