@@ -24,19 +24,14 @@ public static class Host
     // ---------------------------------------------------------------- boot
 
     // dataDir: the player's saved preferences (PlayerPrefs); resourcesDir: the game's data folder
-    // (default: the one copied beside the program from 001_nsNetwork/Resources).
+    // (default: the one copied beside the program from Resources).
     public static void Boot(bool startServer, string dataDir, bool log = false, string resourcesDir = null)
     {
         UnityPlayer.Reset();
         UnityPlayer.LogEnabled = log;
         if (resourcesDir != null) UnityPlayer.ResourcesPath = Path.GetFullPath(resourcesDir);
-        else
-            foreach (string dir in new[] { "Resources", Path.Combine("001_nsNetwork", "Resources") })
-                if (Directory.Exists(Path.Combine(AppContext.BaseDirectory, dir)))
-                {
-                    UnityPlayer.ResourcesPath = Path.Combine(AppContext.BaseDirectory, dir);
-                    break;
-                }
+        else if (Directory.Exists(Path.Combine(AppContext.BaseDirectory, "Resources")))
+            UnityPlayer.ResourcesPath = Path.Combine(AppContext.BaseDirectory, "Resources");
         if (dataDir != null) UnityPlayer.PersistentDataPath = Path.GetFullPath(dataDir);
         UnityPlayer.SceneBuilder = BuildScene;
         UnityPlayer.AssetBuilder = BuildAsset;

@@ -42,7 +42,7 @@ namespace GameServer
         public static string KindOf(int port) { string k; return kinds.TryGetValue(port, out k) ? k : "game"; }
 
         // The shipped file: next to the program (the game's Resources are copied to the output), or up the
-        // tree in 001_nsNetwork/Resources.
+        // tree in Resources.
         static string Find()
         {
             string[] starts = { AppContext.BaseDirectory, Directory.GetCurrentDirectory() };
@@ -50,11 +50,8 @@ namespace GameServer
             {
                 for (DirectoryInfo d = new DirectoryInfo(start); d != null; d = d.Parent)
                 {
-                    foreach (string rel in new[] { "Resources/XML/GameConfig.xml", "001_nsNetwork/Resources/XML/GameConfig.xml" })
-                    {
-                        string path = Path.Combine(d.FullName, rel);
-                        if (File.Exists(path)) return path;
-                    }
+                    string path = Path.Combine(d.FullName, "Resources/XML/GameConfig.xml");
+                    if (File.Exists(path)) return path;
                 }
             }
             return null;
