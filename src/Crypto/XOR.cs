@@ -1,6 +1,6 @@
 namespace Crypto
 {
-    // The packet XOR step (protocol.md §4): bytes from offset to the end of the array are XORed in place
+    // The packet XOR step: bytes from offset to the end of the array are XORed in place
     // with a repeating key whose index counts from offset, so the step is payload-relative and is its own
     // inverse. The key is the project's own; the stand-in server uses the same one.
     public static class XOR

@@ -5,7 +5,7 @@ using UnityEngine;
 namespace nsNetwork
 {
     // Connector members that callers name and no piece holds: the answer handlers SetRecvProc registers,
-    // SendMyInfo (load chain step 1) and the two message-box callbacks. The [net] issue writes them.
+    // SendMyInfo (load chain step 1) and the two message-box callbacks.
     public partial class Connector
     {
         // 4 (G2C_R_CONNECT): d answer. OK starts the game login, as RecvAuthConnect does for the auth login.

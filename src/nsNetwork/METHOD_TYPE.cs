@@ -1,6 +1,6 @@
 namespace nsNetwork
 {
-    // Ping requests of the game connection; aliases of C2G_PROTOCOL members (protocol.md §9).
+    // Ping requests of the game connection; aliases of C2G_PROTOCOL members.
     public enum METHOD_TYPE
     {
         TYPE_PING = (int)C2G_PROTOCOL.C2G_PING,

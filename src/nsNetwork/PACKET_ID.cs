@@ -1,6 +1,6 @@
 namespace nsNetwork
 {
-    // Friend request / accept requests; aliases of C2G_PROTOCOL members (protocol.md §9).
+    // Friend request / accept requests; aliases of C2G_PROTOCOL members.
     public enum PACKET_ID
     {
         FRIEND_REQUEST = (int)C2G_PROTOCOL.C2G_FRIEND_REQUEST,

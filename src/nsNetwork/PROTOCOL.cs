@@ -1,7 +1,7 @@
 namespace nsNetwork
 {
     // PvP ranking requests (C2RANK_ on the rank server, C2PVP_ on the game server) and the friend
-    // requests of gameProtocol; aliases of C2G_PROTOCOL members (protocol.md §9).
+    // requests of gameProtocol; aliases of C2G_PROTOCOL members.
     public static class PROTOCOL
     {
         public const int C2RANK_RANK_MYPVP_INFO_GET_REQ = (int)C2G_PROTOCOL.C2R_RANK_MY_PVP_INFO_GET;

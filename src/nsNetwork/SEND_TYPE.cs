@@ -1,7 +1,7 @@
 namespace nsNetwork
 {
     // Request numbers of the stage, reward, tower, collection and PvP requests. Plain names go to the
-    // game server (C2G_), the *_CALTANO twins to the PvP server (C2P_) (protocol.md §9).
+    // game server (C2G_), the *_CALTANO twins to the PvP server (C2P_).
     public enum SEND_TYPE
     {
         TYPE_ACT_SELL_SCROLL = (int)C2G_PROTOCOL.C2G_SELL_SCROLL,

@@ -1,7 +1,7 @@
 namespace nsNetwork
 {
     // Request numbers the client sends on its four connections, named as the Connector code names them.
-    // Each is an alias of the C2G_/C2R_/C2A_/C2P_PROTOCOL member for that request (protocol.md §9).
+    // Each is an alias of the C2G_/C2R_/C2A_/C2P_PROTOCOL member for that request.
     public enum TOPCOMMAND
     {
         CS_CONNECT = (int)C2G_PROTOCOL.C2G_CONNECT,

@@ -1,5 +1,5 @@
 // Stand-in for the game's servers: request dispatch, the handshakes of the four connections, ping, login,
-// account leave/transfer and the login load chain (protocol.md §6, §7).
+// account leave/transfer and the login load chain.
 using System;
 using System.Collections.Generic;
 using nsNetwork;

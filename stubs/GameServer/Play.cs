@@ -1,5 +1,5 @@
 // Stand-in for the game's servers: the requests after login — account and options, single stage and tower
-// (protocol.md §8), items and shops, gacha, characters and parties, world-map gates and hidden stages.
+// play, items and shops, gacha, characters and parties, world-map gates and hidden stages.
 using System;
 using System.Collections.Generic;
 using nsNetwork;
