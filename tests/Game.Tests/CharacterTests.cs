@@ -1,10 +1,10 @@
 using Xunit;
 
-// Characters (jobs 39-43), each run from the start. A new guest owns party 1 (Rin, Mizu, Tsuchi) and one spare of
+// Characters, each run from the start. A new guest owns party 1 (Rin, Mizu, Tsuchi) and one spare of
 // each design character (Rin, Mizu, Tsuchi, Rai); the guided tutorials (Play.ToHomeAfterTutorials) add a third Mizu
 // (the gacha tutorial's free draw) and leave the character screen free. The inventory lists by grade, highest first:
 // Rai, Tsuchi x2, Mizu x3, Rin x2, the party's copy of each before the spares.
-// Job 44 (skill change / reset) has no test: no screen calls SendChangeSkill, SendInitializeSkill or the
+// Skill change / reset has no test: no screen calls SendChangeSkill, SendInitializeSkill or the
 // TopPopUpSkillChange/Initialize popups.
 public class CharacterTests
 {

@@ -2,7 +2,7 @@ using System.Linq;
 using System.Text.RegularExpressions;
 using Xunit;
 
-// In-game items (job 23), the active-skill check (job 24) and pause / leave (job 25) on the stage-1 board,
+// In-game items, the active-skill check and pause / leave on the stage-1 board,
 // each run from the start. A new guest holds 3 of each item (potion, hint, bomb) and 100 medals.
 public class ItemTests
 {
@@ -11,7 +11,7 @@ public class ItemTests
 
     static int Count(string text, string what) { return Regex.Matches(text, Regex.Escape(what)).Count; }
 
-    // Job 23: each item's Use (270 answered with the count left), the bomb breaking the cell it is dropped
+    // Each item's Use (270 answered with the count left), the bomb breaking the cell it is dropped
     // on, the hint revealing one more block to break.
     [Fact]
     public void PotionBombAndHintAreUsedUp()
@@ -25,7 +25,7 @@ public class ItemTests
         foreach (int id in new[] { 11, 13, 12 }) Assert.Contains("ItemID : " + id + " , itemCount : 2", output);
     }
 
-    // Job 23's quick shop (271): three potions for 8 medals; the count on the HUD is the server's.
+    // The quick shop (271): three potions for 8 medals; the count on the HUD is the server's.
     [Fact]
     public void QuickShopBuysPotionsWithMedals()
     {
@@ -38,7 +38,7 @@ public class ItemTests
         Assert.Contains("Potion Count Label  \"x6\"", done);
     }
 
-    // Job 23's line clear: the booster chosen in the stage popup sweeps the hint lines once play begins; a tap
+    // The line clear: the booster chosen in the stage popup sweeps the hint lines once play begins; a tap
     // stops the sweep and breaks the blocks of the line it stopped on.
     [Fact]
     public void LineClearBoosterBreaksTheChosenLine()
@@ -78,7 +78,7 @@ public class ItemTests
         return board;
     }
 
-    // Job 24: Tsuchi (active skill "row breaker", every 6 combo at level 1) leads party 1; six breaks in a row
+    // Tsuchi (active skill "row breaker", every 6 combo at level 1) leads party 1; six breaks in a row
     // end in a skill block, checked by the server (355: 0, play goes on).
     [Fact]
     public void ActiveSkillComboMakesASkillBlock()
@@ -93,7 +93,7 @@ public class ItemTests
         Assert.DoesNotContain("fnDisconnect() - connect_gameServer", answer);
     }
 
-    // Job 25: pause, resume (Top), the hint page (Center), leave (Bottom, then Yes) to the world map.
+    // Pause, resume (Top), the hint page (Center), leave (Bottom, then Yes) to the world map.
     [Fact]
     public void PauseResumesShowsHintAndLeaves()
     {

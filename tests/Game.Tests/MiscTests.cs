@@ -1,4 +1,4 @@
-// Jobs 12, 16, 53-59: the day-event calendar, web pages, the first-run tutorial, options, quit and
+// The day-event calendar, web pages, the first-run tutorial, options, quit and
 // connection loss, each run from the start through the home screen's option popup.
 using System;
 using System.Diagnostics;
@@ -10,7 +10,7 @@ public class MiscTests
 {
     static string Home(string more, params string[] args) { return Play.Run(Play.ToHomeAfterTutorials + more, args); }
 
-    // Job 12: Option > Daily shows the 25-day calendar with today's stamp; OK goes back to the options.
+    // Option > Daily shows the 25-day calendar with today's stamp; OK goes back to the options.
     [Fact]
     public void DailyCalendarShowsRewardsAndTodaysStamp()
     {
@@ -24,7 +24,7 @@ public class MiscTests
         Assert.Contains("Option/Daily", after);
     }
 
-    // Job 16: Help opens the web view on HELP_URL; Cafe hands NAVER_CAFE to the system browser.
+    // Help opens the web view on HELP_URL; Cafe hands NAVER_CAFE to the system browser.
     [Fact]
     public void HelpAndCafeOpenTheirPages()
     {
@@ -33,7 +33,7 @@ public class MiscTests
         Assert.Contains("(opened http://127.0.0.1/cafe)", outp);
     }
 
-    // Job 54: Option > Tutorial replays the tutorial stage; a player who has done it skips straight home.
+    // Option > Tutorial replays the tutorial stage; a player who has done it skips straight home.
     [Fact]
     public void TutorialFromOptionsSkipsBackHome()
     {
@@ -42,7 +42,7 @@ public class MiscTests
         Assert.Equal("home", LastScene(outp));
     }
 
-    // Job 54: a new player goes through the whole tutorial stage; its end clears it (bits 0 and 1 sent)
+    // A new player goes through the whole tutorial stage; its end clears it (bits 0 and 1 sent)
     // and leads home.
     [Fact]
     public void TutorialStageClearedLeadsHome()
@@ -56,7 +56,7 @@ public class MiscTests
         Assert.Equal("home", LastScene(outp));
     }
 
-    // Jobs 55 and 40: from home the guided tutorials follow one another as the game leads: Gacha (a free draw), Home2,
+    // From home the guided tutorials follow one another as the game leads: Gacha (a free draw), Home2,
     // Character (at its drag step the new character, first in the inventory at screen 160,340, is held and dragged
     // onto the leader's set at 160,940, which changes the party), Enchant (one material), HomeWebView (the quit
     // button), then home shows the tutorial's end page. Each step's text is a design row.
@@ -89,7 +89,7 @@ public class MiscTests
         Assert.DoesNotContain("TutorialObj", shows[^1]);
     }
 
-    // Job 53: the collection lists the design's puzzle groups; with no fixed puzzle cleared each is shut
+    // The collection lists the design's puzzle groups; with no fixed puzzle cleared each is shut
     // ("Close n", no picture to tap for a reward); its button leads back to the world map.
     [Fact]
     public void CollectionListsShutGroupsAndLeadsBack()
@@ -102,7 +102,7 @@ public class MiscTests
         Assert.Equal("worldMap", LastScene(outp));
     }
 
-    // Job 53: the four stages of group 1, each won on a fixed puzzle not yet cleared (solved from its hints),
+    // The four stages of group 1, each won on a fixed puzzle not yet cleared (solved from its hints),
     // complete the group: the collection shows it open with its picture and "new" badge; a tap on the picture
     // takes the group's reward (SendCollectionReward 388; Collection.xml reward 12 = 60 x item 1003).
     [Fact]
@@ -133,7 +133,7 @@ public class MiscTests
         return s.Substring(i, s.IndexOf('\n', i) - i);
     }
 
-    // Job 56: turning BGM and Push off; Close sends the push setting (111) and saves the options.
+    // Turning BGM and Push off; Close sends the push setting (111) and saves the options.
     [Fact]
     public void OptionTogglesAreSentAndShown()
     {
@@ -193,7 +193,7 @@ public class MiscTests
         Assert.False(ManageScript.getIntToBit(clear | home, 13));
     }
 
-    // Job 59: no server at login: the connection box (6061), then the title again with Login enabled.
+    // No server at login: the connection box (6061), then the title again with Login enabled.
     [Fact]
     public void LoginWithoutServerShowsConnectionBox()
     {
@@ -205,7 +205,7 @@ public class MiscTests
         Assert.DoesNotContain("MsgBox", after);
     }
 
-    // Job 59: the server goes away while the player is at home: the connection box (6061); after OK the
+    // The server goes away while the player is at home: the connection box (6061); after OK the
     // game retries every 5 s and, once a server listens again, reconnects and carries on at home.
     [Fact]
     public void ServerLostAtHomeAndReconnect()
@@ -218,7 +218,7 @@ public class MiscTests
         Assert.DoesNotContain("MsgBox", after);
     }
 
-    // Job 59: the Android back key asks to quit (6343); No goes on at home, Yes ends the game (its process is gone,
+    // The Android back key asks to quit (6343); No goes on at home, Yes ends the game (its process is gone,
     // so nothing after the tap runs). The box's message label finds its language line (the log says no other).
     [Fact]
     public void BackKeyAsksToQuit()
@@ -234,7 +234,7 @@ public class MiscTests
         Assert.DoesNotContain("> scene", outp.Substring(outp.LastIndexOf("> tap Yes")));
     }
 
-    // Job 59's resend: the server goes down while stage 1's win effect plays after its last cell, so the stage
+    // The resend: the server goes down while stage 1's win effect plays after its last cell, so the stage
     // end goes out on a closed connection and is kept (SAVE_*, isSendSingleEnd); once the server is back with its
     // players, the game reconnects and its load chain sends the end again from the game scene; the answer shows the result.
     [Fact]

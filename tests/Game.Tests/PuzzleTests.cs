@@ -4,7 +4,7 @@ using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
-// Single play of stage 1 from the start (jobs 22, 26, 27) and the board rules of MakePuzzle (#7), played
+// Single play of stage 1 from the start and the board rules of MakePuzzle, played
 // by taps on the board's cells; the board is read from its printed hints.
 public class PuzzleTests
 {
@@ -59,7 +59,7 @@ public class PuzzleTests
         throw new Exception("HP never reached 0:\n" + game.Output);
     }
 
-    // Job 22 and the board rules: the hints are those of a stage-1 puzzle; breaking a filled cell hurts the
+    // The hints are those of a stage-1 puzzle; breaking a filled cell hurts the
     // monster, breaking it again changes nothing (the harmless mistake), and breaking an empty cell costs
     // the stage's wrong damage (MainStage.xml, as BattleCalculation.getWrongDamage reads it for a normal stage).
     [Fact]
@@ -84,7 +84,7 @@ public class PuzzleTests
                 if (Hp(miss, "my") != 3000) break;
             }
             Assert.Equal(3000 - Stage1.m_tWrongDamage, Hp(miss, "my"));
-            // Job 23: a potion heals what the wrong cell cost (Item.xml row 11's functionValue).
+            // A potion heals what the wrong cell cost (Item.xml row 11's functionValue).
             Assert.Equal(3000, Hp(Play.LastShow(game.Send("tap Potion\nwait 1\ntap item Use button\nwait 2\nshow")), "my"));
         }
     }
@@ -92,7 +92,7 @@ public class PuzzleTests
     // Cell centres on the 720x1280 screen: 96-pixel cells from the board box's top-left (MakePuzzle.MakeLayout).
     static string Point((int x, int y) c) { return (244 + 96 * c.x) + " " + (766 - 96 * c.y); }
 
-    // Job 27 (win) and the board rules: a line dragged and a tap right after count a combo; breaking every
+    // The win and the board rules: a line dragged and a tap right after count a combo; breaking every
     // filled cell clears the board, the stage is won and SendSingleEnd's answer fills the result popup; its
     // tap leads to the world map with the next stage.
     [Fact]
@@ -123,7 +123,7 @@ public class PuzzleTests
         }
     }
 
-    // Job 26: at HP 0 the revive is offered for the medal price of the game config; taking it (SendSingleRetry,
+    // At HP 0 the revive is offered for the medal price of the game config; taking it (SendSingleRetry,
     // answered by the stand-in server) spends the medals and restores full HP, and play goes on: once the monster's
     // finishing blow has played out, a filled cell breaks again.
     [Fact]
@@ -143,7 +143,7 @@ public class PuzzleTests
         }
     }
 
-    // Jobs 26 and 27 (loss): declining the revive ends the stage lost; the result popup shows the lose rewards. The
+    // Declining the revive ends the stage lost; the result popup shows the lose rewards. The
     // offer is declined as built again after a look at its hint page.
     [Fact]
     public void DecliningTheReviveEndsTheStageLost()

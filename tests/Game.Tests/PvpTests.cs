@@ -49,7 +49,7 @@ public class PvpTests
         Assert.Contains("TotalScore  \"0 wins", result);
     }
 
-    // Job 35 from the start: the board of a random (AI) match is picked as a stage board is (a board of eleven or twelve
+    // The board of a random (AI) match is picked as a stage board is (a board of eleven or twelve
     // cells a side shows whole). A round's board solved before the AI solves its own is the round's finishing blow; two
     // rounds won win the match, and the result shows them and the ladder points, then leads back to the lobby.
     [Fact]
@@ -170,7 +170,7 @@ public class PvpTests
         });
     }
 
-    // Job 36: the ID Haru's options show is the one Kumo types to ask Haru for a match.
+    // The ID Haru's options show is the one Kumo types to ask Haru for a match.
     [Fact]
     public void IdTheOptionsShowTakesAMatchRequest()
     {

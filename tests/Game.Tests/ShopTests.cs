@@ -2,7 +2,7 @@ using System;
 using System.IO;
 using Xunit;
 
-// Gacha and shop (jobs 45-49), each run from the start: a new guest reaches home, goes through the guided
+// Gacha and shop, each run from the start: a new guest reaches home, goes through the guided
 // tutorials (the gacha's one is a free draw) and then visits the gacha, which lists the server's draws.
 public class ShopTests
 {
@@ -64,7 +64,7 @@ public class ShopTests
         Assert.Contains("\"Stamina purchase complete.\"", show);
     }
 
-    // Jobs 4 and 56: the options' customer support page and the shop's two notices (TradeLaw, CashPayment) each
+    // The options' customer support page and the shop's two notices (TradeLaw, CashPayment) each
     // show their own text.
     [Fact]
     public void SupportPageAndShopNoticesShowTheirTexts()

@@ -27,7 +27,7 @@ public class SocialTests
         return dir;
     }
 
-    // Job 13: the server's notice list: the login notice (3) on the title, the home notice (408) on arriving home.
+    // The server's notice list: the login notice (3) on the title, the home notice (408) on arriving home.
     [Fact]
     public void NoticesShowInTheTicker()
     {
@@ -36,7 +36,7 @@ public class SocialTests
         Assert.Contains("ShowNotification  \"Daily gifts wait in your mailbox.\"", Play.LastShow(output));
     }
 
-    // Job 13: a second login of the same player (same saved guest key) ends the first session: message, OK quits.
+    // A second login of the same player (same saved guest key) ends the first session: message, OK quits.
     [Fact]
     public async Task DuplicateLoginEndsTheFirstSession()
     {
@@ -52,7 +52,7 @@ public class SocialTests
         Assert.EndsWith("> tap Yes", output.TrimEnd());
     }
 
-    // Job 14: a coupon code puts its reward in the gift box; the same code again is refused.
+    // A coupon code puts its reward in the gift box; the same code again is refused.
     [Fact]
     public void CouponGivesAGiftOnce()
     {
@@ -71,7 +71,7 @@ public class SocialTests
         Assert.Contains("description Label  \"Enter a coupon code.\"", Play.LastShow(output));
     }
 
-    // Job 15: the gift box (the daily gold and a coupon's medals): receive one gift, the friend's stamina
+    // The gift box (the daily gold and a coupon's medals): receive one gift, the friend's stamina
     // (receive, reply), receive all.
     [Fact]
     public void GiftBoxReceivesGiftsAndStamina()
@@ -97,7 +97,7 @@ public class SocialTests
         Assert.Contains("Msg  \"No gifts to receive.\"", Play.LastShow(output));
     }
 
-    // Job 50: friends: the list, accept a request, sort, delete, request a recommended player, search by nickname.
+    // Friends: the list, accept a request, sort, delete, request a recommended player, search by nickname.
     [Fact]
     public void FriendsListRequestsAndSearch()
     {
@@ -151,7 +151,7 @@ public class SocialTests
         Assert.Contains("Name  \"Nemo\"", shown);
     }
 
-    // Job 51: home shows the friend-request badge for a request that came after the player last looked (the first
+    // Home shows the friend-request badge for a request that came after the player last looked (the first
     // look at home counts from then): Kumo's request to Haru puts it on; Haru sees the request list, no badge.
     [Fact]
     public void FriendRequestBadgeOnHome()
@@ -170,7 +170,7 @@ public class SocialTests
         finally { GameServer.Server.Stop(); }
     }
 
-    // Job 13: a gift landing while the player is online (the server's system gift, 30 s after it starts) is pushed
+    // A gift landing while the player is online (the server's system gift, 30 s after it starts) is pushed
     // (250) into the open gift box.
     [Fact]
     public void SystemGiftIsPushedIntoTheOpenBox()

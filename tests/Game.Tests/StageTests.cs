@@ -6,10 +6,10 @@ using System.Text;
 using System.Text.RegularExpressions;
 using Xunit;
 
-// World map and single stage play (jobs 17-21, 28, 30), driven through the program as a player does.
+// World map and single stage play, driven through the program as a player does.
 // A new player has cleared nothing (last stage 0): only stage 1 opens; the gate (6 stars) and the hidden
 // stage (30 keys) ask for what clears bring, so those tests clear stages in runs on one server they hold.
-// Job 29 (sell a scroll) has no test: nothing calls MakeStage.OnSellScrollPrev or sets the scroll it reads
+// Selling a scroll has no test: nothing calls MakeStage.OnSellScrollPrev or sets the scroll it reads
 // (ManageInformation.sellScrollPrev).
 public class StageTests
 {
@@ -56,7 +56,7 @@ public class StageTests
         Assert.Contains("WorldMap_2/Stage 8", map);
     }
 
-    // Job 18 and the lock by the last stage: the gate tells the stars it asks and holds, but opens (with stars
+    // The gate and the lock by the last stage: the gate tells the stars it asks and holds, but opens (with stars
     // or medals) only right after the last cleared stage; stage 2 and the hidden stage stay shut, stage 1 opens.
     [Fact]
     public void GateAndLaterStagesStayShutForANewPlayer()
@@ -73,7 +73,7 @@ public class StageTests
         Assert.Contains("StagePopUp/Stage Label  \"Stage 1\"", shows[^1]);
     }
 
-    // Jobs 19, 18 and 20's quick shop, each run a new start on one server the test holds: with stage 1 cleared at
+    // The hidden stage, the gate and the stage popup's quick shop, each run a new start on one server the test holds: with stage 1 cleared at
     // 3 stars and stage 2 at 2 (25 keys) the hidden stage is next and asks for 30 keys; with stage 3 cleared too its
     // keys open it (228), then its stage popup, and it plays to a 3-star win that the map shows; with stage 4 cleared
     // the gate (its stars shown as a share of the 6 it asks) opens with stars (medals not offered), its effect plays
@@ -115,7 +115,7 @@ public class StageTests
         finally { GameServer.Server.Stop(); }
     }
 
-    // Job 20: the stage popup shows the board size, the stamina cost and the boosters; a tap picks a booster. A start
+    // The stage popup shows the board size, the stamina cost and the boosters; a tap picks a booster. A start
     // with both spends one of each (the next popup shows the server's counts), a start with none sweeps no line.
     [Fact]
     public void StagePopupShowsCostAndPicksABooster()
@@ -134,7 +134,7 @@ public class StageTests
         Assert.DoesNotContain("Line Clear Choice", shows[^1]);
     }
 
-    // Job 21: Start opens the party choice with the stamina it costs; its Start sends the single start and the
+    // Start opens the party choice with the stamina it costs; its Start sends the single start and the
     // server's answer (stamina spent) leads into the game.
     [Fact]
     public void PartyStartEntersTheStage()
@@ -147,7 +147,7 @@ public class StageTests
         Assert.Contains("scene: game", shows[^1]);
         Assert.Contains("Object/UI/Stage  \"STAGE 1\"", shows[^1]);
         Assert.Contains("\"Stamina 5 / 6\"", shows[^1]);
-        Assert.Contains("Tutorial/Comment Parent/Comment Label  \"Break the blocks to attack.\"", shows[^1]);   // job 55, MainStage.xml tutorial 4
+        Assert.Contains("Tutorial/Comment Parent/Comment Label  \"Break the blocks to attack.\"", shows[^1]);   // MainStage.xml tutorial 4
     }
 
     // The group's harmless mistake: with the stamina spent (six starts left at once), Start opens the ticket
@@ -166,7 +166,7 @@ public class StageTests
         Assert.Contains("Popup_BirthDate_Parent/BirthDate/Yes", shows[^1]);   // the shop asks the birth date first
     }
 
-    // Job 28: a stage left mid-way (the program closed in the game) is offered again at the next start, here
+    // A stage left mid-way (the program closed in the game) is offered again at the next start, here
     // when the daily calendar (Option > Daily) closes; Yes goes back into it with the broken block kept, and the
     // marks a drag took off again off. Both runs talk to one server the test holds.
     [Fact]
@@ -192,7 +192,7 @@ public class StageTests
         finally { GameServer.Server.Stop(); }
     }
 
-    // Job 30: a staff account (the server's "resident-tester", account level 2) taps the hidden test key at the
+    // A staff account (the server's "resident-tester", account level 2) taps the hidden test key at the
     // map's top; the key it types goes to the server, whose OK makes the game save and quit.
     [Fact]
     public void TestKeyIsSentAndTheGameQuits()

@@ -1,4 +1,4 @@
-// Jobs 1-11 (boot, login, account, home, global menu), each run from the start with typed commands.
+// Boot, login, account, home and the global menu, each run from the start with typed commands.
 using System;
 using System.IO;
 using System.Text;
@@ -51,7 +51,7 @@ public class StartTests
         finally { GameServer.Server.Stop(); }
     }
 
-    // Job 1: the splash scene, then the loading fade, then the opening.
+    // The splash scene, then the loading fade, then the opening.
     [Fact]
     public void SplashLeadsToOpening()
     {
@@ -59,7 +59,7 @@ public class StartTests
         Assert.Contains("> scene\nempty\n> wait 1.5\n> scene\nloading\n> wait 1\n> scene\nopenning", o.Replace("\r", ""));
     }
 
-    // Job 2: the opening checks the (local) patch data and goes on to the title.
+    // The opening checks the (local) patch data and goes on to the title.
     [Fact]
     public void OpeningChecksPatchThenTitle()
     {
@@ -70,7 +70,7 @@ public class StartTests
         Assert.Contains("TitleScene/Login  (button)", title);
     }
 
-    // Rule of job 2: a client older than the environment's CLIENT_FORCED_VERSION stops at the update notice.
+    // A client older than the environment's CLIENT_FORCED_VERSION stops at the update notice.
     [Fact]
     public void ForcedVersionStopsAtUpdateNotice()
     {
@@ -80,7 +80,7 @@ public class StartTests
         Assert.DoesNotContain("title", o);
     }
 
-    // Job 3: a server flag at 0 in the environment shows the maintenance notice; its button quits.
+    // A server flag at 0 in the environment shows the maintenance notice; its button quits.
     [Fact]
     public void MaintenanceNoticeQuits()
     {
@@ -91,7 +91,7 @@ public class StartTests
         Assert.DoesNotContain("> scene", o);
     }
 
-    // Job 4: the terms popup shows the terms; cancel gets the game's refusal box, whose OK reopens the terms;
+    // The terms popup shows the terms; cancel gets the game's refusal box, whose OK reopens the terms;
     // Agree is stored, so the next start logs in without asking, until a newer terms version asks again.
     [Fact]
     public void PolicyCancelThenAgreeIsStored()
@@ -111,7 +111,7 @@ public class StartTests
         Assert.Contains("SERVICE_POLICY\t" + Convert.ToBase64String(Encoding.UTF8.GetBytes("2")), File.ReadAllText(Path.Combine(data, "PlayerPrefs.txt")));
     }
 
-    // Job 5: the guest login keeps its guest id; the same device logs in to the same account next time
+    // The guest login keeps its guest id; the same device logs in to the same account next time
     // (no nickname asked again, the account's data loads).
     [Fact]
     public void GuestLoginKeepsItsAccount()
@@ -128,7 +128,7 @@ public class StartTests
         Assert.Contains("\"Play the tutorial stage now?\"", second);
     }
 
-    // Job 6 and the group's harmless mistake: an empty nickname gets the game's error popup, a prohibited one
+    // An empty nickname gets the game's error popup, a prohibited one
     // its own popup, both lead back to the entry; a good one is registered.
     [Fact]
     public void NicknameMistakesThenGoodName()
@@ -142,9 +142,9 @@ public class StartTests
         Assert.Contains("\"Your nickname is registered.\"", shows[3]);
     }
 
-    // Job 7: after the nickname the load chain runs to its end (the tutorial offer), then home holds the
+    // After the nickname the load chain runs to its end (the tutorial offer), then home holds the
     // server's data: three party characters, user level; no friend request badge for the request that came
-    // before the player looked (the first look at home counts from now, job 51).
+    // before the player looked (the first look at home counts from now).
     [Fact]
     public void InitialLoadFillsHome()
     {
@@ -156,7 +156,7 @@ public class StartTests
         Assert.Contains("\"EXP 0 / 100\"", home);
     }
 
-    // Job 8: one device registers a transfer password (Option, device change), another takes the account over
+    // One device registers a transfer password (Option, device change), another takes the account over
     // with the shown id and that password from the title, and logs in as that player.
     [Fact]
     public void DataTransferMovesAccount()
@@ -177,7 +177,7 @@ public class StartTests
         Assert.Contains("\"Player Haru\"", shows[3]);
     }
 
-    // Job 9: an account the server knows as left asks at login; OK cancels the leave and the login goes on.
+    // An account the server knows as left asks at login; OK cancels the leave and the login goes on.
     [Fact]
     public void LeftAccountCancelsLeave()
     {
@@ -188,7 +188,7 @@ public class StartTests
         Assert.Contains("\"Nickname\"", shows[2]);
     }
 
-    // Job 10: the home carousel turns through the three party characters and shows the front one's info.
+    // The home carousel turns through the three party characters and shows the front one's info.
     [Fact]
     public void HomeCarouselSwipes()
     {
@@ -200,7 +200,7 @@ public class StartTests
         Assert.Contains("\"Tap Gacha.\"", shows[shows.Length - 1]);
     }
 
-    // Jobs 10, 16: home shows the server's banners (images from this machine); the gold one opens the gold shop
+    // Home shows the server's banners (images from this machine); the gold one opens the gold shop
     // (after the birth date it asks first), the page one, out of reach until two swipes bring it in, a web page, the
     // gacha one the gacha.
     [Fact]
@@ -218,7 +218,7 @@ public class StartTests
         Assert.Contains("> scene\ngacha", o.Replace("\r", ""));
     }
 
-    // Job 10: the server's boost event (stage exp x1.5, gold x2) shows its two buttons on home.
+    // The server's boost event (stage exp x1.5, gold x2) shows its two buttons on home.
     [Fact]
     public void HomeShowsTheRunningBoost()
     {
@@ -227,7 +227,7 @@ public class StartTests
         Assert.Contains("Home/EventBoost/BoostSet/Gold/label  \"Gold boost event\"", home);
     }
 
-    // Job 11: each menu button leads to its scene (collection's button shows on the world map only; the character
+    // Each menu button leads to its scene (collection's button shows on the world map only; the character
     // screen has no menu). The PvP lobby's first-visit tutorial lies over the menu until tapped away; the tower
     // lobby's, until its first floor is played, so the tower ends a walk.
     [Fact]

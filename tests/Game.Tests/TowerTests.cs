@@ -1,4 +1,4 @@
-// The tower (jobs 31-33): the lobby, a floor played to its end, the rankings; and the start of a floor
+// The tower: the lobby, a floor played to its end, the rankings; and the start of a floor
 // without stamina (the shop is offered). A floor's board is drawn at
 // random, so the floor tests talk to the program as a player does: they read the hints it shows, solve
 // them, then tap the cells.
@@ -53,14 +53,14 @@ public class TowerTests
             string owner = Play.LastShow(s.Output);
             Assert.Contains("\"New owner\"", owner);
             Assert.Contains("\"Owner Haru\"", owner);
-            // Back in the lobby the player's climb ranks 6th of the 7 climbers (job 33).
+            // Back in the lobby the player's climb ranks 6th of the 7 climbers.
             s.Send("tap getTowerBack\nwait 4\ntap getAdditionRewardBack\nwait 4\ntap quit button\nwait 1\ntap towerRankingButton\nwait 2\nshow");
             Assert.Contains("myRankPercentLabel  \"Top 86%\"", Play.LastShow(s.Output));
         }
         Assert.DoesNotContain("Exception", s.Log);
     }
 
-    // Job 32's quick shop, once the tower tutorial is done: a tap picks the line clear booster (one less shown).
+    // The quick shop, once the tower tutorial is done: a tap picks the line clear booster (one less shown).
     [Fact]
     public void QuickShopPicksABooster()
     {
@@ -208,7 +208,7 @@ public class TowerTests
         Assert.Contains("[m_boss_01]", shows[^1]);
     }
 
-    // Jobs 31, 33, 34: a resident who ranked first last season is told so once in each lobby (PvP, then tower
+    // A resident who ranked first last season is told so once in each lobby (PvP, then tower
     // and, from its OK, networkMain.OnRankTowerOwnerOk's floor owner reward); the running events show: the PvP
     // event's points and the daily and period towers' quick buttons.
     [Fact]
