@@ -50,7 +50,7 @@ public class ItemTests
         Assert.Matches("Nemo/Puzzle \\d \\d(/crashing)?  \\[crash(ing)?_block\\]", after);
     }
 
-    // The harmless mistake: with no potion left, the tooltip's Use is greyed and does nothing.
+    // With no potion left, the tooltip's Use is greyed and does nothing.
     [Fact]
     public void NoPotionLeftCannotBeUsed()
     {

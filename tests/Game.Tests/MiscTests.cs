@@ -170,7 +170,7 @@ public class MiscTests
         Assert.Single(System.Text.RegularExpressions.Regex.Matches(Play.LastShow(outp), "Option/Close  "));
     }
 
-    // The harmless mistake: Push switched off and on again before Close sends nothing.
+    // Push switched off and on again before Close sends nothing.
     [Fact]
     public void PushToggledBackSendsNothing()
     {

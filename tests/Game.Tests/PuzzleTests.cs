@@ -60,7 +60,7 @@ public class PuzzleTests
     }
 
     // The hints are those of a stage-1 puzzle; breaking a filled cell hurts the
-    // monster, breaking it again changes nothing (the harmless mistake), and breaking an empty cell costs
+    // monster, breaking it again changes nothing, and breaking an empty cell costs
     // the stage's wrong damage (MainStage.xml, as BattleCalculation.getWrongDamage reads it for a normal stage).
     [Fact]
     public void BoardHintsCrashAndWrongCrash()

@@ -62,7 +62,7 @@ public class SocialTests
         Assert.Contains("User NameLabel  \"Medal\"", Play.LastShow(output));
     }
 
-    // The harmless mistake: OK on an empty coupon code sends nothing and says so; its OK opens the input again.
+    // OK on an empty coupon code sends nothing and says so; its OK opens the input again.
     [Fact]
     public void EmptyCouponAsksAgain()
     {

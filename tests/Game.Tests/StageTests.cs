@@ -150,7 +150,7 @@ public class StageTests
         Assert.Contains("Tutorial/Comment Parent/Comment Label  \"Break the blocks to attack.\"", shows[^1]);   // MainStage.xml tutorial 4
     }
 
-    // The group's harmless mistake: with the stamina spent (six starts left at once), Start opens the ticket
+    // With the stamina spent (six starts left at once), Start opens the ticket
     // popup instead of the party choice, and its OK the stamina shop (which asks a new player's birth date first).
     [Fact]
     public void StartWithoutStaminaOpensTheTicketShop()

@@ -171,7 +171,7 @@ public class StartTests
                 + "type pw/label pass1234\ntap ok\nwait 2\nshow\ntap Yes\nwait 8\nscene\ntap Login\nwait 1\ntap Agree\nwait 4\nshow", "--no-server");
         });
         string[] shows = o.Split("> show");
-        Assert.Contains("Msg  \"Check the ID and password.\"", shows[1]);   // the harmless mistake: a wrong password
+        Assert.Contains("Msg  \"Check the ID and password.\"", shows[1]);   // a wrong password
         Assert.Contains("\"Your data was moved to another device.\"", shows[2]);
         Assert.Contains("scene: home", shows[3]);
         Assert.Contains("\"Player Haru\"", shows[3]);
