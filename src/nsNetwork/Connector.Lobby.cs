@@ -530,11 +530,11 @@ namespace nsNetwork
 					}
 				}
 
-				short nCount2 = 0;
-				int nCurRank2 = 0;
-				long nIdx2 = 0L;
-				long nEventTime2 = 0L;
-				int rank2 = 0, total2 = 0;
+				short ownerRewardItemId = 0;
+				int ownerCurRank = 0;
+				long ownerGiftIdx = 0L;
+				long ownerGiftTime = 0L;
+				int ownerRank = 0, ownerTotal = 0;
 				byte isPeriodRankReset = 0;
 				byte nShowTowerNoticePopup = 0;
 				short nTowerNoticePopupIndex = 0;
@@ -551,7 +551,7 @@ namespace nsNetwork
 				short nTowerCurRank = 0;
 				long nTowerCurTotal = 0L;
 
-				object[] towerInfo = { nCount2, nCurRank2, nIdx2, nEventTime2, rank2, total2, isPeriodRankReset,
+				object[] towerInfo = { ownerRewardItemId, ownerCurRank, ownerGiftIdx, ownerGiftTime, ownerRank, ownerTotal, isPeriodRankReset,
 										nShowTowerNoticePopup, nTowerNoticePopupIndex,
 										nTowerBeforeStartTime, nTowerBeforeEndTime, nTowerBeforeReward, nTowerBeforeMaxpoint,
 										nTowerBeforeSelf, nTowerBeforeIndex,
@@ -560,12 +560,12 @@ namespace nsNetwork
 				// There are 21 fields after the first block. The letters must match the slots one
 				// for one: "b" reads a byte, "w" a short, "d" an int, and "I" a long.
 				index = ReadPacket(packetData, index, "wdIIddbbwIIIwIIdwIIwI", ref towerInfo);
-				nCount2 = (short)towerInfo[0];
-				nCurRank2 = (int)towerInfo[1];
-				nIdx2 = (long)towerInfo[2];
-				nEventTime2 = (long)towerInfo[3];
-				rank2 = (int)towerInfo[4];
-				total2 = (int)towerInfo[5];
+				ownerRewardItemId = (short)towerInfo[0];
+				ownerCurRank = (int)towerInfo[1];
+				ownerGiftIdx = (long)towerInfo[2];
+				ownerGiftTime = (long)towerInfo[3];
+				ownerRank = (int)towerInfo[4];
+				ownerTotal = (int)towerInfo[5];
 				ManageScript.MyInformation.isRankReset = Convert.ToBoolean((byte)towerInfo[6]);
 				nShowTowerNoticePopup = (byte)towerInfo[7];
 				nTowerNoticePopupIndex = (short)towerInfo[8];
@@ -622,16 +622,16 @@ namespace nsNetwork
 					ManageScript.MyInformation._afterSceneLoad._afterTowerLobbyEnter.isReserve1 = true;
 				}
 
-				// A positive nCount2 files a second gift of type 13 from the second block.
-				if (0 < nCount2)
+				// A positive ownerRewardItemId files a second gift of type 13 from the second block.
+				if (0 < ownerRewardItemId)
 				{
 					MyStorage.stGiftStorage giftStorage = new MyStorage.stGiftStorage();
-					giftStorage.idx = nIdx2;
+					giftStorage.idx = ownerGiftIdx;
 					giftStorage.userId = 0;
 					giftStorage.type = 13;
-					giftStorage.itemId = nCount2;
+					giftStorage.itemId = ownerRewardItemId;
 					giftStorage.itemCount = 1;
-					giftStorage.eventTime = nEventTime2;
+					giftStorage.eventTime = ownerGiftTime;
 
 					ManageScript.MyInformation.m_dicGiftStorage.Add(giftStorage.idx, giftStorage);
 					if (null != ManageScript.instance.scriptMakePopUpStorage)
@@ -645,11 +645,11 @@ namespace nsNetwork
 				// differs from the PvP reply.
 				ManageScript.MyInformation._afterSceneLoad._afterTowerLobbyEnter.isReserve3 = true;
 				ManageScript.MyInformation._afterSceneLoad._afterTowerLobbyEnter.tType = nCount;
-				ManageScript.MyInformation._afterSceneLoad._afterTowerLobbyEnter.tType2 = nCount2;
+				ManageScript.MyInformation._afterSceneLoad._afterTowerLobbyEnter.tType2 = ownerRewardItemId;
 				ManageScript.MyInformation._afterSceneLoad._afterTowerLobbyEnter.rank = rank;
-				ManageScript.MyInformation._afterSceneLoad._afterTowerLobbyEnter.rank2 = rank2;
+				ManageScript.MyInformation._afterSceneLoad._afterTowerLobbyEnter.rank2 = ownerRank;
 				ManageScript.MyInformation._afterSceneLoad._afterTowerLobbyEnter.total = total;
-				ManageScript.MyInformation._afterSceneLoad._afterTowerLobbyEnter.total2 = total2;
+				ManageScript.MyInformation._afterSceneLoad._afterTowerLobbyEnter.total2 = ownerTotal;
 			}
 			AutoFade.Instance.m_WaitForPacket = false;
 		}

@@ -75,16 +75,16 @@ namespace nsNetwork {
             int nEventCash = 0;
             string strStatisticsName = string.Empty;
 
-            object[] resultValues2 = new object[] { lGiftIdx, nGachaCount, tItemType, nItemAmount, nCash, nEventCash, strStatisticsName };
-            pos = ReadPacket(packetData, pos, "Iwwddds", ref resultValues2);
+            object[] headerValues = new object[] { lGiftIdx, nGachaCount, tItemType, nItemAmount, nCash, nEventCash, strStatisticsName };
+            pos = ReadPacket(packetData, pos, "Iwwddds", ref headerValues);
 
-            lGiftIdx = (long)resultValues2[0];
-            nGachaCount = (short)resultValues2[1];
-            tItemType = (short)resultValues2[2];
-            nItemAmount = (int)resultValues2[3];
-            nCash = (int)resultValues2[4];
-            nEventCash = (int)resultValues2[5];
-            strStatisticsName = (string)resultValues2[6];
+            lGiftIdx = (long)headerValues[0];
+            nGachaCount = (short)headerValues[1];
+            tItemType = (short)headerValues[2];
+            nItemAmount = (int)headerValues[3];
+            nCash = (int)headerValues[4];
+            nEventCash = (int)headerValues[5];
+            strStatisticsName = (string)headerValues[6];
 
             // Currencies are only overwritten for cash-type draws. The shown cash is real plus
             // event, e.g. 300 real + 50 event = 350.
@@ -137,15 +137,15 @@ namespace nsNetwork {
                 short skillLevel = 0;
                 long eventTime = 0;
 
-                object[] resultValues3 = new object[] { idx, characterId, itemId, grade, skillLevel, eventTime };
-                pos = ReadPacket(packetData, pos, "IwdwwI", ref resultValues3);
+                object[] characterValues = new object[] { idx, characterId, itemId, grade, skillLevel, eventTime };
+                pos = ReadPacket(packetData, pos, "IwdwwI", ref characterValues);
 
-                idx = (long)resultValues3[0];
-                characterId = (short)resultValues3[1];
-                itemId = (int)resultValues3[2];
-                grade = (short)resultValues3[3];
-                skillLevel = (short)resultValues3[4];
-                eventTime = (long)resultValues3[5];
+                idx = (long)characterValues[0];
+                characterId = (short)characterValues[1];
+                itemId = (int)characterValues[2];
+                grade = (short)characterValues[3];
+                skillLevel = (short)characterValues[4];
+                eventTime = (long)characterValues[5];
 
                 _tempInstanceUserCharacter = new stInstanceUserCharacter();
 
@@ -272,13 +272,13 @@ namespace nsNetwork {
             int charIdxFrom = 0;
             int nCntFrom = 0;
 
-            object[] resultValues2 = new object[] { nUsedGold, success, charIdxFrom, nCntFrom  };
-            pos = ReadPacket(packetData, pos, "dbdd", ref resultValues2);
+            object[] headerValues = new object[] { nUsedGold, success, charIdxFrom, nCntFrom  };
+            pos = ReadPacket(packetData, pos, "dbdd", ref headerValues);
 
-            nUsedGold = (int)resultValues2[0];
-            success = (byte)resultValues2[1];
-            charIdxFrom = (int)resultValues2[2];
-            nCntFrom = (int)resultValues2[3];
+            nUsedGold = (int)headerValues[0];
+            success = (byte)headerValues[1];
+            charIdxFrom = (int)headerValues[2];
+            nCntFrom = (int)headerValues[3];
 
             // The first header field overwrites the gold total, so it holds the remaining gold,
             // not the amount spent.
@@ -391,12 +391,12 @@ namespace nsNetwork {
 			short hidden 	= 0;
 			short key 		= 0;
 
-            object[] resultValues2 = new object[] { hidden, key };
-            pos = ReadPacket(packetData, pos, "ww", ref resultValues2);
-			short next = (short)resultValues2[0];
+            object[] hiddenStageValues = new object[] { hidden, key };
+            pos = ReadPacket(packetData, pos, "ww", ref hiddenStageValues);
+			short next = (short)hiddenStageValues[0];
 			// The id is appended without checking, so a repeated reply stores it twice.
 			ManageScript.MyInformation.m_lstHidden.Add( next );
-			ManageScript.MyInformation.key = (short)resultValues2[1];
+			ManageScript.MyInformation.key = (short)hiddenStageValues[1];
 			if( null != MakeStage.instance )
 			{
 				MakeStage.instance.updateHiddenStage(next);
@@ -445,19 +445,19 @@ namespace nsNetwork {
             }
 
 			short count = 0;
-			object[] resultValues2 = new object[] { count };
-			pos = ReadPacket(packetData, pos, "w", ref resultValues2);
+			object[] hiddenCountValues = new object[] { count };
+			pos = ReadPacket(packetData, pos, "w", ref hiddenCountValues);
 
-			short hiddenCount = (short)resultValues2[0];
+			short hiddenCount = (short)hiddenCountValues[0];
 			ManageScript.MyInformation.m_lstHidden.Clear();
 
 			for( int i = 0; i < hiddenCount; ++i ) {
 				short stageHidden = 0;
 
-				object[] resultValues3 = new object[] { stageHidden };
-				pos = ReadPacket(packetData, pos, "w", ref resultValues3);
+				object[] hiddenStageValues = new object[] { stageHidden };
+				pos = ReadPacket(packetData, pos, "w", ref hiddenStageValues);
 
-				short next = (short)resultValues3[0];
+				short next = (short)hiddenStageValues[0];
 				ManageScript.MyInformation.m_lstHidden.Add( next );
 			}
 
@@ -488,14 +488,14 @@ namespace nsNetwork {
                 return;
             }
 
-			short data1_1 	= 0;
+			short gateStageIdx 	= 0;
 			short data1_2	= 0;
-			short data1_3	= 0;
+			short lastStage	= 0;
 
-            object[] resultValues2 = new object[] { data1_1, data1_2, data1_3 };
-            pos = ReadPacket(packetData, pos, "www", ref resultValues2);
-			short stageIdx = (short)resultValues2[0];
-			ManageScript.MyInformation.lastStage = (short)resultValues2[2];
+            object[] gateValues = new object[] { gateStageIdx, data1_2, lastStage };
+            pos = ReadPacket(packetData, pos, "www", ref gateValues);
+			short stageIdx = (short)gateValues[0];
+			ManageScript.MyInformation.lastStage = (short)gateValues[2];
 
 			if( null != MakeStage.instance )
 			{
@@ -542,36 +542,36 @@ namespace nsNetwork {
 
 			int totalCount  = 0;
 			byte bResult	= 0;
-			object[] resultValues2 = new object[] { totalCount, bResult };
-			pos = ReadPacket( packetData, pos, "db", ref resultValues2);
-			totalCount = (int)resultValues2[0];
-			bResult = (byte)resultValues2[1];
+			object[] headerValues = new object[] { totalCount, bResult };
+			pos = ReadPacket( packetData, pos, "db", ref headerValues);
+			totalCount = (int)headerValues[0];
+			bResult = (byte)headerValues[1];
 
 			// A zero total skips the record block entirely, and myStageTotalCount keeps its
 			// previous value.
 			if( 0 < totalCount ) {
 				int count = 0;
-				object[] resultValues3 = new object[] { count };
-				pos = ReadPacket(packetData, pos, "d", ref resultValues3);
+				object[] countValues = new object[] { count };
+				pos = ReadPacket(packetData, pos, "d", ref countValues);
 
-				count = (int)resultValues3[0];
+				count = (int)countValues[0];
 				ManageScript.MyInformation.myStageTotalCount 	= (short)totalCount;
 				
 				for( int i = 0; i < count; ++i ) {
 					short idx		= 0;
 					short tMode		= 0;
-					short data1_1 	= 0;
+					short clearMode 	= 0;
 	    			int data1_2		= 0;
 					short clear		= 0;
 
-					object[] resultValues4 = new object[] { idx, tMode, data1_1, data1_2, clear };
-					pos = ReadPacket(packetData, pos, "wwwdw", ref resultValues4);
+					object[] stageRecordValues = new object[] { idx, tMode, clearMode, data1_2, clear };
+					pos = ReadPacket(packetData, pos, "wwwdw", ref stageRecordValues);
 					
-					short stageIdx = (short)resultValues4[0];
+					short stageIdx = (short)stageRecordValues[0];
 					// The third field of each record is stored as the clear value. The second and
 					// fourth fields are read only to advance pos.
-					short mode = (short)resultValues4[2];
-					short gClear = (short)resultValues4[4];
+					short mode = (short)stageRecordValues[2];
+					short gClear = (short)stageRecordValues[4];
 					short cleared = 0;
 
                     if (ManageScript.MyInformation.m_dicStageClear.TryGetValue(stageIdx, out cleared))
@@ -654,18 +654,18 @@ namespace nsNetwork {
                 MyDebug.Log("RecvStageOpenGateCash Error : " + (int)resultValues[0]);
                 return;
             }
-			short data1_1 	= 0;
-			short data1_2	= 0;
+			short gateStageIdx 	= 0;
+			short lastStage	= 0;
 			int cash		= 0;
 			int eventCash	= 0;
 
-            object[] resultValues2 = new object[] { data1_1, data1_2, cash, eventCash };
-            pos = ReadPacket(packetData, pos, "wwdd", ref resultValues2);
+            object[] gateValues = new object[] { gateStageIdx, lastStage, cash, eventCash };
+            pos = ReadPacket(packetData, pos, "wwdd", ref gateValues);
 
-			short stageIdx = (short) resultValues2[0];
-			ManageScript.MyInformation.lastStage = (short)resultValues2[1];
-			cash = (int)resultValues2[2];
-			eventCash = (int)resultValues2[3];
+			short stageIdx = (short) gateValues[0];
+			ManageScript.MyInformation.lastStage = (short)gateValues[1];
+			cash = (int)gateValues[2];
+			eventCash = (int)gateValues[3];
 			ManageScript.MyInformation.cash = cash + eventCash;
             ManageScript.MyInformation.realCash = cash;
             ManageScript.MyInformation.eventCash = eventCash;
@@ -713,11 +713,11 @@ namespace nsNetwork {
 					short item		= 0;
 					long tickLeft	= 0;
 
-					object[] resultValues2 = new object[] { item, tickLeft };
-					pos = ReadPacket(packetData, pos, "wI", ref resultValues2);
+					object[] ticketValues = new object[] { item, tickLeft };
+					pos = ReadPacket(packetData, pos, "wI", ref ticketValues);
 
-					ManageScript.MyInformation.apSingle 		= (short)resultValues2[0];
-					ManageScript.MyInformation.apSingleUpdate 	= (long)resultValues2[1];
+					ManageScript.MyInformation.apSingle 		= (short)ticketValues[0];
+					ManageScript.MyInformation.apSingleUpdate 	= (long)ticketValues[1];
 
 	                // The timer is in milliseconds since the Unix epoch, e.g. 86,400,000 gives
 	                // 1970-01-02 00:00.
@@ -729,11 +729,11 @@ namespace nsNetwork {
 					short item		= 0;
 					long tickLeft	= 0;
 					
-					object[] resultValues2 = new object[] { item, tickLeft };
-					pos = ReadPacket(packetData, pos, "wI", ref resultValues2);
+					object[] ticketValues = new object[] { item, tickLeft };
+					pos = ReadPacket(packetData, pos, "wI", ref ticketValues);
 
-					ManageScript.MyInformation.apMulti 			= (short)resultValues2[0];
-					ManageScript.MyInformation.apMultiUpdate 	= (long)resultValues2[1];
+					ManageScript.MyInformation.apMulti 			= (short)ticketValues[0];
+					ManageScript.MyInformation.apMultiUpdate 	= (long)ticketValues[1];
 
 	                ManageScript.MyInformation.apMultiLastUpdate = new DateTime(1970, 1, 1, 0, 0, 0, 0);
 					ManageScript.MyInformation.apMultiLastUpdate = ManageScript.MyInformation.apMultiLastUpdate.AddMilliseconds(ManageScript.MyInformation.apMultiUpdate);
@@ -744,11 +744,11 @@ namespace nsNetwork {
 					short item		= 0;
 					long tickLeft	= 0;
 					
-					object[] resultValues2 = new object[] { item, tickLeft };
-					pos = ReadPacket(packetData, pos, "wI", ref resultValues2);
+					object[] ticketValues = new object[] { item, tickLeft };
+					pos = ReadPacket(packetData, pos, "wI", ref ticketValues);
 					
-					ManageScript.MyInformation.apTower 			= (short)resultValues2[0];
-					ManageScript.MyInformation.apTowerUpdate 	= (long)resultValues2[1];
+					ManageScript.MyInformation.apTower 			= (short)ticketValues[0];
+					ManageScript.MyInformation.apTowerUpdate 	= (long)ticketValues[1];
 
 					ManageScript.MyInformation.apTowerLastUpdate = new DateTime(1970, 1, 1, 0, 0, 0, 0);
 					ManageScript.MyInformation.apTowerLastUpdate = ManageScript.MyInformation.apTowerLastUpdate.AddMilliseconds(ManageScript.MyInformation.apTowerUpdate);
@@ -789,10 +789,10 @@ namespace nsNetwork {
 			short itemId 	= 0;
 			short itemCount	= 0;
 
-            object[] resultValues2 = new object[] { itemId, itemCount };
-            pos = ReadPacket(packetData, pos, "ww", ref resultValues2);
-			itemId = (short)resultValues2[0];
-			itemCount = (short)resultValues2[1];
+            object[] itemValues = new object[] { itemId, itemCount };
+            pos = ReadPacket(packetData, pos, "ww", ref itemValues);
+			itemId = (short)itemValues[0];
+			itemCount = (short)itemValues[1];
 
 			if( 0 < itemId ) {
 				MyDebug.Log("ItemID : " + itemId + " , itemCount : " + itemCount);
@@ -859,13 +859,13 @@ namespace nsNetwork {
 			int itemAmount		= 0;
 			int eventCash		= 0;
 
-            object[] resultValues2 = new object[] { itemIdx, cash, itemAmount, eventCash };
-            pos = ReadPacket(packetData, pos, "dddd", ref resultValues2);
+            object[] headerValues = new object[] { itemIdx, cash, itemAmount, eventCash };
+            pos = ReadPacket(packetData, pos, "dddd", ref headerValues);
 
-			itemIdx = (int)resultValues2[0];
-			cash = (int)resultValues2[1];
-			itemAmount = (int)resultValues2[2];
-			eventCash = (int)resultValues2[3];
+			itemIdx = (int)headerValues[0];
+			cash = (int)headerValues[1];
+			itemAmount = (int)headerValues[2];
+			eventCash = (int)headerValues[3];
 			// The shop type, read from design data, decides which fields follow. A type of 0 stops
 			// before the gift block.
 			designData.stDesignShop _oShopItem = designData.getShopItem(itemIdx);
@@ -911,9 +911,9 @@ namespace nsNetwork {
 			}
 
 			int giftCount = 0;
-			object[] resultValues3 = new object[] { giftCount };
-			pos = ReadPacket(packetData, pos, "d", ref resultValues3);
-			giftCount = (int)resultValues3[0];
+			object[] giftCountValues = new object[] { giftCount };
+			pos = ReadPacket(packetData, pos, "d", ref giftCountValues);
+			giftCount = (int)giftCountValues[0];
 			for (int i = 0; i < giftCount; ++i) {
 				long giftIdx 	= 0;
 				int userId 		= 0;
@@ -922,15 +922,15 @@ namespace nsNetwork {
 				int itemCount 	= 0;
 				long eventTime	= 0;
 
-                object[] resultValues4 = new object[] { giftIdx, userId, giftType, itemId, itemCount, eventTime };
-                pos = ReadPacket(packetData, pos, "IdwwdI", ref resultValues4);
+                object[] giftValues = new object[] { giftIdx, userId, giftType, itemId, itemCount, eventTime };
+                pos = ReadPacket(packetData, pos, "IdwwdI", ref giftValues);
 
-				giftIdx= (long)resultValues4[0];
-				userId = (int)resultValues4[1];
-				giftType= (short)resultValues4[2];
-				itemId= (short)resultValues4[3];
-				itemCount= (int)resultValues4[4];
-				eventTime= (long)resultValues4[5];
+				giftIdx= (long)giftValues[0];
+				userId = (int)giftValues[1];
+				giftType= (short)giftValues[2];
+				itemId= (short)giftValues[3];
+				itemCount= (int)giftValues[4];
+				eventTime= (long)giftValues[5];
 
 				MyStorage.stGiftStorage giftStorage = new MyStorage.stGiftStorage();
 	            giftStorage.idx = giftIdx;
@@ -994,12 +994,12 @@ namespace nsNetwork {
             short itemCount = 0;
             int resultCash = 0;
 
-            object[] resultValues2 = new object[] { resultGold, itemId, itemCount, resultCash };
-            pos = ReadPacket(packetData, pos, "ddwd", ref resultValues2);
-            resultGold = (int)resultValues2[0];
-            itemId = (int)resultValues2[1];
-            itemCount = (short)resultValues2[2];
-            resultCash = (int)resultValues2[3];
+            object[] purchaseValues = new object[] { resultGold, itemId, itemCount, resultCash };
+            pos = ReadPacket(packetData, pos, "ddwd", ref purchaseValues);
+            resultGold = (int)purchaseValues[0];
+            itemId = (int)purchaseValues[1];
+            itemCount = (short)purchaseValues[2];
+            resultCash = (int)purchaseValues[3];
 
             if (0 < itemId)
             {

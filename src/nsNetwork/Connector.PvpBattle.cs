@@ -60,37 +60,37 @@ namespace nsNetwork
 
             // The read order differs from the variable declarations above: otherTotalCrashCount
             // comes right after otherHp, and playCount comes before winCount.
-            object[] param10 = { myUserId, otherCharID, otherCharLevel, otherSkillLevel,  otherHp, otherTotalCrashCount,
+            object[] matchInfoFields = { myUserId, otherCharID, otherCharLevel, otherSkillLevel,  otherHp, otherTotalCrashCount,
                                  myPuzzleSizeX, myPuzzleSizeY, myTotalCrashCount, playCount, winCount,
                                  otherCharID1, otherSkillLevel1,
                                  otherCharID2, otherSkillLevel2,
                                  otherCharID3, otherSkillLevel3,
                                  otherUserName };
 
-            // The format string must match param10 in count and order: "d" reads an int, "w" a
+            // The format string must match matchInfoFields in count and order: "d" reads an int, "w" a
             // short, "b" a byte, "s" a string. Each array slot's initial type must match its code,
             // because the casts below unbox exactly that type.
-            nullCheck = ReadPacket(packetData, nullCheck, "dwwwwwbbwbbwwwwwws", ref param10);
+            nullCheck = ReadPacket(packetData, nullCheck, "dwwwwwbbwbbwwwwwws", ref matchInfoFields);
 
             int paramIndex = 0;
-            myUserId = (int)param10[paramIndex++];
-            otherCharID = (short)param10[paramIndex++];
-            otherCharLevel = (short)param10[paramIndex++];
-            otherSkillLevel = (short)param10[paramIndex++];
-            otherHp = (short)param10[paramIndex++];
-            otherTotalCrashCount = (short)param10[paramIndex++];
-            myPuzzleSizeX = (byte)param10[paramIndex++];
-            myPuzzleSizeY = (byte)param10[paramIndex++];
-            myTotalCrashCount = (short)param10[paramIndex++];
-            playCount = (byte)param10[paramIndex++];
-            winCount = (byte)param10[paramIndex++];
-            otherCharID1 = (short)param10[paramIndex++];
-            otherSkillLevel1 = (short)param10[paramIndex++];
-            otherCharID2 = (short)param10[paramIndex++];
-            otherSkillLevel2 = (short)param10[paramIndex++];
-            otherCharID3 = (short)param10[paramIndex++];
-            otherSkillLevel3 = (short)param10[paramIndex++];
-            otherUserName = (string)param10[paramIndex++];
+            myUserId = (int)matchInfoFields[paramIndex++];
+            otherCharID = (short)matchInfoFields[paramIndex++];
+            otherCharLevel = (short)matchInfoFields[paramIndex++];
+            otherSkillLevel = (short)matchInfoFields[paramIndex++];
+            otherHp = (short)matchInfoFields[paramIndex++];
+            otherTotalCrashCount = (short)matchInfoFields[paramIndex++];
+            myPuzzleSizeX = (byte)matchInfoFields[paramIndex++];
+            myPuzzleSizeY = (byte)matchInfoFields[paramIndex++];
+            myTotalCrashCount = (short)matchInfoFields[paramIndex++];
+            playCount = (byte)matchInfoFields[paramIndex++];
+            winCount = (byte)matchInfoFields[paramIndex++];
+            otherCharID1 = (short)matchInfoFields[paramIndex++];
+            otherSkillLevel1 = (short)matchInfoFields[paramIndex++];
+            otherCharID2 = (short)matchInfoFields[paramIndex++];
+            otherSkillLevel2 = (short)matchInfoFields[paramIndex++];
+            otherCharID3 = (short)matchInfoFields[paramIndex++];
+            otherSkillLevel3 = (short)matchInfoFields[paramIndex++];
+            otherUserName = (string)matchInfoFields[paramIndex++];
 
             ManageScript.MyInformation.typeStage = eStageType.multi;
             ManageScript.MyInformation.PvpOtherEnemyUserId = myUserId;
@@ -318,23 +318,23 @@ namespace nsNetwork
             short myTotalCrashCount = 0;
             short mySkillID = 0;
             short otherSkillID = 0;
-            object[] param10 = { myGold, myScore,
+            object[] gameStateFields = { myGold, myScore,
                                  otherExtra, otherHp, otherTotalCrashCount, otherSkillID,
                                  myExtra, myHp, myTotalCrashCount, mySkillID };
 
-            nullCheck = ReadPacket(packetData, nullCheck, "ddwwwwwwww", ref param10);
+            nullCheck = ReadPacket(packetData, nullCheck, "ddwwwwwwww", ref gameStateFields);
 
             int paramIndex = -1;
-            myGold = (int)param10[++paramIndex];
-            myScore = (int)param10[++paramIndex];
-            otherExtra = (short)param10[++paramIndex];
-            otherHp = (short)param10[++paramIndex];
-            otherTotalCrashCount = (short)param10[++paramIndex];
-            otherSkillID = (short)param10[++paramIndex];
-            myExtra = (short)param10[++paramIndex];
-            myHp = (short)param10[++paramIndex];
-            myTotalCrashCount = (short)param10[++paramIndex];
-            mySkillID = (short)param10[++paramIndex];
+            myGold = (int)gameStateFields[++paramIndex];
+            myScore = (int)gameStateFields[++paramIndex];
+            otherExtra = (short)gameStateFields[++paramIndex];
+            otherHp = (short)gameStateFields[++paramIndex];
+            otherTotalCrashCount = (short)gameStateFields[++paramIndex];
+            otherSkillID = (short)gameStateFields[++paramIndex];
+            myExtra = (short)gameStateFields[++paramIndex];
+            myHp = (short)gameStateFields[++paramIndex];
+            myTotalCrashCount = (short)gameStateFields[++paramIndex];
+            mySkillID = (short)gameStateFields[++paramIndex];
 
 
             int prev_myHp = ManageScript.MyInformation.curHp;
@@ -591,32 +591,32 @@ namespace nsNetwork
             int myGold = 0;
             int myRank = 0;
             int myRankUserCount = 0;
-            object[] param14 = { myLadder,
+            object[] ladderFields = { myLadder,
                                  myWinCount, myWinConsecutivelyCount, myLoseCount, myLoseConsecutivelyCount, myGold, myRank, myRankUserCount };
 
             // The normal end packet is read in sequence after the answer: 8 season ints, 8
             // accumulated ints, then a gift block of byte plus optional record, then a byte count
             // of rewards. Each read continues from the offset that nullCheck returns, so the order
             // of these reads must stay as it is.
-            nullCheck = ReadPacket(packetData, nullCheck, "dddddddd", ref param14);
+            nullCheck = ReadPacket(packetData, nullCheck, "dddddddd", ref ladderFields);
 
             // 이전 레더점수
             prev_myLadder = ManageScript.MyInformation.LadderPoint;
-            ManageScript.MyInformation.LadderPoint = (int)param14[0];
+            ManageScript.MyInformation.LadderPoint = (int)ladderFields[0];
             // 증감(+ or -)
             int gainedLadder = ManageScript.MyInformation.LadderPoint - prev_myLadder;
-            ManageScript.MyInformation.winCount = (int)param14[1];
-            myWinConsecutivelyCount = (int)param14[2];
+            ManageScript.MyInformation.winCount = (int)ladderFields[1];
+            myWinConsecutivelyCount = (int)ladderFields[2];
             ManageScript.MyInformation.winCountConsecutively = myWinConsecutivelyCount;
-            ManageScript.MyInformation.loseCount = (int)param14[3];
-            myLoseConsecutivelyCount = (int)param14[4];
+            ManageScript.MyInformation.loseCount = (int)ladderFields[3];
+            myLoseConsecutivelyCount = (int)ladderFields[4];
             ManageScript.MyInformation.loseCountConsecutively = myLoseConsecutivelyCount;
 
             // 이전 골드
             prev_myGold = ManageScript.MyInformation.money;
-            ManageScript.MyInformation.money = (int)param14[5];
-            myRank = (int)param14[6];
-            myRankUserCount = (int)param14[7];
+            ManageScript.MyInformation.money = (int)ladderFields[5];
+            myRank = (int)ladderFields[6];
+            myRankUserCount = (int)ladderFields[7];
             // Rank and rank percent are updated only when both values are positive. For example,
             // rank 50 out of 2000 users gives 2.5 percent.
             if (0 < myRank && 0 < myRankUserCount)
@@ -639,15 +639,15 @@ namespace nsNetwork
             int accum_rankUserCount = 0;
             int accum_pvpEventPoint = 0;
 
-            object[] param8 = { accumLadderChange,
+            object[] accumLadderFields = { accumLadderChange,
                                 accum_winCount, accum_winConsecutivelyCount, accum_loseCount, accum_loseConsecutivelyCount,
                                 accum_rank, accum_rankUserCount,
                                 accum_pvpEventPoint};
 
-            nullCheck = ReadPacket(packetData, nullCheck, "dddddddd", ref param8);
+            nullCheck = ReadPacket(packetData, nullCheck, "dddddddd", ref accumLadderFields);
 
             int prev_myLadderAccum = ManageScript.MyInformation.LadderPointAccum;
-            ManageScript.MyInformation.LadderPointAccum = (int)param8[0];
+            ManageScript.MyInformation.LadderPointAccum = (int)accumLadderFields[0];
             // The grade is compared before and after the accumulated ladder update. gradeCheck
             // becomes 1 for a rise, -1 for a drop, and 0 when there is no change.
             short prevGrade = ManageScript.MyInformation.getPvpGrade(prev_myLadderAccum);
@@ -661,15 +661,15 @@ namespace nsNetwork
             {
                 gradeCheck = -1;
             }
-            ManageScript.MyInformation.winCountAccum = (int)param8[1];
-            accum_winConsecutivelyCount = (int)param8[2];
+            ManageScript.MyInformation.winCountAccum = (int)accumLadderFields[1];
+            accum_winConsecutivelyCount = (int)accumLadderFields[2];
             ManageScript.MyInformation.winCountConsecutivelyAccum = accum_winConsecutivelyCount;
-            ManageScript.MyInformation.loseCountAccum = (int)param8[3];
-            accum_loseConsecutivelyCount = (int)param8[4];
+            ManageScript.MyInformation.loseCountAccum = (int)accumLadderFields[3];
+            accum_loseConsecutivelyCount = (int)accumLadderFields[4];
             ManageScript.MyInformation.loseCountConsecutivelyAccum = accum_loseConsecutivelyCount;
-            accum_rank = (int)param8[5];
-            accum_rankUserCount = (int)param8[6];
-            ManageScript.MyInformation._eventManager._eventPvpInfo.PvpEventPoint = (int)param8[7];
+            accum_rank = (int)accumLadderFields[5];
+            accum_rankUserCount = (int)accumLadderFields[6];
+            ManageScript.MyInformation._eventManager._eventPvpInfo.PvpEventPoint = (int)accumLadderFields[7];
             if (0 < accum_rank && 0 < accum_rankUserCount)
             {
                 ManageScript.MyInformation.MyPvpRankAccum = accum_rank;
@@ -678,9 +678,9 @@ namespace nsNetwork
             }
 
             byte randCount = 0;
-            object[] param1 = { randCount };
-            nullCheck = ReadPacket(packetData, nullCheck, "b", ref param1);
-            randCount = (byte)param1[0];
+            object[] randCountFields = { randCount };
+            nullCheck = ReadPacket(packetData, nullCheck, "b", ref randCountFields);
+            randCount = (byte)randCountFields[0];
 
             if (0 != randCount)
             {
@@ -690,18 +690,18 @@ namespace nsNetwork
                 short gift_itemId = 0;
                 int gift_itemCount = 0;
                 long gift_time = 0;
-                object[] param6 = { gift_idx, gift_userId, gift_type, gift_itemId, gift_itemCount, gift_time};
+                object[] giftFields = { gift_idx, gift_userId, gift_type, gift_itemId, gift_itemCount, gift_time};
 
                 // "I" reads a long. The gift record is read whenever randCount is not 0, but it is
                 // stored only when its idx is positive.
-                nullCheck = ReadPacket(packetData, nullCheck, "IdwwdI", ref param6);
+                nullCheck = ReadPacket(packetData, nullCheck, "IdwwdI", ref giftFields);
 
-                gift_idx = (long)param6[0];
-                gift_userId = (int)param6[1];
-                gift_type = (short)param6[2];
-                gift_itemId = (short)param6[3];
-                gift_itemCount = (int)param6[4];
-                gift_time = (long)param6[5];
+                gift_idx = (long)giftFields[0];
+                gift_userId = (int)giftFields[1];
+                gift_type = (short)giftFields[2];
+                gift_itemId = (short)giftFields[3];
+                gift_itemCount = (int)giftFields[4];
+                gift_time = (long)giftFields[5];
 
                 if (0 < gift_idx)
                 {
@@ -767,9 +767,9 @@ namespace nsNetwork
             int gainedCoin = 0;
 
             byte reward_count = 0;
-            object[] param1_2 = { reward_count };
-            nullCheck = ReadPacket(packetData, nullCheck, "b", ref param1_2);
-            reward_count = (byte)param1_2[0];
+            object[] rewardCountFields = { reward_count };
+            nullCheck = ReadPacket(packetData, nullCheck, "b", ref rewardCountFields);
+            reward_count = (byte)rewardCountFields[0];
 
             // Every reward record must be read to keep the packet offset in step, even types that
             // are not stored. gainedCoin takes the item id of the last record.
@@ -782,15 +782,15 @@ namespace nsNetwork
                 int reward_item_id = 0;
                 int reward_item_count = 0;
                 long reward_time = 0;
-                object[] param1_3_1 = { reward_type, reward_idx, reward_userId, reward_item_type, reward_item_id, reward_item_count, reward_time };
-                nullCheck = ReadPacket(packetData, nullCheck, "bIdwddI", ref param1_3_1);
-                reward_type = (byte)param1_3_1[0];
-                reward_idx = (long)param1_3_1[1];
-                reward_userId = (int)param1_3_1[2];
-                reward_item_type = (short)param1_3_1[3];
-                gainedCoin = reward_item_id = (int)param1_3_1[4];
-                reward_item_count = (int)param1_3_1[5];
-                reward_time = (long)param1_3_1[6];
+                object[] rewardFields = { reward_type, reward_idx, reward_userId, reward_item_type, reward_item_id, reward_item_count, reward_time };
+                nullCheck = ReadPacket(packetData, nullCheck, "bIdwddI", ref rewardFields);
+                reward_type = (byte)rewardFields[0];
+                reward_idx = (long)rewardFields[1];
+                reward_userId = (int)rewardFields[2];
+                reward_item_type = (short)rewardFields[3];
+                gainedCoin = reward_item_id = (int)rewardFields[4];
+                reward_item_count = (int)rewardFields[5];
+                reward_time = (long)rewardFields[6];
 
                 if (reward_type == 3)
                 {

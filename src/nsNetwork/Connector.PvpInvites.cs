@@ -568,15 +568,15 @@ namespace nsNetwork {
 			long p2UId = 0;
 			long p3UId = 0;
 			
-			object[] objReadPaket2 = { userPartyId, p1UId, p2UId, p3UId };
+			object[] objReadPartyPaket = { userPartyId, p1UId, p2UId, p3UId };
 			// The party id is followed by three 64-bit character idx values, one for each slot, in
 			// the format "bIII".
-			readPos = ReadPacket( packetData, readPos, "bIII", ref objReadPaket2 );
+			readPos = ReadPacket( packetData, readPos, "bIII", ref objReadPartyPaket );
 			
-			userPartyId  = (byte)objReadPaket2[ 0 ];
-			p1UId        = (long)objReadPaket2[ 1 ];
-			p2UId        = (long)objReadPaket2[ 2 ];
-			p3UId        = (long)objReadPaket2[ 3 ];
+			userPartyId  = (byte)objReadPartyPaket[ 0 ];
+			p1UId        = (long)objReadPartyPaket[ 1 ];
+			p2UId        = (long)objReadPartyPaket[ 2 ];
+			p3UId        = (long)objReadPartyPaket[ 3 ];
 
 			// 현재 파티 설정 갱신.
 			ManageScript.MyInformation.CurrentCharacterSlot1 = p1UId;
@@ -679,18 +679,18 @@ namespace nsNetwork {
 			byte gachaType = 0;
 			short tLog = 0;
 
-			object[] objReadPaket2 = { gachaUniqueId, bySuccess, gachaType, tLog };
-			readPos = ReadPacket( packetData, readPos, "Ibbw", ref objReadPaket2 );
+			object[] objReadGachaResultPaket = { gachaUniqueId, bySuccess, gachaType, tLog };
+			readPos = ReadPacket( packetData, readPos, "Ibbw", ref objReadGachaResultPaket );
 			
-			gachaUniqueId		= (long)objReadPaket2[ 0 ];
-			bySuccess			= (byte)objReadPaket2[ 1 ];
-			gachaType			= (byte)objReadPaket2[ 2 ];
-			tLog				= (short)objReadPaket2[ 3 ];
+			gachaUniqueId		= (long)objReadGachaResultPaket[ 0 ];
+			bySuccess			= (byte)objReadGachaResultPaket[ 1 ];
+			gachaType			= (byte)objReadGachaResultPaket[ 2 ];
+			tLog				= (short)objReadGachaResultPaket[ 3 ];
 
 			// N 뽑기.
 			stInstanceUserCharacter character = new stInstanceUserCharacter();
 
-			long gachaChangeUniqueididx12 = 0;
+			long drawnCharacterIdx = 0;
 			long gachaEventTime			  = 0;
 			short characterId				= 0;
 			short maxLevel				    = 0;
@@ -701,24 +701,24 @@ namespace nsNetwork {
 			int realCash						= 0;
 			int tmpeventCash						= 0;
 
-			object[] objReadPaket3 = { gachaChangeUniqueididx12, characterId, maxLevel, exp, skillLevel, gachaEventTime, money, realCash, tmpeventCash };
+			object[] objReadDrawnCharacterPaket = { drawnCharacterIdx, characterId, maxLevel, exp, skillLevel, gachaEventTime, money, realCash, tmpeventCash };
 			// The money and cash fields are always read, so readPos moves past them, but they are
 			// applied only when tLog is 1 or 2.
-			readPos = ReadPacket( packetData, readPos, "IwwdbIddd", ref objReadPaket3 );
+			readPos = ReadPacket( packetData, readPos, "IwwdbIddd", ref objReadDrawnCharacterPaket );
 			
-			gachaChangeUniqueididx12 	= (long)objReadPaket3[ 0 ];
-			characterId				= (short)objReadPaket3[ 1 ];
-			maxLevel				= (short)objReadPaket3[ 2 ];
-			exp						= (int)objReadPaket3[ 3 ];
-			skillLevel				= (byte)objReadPaket3[ 4 ];
-			gachaEventTime			= (long)objReadPaket3[ 5 ];
+			drawnCharacterIdx 	= (long)objReadDrawnCharacterPaket[ 0 ];
+			characterId				= (short)objReadDrawnCharacterPaket[ 1 ];
+			maxLevel				= (short)objReadDrawnCharacterPaket[ 2 ];
+			exp						= (int)objReadDrawnCharacterPaket[ 3 ];
+			skillLevel				= (byte)objReadDrawnCharacterPaket[ 4 ];
+			gachaEventTime			= (long)objReadDrawnCharacterPaket[ 5 ];
 
 			// tlog
 			if( tLog == 1 || tLog == 2 )
 			{
-				money				= (int)objReadPaket3[ 6 ];
-				realCash			= (int)objReadPaket3[ 7 ];
-				tmpeventCash		= (int)objReadPaket3[ 8 ];
+				money				= (int)objReadDrawnCharacterPaket[ 6 ];
+				realCash			= (int)objReadDrawnCharacterPaket[ 7 ];
+				tmpeventCash		= (int)objReadDrawnCharacterPaket[ 8 ];
 
 				ManageScript.MyInformation.money = money;
 				// cash is the total of real and event cash, for example 100 real plus 20 event
@@ -728,7 +728,7 @@ namespace nsNetwork {
 				ManageScript.MyInformation.eventCash = tmpeventCash;
 			}
 
-			character.idx		 = gachaChangeUniqueididx12;
+			character.idx		 = drawnCharacterIdx;
 			character.characterId				= characterId;
 			character.maxLevel					= maxLevel ;
 			// The stored exp is always 1. The exp field read from the packet is used only as the
@@ -744,7 +744,7 @@ namespace nsNetwork {
 			if( 0 < gachaEventTime )
 			{
 				MyStorage.stGiftStorage tmpGift = new MyStorage.stGiftStorage();
-				tmpGift.idx = gachaChangeUniqueididx12;
+				tmpGift.idx = drawnCharacterIdx;
 				tmpGift.userId = 0;
 				tmpGift.type = 0;
 				tmpGift.itemId = (short)exp;
@@ -841,18 +841,18 @@ namespace nsNetwork {
 			}
 
 			ManageScript.MyInformation.design.m_dicDesignDayEvent.Clear();
-			int tmp = 0;
+			int rewardId = 0;
 			// The daily reward calendar always holds 31 entries. Each reward id is read as an int
 			// and truncated to short, and days are keyed from 1 to 31.
 			for( int idx = 0; idx < 31; ++idx )
 			{
-				object[] objReadPaket2 = { tmp };
-				readPos	= ReadBigPacket( packetData, readPos, "d", ref objReadPaket2 );
-				tmp = (int)objReadPaket2[ 0 ];
+				object[] objReadRewardIdPaket = { rewardId };
+				readPos	= ReadBigPacket( packetData, readPos, "d", ref objReadRewardIdPaket );
+				rewardId = (int)objReadRewardIdPaket[ 0 ];
 				
 				designData.stDesignDayEvent	newDesignDayEvent = new designData.stDesignDayEvent();
 				newDesignDayEvent.m_tDay	= (short)(idx+1);
-				newDesignDayEvent.m_tRewardId	= (short)tmp;
+				newDesignDayEvent.m_tRewardId	= (short)rewardId;
 				ManageScript.MyInformation.design.m_dicDesignDayEvent.Add( newDesignDayEvent.m_tDay, newDesignDayEvent );
 			}
 			
@@ -898,49 +898,49 @@ namespace nsNetwork {
 			// 가챠 목록
 			int			gachaListCount		= 0;
 			byte		lastList			= 0;
-			object[] objReadPaket2 = { gachaListCount, lastList };
-			readPos = ReadPacket( packetData, readPos, "db", ref objReadPaket2 );
+			object[] objReadGachaListInfoPaket = { gachaListCount, lastList };
+			readPos = ReadPacket( packetData, readPos, "db", ref objReadGachaListInfoPaket );
 			
-			gachaListCount		= (int)objReadPaket2[ 0 ];
-			lastList			= (byte)objReadPaket2[ 1 ];
+			gachaListCount		= (int)objReadGachaListInfoPaket[ 0 ];
+			lastList			= (byte)objReadGachaListInfoPaket[ 1 ];
 			
 			///////////// Character
 			if( 0 < gachaListCount )
 			{
 				int listCount = 0;
-				object[] objReadPaket3 = { listCount };
-				readPos = ReadPacket( packetData, readPos, "d", ref objReadPaket3 );
+				object[] objReadListCountPaket = { listCount };
+				readPos = ReadPacket( packetData, readPos, "d", ref objReadListCountPaket );
 				
-				listCount = (int)objReadPaket3[ 0 ];
+				listCount = (int)objReadListCountPaket[ 0 ];
 				
 				for( int i = 0; i < listCount; ++i )
 				{
-					stGachaCharacter list = new stGachaCharacter();
+					stGachaCharacter gacha = new stGachaCharacter();
 					
 					// The 295 is the byte length of one record: 4+8+8+4+1+4+2+4+4 bytes of fields
 					// plus a 256-byte UTF-16 image URL.
-					object[] objReadPaket4 = { list, 295 };
-					readPos = ReadBigPacket( packetData, readPos, "m", ref objReadPaket4 );
+					object[] objReadGachaRecordPaket = { gacha, 295 };
+					readPos = ReadBigPacket( packetData, readPos, "m", ref objReadGachaRecordPaket );
 					
-					byte[] listData = (byte[])objReadPaket4[0];
+					byte[] listData = (byte[])objReadGachaRecordPaket[0];
 					using( BinaryReader reader = new BinaryReader( new MemoryStream( listData, false ) ) )
 					{
-						list.m_idx				= reader.ReadInt32();
-						list.m_tmStartTime		= reader.ReadInt64();
-						list.m_tmEndTime		= reader.ReadInt64();
-						list.m_nOrderNumber		= reader.ReadInt32();
-						list.m_bySaleType		= reader.ReadByte();
-						list.m_nPrice			= reader.ReadInt32();
-						list.m_tGachaCount		= reader.ReadInt16();
-						list.m_nGachaGroup		= reader.ReadInt32();
-						list.m_nLastGachaGroup	= reader.ReadInt32();
+						gacha.m_idx				= reader.ReadInt32();
+						gacha.m_tmStartTime		= reader.ReadInt64();
+						gacha.m_tmEndTime		= reader.ReadInt64();
+						gacha.m_nOrderNumber		= reader.ReadInt32();
+						gacha.m_bySaleType		= reader.ReadByte();
+						gacha.m_nPrice			= reader.ReadInt32();
+						gacha.m_tGachaCount		= reader.ReadInt16();
+						gacha.m_nGachaGroup		= reader.ReadInt32();
+						gacha.m_nLastGachaGroup	= reader.ReadInt32();
 						// The URL field has a fixed size of 256 bytes (128 UTF-16 characters), so
 						// the null padding is stripped.
-						list.m_strImageUrl		= Encoding.Unicode.GetString( reader.ReadBytes( 256 ) ).Replace( "\0", string.Empty );
+						gacha.m_strImageUrl		= Encoding.Unicode.GetString( reader.ReadBytes( 256 ) ).Replace( "\0", string.Empty );
 					}
 					// Dictionary.Add throws on a duplicate m_idx, for example if the same page
 					// arrives twice before the list is cleared.
-					ManageScript.MyInformation.m_dicGachaList.Add( list.m_idx, list );
+					ManageScript.MyInformation.m_dicGachaList.Add( gacha.m_idx, gacha );
 				}
 			}
 			///////////// Character

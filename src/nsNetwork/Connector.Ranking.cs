@@ -43,15 +43,15 @@ namespace nsNetwork
 				return;
 			}
 			
-			Int32 result2 = 0;
-			Int32 result3 = 0;
+			Int32 hasOwner = 0;
+			Int32 floorNumber = 0;
 			// Two 32-bit values follow the answer code: a nonzero owner flag, then the floor
 			// number that was asked about.
-			object[] paramOutResult2 = {result2, result3 };
-			nStart = ReadPacket(packetData, nStart, "dd", ref paramOutResult2 );
-			result2 = (Int32)paramOutResult2[0];
+			object[] paramOutOwnerFloor = {hasOwner, floorNumber };
+			nStart = ReadPacket(packetData, nStart, "dd", ref paramOutOwnerFloor );
+			hasOwner = (Int32)paramOutOwnerFloor[0];
 
-			result3 = (Int32)paramOutResult2[1];
+			floorNumber = (Int32)paramOutOwnerFloor[1];
 
 			stInstanceRankTower rankTower;
 			MakeTower.cTowerInfo toweinfo = new MakeTower.cTowerInfo();
@@ -59,53 +59,53 @@ namespace nsNetwork
 			// A user id of 0 with only the floor set is what the tower screen gets when the floor
 			// has no owner.
 			toweinfo.nUserId = 0;
-			toweinfo.nFloorNumber = result3;
-			if(Convert.ToBoolean(result2))
+			toweinfo.nFloorNumber = floorNumber;
+			if(Convert.ToBoolean(hasOwner))
 			{
-				stInstanceRankTower rankTower2 = new stInstanceRankTower();
+				stInstanceRankTower ownerRecord = new stInstanceRankTower();
 			 	// The second element is the byte length of the "m" block. 4+4+66+4+8+8+8 plus
 			 	// three slots of 2+4+2+2, plus 514, comes to 646, which matches the reads below.
-			 	Int32 result4 = 646;
-				object[] paramOutResult3 = {rankTower2, result4};
-				nStart = ReadPacket(packetData, nStart, "m", ref paramOutResult3 );
-				byte[] readBytes = (byte[]) paramOutResult3[0];
+			 	Int32 recordSize = 646;
+				object[] paramOutOwnerRecord = {ownerRecord, recordSize};
+				nStart = ReadPacket(packetData, nStart, "m", ref paramOutOwnerRecord );
+				byte[] readBytes = (byte[]) paramOutOwnerRecord[0];
 
 				// The reads must follow the server's record layout field by field. Reordering them
 				// or changing any width shifts every later field.
 				using (BinaryReader reader = new BinaryReader(new MemoryStream(readBytes, false)))
 				{	
-					rankTower2.floor = reader.ReadInt32();
-					rankTower2.userId = reader.ReadInt32();
+					ownerRecord.floor = reader.ReadInt32();
+					ownerRecord.userId = reader.ReadInt32();
 					// The name is a fixed 66-byte UTF-16 field, which holds 33 code units.
 					// Trailing NUL padding is removed so shorter names compare and display
 					// cleanly.
-					rankTower2.userName= System.Text.Encoding.Unicode.GetString(reader.ReadBytes (66)).Replace ("\0", string.Empty);
-					rankTower2.score = reader.ReadInt32();
-					rankTower2.playedTime = reader.ReadInt64();
-					rankTower2.eventTime = reader.ReadInt64();
-					rankTower2.totalPlayedTime = reader.ReadInt64();
-					rankTower2.m_tCharacterSlot1 = reader.ReadInt16();
-					rankTower2.m_nCharacterSlot1Exp = reader.ReadInt32();
-					rankTower2.m_tCharacterSlot1MaxLevel = reader.ReadInt16();
-					rankTower2.m_tCharacterSlot1SkillLevel = reader.ReadInt16();
-					rankTower2.m_tCharacterSlot2 = reader.ReadInt16();
-					rankTower2.m_nCharacterSlot2Exp = reader.ReadInt32();
-					rankTower2.m_tCharacterSlot2MaxLevel = reader.ReadInt16();
-					rankTower2.m_tCharacterSlot2SkillLevel = reader.ReadInt16();
-					rankTower2.m_tCharacterSlot3 = reader.ReadInt16();
-					rankTower2.m_nCharacterSlot3Exp = reader.ReadInt32();
-					rankTower2.m_tCharacterSlot3MaxLevel = reader.ReadInt16();
-					rankTower2.m_tCharacterSlot3SkillLevel = reader.ReadInt16();
+					ownerRecord.userName= System.Text.Encoding.Unicode.GetString(reader.ReadBytes (66)).Replace ("\0", string.Empty);
+					ownerRecord.score = reader.ReadInt32();
+					ownerRecord.playedTime = reader.ReadInt64();
+					ownerRecord.eventTime = reader.ReadInt64();
+					ownerRecord.totalPlayedTime = reader.ReadInt64();
+					ownerRecord.m_tCharacterSlot1 = reader.ReadInt16();
+					ownerRecord.m_nCharacterSlot1Exp = reader.ReadInt32();
+					ownerRecord.m_tCharacterSlot1MaxLevel = reader.ReadInt16();
+					ownerRecord.m_tCharacterSlot1SkillLevel = reader.ReadInt16();
+					ownerRecord.m_tCharacterSlot2 = reader.ReadInt16();
+					ownerRecord.m_nCharacterSlot2Exp = reader.ReadInt32();
+					ownerRecord.m_tCharacterSlot2MaxLevel = reader.ReadInt16();
+					ownerRecord.m_tCharacterSlot2SkillLevel = reader.ReadInt16();
+					ownerRecord.m_tCharacterSlot3 = reader.ReadInt16();
+					ownerRecord.m_nCharacterSlot3Exp = reader.ReadInt32();
+					ownerRecord.m_tCharacterSlot3MaxLevel = reader.ReadInt16();
+					ownerRecord.m_tCharacterSlot3SkillLevel = reader.ReadInt16();
 					// The profile URL is a fixed 514-byte UTF-16 field, which holds 257 code
 					// units, padded with NULs the same way.
-					rankTower2.profileURL = System.Text.Encoding.Unicode.GetString(reader.ReadBytes (514)).Replace("\0", string.Empty);
+					ownerRecord.profileURL = System.Text.Encoding.Unicode.GetString(reader.ReadBytes (514)).Replace("\0", string.Empty);
 				}
 
 				// If the player's list still holds this floor but the server reports another
 				// owner, the player no longer owns it. The floor is removed and both the rank list
 				// and the floor count are refreshed.
-				if(ManageScript.MyInformation.m_listMyFloor.Contains(result3) && rankTower2.userId!=ManageScript.MyInformation.myInfo._m_User.m_nUserId){
-					ManageScript.MyInformation.m_listMyFloor.Remove(result3);	
+				if(ManageScript.MyInformation.m_listMyFloor.Contains(floorNumber) && ownerRecord.userId!=ManageScript.MyInformation.myInfo._m_User.m_nUserId){
+					ManageScript.MyInformation.m_listMyFloor.Remove(floorNumber);	
 					ManageScript.instance.scriptMakeTowerRank.refreshListRank2 ();
 					if (null != ManageScene.m_Instance.m_MakeTower)
 					{
@@ -115,63 +115,63 @@ namespace nsNetwork
 
 				// The cache is keyed by the floor number read from the record, while the stored
 				// entry's floor field is set from the floor that was asked about.
-				if(ManageScript.MyInformation.m_dicRankTower.ContainsKey(rankTower2.floor)){
-					rankTower = ManageScript.MyInformation.m_dicRankTower[rankTower2.floor];
-					rankTower.floor =  result3;
-					rankTower.userId = rankTower2.userId;
-					rankTower.userName = rankTower2.userName;
-					rankTower.score = rankTower2.score;
-					rankTower.playedTime = rankTower2.playedTime;
-					rankTower.eventTime = rankTower2.eventTime;
-					rankTower.totalPlayedTime = rankTower2.totalPlayedTime;
-					rankTower.m_tCharacterSlot1 = rankTower2.m_tCharacterSlot1;
-					rankTower.m_tCharacterSlot2 = rankTower2.m_tCharacterSlot2;
-					rankTower.m_tCharacterSlot3 = rankTower2.m_tCharacterSlot3;
-					rankTower.m_nCharacterSlot1Exp = rankTower2.m_nCharacterSlot1Exp;
-					rankTower.m_nCharacterSlot2Exp = rankTower2.m_nCharacterSlot2Exp;
-					rankTower.m_nCharacterSlot3Exp = rankTower2.m_nCharacterSlot3Exp;
-					rankTower.m_tCharacterSlot1MaxLevel = rankTower2.m_tCharacterSlot1MaxLevel;
-					rankTower.m_tCharacterSlot2MaxLevel = rankTower2.m_tCharacterSlot2MaxLevel;
-					rankTower.m_tCharacterSlot3MaxLevel = rankTower2.m_tCharacterSlot3MaxLevel;
-					rankTower.m_tCharacterSlot1SkillLevel = rankTower2.m_tCharacterSlot1SkillLevel;
-					rankTower.m_tCharacterSlot2SkillLevel = rankTower2.m_tCharacterSlot2SkillLevel;
-					rankTower.m_tCharacterSlot3SkillLevel = rankTower2.m_tCharacterSlot3SkillLevel;
-					rankTower.profileURL = rankTower2.profileURL;
+				if(ManageScript.MyInformation.m_dicRankTower.ContainsKey(ownerRecord.floor)){
+					rankTower = ManageScript.MyInformation.m_dicRankTower[ownerRecord.floor];
+					rankTower.floor =  floorNumber;
+					rankTower.userId = ownerRecord.userId;
+					rankTower.userName = ownerRecord.userName;
+					rankTower.score = ownerRecord.score;
+					rankTower.playedTime = ownerRecord.playedTime;
+					rankTower.eventTime = ownerRecord.eventTime;
+					rankTower.totalPlayedTime = ownerRecord.totalPlayedTime;
+					rankTower.m_tCharacterSlot1 = ownerRecord.m_tCharacterSlot1;
+					rankTower.m_tCharacterSlot2 = ownerRecord.m_tCharacterSlot2;
+					rankTower.m_tCharacterSlot3 = ownerRecord.m_tCharacterSlot3;
+					rankTower.m_nCharacterSlot1Exp = ownerRecord.m_nCharacterSlot1Exp;
+					rankTower.m_nCharacterSlot2Exp = ownerRecord.m_nCharacterSlot2Exp;
+					rankTower.m_nCharacterSlot3Exp = ownerRecord.m_nCharacterSlot3Exp;
+					rankTower.m_tCharacterSlot1MaxLevel = ownerRecord.m_tCharacterSlot1MaxLevel;
+					rankTower.m_tCharacterSlot2MaxLevel = ownerRecord.m_tCharacterSlot2MaxLevel;
+					rankTower.m_tCharacterSlot3MaxLevel = ownerRecord.m_tCharacterSlot3MaxLevel;
+					rankTower.m_tCharacterSlot1SkillLevel = ownerRecord.m_tCharacterSlot1SkillLevel;
+					rankTower.m_tCharacterSlot2SkillLevel = ownerRecord.m_tCharacterSlot2SkillLevel;
+					rankTower.m_tCharacterSlot3SkillLevel = ownerRecord.m_tCharacterSlot3SkillLevel;
+					rankTower.profileURL = ownerRecord.profileURL;
 					MyDebug.Log("exists");
-					MyDebug.Log("rankTower" + rankTower2.floor);
-					MyDebug.Log("" + rankTower2.userName);
-					MyDebug.Log("" + rankTower2.eventTime);
+					MyDebug.Log("rankTower" + ownerRecord.floor);
+					MyDebug.Log("" + ownerRecord.userName);
+					MyDebug.Log("" + ownerRecord.eventTime);
 					// beforeOwner is set on every path, including the no-owner path, so it always
 					// reflects the latest reply.
 					ManageScript.MyInformation.beforeOwner = rankTower;
 
 				}else {
 					rankTower = new stInstanceRankTower();
-					rankTower.floor = result3;
-					rankTower.userId = rankTower2.userId;
-					rankTower.userName = rankTower2.userName;
-					rankTower.score = rankTower2.score;
-					rankTower.playedTime = rankTower2.playedTime;
-					rankTower.eventTime = rankTower2.eventTime;
-					rankTower.totalPlayedTime = rankTower2.totalPlayedTime;
-					rankTower.m_tCharacterSlot1 = rankTower2.m_tCharacterSlot1;
-					rankTower.m_tCharacterSlot2 = rankTower2.m_tCharacterSlot2;
-					rankTower.m_tCharacterSlot3 = rankTower2.m_tCharacterSlot3;
-					rankTower.m_nCharacterSlot1Exp = rankTower2.m_nCharacterSlot1Exp;
-					rankTower.m_nCharacterSlot2Exp = rankTower2.m_nCharacterSlot2Exp;
-					rankTower.m_nCharacterSlot3Exp = rankTower2.m_nCharacterSlot3Exp;
-					rankTower.m_tCharacterSlot1MaxLevel = rankTower2.m_tCharacterSlot1MaxLevel;
-					rankTower.m_tCharacterSlot2MaxLevel = rankTower2.m_tCharacterSlot2MaxLevel;
-					rankTower.m_tCharacterSlot3MaxLevel = rankTower2.m_tCharacterSlot3MaxLevel;
-					rankTower.m_tCharacterSlot1SkillLevel = rankTower2.m_tCharacterSlot1SkillLevel;
-					rankTower.m_tCharacterSlot2SkillLevel = rankTower2.m_tCharacterSlot2SkillLevel;
-					rankTower.m_tCharacterSlot3SkillLevel = rankTower2.m_tCharacterSlot3SkillLevel;
-					rankTower.profileURL = rankTower2.profileURL;
-					ManageScript.MyInformation.m_dicRankTower.Add(rankTower2.floor, rankTower);
+					rankTower.floor = floorNumber;
+					rankTower.userId = ownerRecord.userId;
+					rankTower.userName = ownerRecord.userName;
+					rankTower.score = ownerRecord.score;
+					rankTower.playedTime = ownerRecord.playedTime;
+					rankTower.eventTime = ownerRecord.eventTime;
+					rankTower.totalPlayedTime = ownerRecord.totalPlayedTime;
+					rankTower.m_tCharacterSlot1 = ownerRecord.m_tCharacterSlot1;
+					rankTower.m_tCharacterSlot2 = ownerRecord.m_tCharacterSlot2;
+					rankTower.m_tCharacterSlot3 = ownerRecord.m_tCharacterSlot3;
+					rankTower.m_nCharacterSlot1Exp = ownerRecord.m_nCharacterSlot1Exp;
+					rankTower.m_nCharacterSlot2Exp = ownerRecord.m_nCharacterSlot2Exp;
+					rankTower.m_nCharacterSlot3Exp = ownerRecord.m_nCharacterSlot3Exp;
+					rankTower.m_tCharacterSlot1MaxLevel = ownerRecord.m_tCharacterSlot1MaxLevel;
+					rankTower.m_tCharacterSlot2MaxLevel = ownerRecord.m_tCharacterSlot2MaxLevel;
+					rankTower.m_tCharacterSlot3MaxLevel = ownerRecord.m_tCharacterSlot3MaxLevel;
+					rankTower.m_tCharacterSlot1SkillLevel = ownerRecord.m_tCharacterSlot1SkillLevel;
+					rankTower.m_tCharacterSlot2SkillLevel = ownerRecord.m_tCharacterSlot2SkillLevel;
+					rankTower.m_tCharacterSlot3SkillLevel = ownerRecord.m_tCharacterSlot3SkillLevel;
+					rankTower.profileURL = ownerRecord.profileURL;
+					ManageScript.MyInformation.m_dicRankTower.Add(ownerRecord.floor, rankTower);
 					MyDebug.Log("Not exists");
-					MyDebug.Log("rankTower" + rankTower2.floor);
-					MyDebug.Log("" + rankTower2.userName);
-					MyDebug.Log("" + rankTower2.eventTime);
+					MyDebug.Log("rankTower" + ownerRecord.floor);
+					MyDebug.Log("" + ownerRecord.userName);
+					MyDebug.Log("" + ownerRecord.eventTime);
 					ManageScript.MyInformation.beforeOwner = rankTower;
 				}
 				// toweinfo is filled from the cached entry, so the screen sees the same values
@@ -199,9 +199,9 @@ namespace nsNetwork
 			{
 				// With no owner, beforeOwner holds an empty record that carries only the floor
 				// number.
-				stInstanceRankTower rankTower3 = new stInstanceRankTower();
-				rankTower3.floor = result3;
-				ManageScript.MyInformation.beforeOwner =rankTower3;
+				stInstanceRankTower emptyOwnerRecord = new stInstanceRankTower();
+				emptyOwnerRecord.floor = floorNumber;
+				ManageScript.MyInformation.beforeOwner =emptyOwnerRecord;
 			}
 
 			// The tower screen may not exist in the current scene, so it is only updated when
@@ -264,11 +264,11 @@ namespace nsNetwork
 				return;
 			}
 
-			Int16 flag = 0;
-			object[] paramOutFlag = { flag };
+			Int16 hasRank = 0;
+			object[] paramOutFlag = { hasRank };
 			nStart = ReadPacket(packetData, nStart, "w", ref paramOutFlag );
-			flag = (Int16)paramOutFlag[0];
-			if(Convert.ToBoolean(flag))
+			hasRank = (Int16)paramOutFlag[0];
+			if(Convert.ToBoolean(hasRank))
 			{
 				Int32 userCount = 0;
 				Int32 rank = 0;
@@ -308,11 +308,11 @@ namespace nsNetwork
 
 			// This second flag must be read after the first block, because its offset depends on
 			// whether that block was present.
-			flag = 0;
-			object[] paramOutFlag2 = { flag };
-			nStart = ReadPacket(packetData, nStart, "w", ref paramOutFlag2 );
-			flag = (Int16)paramOutFlag2[0];
-			if(Convert.ToBoolean(flag))
+			hasRank = 0;
+			object[] paramOutAccumFlag = { hasRank };
+			nStart = ReadPacket(packetData, nStart, "w", ref paramOutAccumFlag );
+			hasRank = (Int16)paramOutAccumFlag[0];
+			if(Convert.ToBoolean(hasRank))
 			{
 				Int32 userCount = 0;
 				Int32 rank = 0;
@@ -403,23 +403,23 @@ namespace nsNetwork
 			Int32 loadedPage = 0;
 			Int32 dataCount = 0;
 			Byte isLast = 0;
-			object[] paramOut1 = { loadedPage, dataCount, isLast };
-			nStart = ReadPacket(packetData, nStart, "ddb", ref paramOut1 );
-			loadedPage = (Int32)paramOut1[0];
-			dataCount = (Int32)paramOut1[1];
-			isLast = (Byte)paramOut1[2];
+			object[] paramOutPageInfo = { loadedPage, dataCount, isLast };
+			nStart = ReadPacket(packetData, nStart, "ddb", ref paramOutPageInfo );
+			loadedPage = (Int32)paramOutPageInfo[0];
+			dataCount = (Int32)paramOutPageInfo[1];
+			isLast = (Byte)paramOutPageInfo[2];
 
 			if(dataCount>0){
 				stInstanceRankPvp instanceRankStage = new stInstanceRankPvp();
 				// This value is passed as the byte length for each "m" record read below.
-				Int32 result4 = 596;
-				object[] paramOutResult3 = {instanceRankStage, result4};
+				Int32 recordSize = 596;
+				object[] paramOutRankRecord = {instanceRankStage, recordSize};
 				// One scratch record is reused for every entry. Its values are copied into the
 				// dictionary entry, so the scratch object is never stored.
 				for(int i = 0; i<dataCount; i ++)
 				{
-					nStart = ReadPacket(packetData, nStart, "m", ref paramOutResult3 );
-					byte[] readBytes = (byte[]) paramOutResult3[0];
+					nStart = ReadPacket(packetData, nStart, "m", ref paramOutRankRecord );
+					byte[] readBytes = (byte[]) paramOutRankRecord[0];
 
 					using (BinaryReader reader = new BinaryReader(new MemoryStream(readBytes, false)))
 					{	
@@ -524,20 +524,20 @@ namespace nsNetwork
 			Int32 loadedPage = 0;
 			Int32 dataCount = 0;
 			Byte isLast = 0;
-			object[] paramOut1 = { loadedPage, dataCount, isLast };
-			nStart = ReadPacket(packetData, nStart, "ddb", ref paramOut1 );
-			loadedPage = (Int32)paramOut1[0];
-			dataCount = (Int32)paramOut1[1];
-			isLast = (Byte)paramOut1[2];
+			object[] paramOutPageInfo = { loadedPage, dataCount, isLast };
+			nStart = ReadPacket(packetData, nStart, "ddb", ref paramOutPageInfo );
+			loadedPage = (Int32)paramOutPageInfo[0];
+			dataCount = (Int32)paramOutPageInfo[1];
+			isLast = (Byte)paramOutPageInfo[2];
 		
 			if(dataCount>0){
 				stInstanceRankPvp instanceRankStage = new stInstanceRankPvp();
-				Int32 result4 = 596;
-				object[] paramOutResult3 = {instanceRankStage, result4};
+				Int32 recordSize = 596;
+				object[] paramOutRankRecord = {instanceRankStage, recordSize};
 				for(int i = 0; i<dataCount; i ++)
 				{
-					nStart = ReadPacket(packetData, nStart, "m", ref paramOutResult3 );
-					byte[] readBytes = (byte[]) paramOutResult3[0];
+					nStart = ReadPacket(packetData, nStart, "m", ref paramOutRankRecord );
+					byte[] readBytes = (byte[]) paramOutRankRecord[0];
 		
 					using (BinaryReader reader = new BinaryReader(new MemoryStream(readBytes, false)))
 					{	
@@ -718,13 +718,13 @@ namespace nsNetwork
 			
 			ManageScript.MyInformation.isUpdateCashBuyLock = true;
 			
-			GameObject popupObject2 = PopupManager.Instance.GetPopup( PopupManager.POPUPTYPE.IAP );
-			if( null != popupObject2 )
+			GameObject iapPopupObject = PopupManager.Instance.GetPopup( PopupManager.POPUPTYPE.IAP );
+			if( null != iapPopupObject )
 			{
-				PopupIAP popupIAP2 = popupObject2.GetComponent< PopupIAP >();
-				if( null != popupIAP2 )	
+				PopupIAP iapPopup = iapPopupObject.GetComponent< PopupIAP >();
+				if( null != iapPopup )	
 				{
-					popupIAP2.Close();
+					iapPopup.Close();
 				}
 			}
 		}
@@ -856,13 +856,13 @@ namespace nsNetwork
 			
 			ManageScript.MyInformation.isUpdateCashBuyLock = true;
 			
-			GameObject popupObject2 = PopupManager.Instance.GetPopup( PopupManager.POPUPTYPE.IAP );
-			if( null != popupObject2 )
+			GameObject iapPopupObject = PopupManager.Instance.GetPopup( PopupManager.POPUPTYPE.IAP );
+			if( null != iapPopupObject )
 			{
-				PopupIAP popupIAP2 = popupObject2.GetComponent< PopupIAP >();
-				if( null != popupIAP2 )	
+				PopupIAP iapPopup = iapPopupObject.GetComponent< PopupIAP >();
+				if( null != iapPopup )	
 				{
-					popupIAP2.Close();
+					iapPopup.Close();
 				}
 			}
 		}
