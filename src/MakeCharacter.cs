@@ -524,18 +524,18 @@ public class MakeCharacter : MonoBehaviour {
         int res = 0;
         // The indexer throws KeyNotFoundException for a characterId missing from design data,
         // which would abort the whole sort.
-        designData.stDesignCharacter temp1 = ManageScript.MyInformation.design.m_dicDesignCharacter[a.characterId];
-        designData.stDesignCharacter temp2 = ManageScript.MyInformation.design.m_dicDesignCharacter[b.characterId];
+        designData.stDesignCharacter designA = ManageScript.MyInformation.design.m_dicDesignCharacter[a.characterId];
+        designData.stDesignCharacter designB = ManageScript.MyInformation.design.m_dicDesignCharacter[b.characterId];
 
         if (true == m_SortAscending[(int)listSort.attr])
         {
             // S + A + B
-            res = temp2.m_byAttribute.CompareTo(temp1.m_byAttribute);
+            res = designB.m_byAttribute.CompareTo(designA.m_byAttribute);
         }
         else
         {
             // B + A + S
-            res = temp1.m_byAttribute.CompareTo(temp2.m_byAttribute);
+            res = designA.m_byAttribute.CompareTo(designB.m_byAttribute);
         }
 
         if (0 == res && true == _isLast)
@@ -808,30 +808,30 @@ public class MakeCharacter : MonoBehaviour {
     /// </summary>
     private bool partyValidation(stUserParty _party)
     {
-        stInstanceUserCharacter temp1;
-        if (false == ManageScript.MyInformation.m_dicCharacter.TryGetValue(_party.slot1, out temp1)
+        stInstanceUserCharacter slot1Character;
+        if (false == ManageScript.MyInformation.m_dicCharacter.TryGetValue(_party.slot1, out slot1Character)
             && 0 != _party.slot1)
             return false;
 
-        stInstanceUserCharacter temp2;
-        if (false == ManageScript.MyInformation.m_dicCharacter.TryGetValue(_party.slot2, out temp2)
+        stInstanceUserCharacter slot2Character;
+        if (false == ManageScript.MyInformation.m_dicCharacter.TryGetValue(_party.slot2, out slot2Character)
             && 0 != _party.slot2)
             return false;
 
-        stInstanceUserCharacter temp3;
-        if (false == ManageScript.MyInformation.m_dicCharacter.TryGetValue(_party.slot3, out temp3)
+        stInstanceUserCharacter slot3Character;
+        if (false == ManageScript.MyInformation.m_dicCharacter.TryGetValue(_party.slot3, out slot3Character)
             && 0 != _party.slot3)
             return false;
 
 
         // The "0 !=" checks make an empty slot never count as a duplicate.
-        if (temp1.characterId == temp2.characterId && 0 != _party.slot1 && 0 != _party.slot2)
+        if (slot1Character.characterId == slot2Character.characterId && 0 != _party.slot1 && 0 != _party.slot2)
             return false;
 
-        if (temp2.characterId == temp3.characterId && 0 != _party.slot2 && 0 != _party.slot3)
+        if (slot2Character.characterId == slot3Character.characterId && 0 != _party.slot2 && 0 != _party.slot3)
             return false;
 
-        if (temp3.characterId == temp1.characterId && 0 != _party.slot3 && 0 != _party.slot1)
+        if (slot3Character.characterId == slot1Character.characterId && 0 != _party.slot3 && 0 != _party.slot1)
             return false;
 
         return true;

@@ -552,7 +552,7 @@ public class MakePopUpRankRewardTower : MonoBehaviour
 		Transform createTrans = null;
 		Transform TempTrans = null;
 		Transform itemTrans = null;
-		Transform TempTrans2 = null;
+		Transform scrollForm = null;
 		
 		UISprite mSpr = null;
 		UILabel mLabel = null;
@@ -579,13 +579,13 @@ public class MakePopUpRankRewardTower : MonoBehaviour
 		ManageScript.setLocalScaleXY(createTrans, 0.738f, 0.465f);
 		
 		createObj = NGUITools.AddChild( createTrans.gameObject );
-		TempTrans2 = createObj.transform;
-		TempTrans2.name = string.Format("RankRewardTower Higher ScrollView");
+		scrollForm = createObj.transform;
+		scrollForm.name = string.Format("RankRewardTower Higher ScrollView");
 		formHigher
-			= TempTrans2;
+			= scrollForm;
 		
 		// add scroll bar
-		mScroll = TempTrans2.gameObject.AddComponent<UIScrollView>();
+		mScroll = scrollForm.gameObject.AddComponent<UIScrollView>();
 		mScroll.restrictWithinPanel
 			= true;
 		mScroll.disableDragIfFits
@@ -626,7 +626,7 @@ public class MakePopUpRankRewardTower : MonoBehaviour
 				= ManageScript.getItemString(rewardData.m_tSRewardType);
 			finalNum = rewardData.m_nSRewardCount;		
 			
-			createObj = NGUITools.AddChild( TempTrans2.gameObject
+			createObj = NGUITools.AddChild( scrollForm.gameObject
 				, ManageScene.m_Instance.m_PrefabNGUISpriteOnly.gameObject);
 			itemTrans = createObj.transform;
 			itemTrans.name = string.Format("RankRewardTower Item");
@@ -659,7 +659,7 @@ public class MakePopUpRankRewardTower : MonoBehaviour
 			// -0.5162.
 			ManageScript.setLocalPositionXY(itemTrans, 0.132f, -0.3192f-(i*0.0985f));
 			// Moves each row out of its sizing parent's offset so rows stay relative to the list.
-			itemTrans.localPosition -= TempTrans2.parent.localPosition;
+			itemTrans.localPosition -= scrollForm.parent.localPosition;
 			ManageScript.setLocalScaleXY(itemTrans, 0.7375f, 0.1f );
 			
 			// 숫자 이미지
@@ -767,13 +767,13 @@ public class MakePopUpRankRewardTower : MonoBehaviour
 		ManageScript.setLocalScaleXY(createTrans, 0.738f, 0.465f);
 		
 		createObj = NGUITools.AddChild( createTrans.gameObject );
-		TempTrans2 = createObj.transform;
-		TempTrans2.name = string.Format("RankRewardTower Owner ScrollView");
+		scrollForm = createObj.transform;
+		scrollForm.name = string.Format("RankRewardTower Owner ScrollView");
 		formOwner
-			= TempTrans2;
+			= scrollForm;
 		
 		// add scroll bar
-		mScroll = TempTrans2.gameObject.AddComponent<UIScrollView>();
+		mScroll = scrollForm.gameObject.AddComponent<UIScrollView>();
 		mScroll.restrictWithinPanel
 			= true;
 		mScroll.disableDragIfFits
@@ -813,7 +813,7 @@ public class MakePopUpRankRewardTower : MonoBehaviour
 				= ManageScript.getItemString(rewardData.m_tSRewardType);
 			finalNum = rewardData.m_nSRewardCount;
 			
-			createObj = NGUITools.AddChild( TempTrans2.gameObject
+			createObj = NGUITools.AddChild( scrollForm.gameObject
 			                               , ManageScene.m_Instance.m_PrefabNGUISpriteOnly.gameObject);
 			itemTrans = createObj.transform;
 			itemTrans.name = string.Format("RankRewardTower Item");
@@ -840,7 +840,7 @@ public class MakePopUpRankRewardTower : MonoBehaviour
 			NGUITools.AddWidgetCollider( itemTrans.gameObject );
 			
 			ManageScript.setLocalPositionXY(itemTrans, 0.132f, -0.3192f-(i*0.0985f));
-			itemTrans.localPosition -= TempTrans2.parent.localPosition;
+			itemTrans.localPosition -= scrollForm.parent.localPosition;
 			ManageScript.setLocalScaleXY(itemTrans, 0.7375f, 0.1f );
 
 			createObj.SetActive(false);
@@ -946,7 +946,7 @@ public class MakePopUpRankRewardTower : MonoBehaviour
 		
 		// The occupation list starts hidden. OnRight turns it on recursively, which also turns on
 		// the rows and children hidden above.
-		TempTrans2.gameObject.SetActive(false);
+		scrollForm.gameObject.SetActive(false);
 	}
 	
 	public class MyUIWrapContent : UIWrapContent

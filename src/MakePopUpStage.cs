@@ -1065,17 +1065,17 @@ using UnityEngine;
                 ManageScript.setLocalPositionXY(form, 0.184f, (-0.788f + fRelativeSizeY) - (fRelativeSizeY / 2) - fCenterCorrectPosition);
                 ManageScript.setLocalScaleXY(form, 0.316f, 0.039f);
 
-                Vector2[] position2 = new Vector2[3];
-                position2[(Int32)ManageScript.PurchaseTable.PurchaseElement.item2] = new Vector2(0.3835f, -0.893f);
-                position2[(Int32)ManageScript.PurchaseTable.PurchaseElement.item3] = new Vector2(0.6185f, -0.893f);
+                Vector2[] itemBackPositions = new Vector2[3];
+                itemBackPositions[(Int32)ManageScript.PurchaseTable.PurchaseElement.item2] = new Vector2(0.3835f, -0.893f);
+                itemBackPositions[(Int32)ManageScript.PurchaseTable.PurchaseElement.item3] = new Vector2(0.6185f, -0.893f);
 
-                Vector2[] position3 = new Vector2[3];
-                position3[(Int32)ManageScript.PurchaseTable.PurchaseElement.item2] = new Vector2(0.4535f, -0.845f);
-                position3[(Int32)ManageScript.PurchaseTable.PurchaseElement.item3] = new Vector2(0.6885f, -0.845f);
+                Vector2[] countBackPositions = new Vector2[3];
+                countBackPositions[(Int32)ManageScript.PurchaseTable.PurchaseElement.item2] = new Vector2(0.4535f, -0.845f);
+                countBackPositions[(Int32)ManageScript.PurchaseTable.PurchaseElement.item3] = new Vector2(0.6885f, -0.845f);
 
-                Vector2[] position4 = new Vector2[3];
-                position4[(Int32)ManageScript.PurchaseTable.PurchaseElement.item2] = new Vector2(0.3835f, -0.884f);
-                position4[(Int32)ManageScript.PurchaseTable.PurchaseElement.item3] = new Vector2(0.6185f, -0.884f);
+                Vector2[] itemIconPositions = new Vector2[3];
+                itemIconPositions[(Int32)ManageScript.PurchaseTable.PurchaseElement.item2] = new Vector2(0.3835f, -0.884f);
+                itemIconPositions[(Int32)ManageScript.PurchaseTable.PurchaseElement.item3] = new Vector2(0.6185f, -0.884f);
 
                 Int32 itemNo = 0;
                 // The loop starts after item1, so only the item2 and item3 slots are built. The
@@ -1095,7 +1095,7 @@ using UnityEngine;
                     ui_sprite.depth = 11;
                     ui_sprite.pivot = UIWidget.Pivot.Center;
 
-                    ManageScript.setLocalPositionXY(form, position2[i].x, position2[i].y + (fRelativeSizeY - (fRelativeSizeY / 2) - fCenterCorrectPosition));
+                    ManageScript.setLocalPositionXY(form, itemBackPositions[i].x, itemBackPositions[i].y + (fRelativeSizeY - (fRelativeSizeY / 2) - fCenterCorrectPosition));
                     ManageScript.setLocalScaleXY(form, 0.147f, 0.117f);
 
                     tweenColor = form.gameObject.GetComponent<TweenColor>();
@@ -1167,7 +1167,7 @@ using UnityEngine;
                     ui_sprite.depth = 12;
                     ui_sprite.pivot = UIWidget.Pivot.Center;
 
-                    ManageScript.setLocalPositionXY(form, position4[i].x, position4[i].y + (fRelativeSizeY - (fRelativeSizeY / 2) - fCenterCorrectPosition));
+                    ManageScript.setLocalPositionXY(form, itemIconPositions[i].x, itemIconPositions[i].y + (fRelativeSizeY - (fRelativeSizeY / 2) - fCenterCorrectPosition));
                     ManageScript.setLocalScaleXY(form, 0.145f, 0.145f /ManageScript.targetResolution_Height * ManageScript.targetResolution_Width );
 
 
@@ -1231,7 +1231,7 @@ using UnityEngine;
                     ui_sprite.depth = 12;
                     ui_sprite.pivot = UIWidget.Pivot.Center;
 
-                    ManageScript.setLocalPositionXY(form, position3[i].x, position3[i].y + (fRelativeSizeY - (fRelativeSizeY / 2) - fCenterCorrectPosition));
+                    ManageScript.setLocalPositionXY(form, countBackPositions[i].x, countBackPositions[i].y + (fRelativeSizeY - (fRelativeSizeY / 2) - fCenterCorrectPosition));
                     ManageScript.setLocalScaleXY(form, 0.053f, 0.053f / ManageScript.targetResolution_Height * ManageScript.targetResolution_Width);
 
                     form = (Transform)Transform.Instantiate((UnityEngine.Object)prefabNUGILabelObject, Vector3.zero, Quaternion.identity);

@@ -1350,18 +1350,18 @@ public class MakePopUpStorage : MonoBehaviour {
 		ManageScript.setLocalPositionXY (tempForm, userListFormGift, 0.24f, -0.38f);
 		ManageScript.setLocalScaleXY (tempForm, 0.108f, 0.021f);
 		
-		Transform tempLabelForm2 = (Transform)Instantiate (prefabNUGILabelObject, Vector3.zero, Quaternion.identity);
-		tempLabelForm2.name = string.Format("User time");
-		tempLabelForm2.parent = tempForm;
-		templabel = tempLabelForm2.GetComponent<UILabel>();
+		Transform userTimeLabelForm = (Transform)Instantiate (prefabNUGILabelObject, Vector3.zero, Quaternion.identity);
+		userTimeLabelForm.name = string.Format("User time");
+		userTimeLabelForm.parent = tempForm;
+		templabel = userTimeLabelForm.GetComponent<UILabel>();
 		templabel.pivot = UIWidget.Pivot.Center;
 		templabel.depth = 14;
 		templabel.text = "334";
 		templabel.fontSize = 14;
 		templabel.color = Color.white;
 		templabel.SetAnchor (tempForm.gameObject);
-		ManageScript.setLocalPositionXY(tempLabelForm2, tempForm, 0f, 0f);
-		ManageScript.setLocalScaleXY(tempLabelForm2, tempForm, 1f, 1f);
+		ManageScript.setLocalPositionXY(userTimeLabelForm, tempForm, 0f, 0f);
+		ManageScript.setLocalScaleXY(userTimeLabelForm, tempForm, 1f, 1f);
 		
 		//add image back
 		tempForm = (Transform)Instantiate (prefabNGUIObject, Vector3.zero, Quaternion.identity);
@@ -2004,45 +2004,45 @@ public class MakePopUpStorage : MonoBehaviour {
 	/// </summary>
 	static void AddDataNotExistsImage(Transform ManageForm, byte byTabNumber) {
 		
-		Transform temp = null;
-		Transform temp2 = null;
-		Transform temp3 = null;
-		Transform temp4 = null;
-		Transform temp5 = null;
+		Transform emptyRoot = null;
+		Transform emptyImage = null;
+		Transform emptyShadow = null;
+		Transform emptyLabelBack = null;
+		Transform emptyLabel = null;
 		UISprite tempsprite = null;
 		TweenColor tpColor = null;
 		
 
 		UILabel tempabel = null;
 		
-		temp = new GameObject ("DataNotExistsManager").transform;
-		temp.parent = ManageForm.transform;
-		ManageScript.setLocalPositionXY (temp, 0.5f, -0.5f);
-		ManageScript.setLocalScaleXY (temp, 1, 1);
+		emptyRoot = new GameObject ("DataNotExistsManager").transform;
+		emptyRoot.parent = ManageForm.transform;
+		ManageScript.setLocalPositionXY (emptyRoot, 0.5f, -0.5f);
+		ManageScript.setLocalScaleXY (emptyRoot, 1, 1);
 		
 		//add shadow image
 		GameObject noneObj = new GameObject();
-		temp2 = noneObj.transform;
-		temp2.localPosition = new Vector3(0, 0, 0);
-		temp2.name = "DataNotExists";
-		temp2.parent = temp.transform;
-		UITexture tex = temp2.gameObject.AddComponent< UITexture > ();
+		emptyImage = noneObj.transform;
+		emptyImage.localPosition = new Vector3(0, 0, 0);
+		emptyImage.name = "DataNotExists";
+		emptyImage.parent = emptyRoot.transform;
+		UITexture tex = emptyImage.gameObject.AddComponent< UITexture > ();
 		tex.mainTexture = AssetBundleManager.Instance.GetAssetBundle ("characterList/",  "c24") as Texture2D;
 		tex.uvRect = new Rect (0f, 0f, 1f, 1f);
 		tex.shader = Shader.Find("Unlit/Transparent Colored");
 		tex.depth = 11;
 		tex.pivot = UIWidget.Pivot.Center;
-		ManageScript.setLocalPositionXY (temp2, 0.558f, -0.598f);
-		ManageScript.setLocalScaleXY (temp2, 0.563f, 0.563f / ManageScript.targetResolution_Height * ManageScript.targetResolution_Width);
+		ManageScript.setLocalPositionXY (emptyImage, 0.558f, -0.598f);
+		ManageScript.setLocalScaleXY (emptyImage, 0.563f, 0.563f / ManageScript.targetResolution_Height * ManageScript.targetResolution_Width);
 		tex.SetDimensions(370, 439);
 		
 		
 		noneObj = new GameObject();
-		temp3 = noneObj.transform;
-		temp3.localPosition = new Vector3 (0, 0, -9.5f);
-		temp3.name = "DataNotExists shadow";
-		temp3.parent = temp.transform;
-		tex = temp3.gameObject.AddComponent< UITexture > ();
+		emptyShadow = noneObj.transform;
+		emptyShadow.localPosition = new Vector3 (0, 0, -9.5f);
+		emptyShadow.name = "DataNotExists shadow";
+		emptyShadow.parent = emptyRoot.transform;
+		tex = emptyShadow.gameObject.AddComponent< UITexture > ();
 		tex.mainTexture = AssetBundleManager.Instance.GetAssetBundle ("characterList/",  "c24") as Texture2D;
 		tex.uvRect = new Rect (0f, 0f, 1f, 1f);
 		tex.shader = Shader.Find("Unlit/Transparent Colored");
@@ -2050,46 +2050,46 @@ public class MakePopUpStorage : MonoBehaviour {
 		tex.pivot = UIWidget.Pivot.Center;
 		// A zero-duration colour tween tints the copy black at 70/255 alpha. It is offset slightly
 		// from the main image to act as its shadow.
-		tpColor = temp3.gameObject.AddComponent<TweenColor>();
+		tpColor = emptyShadow.gameObject.AddComponent<TweenColor>();
 		tpColor.from = new Color(0f,0f,0f,70f/255f);
 		tpColor.to = new Color(0f,0f,0f,70f/255f);
 		tpColor.duration = 0;
 		tpColor.enabled = true;
-		ManageScript.setLocalPositionXY (temp3, 0.569f, -0.603f);
-		ManageScript.setLocalScaleXY (temp3, 0.563f, 0.563f / ManageScript.targetResolution_Height * ManageScript.targetResolution_Width);
+		ManageScript.setLocalPositionXY (emptyShadow, 0.569f, -0.603f);
+		ManageScript.setLocalScaleXY (emptyShadow, 0.563f, 0.563f / ManageScript.targetResolution_Height * ManageScript.targetResolution_Width);
 		tex.SetDimensions(370, 439);
 		
 		//make item
-		temp4 = (Transform)Instantiate(ManageScene.m_Instance.m_PrefabNGUISprite, new Vector3(0, 0, -9.5f), Quaternion.identity);
-		temp4.name = "DataNotExists LabelForm";
-		temp4.parent = temp.transform;
-		temp4.localPosition = new Vector3(0, 0, -9.5f);
-		tempsprite = temp4.gameObject.GetComponent<UISprite>();
+		emptyLabelBack = (Transform)Instantiate(ManageScene.m_Instance.m_PrefabNGUISprite, new Vector3(0, 0, -9.5f), Quaternion.identity);
+		emptyLabelBack.name = "DataNotExists LabelForm";
+		emptyLabelBack.parent = emptyRoot.transform;
+		emptyLabelBack.localPosition = new Vector3(0, 0, -9.5f);
+		tempsprite = emptyLabelBack.gameObject.GetComponent<UISprite>();
 		tempsprite.atlas = (AssetBundleManager.Instance.GetAssetBundle("game_renewal_01/", "Prefab_UI_01_Image") as GameObject).GetComponent<UIAtlas>();
 		tempsprite.spriteName = string.Format("OUTLINE_BOX_04");
 		tempsprite.type = UISprite.Type.Sliced;
 		tempsprite.depth = 11;
 		tempsprite.pivot = UIWidget.Pivot.Center;
-		ManageScript.setLocalPositionXY(temp4, 0.494f, -0.398f);
-		ManageScript.setLocalScaleXY(temp4, 0.391f, 0.157f);
+		ManageScript.setLocalPositionXY(emptyLabelBack, 0.494f, -0.398f);
+		ManageScript.setLocalScaleXY(emptyLabelBack, 0.391f, 0.157f);
 		
 		
-		temp5 = (Transform)Instantiate(ManageScene.m_Instance.m_PrefabNGUILabel, Vector3.zero, Quaternion.identity);
-		temp5.name = string.Format("DataNotExists Label");
-		temp5.parent = temp4;
-		ManageScript.setLocalPositionXY(temp5, temp4, 0.5f, -0.5f);
-		ManageScript.setLocalScaleXY(temp5, temp4, 1f, 1f);
-		tempabel = temp5.GetComponent<UILabel>();
-		tempabel.SetAnchor(temp4.gameObject);
+		emptyLabel = (Transform)Instantiate(ManageScene.m_Instance.m_PrefabNGUILabel, Vector3.zero, Quaternion.identity);
+		emptyLabel.name = string.Format("DataNotExists Label");
+		emptyLabel.parent = emptyLabelBack;
+		ManageScript.setLocalPositionXY(emptyLabel, emptyLabelBack, 0.5f, -0.5f);
+		ManageScript.setLocalScaleXY(emptyLabel, emptyLabelBack, 1f, 1f);
+		tempabel = emptyLabel.GetComponent<UILabel>();
+		tempabel.SetAnchor(emptyLabelBack.gameObject);
 		tempabel.depth = 13;
 		
 		if(byTabNumber == (byte)MakeStageData.eStorageTabState.normalGift) {
 			ManageScript.setLabelfromTable(6356, tempabel, ManageScript.MyInformation.design.m_dicDesignLanguage[6356].getString());
-			dataNotExistsImageForm1 = temp;
+			dataNotExistsImageForm1 = emptyRoot;
 		}
 		else {
 			ManageScript.setLabelfromTable(6357, tempabel, ManageScript.MyInformation.design.m_dicDesignLanguage[6357].getString());
-			dataNotExistsImageForm2 = temp;
+			dataNotExistsImageForm2 = emptyRoot;
 		}
 	}
 	

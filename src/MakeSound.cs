@@ -52,10 +52,10 @@ public class MakeSound : MonoBehaviour
 			strName	= strName.Replace("___","/");
 			
 			// Everything up to and including the last slash is the bundle subpath, the rest is the
-			// asset name. With no slash, num is -1 and the path is empty.
-			int	num	= strName.LastIndexOf("/");
-			string	strPass = strName.Substring(0,num+1);
-			strName = strName.Substring(num+1);
+			// asset name. With no slash, slashIndex is -1 and the path is empty.
+			int	slashIndex	= strName.LastIndexOf("/");
+			string	strPass = strName.Substring(0,slashIndex+1);
+			strName = strName.Substring(slashIndex+1);
 			
 			listAudioClip[i] = AssetBundleManager.Instance.GetAssetBundle(
 				"sound/"+strPass,

@@ -98,8 +98,8 @@ public class MakeTexture : MonoBehaviour
 	public packedTexture GetPackedTexture(string _name)
 	{
 		eTextureName	name;
-		bool b	= listTextureName.TryGetValue(_name, out name);
-		if(b)
+		bool found	= listTextureName.TryGetValue(_name, out name);
+		if(found)
 		{
 			return GetPackedTexture(name);
 		}
@@ -108,10 +108,10 @@ public class MakeTexture : MonoBehaviour
 	}
 	public packedTexture GetPackedTexture(eTextureName _name)
 	{
-		bool b	= false;
+		bool found	= false;
 		packedTexture value;
-		b	= listTextures.TryGetValue(_name, out value);
-		if(false == b)
+		found	= listTextures.TryGetValue(_name, out value);
+		if(false == found)
 		{
 			Debug.LogError(string.Format("{0} is not material from texture list.", _name));
 		}
@@ -120,8 +120,8 @@ public class MakeTexture : MonoBehaviour
 	public Material GetMaterial(string _name)
 	{
 		eTextureName	name;
-		bool b	= listTextureName.TryGetValue(_name, out name);
-		if(b)
+		bool found	= listTextureName.TryGetValue(_name, out name);
+		if(found)
 		{
 			return GetMaterial(name);
 		}
@@ -130,20 +130,20 @@ public class MakeTexture : MonoBehaviour
 	}
 	private static string ResourcePath(eTextureName _name)
 	{
-		string	str		= _name.ToString();
-		if(str.Contains("___"))
+		string	path		= _name.ToString();
+		if(path.Contains("___"))
 		{
-			str = "image/"+str.Replace("___","/");
+			path = "image/"+path.Replace("___","/");
 		}
-		return str;
+		return path;
 	}
 	// シェーダーを指定することができます.
 	public Material GetMaterial(eTextureName _name, ref Material matShader)
 	{
-		int		num		= (int)_name;
+		int		textureIndex		= (int)_name;
 		Texture2D image	= null;
 		// 非同期読込が完了してない場合はまだ取得しない.
-		if (null == listTexture[num].mainTexture)
+		if (null == listTexture[textureIndex].mainTexture)
 		{
 			image	= Resources.Load(ResourcePath(_name), typeof(Texture2D)) as Texture2D;
 			if (null == image)
@@ -154,35 +154,35 @@ public class MakeTexture : MonoBehaviour
 			image.wrapMode		= TextureWrapMode.Clamp;
 			// The material is rebuilt only when the shader differs, which replaces the slot shared
 			// with packedTexture.
-			if(listTexture[num].shader.name != matShader.shader.name)
+			if(listTexture[textureIndex].shader.name != matShader.shader.name)
 			{
-			listTexture[num]	= new Material(matShader.shader);
+			listTexture[textureIndex]	= new Material(matShader.shader);
 			}
-			listTexture[num].mainTexture	= image;
-			listTexture[num].color			= new Color( 1f, 1f, 1f, 1f );
+			listTexture[textureIndex].mainTexture	= image;
+			listTexture[textureIndex].color			= new Color( 1f, 1f, 1f, 1f );
 		}
-		return listTexture[num];
+		return listTexture[textureIndex];
 	}
 	
 	public Material GetMaterial(eTextureName _name)
 	{
-		int		num		= (int)_name;
-		string	str		= _name.ToString();
+		int		textureIndex		= (int)_name;
+		string	path		= _name.ToString();
 		//「___」が名前に入っていたら置換する.
 		//階層を作ることができるのでそれをつなげて作る.
-		bool	b		= str.Contains("___");
-		if(b)
+		bool	hasFolder		= path.Contains("___");
+		if(hasFolder)
 		{
-		 	str = str.Replace("___","/");
-			str = "image/"+str;
+		 	path = path.Replace("___","/");
+			path = "image/"+path;
 		}
 		Texture2D image		= null;
 		// 非同期読込が完了してない場合はまだ取得しない.
-		if (null == listTexture[num].mainTexture)
+		if (null == listTexture[textureIndex].mainTexture)
 		{
-			if(b)
+			if(hasFolder)
 			{
-				image	= Resources.Load(str, typeof(Texture2D)) as Texture2D;
+				image	= Resources.Load(path, typeof(Texture2D)) as Texture2D;
 			}
 			else
 			{
@@ -190,9 +190,9 @@ public class MakeTexture : MonoBehaviour
 			}
 			if (null == image)
 			{
-				if(b)
+				if(hasFolder)
 				{
-					Debug.LogError(string.Format("{0} is not exist in Resources.", str));
+					Debug.LogError(string.Format("{0} is not exist in Resources.", path));
 				}
 				else
 				{
@@ -201,10 +201,10 @@ public class MakeTexture : MonoBehaviour
 			}
 			image.filterMode	= FilterMode.Point;
 			image.wrapMode		= TextureWrapMode.Clamp;
-			listTexture[num].mainTexture	= image;
-			listTexture[num].color			= new Color( 1f, 1f, 1f, 1f );
+			listTexture[textureIndex].mainTexture	= image;
+			listTexture[textureIndex].color			= new Color( 1f, 1f, 1f, 1f );
 		}
-		return listTexture[num];
+		return listTexture[textureIndex];
 	}
 
 	public void Make()
@@ -217,13 +217,13 @@ public class MakeTexture : MonoBehaviour
 			//全部同じ透過シェーダー.
 			listTexture[i]		= new Material(shader);
 			eTextureName    name	= (eTextureName)i;
-			string			str		= name.ToString();
-			bool			b		= str.Contains("___");
-			if(b)
+			string			path		= name.ToString();
+			bool			hasFolder		= path.Contains("___");
+			if(hasFolder)
 			{
-				 str = str.Replace("___","/");
+				 path = path.Replace("___","/");
 				// This path string is built but not used further.
-				str = "Assets/Resources/image/"+str+".png";
+				path = "Assets/Resources/image/"+path+".png";
 			}
 			else
 			{

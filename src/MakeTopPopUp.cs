@@ -1271,8 +1271,8 @@ public class MakeTopPopUp : MonoBehaviour
     }
 
     /// <summary>
-    /// Ranking result: a medal sprite and a tier label chosen from the rank i1, the total i2 and
-    /// the mode i3 in popup_parameter. OK calls OKmethodToInvoke and the close button calls
+    /// Ranking result: a medal sprite and a tier label chosen from the rank, the total and
+    /// the rank mode in popup_parameter. OK calls OKmethodToInvoke and the close button calls
     /// OK2methodToInvoke.
     /// </summary>
     private void makeOkRewardItemViewRank()
@@ -1394,34 +1394,34 @@ public class MakeTopPopUp : MonoBehaviour
 
         // Direct unboxing: each element must be a boxed int exactly. A long or short in the array
         // throws InvalidCastException.
-        int i1 = (int)popup_parameter[0];
-        int i2 = (int)popup_parameter[1];
-        int i3 = (int)popup_parameter[2];
+        int rank = (int)popup_parameter[0];
+        int total = (int)popup_parameter[1];
+        int rankMode = (int)popup_parameter[2];
 
         string _strBackImage = string.Empty;
         // Rank as a share of the total, rounded up to whole percent. Example: 5 of 200 gives 2.5 +
-        // 0.5 = 3, so f1 = 0.03. i2 = 0 with i1 > 0 gives infinity, which matches no threshold
+        // 0.5 = 3, so rankRatio = 0.03. total = 0 with rank > 0 gives infinity, which matches no threshold
         // below and falls to the last label.
-        float f1 = Mathf.Round((float)i1 / (float)i2 * 100.0f + 0.5f) / 100.0f;
+        float rankRatio = Mathf.Round((float)rank / (float)total * 100.0f + 0.5f) / 100.0f;
 
-        // When i3 is not 2, rank 1 gets ranking_1, ranks 2 to 10 get ranking_2, and 0 or above 10
+        // When rankMode is not 2, rank 1 gets ranking_1, ranks 2 to 10 get ranking_2, and 0 or above 10
         // get ranking_3.
-        if (2 != i3)
+        if (2 != rankMode)
         {
-            if (0 == i1 || 10 < i1)
+            if (0 == rank || 10 < rank)
                 _strBackImage = "ranking_3";
-            else if (1 < i1)
+            else if (1 < rank)
                 _strBackImage = "ranking_2";
             else
                 _strBackImage = "ranking_1";
         }
         else
         {
-            // When i3 is 2 the tiers are narrower: rank 1 gets ranking_1, rank 2 gets ranking_2,
+            // When rankMode is 2 the tiers are narrower: rank 1 gets ranking_1, rank 2 gets ranking_2,
             // and 0 or 3 and above get ranking_3.
-            if (0 == i1 || 3 <= i1)
+            if (0 == rank || 3 <= rank)
                 _strBackImage = "ranking_3";
-            else if (1 < i1)
+            else if (1 < rank)
                 _strBackImage = "ranking_2";
             else
                 _strBackImage = "ranking_1";
@@ -1439,7 +1439,7 @@ public class MakeTopPopUp : MonoBehaviour
         _objLabel.parent = _objFrame;
         _objLabel.localPosition = new Vector3(0.0f, 0.0f, -80.0f);
 
-        if (2 != i3)
+        if (2 != rankMode)
         {
             _nguiLabel = _objLabel.gameObject.GetComponent<UILabel>();
             _nguiLabel.depth = 20;
@@ -1447,22 +1447,22 @@ public class MakeTopPopUp : MonoBehaviour
 
             // The first three tiers go by absolute rank (1, up to 10, up to 100); larger ranks go
             // by share: 3%, 10%, 30%, 50%, 70%, then everything else. A rank of 0 or below matches
-            // i1 <= 10 and gets 9801.
-            if(1 == i1)
+            // rank <= 10 and gets 9801.
+            if(1 == rank)
                 ManageScript.setLabelfromTable(9800, _nguiLabel);
-            else if (i1 <= 10)
+            else if (rank <= 10)
                 ManageScript.setLabelfromTable(9801, _nguiLabel);
-            else if (i1 <= 100)
+            else if (rank <= 100)
                 ManageScript.setLabelfromTable(9802, _nguiLabel);
-            else if(f1 <= 0.03f)
+            else if(rankRatio <= 0.03f)
                 ManageScript.setLabelfromTable(9803, _nguiLabel);
-            else if (f1 <= 0.1f)
+            else if (rankRatio <= 0.1f)
                 ManageScript.setLabelfromTable(9804, _nguiLabel);
-            else if (f1 <= 0.3f)
+            else if (rankRatio <= 0.3f)
                 ManageScript.setLabelfromTable(9805, _nguiLabel);
-            else if (f1 <= 0.5f)
+            else if (rankRatio <= 0.5f)
                 ManageScript.setLabelfromTable(9806, _nguiLabel);
-            else if (f1 <= 0.7f)
+            else if (rankRatio <= 0.7f)
                 ManageScript.setLabelfromTable(9807, _nguiLabel);
             else
                 ManageScript.setLabelfromTable(9808, _nguiLabel);
@@ -1473,23 +1473,23 @@ public class MakeTopPopUp : MonoBehaviour
             _nguiLabel.depth = 20;
             _nguiLabel.pivot = UIWidget.Pivot.Center;
 
-            // When i3 is 2: ranks 1, 2 and 3 each get their own label; then bands up to 5, 8, 15
+            // When rankMode is 2: ranks 1, 2 and 3 each get their own label; then bands up to 5, 8, 15
             // and 30; beyond that 70% or less versus the rest.
-            if (1 == i1)
+            if (1 == rank)
                 ManageScript.setLabelfromTable(9901, _nguiLabel);
-            else if (2 == i1)
+            else if (2 == rank)
                 ManageScript.setLabelfromTable(9902, _nguiLabel);
-            else if (3 == i1)
+            else if (3 == rank)
                 ManageScript.setLabelfromTable(9903, _nguiLabel);
-            else if (i1 <= 5)
+            else if (rank <= 5)
                 ManageScript.setLabelfromTable(9904, _nguiLabel);
-            else if (i1 <= 8)
+            else if (rank <= 8)
                 ManageScript.setLabelfromTable(9905, _nguiLabel);
-            else if (i1 <= 15)
+            else if (rank <= 15)
                 ManageScript.setLabelfromTable(9906, _nguiLabel);
-            else if (i1 <= 30)
+            else if (rank <= 30)
                 ManageScript.setLabelfromTable(9907, _nguiLabel);
-            else if (f1 <= 0.7f)
+            else if (rankRatio <= 0.7f)
                 ManageScript.setLabelfromTable(9908, _nguiLabel);
             else
                 ManageScript.setLabelfromTable(9909, _nguiLabel);
@@ -3808,9 +3808,9 @@ public class MakeTopPopUp : MonoBehaviour
         popup_name_string = str;
     }
 
-    public void setMainString(int str)
+    public void setMainString(int languageId)
     {
-        popup_name_string_number = str;
+        popup_name_string_number = languageId;
     }
 
     public void setDescriptionString(string str)
@@ -3818,18 +3818,18 @@ public class MakeTopPopUp : MonoBehaviour
         popup_description_string = str;
     }
 
-    public void setDescriptionString(int str)
+    public void setDescriptionString(int languageId)
     {
-        popup_description_string_number = str;
+        popup_description_string_number = languageId;
     }
     public void setDescription2String(string str)
     {
         popup_description2_string = str;
     }
 
-    public void setDescription2String(int str)
+    public void setDescription2String(int languageId)
     {
-        popup_description2_string_number = str;
+        popup_description2_string_number = languageId;
     }
 
     public void setOkString(string str)
@@ -3837,9 +3837,9 @@ public class MakeTopPopUp : MonoBehaviour
         popup_ok_string = str;
     }
 
-    public void setOkString(int str)
+    public void setOkString(int languageId)
     {
-        popup_ok_string_number = str;
+        popup_ok_string_number = languageId;
     }
 
     public void setCancelString(string str)
@@ -3847,9 +3847,9 @@ public class MakeTopPopUp : MonoBehaviour
         popup_cancel_string = str;
     }
 
-    public void setCancelString(int str)
+    public void setCancelString(int languageId)
     {
-        popup_cancel_string_number = str;
+        popup_cancel_string_number = languageId;
     }
 
     /// <summary>

@@ -3492,7 +3492,7 @@ public class MakeTower : MonoBehaviour
   /// </summary>
   private void AddEventQuickShop( Transform mainform )
   {
-    Transform mainForm2;
+    Transform labelForm;
     Transform subForm;
 
     UISprite sprite;
@@ -3510,13 +3510,13 @@ public class MakeTower : MonoBehaviour
       subForm                        = mainform.Find( "Quick Shop" );
       formQuickShopParent = subForm;
 
-      mainForm2                      = mainform.Find( "Quick Shop Label" );
+      labelForm                      = mainform.Find( "Quick Shop Label" );
 
-      item_change_label              = mainForm2.gameObject.GetComponent<UILabel>();
+      item_change_label              = labelForm.gameObject.GetComponent<UILabel>();
       item_change_label.depth        = 12;
       ManageScript.setLabelfromTable( (int)ManageScript.eLanguageTable.eLanguageTable_BasicItem, item_change_label );
-      ManageScript.setLocalPositionXY( mainForm2, 0.184f, -0.788f - fCenterCorrectPosition );
-      ManageScript.setLocalScaleXY( mainForm2, 0.316f, 0.039f );
+      ManageScript.setLocalPositionXY( labelForm, 0.184f, -0.788f - fCenterCorrectPosition );
+      ManageScript.setLocalScaleXY( labelForm, 0.316f, 0.039f );
 
 
 
@@ -3571,13 +3571,13 @@ public class MakeTower : MonoBehaviour
         }
 
 
-        mainForm2                      = subForm.Find( "Quick Shop item Label : " + nItemSlotIndex );
+        labelForm                      = subForm.Find( "Quick Shop item Label : " + nItemSlotIndex );
 
-        label                          = mainForm2.gameObject.GetComponent<UILabel>();
+        label                          = labelForm.gameObject.GetComponent<UILabel>();
 
         if( label == null )
         {
-            label                          = mainForm2.gameObject.AddComponent<UILabel>();
+            label                          = labelForm.gameObject.AddComponent<UILabel>();
         }
 
         label.depth                    = 12;
@@ -3694,25 +3694,25 @@ public class MakeTower : MonoBehaviour
 
         // item count label
 
-        mainForm2 = subForm.Find( "Quick Shop item count Label : " + nItemSlotIndex );
+        labelForm = subForm.Find( "Quick Shop item count Label : " + nItemSlotIndex );
         if( i == 0 )
         {
-          item_slot4_count_form = mainForm2;
+          item_slot4_count_form = labelForm;
         }
         else if( i == 1 )
         {
-          item_slot5_count_form = mainForm2;
+          item_slot5_count_form = labelForm;
         }
         else if( i == 2 )
         {
-          item_slot6_count_form = mainForm2;
+          item_slot6_count_form = labelForm;
         }
 
-        label                          = mainForm2.gameObject.GetComponent<UILabel>();
+        label                          = labelForm.gameObject.GetComponent<UILabel>();
 
         if( label == null )
         {
-          label                          = mainForm2.gameObject.AddComponent<UILabel>();
+          label                          = labelForm.gameObject.AddComponent<UILabel>();
         }
 
         ManageScript.setLabelfromTable( (int)ManageScript.eLanguageTable.eLanguageTable_Item_Count, label
@@ -3728,7 +3728,7 @@ public class MakeTower : MonoBehaviour
   /// </summary>
   private void AddQuickShop( Transform mainform )
   {
-    Transform mainForm2;
+    Transform labelForm;
     Transform subForm;
 
     UISprite sprite;
@@ -3760,18 +3760,18 @@ public class MakeTower : MonoBehaviour
 
 
 
-      mainForm2                      = (Transform)Instantiate( ManageScene.m_Instance.m_PrefabNGUILabel, Vector3.zero, Quaternion.identity );
-      mainForm2.name                 = "Quick Shop Label";
-      mainForm2.parent               = mainform;
+      labelForm                      = (Transform)Instantiate( ManageScene.m_Instance.m_PrefabNGUILabel, Vector3.zero, Quaternion.identity );
+      labelForm.name                 = "Quick Shop Label";
+      labelForm.parent               = mainform;
 
-      item_change_label              = mainForm2.gameObject.GetComponent<UILabel>();
+      item_change_label              = labelForm.gameObject.GetComponent<UILabel>();
       item_change_label.depth        = 12;
       ManageScript.setLabelfromTable( (int)ManageScript.eLanguageTable.eLanguageTable_BasicItem, item_change_label );
       item_change_label.pivot        = UIWidget.Pivot.Top;
       item_change_label.alignment    = NGUIText.Alignment.Left;
       item_change_label.pivot        = UIWidget.Pivot.Left;
-      ManageScript.setLocalPositionXY( mainForm2, 0.184f, -0.788f - fCenterCorrectPosition );
-      ManageScript.setLocalScaleXY( mainForm2, 0.316f, 0.039f );
+      ManageScript.setLocalPositionXY( labelForm, 0.184f, -0.788f - fCenterCorrectPosition );
+      ManageScript.setLocalScaleXY( labelForm, 0.316f, 0.039f );
 
 
 
@@ -3828,11 +3828,11 @@ public class MakeTower : MonoBehaviour
         }
 
 
-        mainForm2                      = (Transform)Instantiate( ManageScene.m_Instance.m_PrefabNGUILabel, Vector3.zero, Quaternion.identity );
-        mainForm2.name                 = string.Format( "Quick Shop item Label : " + nItemSlotIndex );
-        mainForm2.parent               = subForm;
+        labelForm                      = (Transform)Instantiate( ManageScene.m_Instance.m_PrefabNGUILabel, Vector3.zero, Quaternion.identity );
+        labelForm.name                 = string.Format( "Quick Shop item Label : " + nItemSlotIndex );
+        labelForm.parent               = subForm;
 
-        label                          = mainForm2.gameObject.GetComponent<UILabel>();
+        label                          = labelForm.gameObject.GetComponent<UILabel>();
         label.depth                    = 12;
 
         if( i == 0 )
@@ -3849,8 +3849,8 @@ public class MakeTower : MonoBehaviour
         }
 
         label.pivot                    = UIWidget.Pivot.Center;
-        ManageScript.setLocalPositionXY( mainForm2, subForm, 0f, -0.39f );
-        ManageScript.setLocalScaleXY( mainForm2, subForm, 1f, 1f );
+        ManageScript.setLocalPositionXY( labelForm, subForm, 0f, -0.39f );
+        ManageScript.setLocalScaleXY( labelForm, subForm, 1f, 1f );
 
 
         // item icon
@@ -3951,30 +3951,30 @@ public class MakeTower : MonoBehaviour
         ManageScript.setLocalScaleXY( subForm, 0.053f, 0.053f / ManageScript.targetResolution_Height * ManageScript.targetResolution_Width );
 
 
-        mainForm2                      = (Transform)Instantiate( ManageScene.m_Instance.m_PrefabNGUILabel, Vector3.zero, Quaternion.identity );
-        mainForm2.name                 = string.Format( "Quick Shop item count Label : " + nItemSlotIndex );
-        mainForm2.parent               = subForm;
+        labelForm                      = (Transform)Instantiate( ManageScene.m_Instance.m_PrefabNGUILabel, Vector3.zero, Quaternion.identity );
+        labelForm.name                 = string.Format( "Quick Shop item count Label : " + nItemSlotIndex );
+        labelForm.parent               = subForm;
         if( i == 0 )
         {
-          item_slot4_count_form = mainForm2;
+          item_slot4_count_form = labelForm;
         }
         else if( i == 1 )
         {
-          item_slot5_count_form = mainForm2;
+          item_slot5_count_form = labelForm;
         }
         else if( i == 2 )
         {
-          item_slot6_count_form = mainForm2;
+          item_slot6_count_form = labelForm;
         }
 
-        label                          = mainForm2.gameObject.GetComponent<UILabel>();
+        label                          = labelForm.gameObject.GetComponent<UILabel>();
         label.depth                    = 13;
         ManageScript.setLabelfromTable( (int)ManageScript.eLanguageTable.eLanguageTable_Item_Count, label
                 , string.Format( ManageScript.MyInformation.design.m_dicDesignLanguage[(int)ManageScript.eLanguageTable.eLanguageTable_Item_Count].getString(), nItemCount.ToString() ) );
 
         label.pivot                    = UIWidget.Pivot.Center;
-        ManageScript.setLocalPositionXY( mainForm2, subForm, 0f, 0f );
-        ManageScript.setLocalScaleXY( mainForm2, subForm, 0.735f, 0.556f );
+        ManageScript.setLocalPositionXY( labelForm, subForm, 0f, 0f );
+        ManageScript.setLocalScaleXY( labelForm, subForm, 0.735f, 0.556f );
 
 
       }

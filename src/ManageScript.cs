@@ -2009,32 +2009,32 @@ public partial class ManageScript : MonoBehaviour {
 	/// and sizes are scaled along one axis only, through every descendant.
 	/// </summary>
 	public static void poppChildScreenCorrect(Transform parentForm, float fCorrectEllapse, bool isVerticalCorrection) {
-		UIWidget childTexture = null;
-		UITexture childTexture2 = null;
+		UIWidget childWidget = null;
+		UITexture childTexture = null;
 		foreach (Transform child in parentForm) {
 	
-			childTexture = child.GetComponent<UIWidget>();
-			childTexture2 = child.GetComponent<UITexture>();
+			childWidget = child.GetComponent<UIWidget>();
+			childTexture = child.GetComponent<UITexture>();
 			// UITexture is checked before UIWidget because a UITexture is also a UIWidget.
 			// Textures are resized with SetDimensions, and other widgets through width or height.
-			if (null != childTexture2) {
+			if (null != childTexture) {
 				if (isVerticalCorrection) {
 					child.transform.localPosition = new Vector3 (child.transform.localPosition.x, child.transform.localPosition.y * fCorrectEllapse, child.transform.localPosition.z);
-					childTexture2.SetDimensions(childTexture2.width, (int)((float)childTexture2.height * fCorrectEllapse));
+					childTexture.SetDimensions(childTexture.width, (int)((float)childTexture.height * fCorrectEllapse));
 				}
 				else {
 					child.transform.localPosition = new Vector3 (child.transform.localPosition.x * fCorrectEllapse, child.transform.localPosition.y, child.transform.localPosition.z);
-					childTexture2.SetDimensions((int)((float)childTexture2.width * fCorrectEllapse), childTexture2.height);
+					childTexture.SetDimensions((int)((float)childTexture.width * fCorrectEllapse), childTexture.height);
 				}
 			}
-			else if (null != childTexture) {
+			else if (null != childWidget) {
 				if (isVerticalCorrection) {
 					child.transform.localPosition = new Vector3 (child.transform.localPosition.x, child.transform.localPosition.y * fCorrectEllapse, child.transform.localPosition.z);
-					childTexture.height = (int)((float)childTexture.height * fCorrectEllapse);
+					childWidget.height = (int)((float)childWidget.height * fCorrectEllapse);
 				}
 				else {
 					child.transform.localPosition = new Vector3 (child.transform.localPosition.x * fCorrectEllapse, child.transform.localPosition.y, child.transform.localPosition.z);
-					childTexture.width = (int)((float)childTexture.width * fCorrectEllapse);
+					childWidget.width = (int)((float)childWidget.width * fCorrectEllapse);
 				}
 			}
 

@@ -420,20 +420,20 @@ public class PopupShop : MonoBehaviour
 				// cap.
 				int limitAge = int.Parse(ManageScript.getDesignGameConfig("MINOR_BUY_LIMIT1_YEAR"));
 				
-				DateTime dt = new DateTime(1970, 1, 1, 0, 0, 0, 0);
-				dt = dt.AddMilliseconds(ManageScript.MyInformation.BirthDate);
-				dt = dt.AddYears(limitAge);					
+				DateTime ageLimitDate = new DateTime(1970, 1, 1, 0, 0, 0, 0);
+				ageLimitDate = ageLimitDate.AddMilliseconds(ManageScript.MyInformation.BirthDate);
+				ageLimitDate = ageLimitDate.AddYears(limitAge);					
 				
-				TimeSpan gap = DateTime.Now - dt;
+				TimeSpan gap = DateTime.Now - ageLimitDate;
 				if(gap.TotalMilliseconds < 0)
 				{
 					int limit = int.Parse(ManageScript.getDesignGameConfig("MINOR_BUY_LIMIT1"));
 								
-					DateTime dt2 = new DateTime(1970, 1, 1, 0, 0, 0, 0);
-					dt2 = dt2.AddMilliseconds(ManageScript.MyInformation.lastCashTime);
+					DateTime lastCashDate = new DateTime(1970, 1, 1, 0, 0, 0, 0);
+					lastCashDate = lastCashDate.AddMilliseconds(ManageScript.MyInformation.lastCashTime);
 					// A last purchase in an earlier month makes monthCash stale, so only the price
 					// is checked. Because the test is <=, a price equal to the cap is refused.
-					if(dt2.Year != DateTime.Now.Year || dt2.Month != DateTime.Now.Month)
+					if(lastCashDate.Year != DateTime.Now.Year || lastCashDate.Month != DateTime.Now.Month)
 					{
 						// 당월이 아니면 무조건 설정된 최대가격과 비교
 						if(limit <= int.Parse(shopItem.m_strAOSPrice))
@@ -443,9 +443,9 @@ public class PopupShop : MonoBehaviour
 						}
 					}
 					
-					if(dt2.Year == DateTime.Now.Year)
+					if(lastCashDate.Year == DateTime.Now.Year)
 					{
-						if(dt2.Month == DateTime.Now.Month)
+						if(lastCashDate.Month == DateTime.Now.Month)
 						{
 							// Within the same month the running total counts. With a cap of 70000,
 							// monthCash 60000 and a 10000 price, the sum reaches 70000 and the
@@ -464,18 +464,18 @@ public class PopupShop : MonoBehaviour
 					// 2차 연령 제한 체크
 					limitAge = int.Parse(ManageScript.getDesignGameConfig("MINOR_BUY_LIMIT2_YEAR"));
 					
-					dt = new DateTime(1970, 1, 1, 0, 0, 0, 0);
-					dt = dt.AddMilliseconds(ManageScript.MyInformation.BirthDate);
-					dt = dt.AddYears(limitAge);
+					ageLimitDate = new DateTime(1970, 1, 1, 0, 0, 0, 0);
+					ageLimitDate = ageLimitDate.AddMilliseconds(ManageScript.MyInformation.BirthDate);
+					ageLimitDate = ageLimitDate.AddYears(limitAge);
 					
-					gap = DateTime.Now - dt;
+					gap = DateTime.Now - ageLimitDate;
 					if(gap.TotalMilliseconds < 0)
 					{
 						int limit = int.Parse(ManageScript.getDesignGameConfig("MINOR_BUY_LIMIT2"));
 						
-						DateTime dt2 = new DateTime(1970, 1, 1, 0, 0, 0, 0);
-						dt2 = dt2.AddMilliseconds(ManageScript.MyInformation.lastCashTime);
-						if(dt2.Year != DateTime.Now.Year || dt2.Month != DateTime.Now.Month)
+						DateTime lastCashDate = new DateTime(1970, 1, 1, 0, 0, 0, 0);
+						lastCashDate = lastCashDate.AddMilliseconds(ManageScript.MyInformation.lastCashTime);
+						if(lastCashDate.Year != DateTime.Now.Year || lastCashDate.Month != DateTime.Now.Month)
 						{
 							// 당월이 아니면 무조건 설정된 최대가격과 비교
 							if(limit <= int.Parse(shopItem.m_strAOSPrice))
@@ -485,9 +485,9 @@ public class PopupShop : MonoBehaviour
 							}
 						}
 						
-						if(dt2.Year == DateTime.Now.Year)
+						if(lastCashDate.Year == DateTime.Now.Year)
 						{
-							if(dt2.Month == DateTime.Now.Month)
+							if(lastCashDate.Month == DateTime.Now.Month)
 							{
 								if(limit <= ManageScript.MyInformation.monthCash + int.Parse(shopItem.m_strAOSPrice))
 								{
