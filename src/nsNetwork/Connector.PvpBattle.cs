@@ -38,8 +38,8 @@ namespace nsNetwork
             // The previous win count is kept before it is overwritten so a later round can tell
             // who won the round just ended: if the server's winCount differs from it, this player
             // won that round.
-            int prev_myUserId = ManageScript.MyInformation.pvpWinCount;
-            int myUserId = 0;
+            int prevWinCount = ManageScript.MyInformation.pvpWinCount;
+            int otherUserId = 0;
             short otherCharID = 0;
             short otherCharLevel = 0;
             short otherSkillLevel = 0;
@@ -60,7 +60,7 @@ namespace nsNetwork
 
             // The read order differs from the variable declarations above: otherTotalCrashCount
             // comes right after otherHp, and playCount comes before winCount.
-            object[] matchInfoFields = { myUserId, otherCharID, otherCharLevel, otherSkillLevel,  otherHp, otherTotalCrashCount,
+            object[] matchInfoFields = { otherUserId, otherCharID, otherCharLevel, otherSkillLevel,  otherHp, otherTotalCrashCount,
                                  myPuzzleSizeX, myPuzzleSizeY, myTotalCrashCount, playCount, winCount,
                                  otherCharID1, otherSkillLevel1,
                                  otherCharID2, otherSkillLevel2,
@@ -73,7 +73,7 @@ namespace nsNetwork
             nullCheck = ReadPacket(packetData, nullCheck, "dwwwwwbbwbbwwwwwws", ref matchInfoFields);
 
             int paramIndex = 0;
-            myUserId = (int)matchInfoFields[paramIndex++];
+            otherUserId = (int)matchInfoFields[paramIndex++];
             otherCharID = (short)matchInfoFields[paramIndex++];
             otherCharLevel = (short)matchInfoFields[paramIndex++];
             otherSkillLevel = (short)matchInfoFields[paramIndex++];
@@ -93,7 +93,7 @@ namespace nsNetwork
             otherUserName = (string)matchInfoFields[paramIndex++];
 
             ManageScript.MyInformation.typeStage = eStageType.multi;
-            ManageScript.MyInformation.PvpOtherEnemyUserId = myUserId;
+            ManageScript.MyInformation.PvpOtherEnemyUserId = otherUserId;
             ManageScript.MyInformation.curOtherId = ManageScript.MyInformation.tPvpOtherCharacter = otherCharID;
             ManageScript.MyInformation.curOtherLevel = (byte)otherCharLevel;
             ManageScript.MyInformation.curOtherSkillLevel = (byte)otherSkillLevel;
@@ -146,11 +146,11 @@ namespace nsNetwork
                 // pvpResult is indexed by the round just played, so playCount 2 writes slot 1. A
                 // value of 1 marks a round this player won and 0 a round they lost. playCount must
                 // be at least 1 here, which the else branch guarantees.
-                ManageScript.MyInformation.pvpResult[ManageScript.MyInformation.pvpPlayCount - 1] = (byte)((winCount != prev_myUserId) ? 1 : 0);
+                ManageScript.MyInformation.pvpResult[ManageScript.MyInformation.pvpPlayCount - 1] = (byte)((winCount != prevWinCount) ? 1 : 0);
 
                 // The winner's effect drains the loser's remaining health. The negated current HP
                 // is passed as the callback argument.
-                if (winCount != prev_myUserId)
+                if (winCount != prevWinCount)
                 {
                     object[] args = { -ManageScript.MyInformation.curOtherHp };
                     ManageScene.m_Instance.m_MakeGame.sfxBattle.finish

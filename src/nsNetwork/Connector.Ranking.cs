@@ -410,10 +410,10 @@ namespace nsNetwork
 			isLast = (Byte)paramOutPageInfo[2];
 
 			if(dataCount>0){
-				stInstanceRankPvp instanceRankStage = new stInstanceRankPvp();
+				stInstanceRankPvp rankRecord = new stInstanceRankPvp();
 				// This value is passed as the byte length for each "m" record read below.
 				Int32 recordSize = 596;
-				object[] paramOutRankRecord = {instanceRankStage, recordSize};
+				object[] paramOutRankRecord = {rankRecord, recordSize};
 				// One scratch record is reused for every entry. Its values are copied into the
 				// dictionary entry, so the scratch object is never stored.
 				for(int i = 0; i<dataCount; i ++)
@@ -423,43 +423,43 @@ namespace nsNetwork
 
 					using (BinaryReader reader = new BinaryReader(new MemoryStream(readBytes, false)))
 					{	
-						instanceRankStage.userId = reader.ReadInt32();
+						rankRecord.userId = reader.ReadInt32();
 						// The name and profile URL are fixed-width UTF-16 fields of 66 and 514
 						// bytes, with NUL padding removed.
-						instanceRankStage.userName = System.Text.Encoding.Unicode.GetString(reader.ReadBytes (66)).Replace("\0", string.Empty);
-						instanceRankStage.char1 = reader.ReadInt16();
-						instanceRankStage.char1Exp = reader.ReadInt32();
-						instanceRankStage.ladderPoint = reader.ReadInt32();
-						instanceRankStage.winCount = reader.ReadInt32();
-						instanceRankStage.loseCount = reader.ReadInt32();
-						instanceRankStage.profileURL = System.Text.Encoding.Unicode.GetString(reader.ReadBytes (514)).Replace("\0", string.Empty);
+						rankRecord.userName = System.Text.Encoding.Unicode.GetString(reader.ReadBytes (66)).Replace("\0", string.Empty);
+						rankRecord.char1 = reader.ReadInt16();
+						rankRecord.char1Exp = reader.ReadInt32();
+						rankRecord.ladderPoint = reader.ReadInt32();
+						rankRecord.winCount = reader.ReadInt32();
+						rankRecord.loseCount = reader.ReadInt32();
+						rankRecord.profileURL = System.Text.Encoding.Unicode.GetString(reader.ReadBytes (514)).Replace("\0", string.Empty);
 					}
 
 					stInstanceRankPvp item;
 					// A user already in the dictionary has that entry overwritten rather than a
 					// second one added, so a repeated id on a later page is never duplicated.
-					if(ManageScript.MyInformation.m_dicPvpRank.ContainsKey(instanceRankStage.userId)){	
-						item = ManageScript.MyInformation.m_dicPvpRank[instanceRankStage.userId];
-						item.userId = instanceRankStage.userId;
-						item.userName = instanceRankStage.userName;
-						item.char1 = instanceRankStage.char1;
-						item.char1Exp = instanceRankStage.char1Exp;
-						item.ladderPoint = instanceRankStage.ladderPoint;
-						item.winCount = instanceRankStage.winCount;
-						item.loseCount = instanceRankStage.loseCount;
-						item.profileURL = instanceRankStage.profileURL;
+					if(ManageScript.MyInformation.m_dicPvpRank.ContainsKey(rankRecord.userId)){	
+						item = ManageScript.MyInformation.m_dicPvpRank[rankRecord.userId];
+						item.userId = rankRecord.userId;
+						item.userName = rankRecord.userName;
+						item.char1 = rankRecord.char1;
+						item.char1Exp = rankRecord.char1Exp;
+						item.ladderPoint = rankRecord.ladderPoint;
+						item.winCount = rankRecord.winCount;
+						item.loseCount = rankRecord.loseCount;
+						item.profileURL = rankRecord.profileURL;
 
 					}else {
 						item = new stInstanceRankPvp();
-						item.userId = instanceRankStage.userId;
-						item.userName = instanceRankStage.userName;
-						item.char1 = instanceRankStage.char1;
-						item.char1Exp = instanceRankStage.char1Exp;
-						item.ladderPoint = instanceRankStage.ladderPoint;
-						item.winCount = instanceRankStage.winCount;
-						item.loseCount = instanceRankStage.loseCount;
-						item.profileURL = instanceRankStage.profileURL;
-						ManageScript.MyInformation.m_dicPvpRank.Add(instanceRankStage.userId, item);
+						item.userId = rankRecord.userId;
+						item.userName = rankRecord.userName;
+						item.char1 = rankRecord.char1;
+						item.char1Exp = rankRecord.char1Exp;
+						item.ladderPoint = rankRecord.ladderPoint;
+						item.winCount = rankRecord.winCount;
+						item.loseCount = rankRecord.loseCount;
+						item.profileURL = rankRecord.profileURL;
+						ManageScript.MyInformation.m_dicPvpRank.Add(rankRecord.userId, item);
 
 
 					}
@@ -531,9 +531,9 @@ namespace nsNetwork
 			isLast = (Byte)paramOutPageInfo[2];
 		
 			if(dataCount>0){
-				stInstanceRankPvp instanceRankStage = new stInstanceRankPvp();
+				stInstanceRankPvp rankRecord = new stInstanceRankPvp();
 				Int32 recordSize = 596;
-				object[] paramOutRankRecord = {instanceRankStage, recordSize};
+				object[] paramOutRankRecord = {rankRecord, recordSize};
 				for(int i = 0; i<dataCount; i ++)
 				{
 					nStart = ReadPacket(packetData, nStart, "m", ref paramOutRankRecord );
@@ -541,39 +541,39 @@ namespace nsNetwork
 		
 					using (BinaryReader reader = new BinaryReader(new MemoryStream(readBytes, false)))
 					{	
-						instanceRankStage.userId = reader.ReadInt32();
-						instanceRankStage.userName = System.Text.Encoding.Unicode.GetString(reader.ReadBytes (66)).Replace("\0", string.Empty);
-						instanceRankStage.char1 = reader.ReadInt16();
-						instanceRankStage.char1Exp = reader.ReadInt32();
-						instanceRankStage.ladderPoint = reader.ReadInt32();
-						instanceRankStage.winCount = reader.ReadInt32();
-						instanceRankStage.loseCount = reader.ReadInt32();
-						instanceRankStage.profileURL = System.Text.Encoding.Unicode.GetString(reader.ReadBytes (514)).Replace("\0", string.Empty);
+						rankRecord.userId = reader.ReadInt32();
+						rankRecord.userName = System.Text.Encoding.Unicode.GetString(reader.ReadBytes (66)).Replace("\0", string.Empty);
+						rankRecord.char1 = reader.ReadInt16();
+						rankRecord.char1Exp = reader.ReadInt32();
+						rankRecord.ladderPoint = reader.ReadInt32();
+						rankRecord.winCount = reader.ReadInt32();
+						rankRecord.loseCount = reader.ReadInt32();
+						rankRecord.profileURL = System.Text.Encoding.Unicode.GetString(reader.ReadBytes (514)).Replace("\0", string.Empty);
 					}
 		
 					stInstanceRankPvp item;
-					if(ManageScript.MyInformation.m_dicPvpRankAccum.ContainsKey(instanceRankStage.userId)){	
-						item = ManageScript.MyInformation.m_dicPvpRankAccum[instanceRankStage.userId];
-						item.userId = instanceRankStage.userId;
-						item.userName = instanceRankStage.userName;
-						item.char1 = instanceRankStage.char1;
-						item.char1Exp = instanceRankStage.char1Exp;
-						item.ladderPoint = instanceRankStage.ladderPoint;
-						item.winCount = instanceRankStage.winCount;
-						item.loseCount = instanceRankStage.loseCount;
-						item.profileURL = instanceRankStage.profileURL;
+					if(ManageScript.MyInformation.m_dicPvpRankAccum.ContainsKey(rankRecord.userId)){	
+						item = ManageScript.MyInformation.m_dicPvpRankAccum[rankRecord.userId];
+						item.userId = rankRecord.userId;
+						item.userName = rankRecord.userName;
+						item.char1 = rankRecord.char1;
+						item.char1Exp = rankRecord.char1Exp;
+						item.ladderPoint = rankRecord.ladderPoint;
+						item.winCount = rankRecord.winCount;
+						item.loseCount = rankRecord.loseCount;
+						item.profileURL = rankRecord.profileURL;
 		
 					}else {
 						item = new stInstanceRankPvp();
-						item.userId = instanceRankStage.userId;
-						item.userName = instanceRankStage.userName;
-						item.char1 = instanceRankStage.char1;
-						item.char1Exp = instanceRankStage.char1Exp;
-						item.ladderPoint = instanceRankStage.ladderPoint;
-						item.winCount = instanceRankStage.winCount;
-						item.loseCount = instanceRankStage.loseCount;
-						item.profileURL = instanceRankStage.profileURL;
-						ManageScript.MyInformation.m_dicPvpRankAccum.Add(instanceRankStage.userId, item);
+						item.userId = rankRecord.userId;
+						item.userName = rankRecord.userName;
+						item.char1 = rankRecord.char1;
+						item.char1Exp = rankRecord.char1Exp;
+						item.ladderPoint = rankRecord.ladderPoint;
+						item.winCount = rankRecord.winCount;
+						item.loseCount = rankRecord.loseCount;
+						item.profileURL = rankRecord.profileURL;
+						ManageScript.MyInformation.m_dicPvpRankAccum.Add(rankRecord.userId, item);
 					}
 				}
 			}
