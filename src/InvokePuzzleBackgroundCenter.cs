@@ -13,7 +13,7 @@ public class InvokePuzzleBackgroundCenter : MonoBehaviour {
 	void OnTriggerEnter(Collider col) {
 		if(col.gameObject.tag == "Puzzle") {
 			UISprite sprite = col.gameObject.GetComponent<UISprite>();
-			TweenAlpha tweenAlpha = col.gameObject.GetComponent<TweenAlpha>() as TweenAlpha;
+			TweenAlpha tweenAlpha = col.gameObject.GetComponent<TweenAlpha>();
 			if(tweenAlpha == null) {
 				tweenAlpha = col.gameObject.AddComponent<TweenAlpha>();
 			}
@@ -30,7 +30,7 @@ public class InvokePuzzleBackgroundCenter : MonoBehaviour {
 	void OnTriggerExit(Collider col) {
 		if(col.gameObject.tag == "Puzzle") {
 			UISprite sprite = col.gameObject.GetComponent<UISprite>();
-			TweenAlpha tweenAlpha = col.gameObject.GetComponent<TweenAlpha>() as TweenAlpha;
+			TweenAlpha tweenAlpha = col.gameObject.GetComponent<TweenAlpha>();
 			if(tweenAlpha == null) {
 				tweenAlpha = col.gameObject.AddComponent<TweenAlpha>();
 			}

@@ -783,7 +783,7 @@ public partial class MakeGame : MonoBehaviour
 						}
 						
 						ManageScript.instance.TopPopUpObject = new GameObject("TopPopUp");
-						TopPopUpSingleRetry TPC = ManageScript.instance.TopPopUpObject.AddComponent<TopPopUpSingleRetry>() as TopPopUpSingleRetry;
+						TopPopUpSingleRetry TPC = ManageScript.instance.TopPopUpObject.AddComponent<TopPopUpSingleRetry>();
 						TPC.popupType = MakeTopPopUp.ePopUpType.popup_ok_cancle_view_item;
 						TPC.scriptToInvoke = ManageScene.m_Instance.m_MakeGame;
 						TPC.itemSpriteName = "Resurrection_icon";

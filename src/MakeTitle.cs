@@ -80,7 +80,7 @@ public class MakeTitle : MonoBehaviour
         _sceneObj.name = "TitleScene";
         ManageScript.MyInformation.setEventButton(_sceneObj, "OnBtnClick", this);
 
-        _loginBtn = _sceneObj.transform.FindChild("Login").GetComponent<UIButton>() as UIButton;
+        _loginBtn = _sceneObj.transform.FindChild("Login").GetComponent<UIButton>();
 
         // policy check
         //
@@ -198,7 +198,7 @@ public class MakeTitle : MonoBehaviour
         GameObject _obj = PopupManager.Instance.Show(PopupManager.POPUPTYPE.DataTransferInput);
         // The popup prefab comes without its script; it is attached here and initialised before
         // use.
-        PopupDataTransferInput _popup = _obj.AddComponent<PopupDataTransferInput>() as PopupDataTransferInput;
+        PopupDataTransferInput _popup = _obj.AddComponent<PopupDataTransferInput>();
         _popup.InitPopup(PopupDataTransferInput.inputType.Request, true);
     }
 
@@ -208,7 +208,7 @@ public class MakeTitle : MonoBehaviour
             return;
 
         GameObject _obj = PopupManager.Instance.Show(PopupManager.POPUPTYPE.Policy);
-        PopupPolicy _popup = _obj.AddComponent<PopupPolicy>() as PopupPolicy;
+        PopupPolicy _popup = _obj.AddComponent<PopupPolicy>();
         _popup.InitPopup(PopupPolicy.PolicyType.ServicePolicy);
     }
 

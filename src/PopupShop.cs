@@ -51,7 +51,7 @@ public class PopupShop : MonoBehaviour
 		{
 			GameObject obj = PopupManager.Instance.Show(PopupManager.POPUPTYPE.BirthDate);
 			
-			PopupBirthDate popup = obj.AddComponent<PopupBirthDate>() as PopupBirthDate;
+			PopupBirthDate popup = obj.AddComponent<PopupBirthDate>();
 			
 			popup.InitPopup(_type);
 			PopupManager.Instance.Close(gameObject);
@@ -276,7 +276,7 @@ public class PopupShop : MonoBehaviour
 		{
 			GameObject obj = PopupManager.Instance.Show(PopupManager.POPUPTYPE.Policy);
 			
-			PopupPolicy popup = obj.AddComponent<PopupPolicy>() as PopupPolicy;
+			PopupPolicy popup = obj.AddComponent<PopupPolicy>();
 			
 			popup.InitPopup(PopupPolicy.PolicyType.CashPayment);
 		}
@@ -284,7 +284,7 @@ public class PopupShop : MonoBehaviour
 		{
 			GameObject obj = PopupManager.Instance.Show(PopupManager.POPUPTYPE.Policy);
 			
-			PopupPolicy popup = obj.AddComponent<PopupPolicy>() as PopupPolicy;
+			PopupPolicy popup = obj.AddComponent<PopupPolicy>();
 				
 			popup.InitPopup(PopupPolicy.PolicyType.TradeLaw);
 		}
@@ -327,7 +327,7 @@ public class PopupShop : MonoBehaviour
 					}
 						
 					ManageScript.instance.TopPopUpObject = new GameObject("TopPopUp");
-					TopPopUpSingleRetry topPopUp = ManageScript.instance.TopPopUpObject.AddComponent<TopPopUpSingleRetry>() as TopPopUpSingleRetry;
+					TopPopUpSingleRetry topPopUp = ManageScript.instance.TopPopUpObject.AddComponent<TopPopUpSingleRetry>();
 					topPopUp.popupType		= MakeTopPopUp.ePopUpType.popup_ok_cancle_view_item;
 					topPopUp.scriptToInvoke	= ManageScene.m_Instance.m_MakeGame;
 					topPopUp.itemSpriteName	= "Resurrection_icon";

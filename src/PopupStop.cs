@@ -109,7 +109,7 @@ public class PopupStop : MonoBehaviour {
 		{
 			GameObject obj = PopupManager.Instance.Show(PopupManager.POPUPTYPE.WebView, Define.POPUPANIMATION.Popup_None );
 			
-			PopupWebView popup = obj.AddComponent<PopupWebView>() as PopupWebView;
+			PopupWebView popup = obj.AddComponent<PopupWebView>();
 			popup.InitPopup(ManageScript.MyInformation.design.getEnvironment("HINT_URL"));
 		}
 		else if(btn.gameObject.name.Equals("Bottom")) 

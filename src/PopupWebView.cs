@@ -81,7 +81,7 @@ public class PopupWebView : MonoBehaviour {
 					}
 						
 					ManageScript.instance.TopPopUpObject = new GameObject("TopPopUp");
-					TopPopUpSingleRetry topPopUp = ManageScript.instance.TopPopUpObject.AddComponent<TopPopUpSingleRetry>() as TopPopUpSingleRetry;
+					TopPopUpSingleRetry topPopUp = ManageScript.instance.TopPopUpObject.AddComponent<TopPopUpSingleRetry>();
 					topPopUp.popupType		= MakeTopPopUp.ePopUpType.popup_ok_cancle_view_item;
 					topPopUp.scriptToInvoke	= ManageScene.m_Instance.m_MakeGame;
 					topPopUp.itemSpriteName	= "Resurrection_icon";

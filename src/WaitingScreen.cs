@@ -26,7 +26,7 @@ public class WaitingScreen : MonoBehaviour {
             if (null == m_Instance)
             {
                 GameObject obj = new GameObject("WaitingScreen");
-                m_Instance = obj.AddComponent<WaitingScreen>() as WaitingScreen;
+                m_Instance = obj.AddComponent<WaitingScreen>();
             }
             return m_Instance;
         }
