@@ -19,11 +19,16 @@ public class MakePopUpRankRewardPvp : MonoBehaviour {
 		
 		bool bAlreadyPopUp = false;
 		
-		// formMain is built only once. Later calls reuse the same objects and only restart the
-		// tweens.
+		// formMain is built only once. Later calls reuse the same objects, restart the tweens and
+		// build the info part again, so its countdown counts from now.
 		if( null != formMain ) { // 이미 팝업을 한적이 있다면,
 			
 			bAlreadyPopUp = true;
+			
+			Destroy( formMain.FindChild( "RankRewardPvp Bottom" ).gameObject );
+			Destroy( formMain.FindChild( "RankRewardPvp Up Label" ).gameObject );
+			Destroy( formMain.FindChild( "RankRewardPvp Down Label" ).gameObject );
+			makeInfo();
 			
 		} else { // 한 번도 팝업을 띄운적이 없다면
 			

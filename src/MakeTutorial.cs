@@ -821,9 +821,9 @@ public class MakeTutorial : MonoBehaviour
 			invokePuzzle.sfxCrash();
 			invokePuzzle.sfxCrashIng();
 			invokePuzzle.sfxCrashForceIng();
-
-			MakePuzzle.instance.puzzleCrash (true, list, false);
 		}	
+
+		MakePuzzle.instance.puzzleCrash (true, list, false);
 		
 		Invoke ("PuzzleCrashStep3", 2f);
 	}

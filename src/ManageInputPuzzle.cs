@@ -1475,6 +1475,8 @@ public class ManageInputPuzzle : MonoBehaviour
 
 							if (isBombCheck)
 							{
+                                // request use bomb
+                                networkMain.Instance.net.SendUseItem(13, 1, ManageScript.MyInformation.itemSlot1);
                                 ManageScript.instance.PlaySoundEffect(eSoundName.stage_sound___use_bomb_01);
 
                                 scriptMakePuzzle = ManageScene.m_Instance.m_MakePuzzle;

@@ -256,6 +256,11 @@ namespace nsNetwork {
 
 					readLen = ReadPacket(packetData, readLen, "s", ref arrUserName);
 					info._userName 		= (string)arrUserName[0];
+
+					// The answer replaces that friend's record in the friend list.
+					if( ManageScript.MyInformation.m_dicFriendInfo.ContainsKey(info._id) ) {
+						ManageScript.MyInformation.m_dicFriendInfo[info._id] = info;
+					}
 				}
 			}
 		}

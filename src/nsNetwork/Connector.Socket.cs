@@ -741,7 +741,7 @@ namespace nsNetwork
                 if (recvByte < 1)
                 {
                     ManageScript.instance.nReason += 10;
-                    fnDisconnect();
+                    context.SetIsDisconnect(true);
                     return;
                 }
 
@@ -1072,7 +1072,7 @@ namespace nsNetwork
                 // resumes right after it.
                 length = (System.UInt16)(offset + 1);
 
-                writer.Seek(offset, 0);
+                writer.Seek(offset + 1, 0);
             }
 
             byte[] cmdStrByte = new byte[SEND_BUFFER_SIZE];

@@ -25,6 +25,16 @@ public class ItemTests
         foreach (int id in new[] { 11, 13, 12 }) Assert.Contains("ItemID : " + id + " , itemCount : 2", output);
     }
 
+    // A bomb armed, pressed beside the board (its row hints) and let go over a cell is used there and sent as used.
+    [Fact]
+    public void BombReleasedOverTheBoardIsSentAsUsed()
+    {
+        string output = Play.Run(Play.ToHomeAfterTutorials + ToStage + "tap Bomb\nwait 1\ntap item Use button\nwait 1\n"
+            + "touch 100 574\nwait 0.2\ndrag 100 574 436 574\nwait 0.2\nrelease\nwait 2\nshow", "--log");
+        Assert.Matches("Puzzle 2 2  \\[(crash|shield)_block\\]", Play.LastShow(output));
+        Assert.Contains("ItemID : 13 , itemCount : 2", output);
+    }
+
     // The quick shop (271): three potions for 8 medals; the count on the HUD is the server's.
     [Fact]
     public void QuickShopBuysPotionsWithMedals()

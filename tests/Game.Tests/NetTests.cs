@@ -13,6 +13,8 @@ public class NetTests
         nsNetwork.Connector net = new nsNetwork.Connector();
         byte[] packet = new byte[128];
         int count = net.WritePacket(packet, 0, 124, "bwdIs", (byte)3, (short)-2, 70000, 5000000000L, "Haru") + 1;
+        // A field appended to the packet so far, from the last call's result, follows it whole.
+        count = net.WritePacket(packet, count - 1, 124, "d", 7) + 1;
         Crypto.XOR.Encrypt(packet, 4);
 
         ushort size = BitConverter.ToUInt16(packet, 0);
@@ -22,9 +24,9 @@ public class NetTests
         Array.Copy(packet, 4, payload, 0, payload.Length);
         Crypto.XOR.Encrypt(payload, 0);
 
-        object[] args = new object[5];
-        net.ReadPacket(payload, 0, "bwdIs", ref args);
-        Assert.Equal(new object[] { (byte)3, (short)-2, 70000, 5000000000L, "Haru" }, args);
+        object[] args = new object[6];
+        net.ReadPacket(payload, 0, "bwdIsd", ref args);
+        Assert.Equal(new object[] { (byte)3, (short)-2, 70000, 5000000000L, "Haru", 7 }, args);
     }
 
     // An error answer code records its reason and drops the game connection, which then reconnects and
